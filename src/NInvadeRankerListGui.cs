@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Ranker list panel with no members of its own.
+/// </summary>
+public class NInvadeRankerListGui : MonoBehaviour
+{
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+using NetLoginData;
+
+/// <summary>
+/// Placeholder panel, its click handler does nothing.
+/// </summary>
+public class NPanelEnhanceDlg : NGuiBase 
+{
+	public NPanelEnhanceDlg(){}
+
+	public void OnClick_Enhance()
+	{
+	}
+}

@@ -1,0 +1,19 @@
+using System;
+using UnityEngine;
+using System.Collections.Generic;
+
+namespace WebPacket
+{
+	/// <summary>
+	/// Claims the tax reward and returns the granted reward entries.
+	/// </summary>
+	[Serializable]
+	public class GuildTaxReward : NetProxy<GuildTaxReward.Request, GuildTaxReward.Response> 
+	{
+		public class Request : RequestPacketHeader { }
+		public class Response : ResponsePacketHeader
+		{
+			public List<NetRewardData> reward_data_list;
+		}
+	}
+}
