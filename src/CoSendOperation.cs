@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using NConstantsCS;
+using static NConstantsCS;
 
 public class CoSendOperation : IEnumerator
 {

@@ -4,6 +4,7 @@
 /// </summary>
 public enum PlatformType { KaKao , Facebook , band , google };
 
+#if UNUSED_REPEAT
 public enum FriendListType
 {
     Friend = 0,
@@ -14,6 +15,7 @@ public enum FriendListType
 
     Max,
 }
+#endif
 
 /// <summary>
 /// DefaultValue names Allow (3), but default(PushRecvCode) is Refuse (0).

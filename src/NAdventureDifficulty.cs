@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameDB;
 
 /// <summary>
 /// Difficulty picker; a toggle's array index is taken as the NLevelOfDifficulty value.

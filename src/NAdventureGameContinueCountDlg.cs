@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameDB;
 
 /// <summary>
 /// Dialog for choosing the repeat count, kept within NConstants.ADVENTURE_REPEAT_COUNT_MIN to MAX

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameDB;
 
 /// <summary>
 /// Auto-repeat battle settings: stop conditions, repeat count (0 meaning unlimited) and vibration,

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameDB;
 
 /// <summary>
 /// One row of the adventure school course; each row shows a single Step of the shared achievement

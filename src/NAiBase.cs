@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using NConstantsCS;
+using static NConstantsCS;
 using UnityEngine;
 using UnityEngine.AI;
 using CinemaDirector;

@@ -1,6 +1,3 @@
-using COM.NULLCALLBACK;
-using Networks;
-using SmartLib;
 using System;
 using System.Collections;
 using System.Collections.Generic;

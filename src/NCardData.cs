@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System;
 using System.IO;
-using NUIFlashAndGame;
 
 [System.Serializable]
 public class NCardData

@@ -1,5 +1,4 @@
 using UnityEngine;
-using EnumDefine;
 
 /// <summary>
 /// Hero scene manager for the challenge deck; spawns PvP troop 1 from slot 0.

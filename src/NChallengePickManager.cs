@@ -1,5 +1,4 @@
 using UnityEngine;
-using EnumDefine;
 
 public class NChallengePickManager : NPickManagerBase
 {

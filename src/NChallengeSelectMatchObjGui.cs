@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using ClientCommon;
 
 /// <summary>
 /// Shows one rival slot on the match select screen, with detail and start actions for that rival.

@@ -1,11 +1,12 @@
 using UnityEngine;
-using ClientCommon;
 
+#if UNUSED_REPEAT
 public enum NTeamFlag
 {
 	User,
 	Enemy,
 }
+#endif
 
 /// <summary>
 /// Draws one team's remaining health ratio during a challenge match, for the user's team or the

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using bit;
 
 /// <summary>
 /// Dialog listing the Adventure and Crystal Dungeon stages whose clear or drop rewards contain a

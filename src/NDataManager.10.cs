@@ -2,12 +2,7 @@ using System;
 using System.Xml;
 using System.Linq;
 using System.Collections.Generic;
-using SimpleJSON;
 using UnityEngine;
-using AssetBundles;
-using NaiveSocketNet;
-using ProudNetClient;
-using NCalc;
 using Newtonsoft.Json;
 
 public partial class NDataManager : MonoBehaviour

@@ -4,7 +4,6 @@ using System.Xml;	// System.Xml.dll
 using System.Security.Cryptography;
 
 using UnityEngine;
-using Lighting.Util;
 
 public partial class NDataManager : MonoBehaviour
 {

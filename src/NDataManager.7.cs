@@ -204,7 +204,7 @@ public partial class NDataManager : MonoBehaviour
                     switch (iter2.Name)
                     {
                         case "id":
-                            InAppData.m_InAppIndex = (int)XmlConvert.ToInt32(iter2.InnerText);
+                            InAppData.m_ProductIndex = (int)XmlConvert.ToInt32(iter2.InnerText);
                             break;
                         case "productID":
                             InAppData.m_ProductID = iter2.InnerText;

@@ -2,9 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Xml;
-using NBadWordUtil;
 using CodeStage.AntiCheat.ObscuredTypes;
-using SmartLocalization;
 
 public partial class NDataManager : MonoBehaviour
 {

@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 using UnityEngine;
-using DunGeon;
 
 using CodeStage.AntiCheat.ObscuredTypes;
-using PlayFab.ClientModels;
 
 /** @addtogroup DataManagement
  *  @{

@@ -5,7 +5,6 @@ using System.Xml;
 using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
 using System.Runtime.Serialization.Formatters.Binary;
-using Shared;
 using Newtonsoft.Json;
 
 public partial class NDataManager : MonoBehaviour {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using protocol;
 
 /// <summary>
 /// Holds the raid defence tool data that a defence weapon card slot shows; the data may stay null.

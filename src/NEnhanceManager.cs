@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 
-using NetLoginData;
-using NetCommonData;
 
 /// <summary>
 /// Scene manager for the enhance screen. It keeps the material selection in the session list, gates

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Protocol;
 
 /// <summary>
 /// Attendance calendar page for the Day7Event type, showing days left, the full-clear reward and

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameDB;
 
 /// <summary>
 /// Event mission row; like the school row, its state is derived from this row's Step compared with

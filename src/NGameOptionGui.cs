@@ -1,4 +1,3 @@
-using Shared.Constants;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ClientCommon;
 /// <summary>
 /// Member list for the player's own guild; rebuilds its rows from the guild member list each time
 /// it is refreshed.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ClientCommon;
 
 /// <summary>
 /// One member row; shows the member's data and handles visit, message, manage and item send.

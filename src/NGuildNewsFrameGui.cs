@@ -1,5 +1,4 @@
 using UnityEngine;
-using ClientCommon;
 /// <summary>
 /// Guild news list; a refresh only clears and repositions it and adds no rows.
 /// </summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ClientCommon;
 
 /// <summary>
 /// Scroll list that keeps a static handle to itself for its lifetime and adds no rows of its own.

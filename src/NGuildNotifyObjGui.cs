@@ -1,5 +1,4 @@
 using UnityEngine;
-using ClientCommon;
 
 /// <summary>
 /// Notice row with a title and picture; its refresh does nothing yet.

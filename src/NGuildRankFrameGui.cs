@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using ClientCommon;
 
 /// <summary>
 /// Paged guild ranking list filled from NGuildInven.RankList.

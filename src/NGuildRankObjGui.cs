@@ -1,5 +1,4 @@
 using UnityEngine;
-using ClientCommon;
 
 /// <summary>
 /// Ranking row showing the guild's war rank, MMR, LP and its win, draw and loss record.

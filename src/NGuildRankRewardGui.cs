@@ -1,5 +1,4 @@
 using UnityEngine;
-using ClientCommon;
 
 /// <summary>
 /// One guild-war reward tier row; setting RewardData redraws it.

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using UnityEngine;
-using NGuildTier;
 
 /// <summary>
 /// One entry in the guild list: name, master, points, rank with its change since last week, member

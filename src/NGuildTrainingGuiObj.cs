@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using GameMessage;
 
 /// <summary>
 /// One training slot. Its visual state comes from lab level, the assigned card and the server

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using GameLoad;
-using NConstantsCS;
+using static NConstantsCS;
 
 public class NHeroDetailMenuGui : NGuiBase
 {

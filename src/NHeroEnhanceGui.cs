@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 
-using NetLoginData;
-using NetCommonData;
 
 /// <summary>
 /// Enhance panel. It shows current and projected enhance levels and animates the sliders from From

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityMovement;
 
 /// <summary>
 /// Batch-select dialog that collects grade and trait filters and hands them to the deck inventory

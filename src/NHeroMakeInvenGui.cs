@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityMovement;
 using CinemaDirector;
 using System.Collections.Generic;
 

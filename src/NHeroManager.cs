@@ -1,9 +1,7 @@
 using UnityEngine;
-using UnityMovement;
 using CinemaDirector;
 using System.Collections.Generic;
 using System.Collections;
-using UnitySerializer;
 
 /// <summary>
 /// Drives the hero scene: camera moves between deck and detail views, troop in/out actions carried

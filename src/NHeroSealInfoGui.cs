@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityMovement;
 using System.Collections.Generic;
 
 /// <summary>

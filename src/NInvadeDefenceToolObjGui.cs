@@ -1,5 +1,4 @@
 using UnityEngine;
-using protocol;
 
 /// <summary>
 /// Card slot for one defence weapon; assigning DefenceToolInstance refreshes the card art and the

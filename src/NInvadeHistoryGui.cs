@@ -1,5 +1,4 @@
 using UnityEngine;
-using protocol;
 
 /// <summary>
 /// One row in the raid history list: target card, names, result, ore change and revenge state.

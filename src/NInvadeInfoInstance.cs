@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using protocol;
 
 /// <summary>
 /// Data for a raided player: their master card, troops, formations and defence weapons, used to

@@ -1,12 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using NetServiceFilter;
-using NSkillEffectEnums;
-using Proud;
-using NCalc;
-using NPROTOCOL;
-using WRJson;
-using NConstantsCS;
+using static NConstantsCS;
 
 /// <summary>
 /// Singleton holding the player's raid state, defensive weapon placement and the rank and

@@ -2,10 +2,8 @@ using System.IO;
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using TalbeZa;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
-using ProudNet;
 
 /// <summary>
 /// 게임 내 로딩

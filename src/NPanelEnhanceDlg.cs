@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using NetLoginData;
 
 /// <summary>
 /// Placeholder panel, its click handler does nothing.

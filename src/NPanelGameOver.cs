@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using ClientCommon;
 
 /// <summary>
 /// Defeat panel: tints the screen with a colour lookup texture and offers a paid continue.

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using PacketDef;
 
 /// <summary>
 /// Base panel; UpdatePanelGuiText is an empty hook for subclasses.

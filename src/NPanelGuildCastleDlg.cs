@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using ProtocolBuffer.Guild.Define;
-using ProtocolBuffer;
-using NetInfo;
 
 public class NPanelGuildCastleDlg : NGuiBase
 {

@@ -1,10 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GameMessage;
 using WebPacket;
 using GameLoad;
 using GameSort;
-using Wcard;
 
 /// <summary>
 /// 길드 전쟁 	

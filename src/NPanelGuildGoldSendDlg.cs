@@ -1,6 +1,5 @@
 using UnityEngine;
 using WebPacket;
-using GameMessage;
 
 public class NPanelGuildGoldSendDlg : NGuiBase
 {

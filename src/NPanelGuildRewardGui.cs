@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameEvent;
 
 public class NPanelGuildRewardGui : NPanelRewardGui
 {

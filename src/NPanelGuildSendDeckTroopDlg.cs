@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using GameEvent;
-using ClientCommon;
 
 public class NPanelGuildSendDeckTroopDlg : NGuiBase
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ClientCommon;
 
 /// <summary>
 /// Lists every owned card whose card group equals CardGroup. Set CardGroup before Start, or call

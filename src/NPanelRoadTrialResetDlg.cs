@@ -1,8 +1,5 @@
 using UnityEngine;
 using LitJson;
-using Network;
-using ProtocolGaltavel;
-using UnitNetRequestData;
 
 /// <summary>
 /// Dialog for resetting challenge progress: the first MAX_INIT_COUNT resets cost one red key each,

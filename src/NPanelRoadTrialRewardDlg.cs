@@ -1,11 +1,8 @@
 using System;
 using UnityEngine;
 using LitJson;
-using Network;
-using ProtocolGaltavel;
 using System.Collections;
 using System.Collections.Generic;
-using UnitNetRequestData;
 
 /// <summary>
 /// Reward list for the challenge: it sums per-stage rewards scaled by difficulty, and collects them

@@ -2,9 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using LitJson;
-using Network;
-using ProtocolGaltavel;
-using UnitNetRequestData;
 
 /// <summary>
 /// Result screen for a challenge stage: it shows the round reached and reward list, and takes

@@ -1,8 +1,5 @@
 using UnityEngine;
 using LitJson;
-using Network;
-using ProtocolGaltavel;
-using UnitNetRequestData;
 
 /// <summary>
 /// Difficulty picker: level ranges from 1 to MAX_DIFFICULTY and is shown on a slider.

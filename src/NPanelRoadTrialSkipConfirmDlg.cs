@@ -1,8 +1,5 @@
 using UnityEngine;
 using LitJson;
-using Network;
-using ProtocolGaltavel;
-using UnitNetRequestData;
 
 /// <summary>
 /// Confirm dialog for skipping to the current gate by paying rubies.

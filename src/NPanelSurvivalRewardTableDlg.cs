@@ -1,4 +1,3 @@
-using GloryCastle;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

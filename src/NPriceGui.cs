@@ -1,5 +1,4 @@
 using UnityEngine;
-using NUIControl;
 
 // Price정보를 표기해 주는 컴포넌트.
 public class NPriceGui : MonoBehaviour 

@@ -1,11 +1,10 @@
 using System.Collections.Generic;
 using UnityEngine;
-using SummonerDefs;
 
 /// <summary>
 /// Per-frame behaviour of timed battle buffs, one case for each buff type.
 /// </summary>
-public class NRealTurnBuffInstance : NBuffInstance
+public partial class NRealTurnBuffInstance : NBuffInstance
 {
     #region virtual
     /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using EnumDefine;
 
 /// <summary>
 /// Root GUI of the challenge deck scene; opens the hero sell and seal dialogs and shows their

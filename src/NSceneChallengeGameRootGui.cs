@@ -1,6 +1,4 @@
 using UnityEngine;
-using EnumDefine;
-using ClientCommon;
 using System;
 
 public class NSceneChallengeGameRootGui : NSceneGameRootGui

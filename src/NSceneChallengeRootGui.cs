@@ -1,8 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using EnumDefine;
-using ClientCommon;
-using Global;
 using System;
 
 /// <summary>

@@ -1,6 +1,4 @@
 using UnityEngine;
-using EnumDefine;
-using ClientCommon;
 
 public class NSceneChallengeTierGui : MonoBehaviour {
 

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using Protocol;
 
 public class NSceneHeroV3RootGui : NSceneHeroRootGui
 {

@@ -1,4 +1,3 @@
-using Evolution;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -1,10 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using GameEventAct;
-using GameDataAct;
-using NConstantsCS;
-using GameContents;
+using static NConstantsCS;
 using GameSort;
 
 public class NSceneSuccessorRootGui : NSceneRootGuiBase

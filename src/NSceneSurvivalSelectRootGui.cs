@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using GloryCastle;
 
 public class NSceneSurvivalSelectRootGui : NSceneRootGuiBase
 {

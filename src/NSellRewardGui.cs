@@ -1,7 +1,6 @@
 // 판매보상화면 GUI
 using System.Collections.Generic;
 using UnityEngine;
-using PD;
 
 /// <summary>
 /// Result panel for a sale: lists the sold cards and items and shows gold before, after and gained.

@@ -4,12 +4,7 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 
-using TableData;
-using TTTService;
 using WebPacket;
-using ProudNetwork;
-using ClientCommon;
-using PacketCommon;
 
 
 public partial class NSession : MonoBehaviour

@@ -3,8 +3,6 @@ using System.Collections;
 using UnityEngine;
 using WebPacket;
 using System.Collections.Generic;
-using TroopType = NSigmaproto.enumTroopType;
-using VoxelBusters.Utility;
 
 public partial class NSession : MonoBehaviour
 {

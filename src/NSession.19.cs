@@ -5,8 +5,10 @@ using System.Collections.Generic;
 
 public partial class NSession : MonoBehaviour
 {
+#if UNUSED_REPEAT
     public delegate void EventDelegate(bool value);
     public delegate void OnChangeSceneStage();
+#endif
 
     public enum Publisher
     {

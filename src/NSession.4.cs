@@ -2,18 +2,13 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using NHttpWeb;
 using Tagamočos;
 using System.Linq;
 using WebPacket;
-using CSJson;
 
 
 #if USE_TAP_SERVICE
-using com.tapsdk.tapad;
-using TapSDK.Core;
 using Newtonsoft.Json;
-using Facebook.MiniJSON;
 #endif
 
 public partial class NSession : MonoBehaviour

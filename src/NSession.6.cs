@@ -2,11 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using ClientCommon;
-using ProudNetClient;
 using Newtonsoft.Json;
 
-using GAME;
 
 public partial class NSession : MonoBehaviour
 {

@@ -7,7 +7,6 @@ using UnityEngine;
 using System.Security.Cryptography;
 using UnityEngine.Networking;
 using Newtonsoft.Json;
-using DG.Tweening;
 using WebPacket;
 
 public partial class NSession : MonoBehaviour

@@ -3,9 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Shop;
-using Global;
-using Liv;
 using Newtonsoft.Json.Linq;
 
 public partial class NSession : MonoBehaviour

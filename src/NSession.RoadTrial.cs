@@ -2,10 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using ClientCommon;
-using ProudNetClient;
 using CodeStage.AntiCheat.ObscuredTypes;
-using NetLib;
 
 public partial class NSession : MonoBehaviour
 {

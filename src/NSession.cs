@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using FlatBuffers;
-using NetLoad;
 
 
 public partial class NSession : MonoBehaviour

@@ -5,7 +5,6 @@ using DigitalRuby.ThunderAndLightning;
 
 using HedgehogTeam.EasyTouch;
 
-using ClientCommon;
 
 public class NStageCrystalSlot : MonoBehaviour 
 {

@@ -1,10 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 
-using ClientCommon;
-using ClientEntity;
-using ClientCommon.Enum;
-using ClientCommon.Define.Character;
 
 using UnityEngine;
 

@@ -1,5 +1,3 @@
-using EnumDefine;
-using Global;
 using UnityEngine;
 
 /// <summary>

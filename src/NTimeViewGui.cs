@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using PD;
 
 /// <summary>
 /// 남은시간 표시용 GUI

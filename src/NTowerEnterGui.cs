@@ -1,5 +1,4 @@
 using UnityEngine;
-using GAME;
 
 /// <summary>
 /// Panel for one tower floor: shows its number, picks gate, portal and frame sprites by tower kind

@@ -1,4 +1,3 @@
-using TutorialLogicTest;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Protocol;
 
 /// <summary>
 /// Yes/no purchase prompt; only one is open at a time and its callbacks live in static fields

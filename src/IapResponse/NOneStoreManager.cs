@@ -4,7 +4,6 @@ using System.Text;
 using System.Xml.Serialization;
 using UnityEngine;
 using UnityEngine.UI;
-using DarkTonic.MasterAudio;
 
 namespace IapResponse
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using NConstantsCS;
+using static NConstantsCS;
 using WebPacket;
 
 namespace WebPacket
