@@ -161,7 +161,7 @@ public class NAbilityBase : MonoBehaviour
             updateValid = false;
         }
 
-        if (NGameManager.sm_GameManager != null && NGameManager.sm_GameManager.m_GameState >= NGameState.NGameState_GameSuccessBegin)
+        if (NGameManager.sm_GameManager != null && NGameManager.sm_GameManager.m_GameState >= NGameState.NGameState_GameClearWait)
         {
             updateValid = false;
         }
@@ -187,7 +187,7 @@ public class NAbilityBase : MonoBehaviour
         {
             // Dead units neither tick their buffs nor regenerate, but pending removals below are
             // still flushed.
-            if (m_Player.m_PlayerState == NPlayerState.NPlayerState_Live)
+            if (m_Player.m_PlayerState == NPlayerState.Enable)
             {
                 for (int i = 0; i < m_BuffInstList.Count; i++)
                 {
@@ -1025,8 +1025,8 @@ public class NAbilityBase : MonoBehaviour
             NBuffInstance buffInst = baseAbilityBase.BuffInstList[i];
             if (buffInst != null)
             {
-                if ((buffInst.BuffData.GetBuffType() >= NBuffType.Ring_first && buffInst.BuffData.GetBuffType() <= NBuffType.Ring_last) ||
-                    (buffInst.BuffData.GetBuffType() >= NBuffType.Necklace_first && buffInst.BuffData.GetBuffType() <= NBuffType.Necklace_last))
+                if ((buffInst.BuffData.GetBuffType() >= NBuffType.IR_StealAp && buffInst.BuffData.GetBuffType() <= NBuffType.IR_LifeWellBaseAtt) ||
+                    (buffInst.BuffData.GetBuffType() >= NBuffType.IN_RandImmunity && buffInst.BuffData.GetBuffType() <= NBuffType.IN_SkillEarthquake))
                 {
                     NBuffInstance findBuffInst = FindBuffInst(buffInst.BuffData, false);
                     if (findBuffInst != null)
@@ -1254,7 +1254,7 @@ public class NAbilityBase : MonoBehaviour
 
         if (m_Player != null)
         {
-            if (m_Player.m_PlayerState != NPlayerState.NPlayerState_Live)
+            if (m_Player.m_PlayerState != NPlayerState.Enable)
             {
                 // Dead units can still receive skills whose target buff is Revive.
                 if (skillData != null && skillData.m_TarBuffData != null &&

@@ -2886,9 +2886,9 @@ public class NAiBase : MonoBehaviour
         NSKillInstType skillType = m_Player.m_SkillInven.FindSkillSlot(skillData);
         // Active slots map to 0-based indices and the ultimate maps to 2. Anything else returns
         // -1.
-        if (skillType >= NSKillInstType.Skill_Active_0 && skillType < NSKillInstType.Skill_Active_Max)
+        if (skillType >= NSKillInstType.Skill_Active1 && skillType < NSKillInstType.Skill_Ultimate)
         {
-            slotType = (int)(skillType) - (int)(NSKillInstType.Skill_Active_0);
+            slotType = (int)(skillType) - (int)(NSKillInstType.Skill_Active1);
         }
         // 궁극기
         if (skillType == NSKillInstType.Skill_Ultimate)

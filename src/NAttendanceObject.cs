@@ -197,7 +197,7 @@ public class NAttendanceObject : MonoBehaviour
 						m_RewardItem.m_NameType  = NUpdateItemInfo.NamePrintType.NameOnly;		
 						break;
 					default:
-						m_RewardItem.m_NameType  = new_inst.IsCountItem() ? NUpdateItemInfo.NamePrintType.NameAndCount : NUpdateItemInfo.NamePrintType.NameOnly;					
+						m_RewardItem.m_NameType  = new_inst.IsCountItem() ? NUpdateItemInfo.NamePrintType.NameCount : NUpdateItemInfo.NamePrintType.NameOnly;					
 						break;
 					}
 					

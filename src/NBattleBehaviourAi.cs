@@ -286,7 +286,7 @@ public class NBattleBehaviourAi : NRealTurnAi
 					}
 					if (nPlayer != null)
 					{
-						if (nPlayer.m_PlayerState == NPlayerState.NPlayerState_Alive)
+						if (nPlayer.m_PlayerState == NPlayerState.Enable)
 						{
 							if (nPlayer.m_Ability.GetEnableState(NBuffType.None))
 							{
@@ -451,7 +451,7 @@ public class NBattleBehaviourAi : NRealTurnAi
 				{
 					continue;
 				}
-				if (nSkillInstance2.m_SkillData.m_SkillType != NSkillType.Player)
+				if (nSkillInstance2.m_SkillData.m_SkillType != NSkillType.Use)
 				{
 					continue;
 				}

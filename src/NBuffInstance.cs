@@ -2590,11 +2590,11 @@ public class NBuffInstance
                     if(m_BuffActivate)
                     {
                         // The projectile kind is checked as an enum range, so its declaration
-                        // order must keep Projectile_DoubleProj through Projectile_ContinuousProj
+                        // order must keep Projectile through ProjectileSpot
                         // contiguous.
                         if (m_Ability.m_Player.m_Ai.m_ActiveSkillData != null &&
-                            m_Ability.m_Player.m_Ai.m_ActiveSkillData.m_TargetingType >= NTargetingType.Projectile_DoubleProj &&
-                            m_Ability.m_Player.m_Ai.m_ActiveSkillData.m_TargetingType <= NTargetingType.Projectile_ContinuousProj)
+                            m_Ability.m_Player.m_Ai.m_ActiveSkillData.m_TargetingType >= NTargetingType.Projectile &&
+                            m_Ability.m_Player.m_Ai.m_ActiveSkillData.m_TargetingType <= NTargetingType.ProjectileSpot)
                         {
                             result += GetBuffValue();
                             // The penetrate bonus is used up on the first query made during a
@@ -3697,8 +3697,8 @@ public class NBuffInstance
             return;
         }
 
-        // Popups stop once the game state reaches TestPlay_Result or any later state in the enum.
-        if(NGameManager.sm_GameManager != null && NGameManager.sm_GameManager.m_GameState >= NGameState.TestPlay_Result )
+        // Popups stop once the game state reaches GameOverWait or any later state in the enum.
+        if(NGameManager.sm_GameManager != null && NGameManager.sm_GameManager.m_GameState >= NGameState.NGameState_GameOverWait )
         {
             return;
         }
@@ -3795,7 +3795,7 @@ public class NBuffInstance
             return;
         }
 
-        if( NGameManager.sm_GameManager != null && NGameManager.sm_GameManager.m_GameState >= NGameState.TestPlay_Result )
+        if( NGameManager.sm_GameManager != null && NGameManager.sm_GameManager.m_GameState >= NGameState.NGameState_GameOverWait )
         {
             return;
         }

@@ -245,9 +245,9 @@ public class NCardData
 	{
 		bool isGame = false;
 
-		// Game states ordered before Publish count as in-game, and Challenge and PvPFriend modes
+		// Game states ordered before GameOverWait count as in-game, and Challenge and PvPFriend modes
 		// count as in-game in any state.
-		if(NGameManager.sm_GameManager != null && (int) NGameManager.sm_GameManager.m_GameState < (int) NGameState.Publish)
+		if(NGameManager.sm_GameManager != null && (int) NGameManager.sm_GameManager.m_GameState < (int) NGameState.NGameState_GameOverWait)
 		{
 			isGame = true;
 		}

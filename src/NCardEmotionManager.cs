@@ -311,7 +311,7 @@ public class NCardEmotionManager : MonoBehaviour
 			return;
 		}
 
-		if (cardEmotion.m_Player.m_PlayerState != NPlayerState.NPlayerState_Alive)
+		if (cardEmotion.m_Player.m_PlayerState != NPlayerState.Enable)
 		{
 			return;
 		}
@@ -389,9 +389,9 @@ public class NCardEmotionManager : MonoBehaviour
 				
 				// 전투중일 경우
 				gameState = NGameManager.sm_GameManager.GetGameState();
-				// The icon shows only for states strictly between PlayerLastAttackProc and Ending,
+				// The icon shows only for states strictly between None and GameOverWait,
 				// and only while the scene shows the game GUI.
-				if (gameState > NGameState.NGameState_PlayerLastAttackProc && gameState < NGameState.NGameState_Ending)
+				if (gameState > NGameState.NGameState_None && gameState < NGameState.NGameState_GameOverWait)
 				{
 					playGameGui = true;
 				}

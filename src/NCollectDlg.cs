@@ -436,7 +436,7 @@ public class NCollectDlg : NGuiBase
 		// Crystal Dungeon always goes to the Epic view; other modes keep their difficulty, limited
 		// to Easy..Epic.
 		int next_level_of_diff = stage_data.m_GameMode == NGameMode.CrystalDungeon ? (int)NLevelOfDifficulty.Epic : Mathf.Clamp((int)stage_data.m_LevelOfDifficulty,(int)NLevelOfDifficulty.Easy,(int)NLevelOfDifficulty.Epic);
-		int next_advworld = (int)NAdvStageDepth.Main;
+		int next_advworld = (int)NAdvStageDepth.World1;
 		int next_chapter = (int)stage_data.m_Chapter;
 			
 		if(NSession.sm_Session.CurrentStage != NSceneStage.SceneStage_Aventure)

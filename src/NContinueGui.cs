@@ -347,7 +347,7 @@ public class NContinueGui : NGuiBase
             {
                 // 2. 덱 상태 체크
                 NTroopsNo eTroopNo = NCardTroopInven.sm_Instance.SelectedTroopsNo;
-                if (eTroopNo == NTroopsNo.TroopsNone)
+                if (eTroopNo == NTroopsNo.TroopsNo_None)
                 {
                     // 덱이 설정 되어 있지 않다면 디폴트 덱 설정  
                     eTroopNo = NTroopsNo.TroopsNo_1;

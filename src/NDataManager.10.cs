@@ -546,7 +546,7 @@ public partial class NDataManager : MonoBehaviour
     /// </summary>
     public NItemData FindItemDataByType(NItemType type)
     {
-        if (NItemType.Unknown == type) { return null; }
+        if (NItemType.None == type) { return null; }
         foreach (var itemData in m_ItemDataMap)
             if (itemData.Value.m_ItemType == type)
                 return itemData.Value;

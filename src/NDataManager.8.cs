@@ -103,7 +103,7 @@ public partial class NDataManager : MonoBehaviour
 									// Reset first so an unknown or NONE detail type leaves the
 									// step without detail data, and such a step is dropped below.
 									detailStep.m_DetailData = null;
-									if (detailType != NAchieveDetailType.NONE) {
+									if (detailType != NAchieveDetailType.None) {
 										detailStep.m_DetailData = FindAchieveDetailDataMap((int)detailType);
 									}
 									break;

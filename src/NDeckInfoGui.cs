@@ -316,7 +316,7 @@ public class NDeckInfoGui : NVitalGauge
 
             TroopType troopType = NSession.sm_Session.GetStageTroopType();
             NTroopsNo troopsNo = NCardTroopInven.sm_Instance.GetTroopsNo();
-            if (troopsNo == NTroopsNo.No_Use)
+            if (troopsNo == NTroopsNo.TroopsNo_None)
                 troopsNo = NTroopsNo.TroopsNo_1;//	no troop: use default troop_0
             
             for( int i=0; i<m_SkillLockList.Length; ++i )
@@ -372,9 +372,9 @@ public class NDeckInfoGui : NVitalGauge
         // FindSkillSprite returns null for it.
         int slotIdx = -1;       // 0 ~ ActiveSkillCount already mapped
         NSKillInstType skillInstType = FindSkillSlot(skillData);
-        if (skillInstType >= NSKillInstType.Skill_1 && skillInstType < NSKillInstType.Skill_Ultimate)
+        if (skillInstType >= NSKillInstType.Skill_Active1 && skillInstType < NSKillInstType.Skill_Ultimate)
         {
-            slotIdx = (int)skillInstType - (int)NSKillInstType.Skill_1;
+            slotIdx = (int)skillInstType - (int)NSKillInstType.Skill_Active1;
         }
         if (skillInstType == NSKillInstType.Skill_Ultimate)
         {
@@ -428,7 +428,7 @@ public class NDeckInfoGui : NVitalGauge
 
         if (skillData == null)
             return;
-        if (skillData.m_SkillType != NSkillType.ActiveSkill)
+        if (skillData.m_SkillType != NSkillType.Use)
         {
             // 패시브 스킬
             if (NGameManager.sm_GameManager != null)
@@ -532,7 +532,7 @@ public class NDeckInfoGui : NVitalGauge
                 {
                     // The first matching entry wins. A skill data object that is both an active
                     // skill and the ultimate reports as the active slot.
-                    return NSKillInstType.Skill_1 + i;
+                    return NSKillInstType.Skill_Active1 + i;
                 }
             }
         }
@@ -805,9 +805,9 @@ public class NDeckInfoGui : NVitalGauge
 	{
         int slotIdx = -1;       // 0 ~ ActiveSkillCount already mapped
         NSKillInstType skillInstType = FindSkillSlot(skillData);
-        if (skillInstType >= NSKillInstType.Skill_1 && skillInstType < NSKillInstType.Skill_Ultimate)
+        if (skillInstType >= NSKillInstType.Skill_Active1 && skillInstType < NSKillInstType.Skill_Ultimate)
         {
-            slotIdx = (int)skillInstType - (int)NSKillInstType.Skill_1;
+            slotIdx = (int)skillInstType - (int)NSKillInstType.Skill_Active1;
 		}
         if (skillInstType == NSKillInstType.Skill_Ultimate)
         {

@@ -238,10 +238,8 @@ public class NDeckManager : NCardManager
 					}
 				}
 			break;
-            // Guild, GameView and any unlisted mode do nothing here, and since processing was
+            // GameView and any unlisted mode do nothing here, and since processing was
             // already switched off, no further wipe-out checks follow.
-            case NGameMode.Guild:
-                break;
             case NGameMode.GameView:
                 break;
 			case NGameMode.None:

@@ -201,7 +201,7 @@ public class NEnemyManager : NCardManager
 
                         foreach (NPlayer player in collectEnemyPlayer)
                         {
-                            if (player != null && player.m_PlayerState == NPlayerState.LiveMode)
+                            if (player != null && player.m_PlayerState == NPlayerState.Enable)
                             {
                                 // Once the timer runs out, the enemies still alive are forced
                                 // dead, so the wave ends without leaving any of them standing.
@@ -441,7 +441,7 @@ public class NEnemyManager : NCardManager
 
                         foreach (NPlayer player in collectEnemyPlayer)
                         {
-                            if (player != null && player.m_PlayerState == NPlayerState.LiveMode)
+                            if (player != null && player.m_PlayerState == NPlayerState.Enable)
                             {
                                 player.m_Ability.Hp = 0;
                                 player.SetPlayerState(NPlayerState.Disable);
@@ -505,7 +505,7 @@ public class NEnemyManager : NCardManager
 
                         foreach (NPlayer player in collectEnemyPlayer)
                         {
-                            if (player != null && player.m_PlayerState == NPlayerState.LiveMode)
+                            if (player != null && player.m_PlayerState == NPlayerState.Enable)
                             {
                                 player.m_Ability.Hp = 0;
                                 player.SetPlayerState(NPlayerState.Disable);
@@ -1422,7 +1422,7 @@ public class NEnemyManager : NCardManager
 
         if (nPlayer != null)
         {
-            if (nPlayer.m_PlayerState != NPlayerState.LiveMode)
+            if (nPlayer.m_PlayerState != NPlayerState.Enable)
             {
                 ++m_DeckTotalKill;
 

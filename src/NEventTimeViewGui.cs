@@ -7,7 +7,7 @@ using System;
 /// </summary>
 public class NEventTimeViewGui : NTimeViewGui
 {
-    public NEventType m_EventType = NEventType.NONE;
+    public NEventType m_EventType = NEventType.None;
     private NetEventInfo m_EventInfo = null;
     //--------------------------------------------------------------
     protected override TimeSpan Remaind 
@@ -16,7 +16,7 @@ public class NEventTimeViewGui : NTimeViewGui
         { 
             // TimeSpan.MinValue marks "no time left"; both a missing event and a passed end time
             // return it.
-            if(m_EventType == NEventType.NONE || m_EventInfo == null)
+            if(m_EventType == NEventType.None || m_EventInfo == null)
             {
                  return TimeSpan.MinValue;
             }
@@ -109,7 +109,7 @@ public class NEventTimeViewGui : NTimeViewGui
     public override void SetTimeData()
     {
         // With no inventory or a NONE type, the previous event info is kept.
-        if(NEventInven.sm_Instance != null && m_EventType != NEventType.NONE)
+        if(NEventInven.sm_Instance != null && m_EventType != NEventType.None)
         {
             m_EventInfo = NEventInven.sm_Instance.GetEnableEvent(m_EventType);                        
         }

@@ -21,7 +21,7 @@ public class NEventWeekAttributeDayGui : MonoBehaviour
         // NONE shows "-" with the icon hidden, because the sprite name stays empty.
         string attrbuteText = "-";
         string spriteName = string.Empty;
-        if(attribute != NAttribute.NONE)
+        if(attribute != NAttribute.None)
         {
             string color = NUtil.Localize( string.Format("Color_Attribute_{0}",attribute.ToString()) );
             string label = NUtil.Localize( string.Format("Label_Attribute_{0}",attribute.ToString()) );

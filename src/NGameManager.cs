@@ -1921,7 +1921,7 @@ public class NGameManager : NManagerBase
         {
             // 스킬이 발동됨을 알림 ==> 플레이어 보여줌 ==> 맵핑할 플레이어필요함
             // 스킬은 nConstructInfo을 읽어서 그리도록한다
-            if (skillData.m_SkillType == NSkillType.Normal)
+            if (skillData.m_SkillType == NSkillType.Base)
             {
                 if (NSceneGameRootGui.sm_Instance != null && NSceneGameRootGui.sm_Instance.ShowGameGui)
                 {
@@ -2097,7 +2097,7 @@ public class NGameManager : NManagerBase
             for (int i = 0; i < NDeckManager.sm_Instance.m_PlayerList.Count; ++i)
             {
                 if (NDeckManager.sm_Instance.m_PlayerList[i] != null && NDeckManager.sm_Instance.m_PlayerList[i].m_Player != null &&
-                    NDeckManager.sm_Instance.m_PlayerList[i].m_Player.m_PlayerState == NPlayerState.NPlayerState_Enter &&
+                    NDeckManager.sm_Instance.m_PlayerList[i].m_Player.m_PlayerState == NPlayerState.Enable &&
                     !NDeckManager.sm_Instance.m_PlayerList[i].m_Player.m_Ai.IsRunning() &&
                     !NDeckManager.sm_Instance.m_PlayerList[i].m_Player.m_Ai.IsUltimateSkillSync() &&
                     !NDeckManager.sm_Instance.m_PlayerList[i].m_Player.m_Ai.IsActiveSkillSync() &&
@@ -2114,7 +2114,7 @@ public class NGameManager : NManagerBase
             for (int i = 0; i < NEnemyManager.sm_Instance.m_PlayerList.Count; ++i)
             {
                 if (NEnemyManager.sm_Instance.m_PlayerList[i] != null && NEnemyManager.sm_Instance.m_PlayerList[i].m_Player != null &&
-                    NEnemyManager.sm_Instance.m_PlayerList[i].m_Player.m_PlayerState == NPlayerState.NPlayerState_Enter &&
+                    NEnemyManager.sm_Instance.m_PlayerList[i].m_Player.m_PlayerState == NPlayerState.Enable &&
                     !NEnemyManager.sm_Instance.m_PlayerList[i].m_Player.m_Ai.IsRunning() &&
                     !NEnemyManager.sm_Instance.m_PlayerList[i].m_Player.m_Ai.IsUltimateSkillSync() &&
                     !NEnemyManager.sm_Instance.m_PlayerList[i].m_Player.m_Ai.IsActiveSkillSync() && 

@@ -18,7 +18,7 @@ public class NGuildInven : MonoBehaviour
     protected ulong m_GuildSeq = 0;
     protected string m_GuildName = string.Empty;
 
-    protected NGuildLastScreen m_GuildLastScreen = NGuildLastScreen.MainScreen;
+    protected NGuildLastScreen m_GuildLastScreen = NGuildLastScreen.None;
 
     private Dictionary<ulong, NGuildInstance> _GuildInsts = new Dictionary<ulong, NGuildInstance>();
 
@@ -3077,7 +3077,7 @@ public class NGuildInven : MonoBehaviour
         // Sums the gates from GateDoor up to, but not including, Castle. Each gate with HP left
         // adds its HP ratio times 0.25, and a gate at 0 HP adds nothing. For example, one gate at
         // half HP and the others destroyed gives 0.5 * 0.25 = 0.125.
-        for (NGuildGate i = NGuildGate.GateDoor; i < NGuildGate.Castle; i++)
+        for (NGuildGate i = NGuildGate.GateDoor; i < NGuildGate.GateDoorMax; i++)
         {
             Int64 gate_hp = ci.GetGateHP(i);
             if (gate_hp > 0)

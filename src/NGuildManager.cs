@@ -22,7 +22,7 @@ public class NGuildManager : NManagerBase
 		// The top menu has to be picked before base.Start, which presumably applies m_TopMenu.
 		bool existGuild = NGuildInven.sm_Instance != null && NGuildInven.sm_Instance.ExistGuild;
 		// 길드 상단 메뉴 보임
-		m_TopMenu = existGuild ? NTopMenu.Top_Menu_Group_Guild_Battle : NTopMenu.Top_Menu_Group_Guild_No_InGuild;
+		m_TopMenu = existGuild ? NTopMenu.TopMenu_GuildGold_GF_G_R__C : NTopMenu.TopMenu_GF_G_R_D__C;
 		
 		base.Start();
 

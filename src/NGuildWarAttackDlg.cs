@@ -409,7 +409,7 @@ public class NGuildWarAttackDlg : NGuiBase
     {
         NFormationType campType = NCardTroopInven.sm_Instance.GetCampFormation(TroopType.Troop_GuildWar);
         // An unset formation is shown as FormationType_32.
-        if (campType == NFormationType.NONE)
+        if (campType == NFormationType.FormationType_None)
         {
             campType = NFormationType.FormationType_32;
         }

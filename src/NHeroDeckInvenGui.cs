@@ -1101,7 +1101,7 @@ public class NHeroDeckInvenGui : NAddScrollViewItem
 
 	public void SetExceptCardClass(NCardClass cc)
 	{
-		if (m_ExceptCardClass.Contains(cc) || cc == NCardClass.CC_None)
+		if (m_ExceptCardClass.Contains(cc) || cc == NCardClass.None)
 			return;
 
 		m_ExceptCardClass.Add(cc);

@@ -146,7 +146,7 @@ public	class		NPackageAdvantureGui : MonoBehaviour
         if (productData == null)
             return;
 
-        if (productData.m_SellingState == NSellingState.Off)
+        if (productData.m_SellingState == NSellingState.None)
             return;
 
         if (productData.m_ProductIndex != m_Index)

@@ -55,7 +55,7 @@ public class NPackageRubyGui : MonoBehaviour
 				if( productData == null )
 					continue;
 
-				if(productData.m_SellingState == NSellingState.Closed)
+				if(productData.m_SellingState == NSellingState.SoldOut)
 					continue;
 
 				if( productData.m_ProductIndex != m_Index )

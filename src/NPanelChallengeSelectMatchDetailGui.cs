@@ -87,7 +87,7 @@ public class NPanelChallengeSelectMatchDetailGui : NGuiBase
 
         // With no formation set, FormationType_32 is used for the name and the deck layout.
         NFormationType camp = NCardTroopInven.sm_Instance.GetCampFormation(TroopType.Troop_Pvp, NTroopsNo.TroopsNo_1);
-        if (camp == NFormationType.None)
+        if (camp == NFormationType.FormationType_None)
         {
             camp = NFormationType.FormationType_32;
         }
@@ -220,7 +220,7 @@ public class NPanelChallengeSelectMatchDetailGui : NGuiBase
         }
 
         NFormationType camp = qual.fmt;
-        if (camp == NFormationType.None)
+        if (camp == NFormationType.FormationType_None)
         {
             camp = NFormationType.FormationType_32;
         }

@@ -55,7 +55,7 @@ public class NPanelChallengeSelectMatchGui : NGuiBase
 	public void UpdateTroop()
 	{
 		NFormationType camp = NCardTroopInven.sm_Instance.GetCampFormation(TroopType.Troop_Pvp, NTroopsNo.TroopsNo_1);
-		if(camp == NFormationType.None)
+		if(camp == NFormationType.FormationType_None)
 		{
 			camp = NFormationType.FormationType_32;
 		}

@@ -189,14 +189,14 @@ public class NPanelGuildGateManagementDlg : NGuiBase
 			// A gate with no camp type set falls back to FormationType_32, so a formation is
 			// always shown.
 			curFormationType = castleInst.GetDeckCampType((NGuildGate)NConfigManager.LastGuildGate);
-			if (curFormationType == NFormationType.FormationType_Non)
+			if (curFormationType == NFormationType.FormationType_None)
 				curFormationType = NFormationType.FormationType_32;
 
 			ShowFormation(curFormationType);
 
 			// After the fallback the type is never FormationType_Non, so the level is always read
 			// whenever castleInst exists.
-			if (curFormationType != NFormationType.FormationType_Non)
+			if (curFormationType != NFormationType.FormationType_None)
 			{
 				curFormationLevel = castleInst.GetDeckCampLevel(curFormationType);
 			}
@@ -529,7 +529,7 @@ public class NPanelGuildGateManagementDlg : NGuiBase
 	public void OnClick_OpenCampSelectDlg()
 	{
 		// 진영 편집 가능한 상태인가.
-		if (NGuildInven.sm_Instance != null && NGuildInven.sm_Instance.WarState >= NGuildWarState.Moblization)
+		if (NGuildInven.sm_Instance != null && NGuildInven.sm_Instance.WarState >= NGuildWarState.Ready)
 		{
 			NOkMessageBox.OpenMessageBox(NUtil.Localize("Label_Common_Notify"), NUtil.Localize("CantDeckEditGuildInWar"));
 			return;

@@ -140,7 +140,7 @@ public class NPanelItemUnEquipPopup : NGuiBase
     {
       // The owned ticket count is read fresh on each refresh and starts from 0 when the inventory
       // is not available.
-      int useMaterialCount = NItemInven.sm_Instance.GetNetUseMaterialsCount(blsDevilItem ? NItemType.DevilUnEquip : NItemType.ItemUnEquip);
+      int useMaterialCount = NItemInven.sm_Instance.GetNetUseMaterialsCount(blsDevilItem ? NItemType.ContractCancleFree : NItemType.UnEquipFree);
       m_MyTicketCount = useMaterialCount;
     }
     if(m_lbTicketCount != null)

@@ -38,7 +38,7 @@ public class NPolicyData
 	/// </summary>
 	public bool IsLock(NPolicyLockContent content, RuntimePlatform platform)
 	{
-		var target = platform == RuntimePlatform.IPhonePlayer ? NPlatform.iOS : NPlatform.And;
+		var target = platform == RuntimePlatform.IPhonePlayer ? NPlatform.IOS : NPlatform.Android;
 		// Null rows are skipped; one matching row is enough to lock the content.
 		return null != m_LockContent.Find(s => s != null && s.platform == target && s.content == content);
 	}

@@ -283,7 +283,7 @@ public class NRealTurnAi : NAiBase
                     }
 
                     if (skillData != null
-                        && skillData.m_SkillType == NSkillType.Active
+                        && skillData.m_SkillType == NSkillType.Use
                         && m_Player != null && m_Player.m_Ability != null)
                     {
                         // After an active skill the timer is set to the full attack interval, so
@@ -1418,7 +1418,7 @@ public class NRealTurnAi : NAiBase
                     for (int i = 0; i < m_TargetList.Count; i++)
                     {
                         if ((m_TargetList[i] != null) &&
-                            (m_TargetList[i].m_PlayerState == NPlayerState.PlayerState_Alive))
+                            (m_TargetList[i].m_PlayerState == NPlayerState.Enable))
                         {
                             bAlive = true;
                             break;

@@ -62,7 +62,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance
                         {
                             for (int LIPlayerList = 0; LIPlayerList < tvSearchCardManager.m_PlayerList.Count; ++LIPlayerList)
                             {
-                                if (tvSearchCardManager.m_PlayerList[LIPlayerList] == null || tvSearchCardManager.m_PlayerList[LIPlayerList].m_Player == null || tvSearchCardManager.m_PlayerList[LIPlayerList].m_Player.m_PlayerState != NPlayerState.Normal)
+                                if (tvSearchCardManager.m_PlayerList[LIPlayerList] == null || tvSearchCardManager.m_PlayerList[LIPlayerList].m_Player == null || tvSearchCardManager.m_PlayerList[LIPlayerList].m_Player.m_PlayerState != NPlayerState.Enable)
                                     continue;
 
                                 NPlayer tvPrevPlayer = null;
@@ -366,7 +366,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance
                 {
                     if (m_BuffActivate == false)
                     {
-                        if (m_TargetPlayer == null || m_TargetPlayer.m_PlayerState != NPlayerState.Normal)
+                        if (m_TargetPlayer == null || m_TargetPlayer.m_PlayerState != NPlayerState.Enable)
                         {
                             m_ForceDelete = true;
                         }
@@ -544,7 +544,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance
                                 {
                                     // The link buff goes only to normal-state foes that are
                                     // targeting the owner and accept the debuff.
-                                    if (tvSearchResult[i] == null || tvSearchResult[i].m_PlayerState != NPlayerState.Normal)
+                                    if (tvSearchResult[i] == null || tvSearchResult[i].m_PlayerState != NPlayerState.Enable)
                                         continue;
 
                                     if (tvSearchResult[i].m_Ability.GetDeBuffEnableState(m_CastPlayer, false, tvLinkBuff, m_BySkillInst))
@@ -794,7 +794,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance
                 {
                     // If the caster is gone or not in the normal state, the buff is removed and no
                     // further pull is applied this frame.
-                    if (m_CastPlayer == null || m_CastPlayer.m_PlayerState != NPlayerState.Normal)
+                    if (m_CastPlayer == null || m_CastPlayer.m_PlayerState != NPlayerState.Enable)
                     {
                         m_ForceDelete = true;
                         m_BuffPhase = 2;
@@ -827,7 +827,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance
                 }
             case NBuffType.MentalExtracting: // 정신력 추출
                 {
-                    if (m_BuffActivate && m_TargetPlayer != null && m_TargetPlayer.m_PlayerState != NPlayerState.Normal)
+                    if (m_BuffActivate && m_TargetPlayer != null && m_TargetPlayer.m_PlayerState != NPlayerState.Enable)
                     {
                         // The owner is set to 0 Hp and disabled as soon as the linked target
                         // leaves the normal state.
@@ -840,7 +840,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance
                 {
                     // The buff is removed when its spawn is gone or the target is no longer
                     // normal.
-                    if (m_InitSpawn == null || (m_TargetPlayer != null && m_TargetPlayer.m_PlayerState != NPlayerState.Normal))
+                    if (m_InitSpawn == null || (m_TargetPlayer != null && m_TargetPlayer.m_PlayerState != NPlayerState.Enable))
                     {
                         m_ForceDelete = true;
                     }
@@ -1675,7 +1675,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance
                 {
                     if (m_BuffActivate && m_BuffPhase == 2)
                     {
-                        if (BySkillData == null || m_TargetPlayer == null || m_TargetPlayer.m_PlayerState != NPlayerState.Normal)
+                        if (BySkillData == null || m_TargetPlayer == null || m_TargetPlayer.m_PlayerState != NPlayerState.Enable)
                         {
                             m_ForceDelete = true;
                             m_Ability.m_Player.m_Ai.AniState_Skill(0);
@@ -1716,7 +1716,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance
             {
                 // Aborting sets phase 99 so the phase-2 block below is skipped in the same frame.
                 // That block dereferences the caster and target this check just found missing.
-                if (BySkillData == null || m_CastPlayer == null || m_TargetPlayer == null || m_TargetPlayer.m_PlayerState != NPlayerState.Normal)
+                if (BySkillData == null || m_CastPlayer == null || m_TargetPlayer == null || m_TargetPlayer.m_PlayerState != NPlayerState.Enable)
                 {
                     m_BuffPhase = 99;
                     m_ForceDelete = true;
@@ -1776,7 +1776,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance
             {
                     if (m_BuffPhase == 2)
                     {
-                        if (m_TargetPlayer == null || m_CastPlayer == null || m_TargetPlayer.m_PlayerState != NPlayerState.Normal)
+                        if (m_TargetPlayer == null || m_CastPlayer == null || m_TargetPlayer.m_PlayerState != NPlayerState.Enable)
                         {
                             m_ForceDelete = true;
                             m_Ability.m_Player.m_Ai.AniState_Skill(0);
@@ -1844,7 +1844,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance
             {
                     if (m_BuffPhase == 2)
                     {
-                        if(m_TargetPlayer == null || m_TargetPlayer.m_PlayerState != NPlayerState.Normal)
+                        if(m_TargetPlayer == null || m_TargetPlayer.m_PlayerState != NPlayerState.Enable)
                         {
                             m_ForceDelete = true;
                         }
@@ -2120,7 +2120,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance
                 {
                     // As with the kick and convict markers, setting phase 99 keeps the phase-1
                     // pull below from running after the caster is lost.
-                    if (m_CastPlayer == null || m_CastPlayer.m_PlayerState != NPlayerState.Normal)
+                    if (m_CastPlayer == null || m_CastPlayer.m_PlayerState != NPlayerState.Enable)
                     {
                         m_ForceDelete = true;
                         m_BuffPhase = 99;
@@ -2642,7 +2642,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance
                         float tvMaxHp = m_Ability.GetTotalLifeMax(null);
                         // Revival requires Hp at or below the condition percent, the normal state
                         // and a ready skill. It then casts the skill and adds an active copy.
-                        if (tvMaxHp > 0 && tvHp / tvMaxHp <= GetBuffCondition() * 0.01f && m_Ability.m_Player.m_PlayerState == NPlayerState.Normal && m_Ability.m_Player.m_Ai.SkillPermission(m_BySkillInst.m_SkillData) == NSkillPermission.SkillPermission_Success)
+                        if (tvMaxHp > 0 && tvHp / tvMaxHp <= GetBuffCondition() * 0.01f && m_Ability.m_Player.m_PlayerState == NPlayerState.Enable && m_Ability.m_Player.m_Ai.SkillPermission(m_BySkillInst.m_SkillData) == NSkillPermission.SkillPermission_Success)
                         {
                             if (m_BuffData.m_BuffTypeData.m_BuffType == NBuffType.Devil_Regeneration)
                             {

@@ -60,7 +60,7 @@ public class NRtHeroManager : NHeroManager
 
     private void ShowCampType(NFormationType campType)
     {
-        if (campType == NFormationType.NONE)
+        if (campType == NFormationType.FormationType_None)
         {
             foreach (GameObject campObj in m_CampTypeList)
             {
@@ -244,7 +244,7 @@ public class NRtHeroManager : NHeroManager
         if (deckList == null) yield break;
 
         // With no stored formation, FormationType_32 is used so the deck still gets placed.
-        if (formationType == NFormationType.NONE)
+        if (formationType == NFormationType.FormationType_None)
             formationType = NFormationType.FormationType_32;
 
         ShowCampType(formationType);

@@ -648,7 +648,7 @@ public class NSceneAdventureRootGui : NSceneRootGuiBase
 								NAdventureManager.sm_Instance.StartCoroutine (NAdventureManager.sm_Instance.OpenStartAdventureGameCo (0.6f, selectedChapter, targetSlotIndex) );
 							} else {
 								NStageData stageData = NDataManager.sm_Instance.FindStageData (selectedStageIndex);
-								NAdventureManager.sm_Instance.StartCoroutine (NAdventureManager.sm_Instance.OpenCrystalDungeonCo (0.6f, selectedChapter, (int)(stageData != null ? stageData.m_LevelOfDifficulty : NLevelOfDifficulty.Invalid) ) );
+								NAdventureManager.sm_Instance.StartCoroutine (NAdventureManager.sm_Instance.OpenCrystalDungeonCo (0.6f, selectedChapter, (int)(stageData != null ? stageData.m_LevelOfDifficulty : NLevelOfDifficulty.Max) ) );
 							}
 						}
 					}

@@ -74,7 +74,7 @@ public class NSceneFriendRootGui : NSceneRootGuiBase
 
 		// Selections reset only when heading into the lobby. Any other scene change keeps them, so
 		// coming back reopens the same tab and user.
-		if(NSession.sm_Session != null && NSession.sm_Session.ToSceneStage == NSceneStage.SceneStage_Lobby && NSession.sm_Session.SessionAction == NSessionAction.SessionAction_In) {
+		if(NSession.sm_Session != null && NSession.sm_Session.ToSceneStage == NSceneStage.SceneStage_Lobby && NSession.sm_Session.SessionAction == NSessionAction.SessionAction_None) {
 			m_SelectMenuIndex = 0;
 			m_SelectReqIndex = 0;
 			m_SelectUserSeq = 0;

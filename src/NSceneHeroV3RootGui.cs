@@ -1040,7 +1040,7 @@ public class NSceneHeroV3RootGui : NSceneHeroRootGui
 
         // A troop with no formation is shown as FormationType_32, and a camp level of 0 or less is
         // shown as 1.
-        if (campType == NFormationType.FormationType_NONE)
+        if (campType == NFormationType.FormationType_None)
             campType = NFormationType.FormationType_32;
 
         int level = NUserInstance.sm_Instance.GetCampTypeLevel(campType);

@@ -8,7 +8,7 @@ public class NSceneItemBookRootGui : NSceneRootGuiBase
     public static NSceneItemBookRootGui sm_Instance;
 
     public UIToggle[] m_tgCategory;
-    [HideInInspectorAttribute]
+    [HideInInspector]
     protected bool m_bGuiUpdate;
 
     public NItemBookListGui m_ListGui;

@@ -367,7 +367,7 @@ public class NScreenFadeGui : MonoBehaviour
 									AssetLoader.LoadLevel( m_ScenePath, additive, async );
 							}
 						}
-						else if( NSession.sm_Session.ToSceneStage != NSceneStage.SceneStage_MainSea)
+						else if( NSession.sm_Session.ToSceneStage != NSceneStage.SceneStage_None)
 							NManagerBase.ChangeStage(NSession.sm_Session.ToSceneStage);
 						else
 						{

@@ -124,11 +124,11 @@ public partial class NSession : MonoBehaviour
 			NBroadcastChatWay broadcastType = NBroadcastChatWay.None;
 			if (NShopInven.sm_Instance.m_TryShopCards.Count > 0)
 			{
-				broadcastType = NShopInven.sm_Instance.m_TryShopCards.Count == 1 ? NBroadcastChatWay.Get1Card : NBroadcastChatWay.Get11Card;
+				broadcastType = NShopInven.sm_Instance.m_TryShopCards.Count == 1 ? NBroadcastChatWay.Shop : NBroadcastChatWay.ShopTen;
 			}
 			else if (NShopInven.sm_Instance.m_TryShopItems.Count > 0)
 			{
-				broadcastType = NShopInven.sm_Instance.m_TryShopItems.Count == 1 ? NBroadcastChatWay.Get1Card : NBroadcastChatWay.Get11Card;
+				broadcastType = NShopInven.sm_Instance.m_TryShopItems.Count == 1 ? NBroadcastChatWay.Shop : NBroadcastChatWay.ShopTen;
 			}
 			NChatManager.Broadcast_Chat(broadcastType, packages.ToArray());
 		}

@@ -29,9 +29,9 @@ public partial class NSession : MonoBehaviour
                 break;
             case WebResultCode.ERROR_SESSION_KEY_FAIL:
 
-                // Past the entry stage the player is sent back to the logo scene to log in again.
-                // At or before entry, the message box closes the application instead.
-                if (m_SceneStage > NSceneStage.SceneStage_Entry)                
+                // Past the title stage the player is sent back to the logo scene to log in again.
+                // At or before the title, the message box closes the application instead.
+                if (m_SceneStage > NSceneStage.SceneStage_Title)                
                     NOkMessageBox.OpenMessageBox(NUtil.Localize("Label_Common_Notify"), NUtil.Localize("ERROR_SESSION_KEY_FAIL"), this, "GoToLogo");                
                 else
                 {
@@ -43,7 +43,7 @@ public partial class NSession : MonoBehaviour
                 break;
             case WebResultCode.ERROR_SESSION_KEY_FAIL2:
 
-                if (m_SceneStage > NSceneStage.SceneStage_Entry)
+                if (m_SceneStage > NSceneStage.SceneStage_Title)
                     NOkMessageBox.OpenMessageBox(NUtil.Localize("Label_Common_Notify"), NUtil.Localize("ERROR_SESSION_KEY_FAIL2"), this, "GoToLogo");
                 else
                 {

@@ -29,7 +29,7 @@ public partial class NSession : MonoBehaviour
 
 	protected string				m_SelectCardGuid = string.Empty;
 
-	public Publisher m_publisher = Publisher.Ios;
+	public Publisher m_publisher = Publisher.Torvotia;
 	public bool		debug_packet_box = false;
 	bool			m_bSessionKeyExpire;
 

@@ -884,7 +884,7 @@ public class NShopPackageInven : MonoBehaviour
 				if (data == null)
 					continue;
 				// Products only announced for sale are skipped on both pages.
-				if (data.m_SellingState == NSellingState.NoticeForSale)
+				if (data.m_SellingState == NSellingState.Ready)
 					continue;
 
 				NAchieveType achieve_type = sm_Instance.GetArchiveTypeFromProduct(data);
@@ -904,7 +904,7 @@ public class NShopPackageInven : MonoBehaviour
 			{
 				if (data == null)
 					continue;
-				if (data.m_SellingState == NSellingState.NoticeForSale)
+				if (data.m_SellingState == NSellingState.Ready)
 					continue;
 
 				NAttendanceData.NAttendanceType attend_type = NAttendanceData.NAttendanceType.Default;

@@ -104,7 +104,7 @@ public class NStartAdventureGameDlg : NGuiBase {
 		if(index < m_TogglesDeckSelect.Length && m_TogglesDeckSelect[index] != null && m_TogglesDeckSelect[index].value)
 		{
 			NTroopsNo troopIdxs = (NTroopsNo)TroopNo;
-            if (troopIdxs == NTroopsNo.None)
+            if (troopIdxs == NTroopsNo.TroopsNo_None)
                 troopIdxs = NTroopsNo.TroopsNo_1;
             // Only troops 1 to 3 can be chosen; a higher number is logged and ignored.
             if (troopIdxs > NTroopsNo.TroopsNo_3)
@@ -291,7 +291,7 @@ public class NStartAdventureGameDlg : NGuiBase {
     {
         //진영 변경
         NFormationType newTroopCamp = NCardTroopInven.sm_Instance.GetCampFormation(TroopType.Troop_Base, m_SelectTroop);
-		if( newTroopCamp == NFormationType.FormationType_0)
+		if( newTroopCamp == NFormationType.FormationType_None)
 			newTroopCamp = NFormationType.FormationType_32;
 		
 		int campLv = NUserInstance.sm_Instance.GetCampTypeLevel(newTroopCamp);

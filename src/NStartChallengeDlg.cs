@@ -55,7 +55,7 @@ public class NStartChallengeDlg : NGuiBase
 		// Formations 11 to 42 map to camp slot (int)formation - 1, clamped to 0..3. Anything
 		// outside that range uses slot 0.
 		int nCampSlot = 0; // CampTypeLevel은 FormationType과 관련 있으므로 여기서 구하자!
-		if (formation >= NFormationType.FormationType_11 && formation <= NFormationType.FormationType_42)
+		if (formation >= NFormationType.FormationType_32 && formation <= NFormationType.FormationType_14)
 		{
 			nCampSlot = Mathf.Clamp((int)formation - 1, 0, 3);
 		}
@@ -147,7 +147,7 @@ public class NStartChallengeDlg : NGuiBase
 
 		// A change is sent only for a different formation within 11 to 42. The coroutine runs on
 		// the session object, so it outlives this dialog.
-		if (targetFormation != troopFormation &&  targetFormation >= NFormationType.FormationType_11 && targetFormation <= NFormationType.FormationType_42)
+		if (targetFormation != troopFormation &&  targetFormation >= NFormationType.FormationType_32 && targetFormation <= NFormationType.FormationType_14)
 		{
 			if (NSession.sm_Session != null)
 			{

@@ -820,7 +820,7 @@ public class NTacticalSystemGui : MonoBehaviour
 				this.SetTacticalMode(NTacticalSystemGui.NTacticalMode.Select_None);
 				return;
 			}
-			if (this.m_SelectedPlayer.m_PlayerState != NPlayerState.NPlayerState_Battle)
+			if (this.m_SelectedPlayer.m_PlayerState != NPlayerState.Enable)
 			{
 				this.SetTacticalMode(NTacticalSystemGui.NTacticalMode.Select_None);
 				return;

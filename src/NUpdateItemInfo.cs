@@ -354,7 +354,7 @@ public class NUpdateItemInfo : MonoBehaviour
             m_TxSellPrice.text = NUtil.GetMoneyString(NEncoder.Int32ToStr(sellPrice));
         }
 
-        if (m_spJobIcon && mItemData.m_JobType != NJobType.Common)
+        if (m_spJobIcon && mItemData.m_JobType != NJobType.None)
         {
             m_spJobIcon.gameObject.SetActive(true);
             m_spJobIcon.spriteName = string.Format("{0}Small", mItemData.m_JobType);
@@ -1500,10 +1500,10 @@ public class NUpdateItemInfo : MonoBehaviour
         if (mItemData == null)
             return;
 
-        // This relies on the NItemType values between NorCardLottery and PeriodWorldLottery being
+        // This relies on the NItemType values between NorCardLottery and PeriodItemLottery being
         // contiguous. Reordering the enum changes which types are skipped.
         if (mItemData.m_ItemType >= NItemType.NorCardLottery &&
-            mItemData.m_ItemType <= NItemType.PeriodWorldLottery)
+            mItemData.m_ItemType <= NItemType.PeriodItemLottery)
             return;
 
         if (NAdventureDropItemDlgGui.sm_Instance != null ||

@@ -1152,15 +1152,15 @@ public class NUserInstance : UnityEngine.MonoBehaviour {
         if (NDataManager.sm_Instance != null) {
             lastStageIndex = NDataManager.sm_Instance.GetLastStageIndex(advStageDepth, levelOfDifficulty);
         }
-        // World values below 4 are checked against adventure depth. Values from AdventureDiff_1 up
-        // to StoryDiff_1 are checked against story depth. Any other value counts as not cleared.
+        // World values below 4 are checked against adventure depth. Values from WorldStory1 up
+        // to WorldStoryMax are checked against story depth. Any other value counts as not cleared.
         if ((int)advStageDepth < 4)
         {
             if (lastStageIndex > 0 && GetStageDepth(NStageDepth.Adventure) >= lastStageIndex)
             {
                 return true;
             }
-        } else if( (int)advStageDepth >= (int)NAdvStageDepth.AdventureDiff_1 && (int)advStageDepth < (int)NAdvStageDepth.StoryDiff_1 ){
+        } else if( (int)advStageDepth >= (int)NAdvStageDepth.WorldStory1 && (int)advStageDepth < (int)NAdvStageDepth.WorldStoryMax ){
             if (lastStageIndex > 0 && GetStageDepth(NStageDepth.Story) >= lastStageIndex)
             {
                 return true;
@@ -1199,7 +1199,7 @@ public class NUserInstance : UnityEngine.MonoBehaviour {
             if(lastStageIndex <= GetStageDepth(NStageDepth.Adventure)) {
                 return true;
             }
-        } else if( (int)world >= (int)NAdvStageDepth.AdventureDiff_1 && (int)world < (int)NAdvStageDepth.StoryDiff_1 ){
+        } else if( (int)world >= (int)NAdvStageDepth.WorldStory1 && (int)world < (int)NAdvStageDepth.WorldStoryMax ){
             if(lastStageIndex <= GetStageDepth(NStageDepth.Story)) {
                 return true;
             }
@@ -2130,9 +2130,9 @@ public class NUserInstance : UnityEngine.MonoBehaviour {
         if(IsTutorialClear(9005) == false) {
             NItemInstance item = null;
             if(NItemInven.sm_Instance != null) {
-                // The upper bound is exclusive, so the type equal to CermacharSkillGold is not
+                // The upper bound is exclusive, so the type equal to MatSkillSuper is not
                 // searched.
-                for(int i = (int)NItemType.CermacharSkillBlue;i < (int)NItemType.CermacharSkillGold;i++) {
+                for(int i = (int)NItemType.MatSkillWater;i < (int)NItemType.MatSkillSuper;i++) {
                     item = NItemInven.sm_Instance.FindItemInstByType((NItemType)i);
                     if(item != null) { break; }
                 }
@@ -2575,7 +2575,7 @@ public class NUserInstance : UnityEngine.MonoBehaviour {
                             NTutorialManagerGui.PlayTutorial(20, 1);
                         }
                         else if(Stage == NSceneStage.SceneStage_Game) {
-                            if(NGameManager.sm_GameManager != null && (int)NGameManager.sm_GameManager.m_GameState >= (int)NGameState.NGameState_Defeat) {
+                            if(NGameManager.sm_GameManager != null && (int)NGameManager.sm_GameManager.m_GameState >= (int)NGameState.NGameState_GameOverWait) {
                                 NTutorialManagerGui.PlayTutorial(20, 1);
                             }
                         }
@@ -2597,7 +2597,7 @@ public class NUserInstance : UnityEngine.MonoBehaviour {
                             NTutorialManagerGui.PlayTutorial(25, 1);
                         }
                         else if(Stage == NSceneStage.SceneStage_Game) {
-                            if(NGameManager.sm_GameManager != null && (int)NGameManager.sm_GameManager.m_GameState >= (int)NGameState.NGameState_Defeat) {
+                            if(NGameManager.sm_GameManager != null && (int)NGameManager.sm_GameManager.m_GameState >= (int)NGameState.NGameState_GameOverWait) {
                                 NTutorialManagerGui.PlayTutorial(25, 1);
                             }
                         }
@@ -2632,7 +2632,7 @@ public class NUserInstance : UnityEngine.MonoBehaviour {
                             NTutorialManagerGui.PlayTutorial(37, 1);
                         }
                         else if(Stage == NSceneStage.SceneStage_Game) {
-                            if(NGameManager.sm_GameManager != null && (int)NGameManager.sm_GameManager.m_GameState >= (int)NGameState.NGameState_Defeat) {
+                            if(NGameManager.sm_GameManager != null && (int)NGameManager.sm_GameManager.m_GameState >= (int)NGameState.NGameState_GameOverWait) {
                                 NTutorialManagerGui.PlayTutorial(37, 1);
                             }
                         }
@@ -2652,7 +2652,7 @@ public class NUserInstance : UnityEngine.MonoBehaviour {
                             NTutorialManagerGui.PlayTutorial(40, 3);
                         }
                         else if(Stage == NSceneStage.SceneStage_Game) {
-                            if(NGameManager.sm_GameManager != null && (int)NGameManager.sm_GameManager.m_GameState >= (int)NGameState.NGameState_Defeat) {
+                            if(NGameManager.sm_GameManager != null && (int)NGameManager.sm_GameManager.m_GameState >= (int)NGameState.NGameState_GameOverWait) {
                                 NTutorialManagerGui.PlayTutorial(40, 1);
                             }
                         }
@@ -2675,7 +2675,7 @@ public class NUserInstance : UnityEngine.MonoBehaviour {
                             }
                         }
                         else if(Stage == NSceneStage.SceneStage_Game) {
-                            if(NGameManager.sm_GameManager != null && (int)NGameManager.sm_GameManager.m_GameState >= (int)NGameState.NGameState_Defeat) {
+                            if(NGameManager.sm_GameManager != null && (int)NGameManager.sm_GameManager.m_GameState >= (int)NGameState.NGameState_GameOverWait) {
                                 NTutorialManagerGui.PlayTutorial(43, 3);
                             }
                         }

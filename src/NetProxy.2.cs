@@ -210,7 +210,7 @@ public abstract class NetProxy<TSend, TRecv> : CoSendOperation, IWebPacket
         // below, so an invalid cookie can raise two pop-ups.
         WebResultCode code = WebResultCodeHandler.Execute(RecvPacket.ret_code);
 
-        if (code == WebResultCode.ERROR_SUCCESS)
+        if (code == WebResultCode.OK)
         {
             return true;
         }
@@ -219,7 +219,7 @@ public abstract class NetProxy<TSend, TRecv> : CoSendOperation, IWebPacket
         if (code == WebResultCode.ERROR_INVAILD_COOKIE)
             NOkMessageBox.OpenMessageBox(NUtil.Localize("Label_Common_Notify"), NUtil.Localize("Message_Server_SyncErr"), NApplication.sm_Instance, "SendRequestSeed");
 
-        if (code != WebResultCode.ERROR_SUCCESS)
+        if (code != WebResultCode.OK)
         {
             return false;
         }

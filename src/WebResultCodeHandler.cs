@@ -27,7 +27,7 @@ public static class WebResultCodeHandler
         {
             _lookupTable[resultCode]();
         }
-        else if ( resultCode != WebResultCode.ERROR_SUCCESS )
+        else if ( resultCode != WebResultCode.OK )
         {
             NPopupNoTouchBox.ClosePopupNoTouchBox();
 

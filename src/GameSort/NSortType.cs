@@ -242,9 +242,9 @@ namespace GameSort
                 break;
 
             case FilterType.Etc :
-                // Walks every value from None up to Num, excluding Num. None is included, and
+                // Walks every value from None up to Max, excluding Max. None is included, and
                 // every type not mapped by another filter lands in Etc.
-                for(NItemType eIndex = NItemType.None;eIndex < NItemType.Num;++eIndex)
+                for(NItemType eIndex = NItemType.None;eIndex < NItemType.Max;++eIndex)
                 {
                     if(eIndex == NItemType.Weapon ||
                        eIndex == NItemType.MaterialEnhance ||

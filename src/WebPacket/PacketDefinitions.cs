@@ -320,7 +320,7 @@ namespace WebPacket
 
         public class Response : ResponsePacketHeader
         {
-            public NFormationType fmt = NFormationType.Defaults;
+            public NFormationType fmt = NFormationType.FormationType_None;
             public byte fmt_lv = 0;
             public uint rivalUserSkill = 0;
             public uint user_special_skill = 0;
@@ -693,7 +693,7 @@ namespace WebPacket
         {
 			public NCollect collectType;
 			public uint  collectionSeq = 0;
-			public NTroopsNo troopNum = NTroopsNo.NoDeck;
+			public NTroopsNo troopNum = NTroopsNo.TroopsNo_None;
         }
 
         public class Response : ResponsePacketHeader
