@@ -1,0 +1,85 @@
+// Stand-in for the Unity engine API: the frame driver that the host calls in place of the engine's player loop.
+using System;
+using System.Diagnostics;
+
+namespace UnityEngine
+{
+	public static class EngineHost
+	{
+		static readonly Stopwatch s_Clock = Stopwatch.StartNew();
+		static double s_LastReal;
+		static float s_VirtualReal;
+
+		// Seconds each frame advances (unscaled). 0 or less: the real time that passed since the last frame.
+		public static float FrameDelta { get; set; } = 1f / 30f;
+		// Folder under which Application's data paths and the PlayerPrefs file lie (default: the current directory).
+		public static string DataFolder { get; set; } = System.IO.Directory.GetCurrentDirectory();
+		public static RuntimePlatform Platform { get; set; } = RuntimePlatform.WindowsPlayer;
+		public static SystemLanguage Language { get; set; } = SystemLanguage.Korean;
+		public static string Version { get; set; } = "1.0.0";
+		public static string Identifier { get; set; } = "com.company.game";
+		// "host:port" to which every HTTP request goes, whatever address the game names (null: as named).
+		public static string HttpHost { get { return HttpTransfer.HostOverride; } set { HttpTransfer.HostOverride = value; } }
+		public static bool QuitRequested { get; internal set; }
+		public static bool InFrame { get; private set; }
+
+		internal static float Realtime()
+		{
+			return FrameDelta > 0f ? s_VirtualReal : (float)s_Clock.Elapsed.TotalSeconds;
+		}
+
+		// One frame: time, Start, Update, invokes, coroutines, LateUpdate, end of frame, destroys, scene load.
+		public static void RunFrame()
+		{
+			if (InFrame) throw new InvalidOperationException("RunFrame called from inside a frame");
+			InFrame = true;
+			try
+			{
+				// While a web request is out, fixed frames keep to real time, so the game's own time-outs measure real waiting.
+				if (FrameDelta > 0f && HttpTransfer.AnyInFlight)
+				{
+					double wait = s_LastReal + FrameDelta - s_Clock.Elapsed.TotalSeconds;
+					if (wait > 0) System.Threading.Thread.Sleep(TimeSpan.FromSeconds(wait));
+				}
+				double now = s_Clock.Elapsed.TotalSeconds;
+				float dt = FrameDelta > 0f ? FrameDelta : (float)Math.Min(now - s_LastReal, Time.maximumDeltaTime);
+				s_VirtualReal += FrameDelta > 0f ? FrameDelta : (float)(now - s_LastReal);
+				s_LastReal = now;
+				Time.frameCount++;
+				Time.unscaledDeltaTime = dt;
+				Time.unscaledTime += dt;
+				Time.deltaTime = dt * Time.timeScale;
+				Time.time += Time.deltaTime;
+
+				Engine.RunStarts();
+				Engine.RunPass("FixedUpdate");
+				Engine.RunPass("Update");
+				Invokes.Run();
+				Ticked.Run();
+				Coroutines.Resume(false);
+				AsyncOperation.RunPending();
+				Engine.RunPass("LateUpdate");
+				Coroutines.Resume(true);
+				Engine.RunPendingDestroys();
+				SceneManagement.SceneManager.RunPendingLoad();
+			}
+			finally { InFrame = false; }
+		}
+
+		public static void RunFrames(int count)
+		{
+			for (int i = 0; i < count; i++) RunFrame();
+		}
+
+		// Runs frames until cond holds; false if it did not within maxFrames.
+		public static bool RunUntil(Func<bool> cond, int maxFrames)
+		{
+			for (int i = 0; i < maxFrames; i++)
+			{
+				if (cond()) return true;
+				RunFrame();
+			}
+			return cond();
+		}
+	}
+}
