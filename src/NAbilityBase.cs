@@ -244,7 +244,7 @@ public class NAbilityBase : MonoBehaviour
                         if (findBuff != null)
                         {
                             m_BuffInstList.Remove(m_RemoveList[i]);
-                            m_RemoveList[i].BuffEnd();
+                            m_RemoveList[i].BuffEnd(null, null);
                         }
                     }
                 }
@@ -1936,11 +1936,11 @@ public class NAbilityBase : MonoBehaviour
 
         buffInstance.InitBuffInst(this, castPlayer, tarPlayer, buffData, bySkill, byItem, attackPos, buffActive);
 
-        buffInstance.BuffBegin();
+        buffInstance.BuffBegin(null, null);
 
         if(initBuff)
         {
-            buffInstance.BuffEnd();
+            buffInstance.BuffEnd(null, null);
         }
         else if (m_BuffInstList != null)
         {
@@ -2061,7 +2061,7 @@ public class NAbilityBase : MonoBehaviour
                     // Only the first match is removed; the loop stops at once, so indices stay
                     // valid after RemoveAt.
                     m_BuffInstList.RemoveAt(i);
-                    removeInst.BuffEnd();
+                    removeInst.BuffEnd(null, null);
 
                     break;
                 }
@@ -2086,7 +2086,7 @@ public class NAbilityBase : MonoBehaviour
                 {
                     NBuffInstance removeInst = m_BuffInstList[i];
                     m_BuffInstList.RemoveAt(i);
-                    removeInst.BuffEnd();
+                    removeInst.BuffEnd(null, null);
 
                     break;
                 }
@@ -2160,7 +2160,7 @@ public class NAbilityBase : MonoBehaviour
                 if(m_RemoveList[i] != null)
                 {
                     m_BuffInstList.Remove(m_RemoveList[i]);
-                    m_RemoveList[i].BuffEnd();
+                    m_RemoveList[i].BuffEnd(null, null);
                 }
             }
             m_RemoveList.Clear();

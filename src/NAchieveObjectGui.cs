@@ -587,10 +587,10 @@ public class NAchieveObjectGui : MonoBehaviour
 						NSession.sm_Session.SelectCardGuid = null;
 					}
 
-					// Level locks apply only to users below Admin. A true result from
+					// Level locks apply only to users below Test. A true result from
 					// UserLevelMessage returns before ChangeSceneNotify, so no scene change is
 					// requested.
-					if(NUserInstance.sm_Instance.m_UserType < NUserType.Admin)
+					if(NUserInstance.sm_Instance.m_UserType < UserType.Test)
 					{
 						switch(sceneType)
 						{

@@ -59,7 +59,7 @@ public class NAdventureSchoolObjGui : NAchieveObjectGui
                 isCanProgress = false;
 
             // A row with no target stage never shows a shortcut, whatever its lock state.
-            if (GetTargetSceneStage(false) == NGameDB.GameStage.None)
+            if (GetTargetSceneStage(false) == NSceneStage.SceneStage_None)
                 isActive_Shortcut = false;
         }
 

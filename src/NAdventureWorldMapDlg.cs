@@ -167,7 +167,7 @@ public class NAdventureWorldMapDlg : NGuiBase
             }
 
             //챕터 이동이 불가능
-            if (clearChap == 0 || (worldData.m_LockWorkd && (int)NUserInstance.sm_Instance.m_UserType < (int)NUserInstance.UserType.StoryComplete))
+            if (clearChap == 0 || (worldData.m_LockWorkd && (int)NUserInstance.sm_Instance.m_UserType < (int)UserType.Streamer))
             {
                 NOkMessageBox.OpenMessageBox(NUtil.Localize("Label_Common_Notify"), NUtil.Localize("Message_Wait"), null, string.Empty);
                 return;

@@ -1027,11 +1027,11 @@ public class NAiBase : MonoBehaviour
                                 // example, with 5 HP and a cost of 8, the damage dealt is 4.
                                 if (spendHp < m_Player.m_Ability.Hp)
                                 {
-                                    m_Player.TakeDamage(NVitalDealType.Spend, spendHp);
+                                    m_Player.TakeDamage(NVitalDealType.Spend, spendHp, 0, false, null, null);
                                 }
                                 else
                                 {
-                                    m_Player.TakeDamage(NVitalDealType.Spend, (int)m_Player.m_Ability.Hp - 1);
+                                    m_Player.TakeDamage(NVitalDealType.Spend, (int)m_Player.m_Ability.Hp - 1, 0, false, null, null);
                                 }
                             }
                             m_Player.m_SkillInven.OnSkill(skillData);

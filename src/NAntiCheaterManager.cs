@@ -148,7 +148,7 @@ public class NAntiCheaterManager : MonoBehaviour
 
 
 		// 이미 강제 아웃 되었음 ㅡㅡ
-		if( NUserInstance.sm_Instance != null && NUserInstance.sm_Instance.m_UserType >= NClientRelationManager.RTUserType.Block )
+		if( NUserInstance.sm_Instance != null && (int)NUserInstance.sm_Instance.m_UserType >= (int)NClientRelationManager.RTUserType.Block )
 		{
 			gotoOutGame = false;
 		}

@@ -127,7 +127,7 @@ public class NBattleBehaviourAi : NRealTurnAi
 			{
 				if (current.m_ReserveSkillData.m_SkillType != NSkillType.Base)
 				{
-					if (current.m_ReserveSkillData.m_SkillPriority != NSkillPriority.NSkillPriority_None)
+					if (current.m_ReserveSkillData.m_SkillPriority != NSkillPriority.SkillPriority_None)
 					{
 						if (this.m_ActiveSkillData == null || this.m_ActiveSkillData == current.m_ReserveSkillData || this.m_ActiveSkillData.m_SkillPriority < current.m_ReserveSkillData.m_SkillPriority)
 						{
@@ -349,7 +349,7 @@ public class NBattleBehaviourAi : NRealTurnAi
 						}
 						// In GameView, ultimates are held for user types below Boss, and the step
 						// does not advance.
-						if (nGameMode == NGameMode.GameView && NUserInstance.sm_Instance != null && NUserInstance.sm_Instance.m_UserType < NUserType.NUserType_Boss)
+						if (nGameMode == NGameMode.GameView && NUserInstance.sm_Instance != null && NUserInstance.sm_Instance.m_UserType < UserType.Test)
 						{
 							return false;
 						}
@@ -465,7 +465,7 @@ public class NBattleBehaviourAi : NRealTurnAi
 					{
 						continue;
 					}
-					if (nGameMode == NGameMode.GameView && NUserInstance.sm_Instance != null && NUserInstance.sm_Instance.m_UserType < NUserType.NUserType_Boss)
+					if (nGameMode == NGameMode.GameView && NUserInstance.sm_Instance != null && NUserInstance.sm_Instance.m_UserType < UserType.Test)
 					{
 						continue;
 					}
@@ -597,7 +597,7 @@ public class NBattleBehaviourAi : NRealTurnAi
 				{
 					if (NUserInstance.sm_Instance != null)
 					{
-						if (NUserInstance.sm_Instance.m_UserType >= NUserType.NUserType_Boss)
+						if (NUserInstance.sm_Instance.m_UserType >= UserType.Test)
 						{
 							if (NSceneGameRootGui.sm_Instance != null)
 							{

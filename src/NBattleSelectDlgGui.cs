@@ -214,7 +214,7 @@ public class NBattleSelectDlgGui : NGuiBase
         {
             if (NUserInstance.sm_Instance != null && NConstants.sm_Instance)
             {
-                if (NUserInstance.sm_Instance.m_UserType < EUserType.GM)
+                if (NUserInstance.sm_Instance.m_UserType < UserType.Test)
                 {
                     if (NUserInstance.sm_Instance.UserLevelMessage(NUtil.Localize("Label_BattleMenu_Infinity"), NConstantsCS.ContentsLock.infiTowerUserLevel) == true)
                     {
@@ -245,7 +245,7 @@ public class NBattleSelectDlgGui : NGuiBase
         {
             if (NUserInstance.sm_Instance != null && NConstants.sm_Instance)
             {
-                if (NUserInstance.sm_Instance.m_UserType < EUserType.GM)
+                if (NUserInstance.sm_Instance.m_UserType < UserType.Test)
                 {
                     if (NUserInstance.sm_Instance.UserLevelMessage(NUtil.Localize("Label_BattleMenu_PvP"), NConstantsCS.ContentsLock.pvpUserLevel) == true)
                     {
@@ -275,7 +275,7 @@ public class NBattleSelectDlgGui : NGuiBase
         {
             if (NUserInstance.sm_Instance != null && NConstants.sm_Instance)
             {
-                if (NUserInstance.sm_Instance.m_UserType < EUserType.GM)
+                if (NUserInstance.sm_Instance.m_UserType < UserType.Test)
                 {
                     if (NUserInstance.sm_Instance.UserLevelMessage(NUtil.Localize("Label_BattleMenu_Daily"), NConstantsCS.ContentsLock.dailyUserLevel) == true)
                     {
@@ -306,7 +306,7 @@ public class NBattleSelectDlgGui : NGuiBase
         {
             if (NUserInstance.sm_Instance != null && NConstants.sm_Instance)
             {
-                if (NUserInstance.sm_Instance.m_UserType < EUserType.GM)
+                if (NUserInstance.sm_Instance.m_UserType < UserType.Test)
                 {
                     if (NUserInstance.sm_Instance.UserLevelMessage(NUtil.Localize("Label_BattleMenu_Invade"), NConstantsCS.ContentsLock.invadeUserLevel) == true)
                     {
@@ -336,7 +336,7 @@ public class NBattleSelectDlgGui : NGuiBase
         {
             if (NUserInstance.sm_Instance != null && NConstants.sm_Instance)
             {
-                if (NUserInstance.sm_Instance.m_UserType < EUserType.GM)
+                if (NUserInstance.sm_Instance.m_UserType < UserType.Test)
                 {
                     // Checks deathTowerUserLevel, not the roadTrialLevel used for the survival
                     // lock overlay.
@@ -368,7 +368,7 @@ public class NBattleSelectDlgGui : NGuiBase
         {
             if (NUserInstance.sm_Instance != null && NConstants.sm_Instance)
             {
-                if (NUserInstance.sm_Instance.m_UserType < EUserType.GM)
+                if (NUserInstance.sm_Instance.m_UserType < UserType.Test)
                 {
                     if (NUserInstance.sm_Instance.UserLevelMessage(NUtil.Localize("Label_BattleMenu_Raid"), NConstantsCS.ContentsLock.raidUserLevel) == true)
                     {
@@ -397,7 +397,7 @@ public class NBattleSelectDlgGui : NGuiBase
         {
             if(NUserInstance.sm_Instance != null && NConstants.sm_Instance)
             {
-                if(NUserInstance.sm_Instance.m_UserType < EUserType.GM)
+                if(NUserInstance.sm_Instance.m_UserType < UserType.Test)
                 {
                     if(NUserInstance.sm_Instance.UserLevelMessage(NUtil.Localize("Label_BattleMenu_RoadTrial"), NConstantsCS.ContentsLock.roadTrialLevel) == true)
                     {

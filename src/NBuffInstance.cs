@@ -2431,7 +2431,7 @@ public class NBuffInstance
                             {
                                 // GodOfWar adds the caster's total damage from the source skill to
                                 // AD. This is recomputed on every query.
-                                m_CastPlayer.GetTotalSkillDamage(m_BySkillInst, null, out totDamage, out realTotDmg, out totDmgType);
+                                m_CastPlayer.GetTotalSkillDamage(m_BySkillInst, null, out totDamage, out realTotDmg, out totDmgType, null, null);
                             }
                             result += totDamage + realTotDmg;
                         }
@@ -3578,7 +3578,7 @@ public class NBuffInstance
                 int adDamage = 0;
                 int apDamage = 0;
                 NVitalDealType vitalDealType = NVitalDealType.None; 
-                m_Ability.m_Player.GetTotalSkillDamage(m_BySkillInst, null, out adDamage, out apDamage, out vitalDealType);
+                m_Ability.m_Player.GetTotalSkillDamage(m_BySkillInst, null, out adDamage, out apDamage, out vitalDealType, null, null);
                 proj.m_BuffParam = adDamage + apDamage;
 
                 return true;

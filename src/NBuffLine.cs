@@ -52,7 +52,7 @@ public class NBuffLine : MonoBehaviour
 			for(int j = 0; j < m_AttachPlayerList.Count; j++)
 			{
 				if(m_AttachPlayerList[j] == null ||
-					m_AttachPlayerList[j].m_PlayerState != NPlayer.PlayerState.Create)
+					m_AttachPlayerList[j].m_PlayerState != NPlayerState.Enable)
 				{
 					if(delList == null) 
 					{
@@ -99,7 +99,7 @@ public class NBuffLine : MonoBehaviour
 				{
 					NPlayer attPlayer = m_AttachPlayerList[i];
 					if(attPlayer == null ||
-						attPlayer.m_PlayerState != NPlayer.PlayerState.Create)
+						attPlayer.m_PlayerState != NPlayerState.Enable)
 					{
 						continue;
 					}
@@ -151,7 +151,7 @@ public class NBuffLine : MonoBehaviour
 				for(int i = 0; i < m_AttachPlayerList.Count; i++)
 				{
 					if(m_AttachPlayerList[i] == null ||
-						m_AttachPlayerList[i].m_PlayerState != NPlayer.PlayerState.Create)
+						m_AttachPlayerList[i].m_PlayerState != NPlayerState.Enable)
 					{
 						removeElem = true;
 						m_AttachPlayerList.RemoveAt(i);

@@ -19,7 +19,7 @@ public class NCardEmotionIconGui : NGuiAttachment
 	public override void Update()
 	{
 		// 소속된 캐릭터가 사망할 경우 destroy
-		if( m_Player == null || m_Player.CardInst == null || m_Player.m_PlayerState != NPlayer.NPlayerState.Alive )
+		if( m_Player == null || m_Player.CardInst == null || m_Player.m_PlayerState != NPlayerState.Enable )
 		{
 			Destroy( gameObject );
 			return;

@@ -83,6 +83,8 @@ public partial class NDataManager : MonoBehaviour
     private List<string> m_ContentsDataPaths = new List<string>();
     private List<string> m_xmlDiceEventDataPath = new List<string>();
 
+    public static NDataManager sm_Instance = null;
+
     //File Load 제어를 위한 Bool
     public static bool sm_LoadedComplete = false;
 
@@ -93,6 +95,17 @@ public partial class NDataManager : MonoBehaviour
     public bool LoadComplete
     {
         get { return sm_LoadedComplete; }
+    }
+
+    void Awake()
+    {
+        sm_Instance = this;
+    }
+
+    void OnDestroy()
+    {
+        if (sm_Instance == this)
+            sm_Instance = null;
     }
 
     /// <summary>
@@ -582,6 +595,47 @@ public partial class NDataManager : MonoBehaviour
 
             return m_GuildRewardDataMap;
         }
+    }
+
+    public Dictionary<int, NGuildSkillData> GuildSkillMap
+    {
+        get
+        {
+            if (!m_GuildSkillLoad)
+                LoadGuildSkillData();
+
+            return m_GuildSkillMap;
+        }
+    }
+
+    public Dictionary<int, NGuildWarRewardData> GuildWarRewardDataMap
+    {
+        get
+        {
+            if (!m_GuildWarRewardLoad)
+                LoadGuildWarRewardData();
+
+            return m_GuildWarRewardDataMap;
+        }
+    }
+
+    public Dictionary<int, NPriceItemUnEquip> PriceItemUnEquipDataMap
+    {
+        get
+        {
+            if (!m_PriceItemUnEquipDataLoad)
+                LoadPriceItemUnEquipData();
+
+            return m_PriceItemUnEquipDataMap;
+        }
+    }
+
+    /// <summary>
+    /// Filled by LoadContentsData during loading; before that it is the empty policy made above.
+    /// </summary>
+    public NPolicyData PolicyData
+    {
+        get { return m_PolicyData; }
     }
 
 #endregion

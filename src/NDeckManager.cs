@@ -649,7 +649,7 @@ public class NDeckManager : NCardManager
                 {
                     if ( buffData != null && NRoadTrialInven.sm_Instance != null )
                     {
-                        NBuffInstance buffInstance = playerIfo.m_Player.m_Ability.AddBuffInstance(playerIfo.m_Player, playerIfo.m_Player, buffData);
+                        NBuffInstance buffInstance = playerIfo.m_Player.m_Ability.AddBuffInstance(playerIfo.m_Player, playerIfo.m_Player, buffData, null, null, Vector3.zero);
                         buffInstance.BuffValue = NRoadTrialInven.sm_Instance.LevelOfDifficulty;
                         // After the difficulty buff is applied, HP and mana are refilled to the
                         // new maxima before the rates below scale them.

@@ -1103,7 +1103,7 @@ public class NEnemyManager : NCardManager
             {
                 if (buffData != null && NRoadTrialInven.sm_Instance != null)
                 {
-                    NBuffInstance buffInst = info.m_Player.m_Ability.AddBuffInstance(info.m_Player, info.m_Player, buffData);
+                    NBuffInstance buffInst = info.m_Player.m_Ability.AddBuffInstance(info.m_Player, info.m_Player, buffData, null, null, Vector3.zero);
                     buffInst.BuffValue = NRoadTrialInven.sm_Instance.LevelOfDifficulty;
 
                     // HP and mana are refilled to max after the difficulty buff is added, so the

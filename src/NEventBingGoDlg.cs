@@ -27,7 +27,7 @@ public class NEventBingGoDlg : NGuiBase
     public void UpdateGui()
     {
         // Without an enabled bingo event nothing is drawn, neither the time nor the boards.
-        NetEventInfo eventInfo = NEventInven.sm_Instance != null ? NEventInven.sm_Instance.GetEnableEvent(Protocol.NEventType.BingoGame) : null;
+        NetEventInfo eventInfo = NEventInven.sm_Instance != null ? NEventInven.sm_Instance.GetEnableEvent(NEventType.BingoGame) : null;
         if (eventInfo == null)
             return;
 

@@ -10,7 +10,7 @@ public class NEventBingGoGui : NEventPage
         bool flag = true;
         // NEventInven.sm_Instance is used here without a null check, so it must exist before this
         // page starts.
-        NetEventInfo eventInfo = NEventInven.sm_Instance.GetEnableEvent(Protocol.NEventType.BingoGame);
+        NetEventInfo eventInfo = NEventInven.sm_Instance.GetEnableEvent(NEventType.BingoGame);
         m_EventInfo = eventInfo;
 
         if (eventInfo != null && m_TxEventTime != null)

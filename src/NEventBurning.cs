@@ -9,7 +9,7 @@ public class NEventBurning : NEventPage
     void Start()
     {
 	    // As in the bingo page, NEventInven must exist before Start runs.
-	    NetEventInfo eventInfo = NEventInven.sm_Instance.GetEnableEvent (Protocol.NEventType.MultipleReward);
+	    NetEventInfo eventInfo = NEventInven.sm_Instance.GetEnableEvent (NEventType.MultipleReward);
 		m_EventInfo = eventInfo;
 
 	    if (eventInfo != null)

@@ -486,7 +486,7 @@ public class NGameBooksRootGuiVer2 : NSceneRootGuiBase
 
         if (NUserInstance.sm_Instance != null)
         {
-            if (NUserInstance.sm_Instance.m_UserType >= eUserType.GM)
+            if (NUserInstance.sm_Instance.m_UserType >= UserType.Test)
                 _visible = true;
         }
 

@@ -1603,7 +1603,7 @@ public class NGameManager : NManagerBase
         }
 
         // 메커니컬 예약근거 ==> 진행하도록 바꿔야함 ... [텍티컬 예약체크 도.. 바뀜]
-        if (NTacticalSystemGui.sm_Instance != null && NTacticalSystemGui.sm_Instance.TacticalMode != NTacticalSystemGui.NTacticalMode.None)
+        if (NTacticalSystemGui.sm_Instance != null && NTacticalSystemGui.sm_Instance.TacticalMode != NTacticalSystemGui.NTacticalMode.Select_None)
         {
             bRet = true;
         }

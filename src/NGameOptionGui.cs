@@ -1519,7 +1519,7 @@ public class NGameOptionGui : NGuiBase
 		if( NManagerBase.sm_BaseInstance != null &&
 			NUserInstance.sm_Instance != null &&
 			NUserInstance.sm_Instance != null &&
-		    (int)NUserInstance.sm_Instance.m_UserType >= (int)NUserType.Developer)
+		    (int)NUserInstance.sm_Instance.m_UserType >= (int)UserType.Test)
 		{
 			NManagerBase.sm_BaseInstance.PushDialog("bundle/gui/etc/NPanelMd5Gui.prefab", GameLoad.CachingType.Mortality_LoadStep);
 		}

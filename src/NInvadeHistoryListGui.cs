@@ -38,7 +38,7 @@ public class NInvadeHistoryListGui : MonoBehaviour
     {
         // Starts as an empty list so the empty-record state still works when the inventory does
         // not exist.
-        List<protocol.NetInvadeHistory> list = new List<protocol.NetInvadeHistory>();
+        List<NetInvadeHistory> list = new List<NetInvadeHistory>();
         
         if (NInvadeInven.sm_Instance != null)
         {

@@ -17,7 +17,7 @@ public class NInvadeInfoInstance
     public uint              m_UserSpecialSkill = 0;
     public string            m_Guild_name       = string.Empty;
 
-	public List<protocol.NetGuildSkillSimpleInfo> m_GuildSkillInfoList = null;
+	public List<NetGuildSkillSimpleInfo> m_GuildSkillInfoList = null;
 
     // 보유광물량;
     public  uint             m_GoldOreCount   = 0;

@@ -151,7 +151,7 @@ public class NProjectile : MonoBehaviour
 		GameObject colObj = null;
 		// Homing runs only while the target is alive and chasing is on. m_ForcePass, set when
 		// extra hit counts exist, makes the projectile fly straight and hit anything in the mask.
-		if (m_Target != null && m_Target.m_PlayerState == NPlayerStateInfo.NState.Live && m_Chase && !m_ForcePass)
+		if (m_Target != null && m_Target.m_PlayerState == NPlayerState.Enable && m_Chase && !m_ForcePass)
 		{
 			if(!m_ProcReturn && m_SkillInst != null && m_SkillInst.m_SkillData != null &&
 				m_SkillInst.m_SkillData.m_TargetingType == NTargetingType.ProjectileSpot)
@@ -489,7 +489,7 @@ public class NProjectile : MonoBehaviour
 				// Matches only fallen allies.
 				case NApplyType.TeamDeath    :
 				case NApplyType.TeamDeathAny :
-					if(onhitPlayer.m_PlayerState == NPlayerStateInfo.NState.Live ||
+					if(onhitPlayer.m_PlayerState == NPlayerState.Enable ||
 						GetOwerPlayer().GetTeamFlag() != onhitPlayer.GetTeamFlag())
 						return false;
 					break;

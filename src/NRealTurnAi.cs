@@ -1334,7 +1334,7 @@ public class NRealTurnAi : NAiBase
             // The timer only runs during BattleBegin in normal tactical mode, so the time spent in
             // other modes does not count toward the next attack.
             if (NGameManager.sm_GameManager.m_GameState == NGameState.NGameState_BattleBegin &&
-                NTacticalSystemGui.sm_Instance.TacticalMode == NGameType.TACTICAL_NORMAL)
+                NTacticalSystemGui.sm_Instance.TacticalMode == NTacticalSystemGui.NTacticalMode.Select_None)
             {
                 m_TurnQueueProcTime += NUtil.GameDeltaTime();
             }

@@ -551,7 +551,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance
                                     {
                                         if (tvSearchResult[i].m_Ai != null && tvSearchResult[i].m_Ai.m_TargetList != null && tvSearchResult[i].m_Ai.m_TargetList.Find((NPlayer s) => { return s == m_Ability.m_Player; }) != null)
                                         {
-                                            tvSearchResult[i].m_Ability.AddBuffInstance(m_TargetPlayer, tvSearchResult[i], tvLinkBuff, m_BySkillInst, m_ByItemInst);
+                                            tvSearchResult[i].m_Ability.AddBuffInstance(m_TargetPlayer, tvSearchResult[i], tvLinkBuff, m_BySkillInst, m_ByItemInst, Vector3.zero);
                                         }
                                     }
                                 }
@@ -2320,7 +2320,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance
                     if (m_ProcTime >= 60)
                     {
                         m_ProcTime = 0;
-                        m_Ability.AddBuffInstance(m_CastPlayer, null, m_BuffData, m_BySkillInst, m_ByItemInst);
+                        m_Ability.AddBuffInstance(m_CastPlayer, null, m_BuffData, m_BySkillInst, m_ByItemInst, Vector3.zero);
                     }
                     break;
                 }

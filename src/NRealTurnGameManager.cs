@@ -91,7 +91,7 @@ public class NRealTurnGameManager : NGameManager
         bool enable = true;
 
         if ((null != NTacticalSystemGui.sm_Instance) &&
-            (NTacticalMode.None != NTacticalSystemGui.sm_Instance.TacticalMode))
+            (NTacticalSystemGui.NTacticalMode.Select_None != NTacticalSystemGui.sm_Instance.TacticalMode))
             enable = false;
 
         if ((null != NTutorialManagerGui.sm_Instance) &&

@@ -1,5 +1,4 @@
 using UnityEngine;
-using NRuneDic = System.Collections.Generic.Dictionary<int, NRune>;
 
 /// <summary>
 /// Rune combine panel: mirrors the manager's selected material items into the slots and shows the

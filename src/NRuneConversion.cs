@@ -1,5 +1,4 @@
 using UnityEngine;
-using NRuneDic = System.Collections.Generic.Dictionary<int, NRune>;
 
 /// <summary>
 /// Rune conversion panel; same slot rules as the combine panel, with the conversion cost.

@@ -507,7 +507,7 @@ public class NSmartPickManager : NPickManagerBase
 				&& NGameManager.sm_GameManager.GetGameMode() != NGameMode.Challenge
 				&& NGameManager.sm_GameManager.GetGameMode() != NGameMode.PvPFriend
 				&& m_TouchDownPlayer != null
-				&& m_TouchDownPlayer.m_PlayerState == NPlayer.NPlayerState.Alive
+				&& m_TouchDownPlayer.m_PlayerState == NPlayerState.Enable
 				&& m_TouchDownPlayer.GetTeamFlag() == NTeamFlag.User)
 			{
 				// 케릭터 드래그 이동~

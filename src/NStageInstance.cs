@@ -1358,7 +1358,7 @@ public class NStageInstance : MonoBehaviour
 						if (playerStateInfo.m_Player != null && playerStateInfo.m_Player.CardInst != null && 
 						    playerStateInfo.m_Player.CardInst.BaseInfo != null && 
 						    playerStateInfo.m_Player.CardInst.Card_Seq > 0 &&
-						    playerStateInfo.m_Player.m_PlayerState == EntityState.EntityState_Standby)
+						    playerStateInfo.m_Player.m_PlayerState == NPlayerState.Enable)
 							continue;
 
 						isWipeout = true;
@@ -1612,7 +1612,7 @@ public class NStageInstance : MonoBehaviour
 							fx_objectPrefab.transform.localPosition = Vector3.zero;
 							// Only cards on standby are refilled to full health and mana on
 							// level-up.
-							if ( playerStateInfo.m_Player.m_PlayerState == EntityState.EntityState_Standby )
+							if ( playerStateInfo.m_Player.m_PlayerState == NPlayerState.Enable )
 							{
 								playerStateInfo.m_Player.m_Ability.Hp = playerStateInfo.m_Player.m_Ability.GetTotalLifeMax( null );
 		                   		playerStateInfo.m_Player.m_Ability.Mana = playerStateInfo.m_Player.m_Ability.GetTotalManaMax( null );

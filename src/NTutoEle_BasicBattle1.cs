@@ -49,7 +49,7 @@ public class NTutoEle_BasicBattle1 : NTutoElementGui
 			{
 				if (m_TutoPlayer != null &&
                     m_TutoPlayer.m_Ai.SkillReserveInfoList.Count == 0 &&
-                    m_TutoPlayer.m_Ai.AiState == AiState.Idle &&
+                    m_TutoPlayer.m_Ai.AiState == NAiState.AiState_None &&
 					m_TutoPlayer.m_Ai.IsSkillSync() == false)
 				{
 					// Cleared first so this check cannot fire again while the next element starts.

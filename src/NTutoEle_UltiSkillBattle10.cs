@@ -44,7 +44,7 @@ public class NTutoEle_UltiSkillBattle10 : NTutoElementGui
                         // skills, AI idle, and no skill sync. Clearing m_TutoPlayer first keeps
                         // NextTutoElement from firing a second time on later frames.
                         if (m_TutoPlayer.m_Ai.SkillReserveInfoList.Count == 0 &&
-                            m_TutoPlayer.m_Ai.AiState == NPlayerAi.NAiState.None &&
+                            m_TutoPlayer.m_Ai.AiState == NAiState.AiState_None &&
                             m_TutoPlayer.m_Ai.IsSkillSync() == false)
                         {
                             m_TutoPlayer = null;

@@ -47,7 +47,7 @@ public class NTutoEle_UltiSkillTactic : NTutoElementGui
                     if (m_TutoPlayer != null)
                     {
                         if (m_TutoPlayer.m_Ai.SkillReserveInfoList.Count == 0 &&
-                            m_TutoPlayer.m_Ai.AiState == NPlayerAi.NAiState.None &&
+                            m_TutoPlayer.m_Ai.AiState == NAiState.AiState_None &&
                             m_TutoPlayer.m_Ai.IsSkillSync() == false)
                         {
                             m_TutoPlayer = null;

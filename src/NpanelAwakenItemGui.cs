@@ -3,16 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using CinemaDirector;
-using NUF = NetUserFull;
-using NID = NItemData;
-using NIL = NItemLevelUpTable;
-using NII = NItemInstance;
-using NUD = NUserData;
-using NUIF = NUpdateUserInfo;
-using NCDM = NChatDataManager;
-using NT = NTooltip;
-using NCND = NotifyCombine_Data;
-using NAS = NItemAmplifyState;
 
 /// <summary>
 /// Singleton-style item panel that runs awaken, ability-convert and amplify result presentations,

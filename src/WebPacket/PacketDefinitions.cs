@@ -302,8 +302,8 @@ namespace WebPacket
         {
             public uint user_exp;
             public uint card_index;
-            public List< WebPacket.NetCardInfo > CardList = new List< WebPacket.NetCardInfo >();
-            public List< WebPacket.NetItemInfo > ItemList = new List< WebPacket.NetItemInfo >();
+            public List< NetCardInfo > CardList = new List< NetCardInfo >();
+            public List< NetItemInfo > ItemList = new List< NetItemInfo >();
             public NetFriendInfo friendInfo = new NetFriendInfo();
         }
     }
@@ -324,8 +324,8 @@ namespace WebPacket
             public byte fmt_lv = 0;
             public uint rivalUserSkill = 0;
             public uint user_special_skill = 0;
-            public List< WebPacket.NetCardInfo > CardList = new List< WebPacket.NetCardInfo >();
-            public List< WebPacket.NetItemInfo > ItemList = new List< WebPacket.NetItemInfo >();
+            public List< NetCardInfo > CardList = new List< NetCardInfo >();
+            public List< NetItemInfo > ItemList = new List< NetItemInfo >();
             public NetFriendInfo friendInfo = new NetFriendInfo();
             public NetCardInfo master_card = new NetCardInfo();
             public List< NetGuildSkillSimpleInfo > rivalGuildSkillInfoList = new List< NetGuildSkillSimpleInfo >();

@@ -1,0 +1,97 @@
+// The start: does the host's part, what Unity's player does for the game, and no more. It starts
+// the game-server stand-in, points the game's HTTP at it, loads the first scene of the build and,
+// on each scene load, creates the GameObjects and components that the scene would hold (the scenes
+// themselves are not in the repo). Then it runs frames and prints each scene stage the game enters,
+// until the lobby opens after login.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class Program
+{
+	// The persistent managers that the "sceneDontDestory" scene holds.
+	static readonly Type[] s_PersistentComponents =
+	{
+		typeof(NApplication), typeof(NSession), typeof(AssetLoader), typeof(NDataManager),
+		typeof(NUDWSystemManager), typeof(NConstants), typeof(NConfigManager), typeof(NUserInstance),
+		typeof(NStageInstance), typeof(NPlatformLoginManager), typeof(NPopupManager), typeof(NAudioManager),
+		typeof(NShaderConstants), typeof(NBadWordManager), typeof(NAntiCheaterManager), typeof(NChatManager),
+		typeof(NItemInven), typeof(NCardTroopInven), typeof(NSkillInven), typeof(NAchieveInven), typeof(NAdventureInven),
+		typeof(NChallengeInven), typeof(NCollectionInven), typeof(NCostumeInven), typeof(NCrystalInven),
+		typeof(NDailyInven), typeof(NEventInven), typeof(NFriendInven), typeof(NGuildInven), typeof(NHelpInven),
+		typeof(NInfiniteInven), typeof(NInvadeInven), typeof(NItemTradeInven), typeof(NMercenaryInven),
+		typeof(NNetBuffInven), typeof(NNoticeBoardInven), typeof(NPostInven), typeof(NQuestInven), typeof(NRaidInven),
+		typeof(NRepeatGameInven), typeof(NRoadTrialInven), typeof(NShopInven), typeof(NShopPackageInven),
+		typeof(NStoryInven), typeof(NSurvivalInven), typeof(NVisitInven),
+	};
+
+	// Each scene's manager and the root screen of its main GUI prefab.
+	static readonly Dictionary<string, Type[]> s_Scenes = new Dictionary<string, Type[]>
+	{
+		{ "scenePermission", new[] { typeof(NPermissionManager) } },
+		{ "sceneDontDestory", new[] { typeof(NDontDestoryManager) } },
+		{ "sceneLogo", new[] { typeof(NLogoManager) } },
+		{ "scenePatch", new[] { typeof(NPacthManager) } },
+		{ "sceneTitle", new[] { typeof(NTitleManager), typeof(NSceneTitleRootGui) } },
+		{ "sceneRegistLoading", new[] { typeof(NRegistLoadingManager) } },
+		{ "sceneRegist", new[] { typeof(NRegistManager), typeof(NSceneRegistRootGui) } },
+		{ "sceneLobbyLoading", new[] { typeof(NLoadingManager) } },
+		{ "sceneLobby", new[] { typeof(NLobbyManager), typeof(NSceneLobbyRootGui) } },
+	};
+
+	public static int Main(string[] args)
+	{
+		int port = args.Length > 0 ? int.Parse(args[0]) : 18080;
+		using (GameServerStandIn server = new GameServerStandIn(port))
+		{
+			server.Start();
+			EngineHost.HttpHost = "127.0.0.1:" + port;
+			EngineHost.DataFolder = Path.Combine(Path.GetTempPath(), "game-client");
+			Resources.RootPath = Path.Combine(AppContext.BaseDirectory, "Resources");
+			SceneManager.sceneLoaded += (scene, mode) => OpenScene(scene.name);
+
+			SceneManager.LoadScene("scenePermission");
+			NSceneStage shown = NSceneStage.SceneStage_None;
+			bool reached = EngineHost.RunUntil(() =>
+			{
+				if (NSession.sm_Session != null && NSession.sm_Session.CurrentStage != shown)
+				{
+					shown = NSession.sm_Session.CurrentStage;
+					Console.WriteLine("stage: " + shown);
+				}
+				return shown == NSceneStage.SceneStage_Lobby;
+			}, 20000);
+			Console.WriteLine(reached ? "the lobby is open" : "the lobby was not reached");
+			return reached ? 0 : 1;
+		}
+	}
+
+	// The scene's content: its manager, and its main GUI prefab holding the scene's root screen.
+	static void OpenScene(string name)
+	{
+		string key = name.StartsWith("sceneLobbyLv") ? "sceneLobby" : name;
+		if (key == "sceneDontDestory")
+		{
+			GameObject managers = new GameObject("DontDestory");
+			UnityEngine.Object.DontDestroyOnLoad(managers);
+			foreach (Type type in s_PersistentComponents)
+				managers.AddComponent(type);
+			managers.GetComponent<AssetLoader>().m_TotalPackage = true;
+		}
+		Type[] content;
+		if (!s_Scenes.TryGetValue(key, out content))
+			return;
+		GameObject manager = new GameObject(content[0].Name);
+		if (content.Length > 1)
+		{
+			GameObject gui = new GameObject(content[1].Name);
+			gui.SetActive(false);
+			gui.AddComponent(content[1]);
+			((NManagerBase)manager.AddComponent(content[0])).m_MainGuiPrefab = gui;
+		}
+		else
+			manager.AddComponent(content[0]);
+	}
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks a game server packet (every NetProxy).
+/// </summary>
+public interface IWebPacket
+{
+}

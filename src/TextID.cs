@@ -1,0 +1,7 @@
+/// <summary>
+/// Fixed texts shown by their name.
+/// </summary>
+public enum TextID
+{
+	NotExistBuff,
+}
