@@ -300,7 +300,7 @@ public class NApplication : MonoBehaviour
 
 					/// 하단부터 종료되는 애니메이션 보여준 다음 체인지 스테이지 시켜줌.
 					if (NGameRewardDirectGui.sm_Instance != null && NGameManager.sm_GameManager != null &&
-						NGameManager.sm_GameManager.m_GameState >= NGameManager.NGameState.Result)
+						NGameManager.sm_GameManager.m_GameState >= NGameState.NGameState_GameOverWait)
 					{
 						NGameManager.sm_GameManager.ChangePreStage();
 						return;
@@ -1266,7 +1266,7 @@ public class NApplication : MonoBehaviour
 
 			// The timer is only reset while a battle is still running; it receives server time so
 			// the time spent in the background is not treated as a time discrepancy.
-			if (NAntiCheaterManager.sm_Instance != null && NSession.sm_Session != null && NGameManager.sm_GameManager != null && NGameManager.sm_GameManager.m_GameState < NGameManager.NGameState.Result)
+			if (NAntiCheaterManager.sm_Instance != null && NSession.sm_Session != null && NGameManager.sm_GameManager != null && NGameManager.sm_GameManager.m_GameState < NGameState.NGameState_GameOverWait)
 			{	
 				//핵 리셋
 				NAntiCheaterManager.sm_Instance.ResetProcTime (NSession.sm_Session.GetServerTimeNow ());

@@ -63,7 +63,7 @@ public class NBirthdayAgreementDlg : NGuiBase
 						NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_BirthdayRegister(date));
 					}
 					// After the default date is stored, the held purchase goes ahead.
-					NPanelProductPurchaseGui.GlobalShopPurchanse(m_ProdectInst, m_SerialSale);
+					NPanelProductPurchaseGui.GlobalShopPurchanse(m_ProdectInst, m_SerialSale, null);
 					break;
 				case NSession.Publisher.CRI:
 					break;

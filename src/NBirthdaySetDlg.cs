@@ -244,7 +244,7 @@ public class NBirthdaySetDlg : NGuiBase
 					{
 						NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_BirthdayRegister(date));
 					}
-					NPanelProductPurchaseGui.GlobalShopPurchanse(m_ProdectInst, m_SerialSale);
+					NPanelProductPurchaseGui.GlobalShopPurchanse(m_ProdectInst, m_SerialSale, null);
 					break;
 				case NSession.Publisher.CRI:
 					break;

@@ -639,6 +639,45 @@ public class NBuffInstance
         return projObj;
     }
 
+    /// <summary>
+    /// Launches a reacting projectile of this buff from spawnPos at each target in turn, interval
+    /// seconds apart. Each launch first takes holderDamage from the holder; the projectile carries
+    /// buffParam to its target, where NRealTurnBuffInstance.OnReActBuff applies it.
+    /// </summary>
+    protected System.Collections.IEnumerator BuffBegin_SpawnProjectileCo(NPlayer castPlayer, Vector3 spawnPos, NSkillInstance skillInst,
+        List<NPlayer> targets, float buffParam, int holderDamage, NApplyType applyType, float interval = 0.0f)
+    {
+        if (targets == null)
+            yield break;
+
+        // A copy, since the target list can change while waiting between launches.
+        List<NPlayer> targetList = new List<NPlayer>(targets);
+        for (int i = 0; i < targetList.Count; i++)
+        {
+            if (m_Ability == null || m_Ability.m_Player == null || m_Ability.m_Player.m_PlayerState != NPlayerState.Enable)
+                yield break;
+
+            NPlayer target = targetList[i];
+            if (target == null || target.m_PlayerState != NPlayerState.Enable)
+                continue;
+
+            if (holderDamage > 0)
+            {
+                m_Ability.m_Player.TakeDamage(GetDealType(), 0, holderDamage, false, castPlayer, skillInst);
+            }
+
+            Vector3 dir = target.GetHitPosition() - spawnPos;
+            Quaternion rot = dir.sqrMagnitude > 0.0f ? Quaternion.LookRotation(dir) : Quaternion.identity;
+            NProjectile.SpawnProjectile(castPlayer, target, spawnPos, rot, Vector3.one, skillInst, Vector3.zero,
+                m_BuffData.m_BuffTypeData.m_ProjData, applyType, true, buffParam, m_BuffData.m_BuffTypeData.m_BuffType);
+
+            if (interval > 0.0f && i < targetList.Count - 1)
+            {
+                yield return new WaitForSeconds(interval);
+            }
+        }
+    }
+
         /// <summary>
         /// 폭발체 스폰
         /// </summary>

@@ -551,10 +551,10 @@ public class NCardData
         // lower grades are not rounded and truncate only at the final uint cast.
         if (grade == 6)
         {
-            return (uint)((Mathf.CeilToInt(grade * grade * NConstantsCS.CardEnhanceDefine.CARD_ENHANCE_POINT_FACTOR * NConstantsCS.CardEnhanceDefine.CARD_ENHANCE_POINT_FACTOR_6_GRADE)) * enhanceAmp);
+            return (uint)((Mathf.CeilToInt(grade * grade * NConstantsCS.CardEnhanceDefine.CARD_ENHANCE_POINT_FACTOR * (float)NConstantsCS.CardEnhanceDefine.CARD_ENHANCE_POINT_FACTOR_6_GRADE)) * enhanceAmp);
         }
         if(grade == 5) {
-            return (uint)((Mathf.CeilToInt(grade * grade * NConstantsCS.CardEnhanceDefine.CARD_ENHANCE_POINT_FACTOR * NConstantsCS.CardEnhanceDefine.CARD_ENHANCE_POINT_FACTOR_5_GRADE)) * enhanceAmp);
+            return (uint)((Mathf.CeilToInt(grade * grade * NConstantsCS.CardEnhanceDefine.CARD_ENHANCE_POINT_FACTOR * (float)NConstantsCS.CardEnhanceDefine.CARD_ENHANCE_POINT_FACTOR_5_GRADE)) * enhanceAmp);
         }
         // Example with a factor of 10 and amp 1.0: grade 3 gives 3*3*10 = 90 points per enhance
         // level.

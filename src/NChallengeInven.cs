@@ -215,8 +215,8 @@ public class NChallengeInven : MonoBehaviour
         if (recvData == null)
             return;
 
-        m_PvpInfo.m_PvpOverallRank = recvData.my_rank;
-        m_PvpInfo.m_PvpTireRank = recvData.tier_rank;
+        m_PvpInfo.m_PvpOverallRank = (long)recvData.my_rank;
+        m_PvpInfo.m_PvpTireRank = (long)recvData.tier_rank;
         m_PvpInfo.m_WinCount = recvData.win_count;
         m_PvpInfo.m_DrawCount = recvData.draw_count;
         m_PvpInfo.m_LoseCount = recvData.lose_count;
@@ -433,7 +433,7 @@ public class NChallengeInven : MonoBehaviour
 
     /// <summary>
     /// Shows the tier popup for the current point total after a match. It stops early for no tier
-    /// group or Tier8_2. When changeOnly is set, it stops early when the tier did not change. The
+    /// group or Brons_1. When changeOnly is set, it stops early when the tier did not change. The
     /// point total from before the match comes from NStageInstance's result data.
     /// </summary>
     public IEnumerator PlayTierEffect(float waitTime, bool changeOnly)
@@ -457,7 +457,7 @@ public class NChallengeInven : MonoBehaviour
         {
             tier_name = NUtil.Localize(string.Format("TierGroup_{0}", current_group));
         }
-        if (current_group == TierGroup.None || current_tier == Tier.Tier8_2)
+        if (current_group == TierGroup.None || current_tier == Tier.Brons_1)
         {
             yield break;
         }

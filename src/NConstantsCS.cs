@@ -27,6 +27,27 @@ public class NConstantsCS
 
     #endregion
 
+    #region Define
+
+    public static class Define
+    {
+        //카드 등급 (1 ~ 6)
+        public const int
+            CARD_GRADE_NORMAL = 1,
+            CARD_GRADE_MAGIC = 2,
+            CARD_GRADE_RARE = 3,
+            CARD_GRADE_LEGEND = 4,
+            CARD_GRADE_MONARCH = 5,
+            CARD_GRADE_DIMENSION = 6;
+
+        //주력 카드 그룹
+        public const int
+            CARD_GROUP_TWICE_151 = 151,
+            CARD_GROUP_THRICE_301 = 301;
+    }
+
+    #endregion
+
     #region Communication_Contract
 
     public static class CommunicationContract
@@ -327,6 +348,14 @@ public class NConstantsCS
         /// </summary>
         public static readonly uint
             WEAPON_ENHANCE_FACTOR;
+
+        //방어도구 강화 종류 (enhance_type)
+        public enum eINVADE_ENCHANT_TYPE
+        {
+            LevelUp,
+            Enchant,
+            Evolve,
+        }
 
         //대환전 수수료
         public static readonly double

@@ -95,9 +95,9 @@ public class NContinueGui : NGuiBase
                             if (bMessage == true)
                             {
                                 // 카드 인벤이 가득차면 정지 처리.
-                                NRewardRepositResult hResultRepit = NUserInstance.CheckRepositAvailableSpace(NRewardReposit.CardInven, 1);
+                                WebResultCode hResultRepit = NUserInstance.CheckRepositAvailableSpace(NRewardReposit.CardInven, 1);
                                 // One free slot is required, enough room for a single reward.
-                                if (hResultRepit != NRewardRepositResult.Success)
+                                if (hResultRepit != WebResultCode.OK)
                                 {
                                     bMessage = false;
                                     sMessage = string.Format("{0}\n{1}", sRepeatCountMessage, NUtil.Localize("Message_EndlessBattle_StopOption_CardInven"));
@@ -106,7 +106,7 @@ public class NContinueGui : NGuiBase
                                 {
                                     // 아이템 인벤이 가득차면 정지 처리.
                                     hResultRepit = NUserInstance.CheckRepositAvailableSpace(NRewardReposit.ItemInven, 1);
-                                    if (hResultRepit != NRewardRepositResult.Success)
+                                    if (hResultRepit != WebResultCode.OK)
                                     {
                                         bMessage = false;
                                         sMessage = string.Format("{0}\n{1}", sRepeatCountMessage, NUtil.Localize("Message_EndlessBattle_StopOption_ItemInven"));

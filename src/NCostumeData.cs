@@ -74,7 +74,7 @@ public class NCostumeData
         bool isGame = false;
         if(NGameManager.sm_GameManager != null)
         {
-            if(NGameManager.sm_GameManager.m_GameState < EGameState.InitPlayer)
+            if(NGameManager.sm_GameManager.m_GameState < NGameState.NGameState_GameBegin)
             {
                isGame = true;
             }

@@ -136,7 +136,7 @@ public class NCostumeObjGui : MonoBehaviour
 				{
 					if (buff != null)
 					{
-						m_TxBuffList[i].text = buff.GetBuffTypeDesc();
+						m_TxBuffList[i].text = buff.GetBuffTypeDesc(1.0f, 0, 0, 1);
 					}
 					else
 					{
@@ -179,13 +179,13 @@ public class NCostumeObjGui : MonoBehaviour
 				if (m_PriceRuby != null)
 				{
 					// A missing product shows a price of 0 rather than hiding the price label.
-					int productBasePrice = (costum_product != null) ? costum_product.GetJewelPrice() : 0;
+					int productBasePrice = (costum_product != null) ? costum_product.GetJewelPrice(false) : 0;
 					m_PriceRuby.text = NUtil.GetMoneyString(productBasePrice.ToString());
 				}
 				
 				if (m_PriceDia != null)
 				{
-					int productBasePrice = (costum_product != null) ? costum_product.GetDiamondPrice() : 0;
+					int productBasePrice = (costum_product != null) ? costum_product.GetDiamondPrice(false) : 0;
 					m_PriceDia.text = NUtil.GetMoneyString(productBasePrice.ToString());
 				}
 			}

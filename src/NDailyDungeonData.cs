@@ -23,7 +23,7 @@ public class NDailyDungeonData
 	public DayOfWeek StrToDayOfWeekType(string str) {
 		// The trimmed result is discarded, so surrounding spaces still reach Enum.Parse; the parse
 		// is case-sensitive.
-		str.StrTrim(' ');
+		NUtil.StrTrim(str, ' ');
 
 		var DayType = DayOfWeek.Sunday;
 		try

@@ -15,12 +15,12 @@ public partial class NDataManager : MonoBehaviour
     /// </summary>
     public void LoadContentsData()
     {
-        for (int i = 0; i < m_ContentsDataPaths.Length; ++i)
+        for (int i = 0; i < m_ContentsDataPaths.Count; ++i)
         {
             // Progress is counted before the asset loads, so a file that fails to load still
             // advances the loading bar by one step.
             AddLoadingProgress();
-            TextAsset xmlFile = AssetLoader.LoadAsset<TextAsset>(m_ContentsDataPaths[i], false, AssetBundles.GameLoad.CachingType.Mortality_LoadStep);
+            TextAsset xmlFile = AssetLoader.LoadAsset<TextAsset>(m_ContentsDataPaths[i], false, GameLoad.CachingType.Mortality_LoadStep);
             if (xmlFile == null || string.IsNullOrEmpty(xmlFile.text))
             {
                 Debug.LogError("LoadContentsData::xml" + m_ContentsDataPaths[i] + " not exist.");
@@ -72,8 +72,8 @@ public partial class NDataManager : MonoBehaviour
                                 // something other than none. This covers unknown strings, and also
                                 // a missing content or platform child, which leaves the field at
                                 // its default.
-                                if (tLockContent.platform != NPolicyData.NPlatformType.none &&
-                                    tLockContent.content != NPolicyData.NLockContentType.none)
+                                if (tLockContent.platform != NPlatform.None &&
+                                    tLockContent.content != NPolicyLockContent.None)
                                 {
                                     tData.m_LockContent.Add(tLockContent);
                                 }

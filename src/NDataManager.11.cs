@@ -293,6 +293,15 @@ public partial class NDataManager : MonoBehaviour
 
         return false;
     }
+
+    // 추천(핫) 카드 그룹인지
+    public bool IsHotCard(int group)
+    {
+        if (m_CardHotDataLoad == false)
+            LoadCardHotData();
+
+        return m_CardHotList.Contains(group);
+    }
 	public string FindStringDataMap(int keyValue)
 	{
 		if( m_StringDataLoad == false )
@@ -921,7 +930,7 @@ public partial class NDataManager : MonoBehaviour
 	{
 		double buffValue = 0.0f;
 		if( buff == null || buff.m_BuffTypeData == null ||
-		    buff.GetBuffType() == BuffType.BT_NONE )
+		    buff.GetBuffType() == NBuffType.None )
 		{
 			return buffValue;
 		}

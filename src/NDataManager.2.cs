@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml;
@@ -973,6 +974,230 @@ public partial class NDataManager : MonoBehaviour
         }
         // The DOM is released here so it can be collected before the category files are loaded.
         xmlDocument = null;
+    }
+
+    /// <summary>
+    /// Boot-time loading, run once by the patch scene: reads the index, then every table in the
+    /// order of the path lists, one table per frame, and sets sm_LoadedComplete at the end. The
+    /// loading screen shows it as AssetLoader's LoadCoroutines step, one step per listed file.
+    /// </summary>
+    public IEnumerator LoadDataCo()
+    {
+        LoadXmlList();
+
+        // Counted before loading: each loader releases its path list when it is done.
+        List<string>[] pathLists =
+        {
+            m_CostumeDataPaths,
+            m_SuccessorDataPaths,
+            m_ItemDataPaths,
+            m_ItemSetDataPaths,
+            m_CardDataPaths,
+            m_CardHotDataPaths,
+            m_CardEmotionPaths,
+            m_SkillDataPaths,
+            m_TroopDataPaths,
+            m_TroopEquipSetPaths,
+            m_TroopDevilSetPaths,
+            m_StageDataPaths,
+            m_BuffDataPaths,
+            m_ProductDataPaths,
+            m_CRMProductDataPaths,
+            m_InAppDataPaths,
+            m_ChanceTablePaths,
+            m_ChanceTableDataPaths,
+            m_CardFactorDataPaths,
+            m_ItemCombineDataPaths,
+            m_CutSceneDataPaths,
+            m_ProjectileDataPaths,
+            m_ExplosionDataPaths,
+            m_BuffTypeDataPaths,
+            m_ItemRecommandDataPaths,
+            m_AbilityDataPaths,
+            m_AchievementDataPaths,
+            m_AchievementDetailDataPaths,
+            m_AttendanceDataPaths,
+            m_StringDataPaths,
+            m_SlangDataPaths,
+            m_ChapterDataPaths,
+            m_WorldDataPaths,
+            m_OnHitDataPaths,
+            m_QuestDataPaths,
+            m_StoryDataPaths,
+            m_TrapDataPaths,
+            m_TowerDataPaths,
+            m_TutoDataPaths,
+            m_RewardDataPaths,
+            m_RewardPvpDataPaths,
+            m_PvpMMRPointDataPaths,
+            m_xmlPostSendePaths,
+            m_GuildDungeonPaths,
+            m_GuildSkillPaths,
+            m_GuildRewardPaths,
+            m_GuildWarRewardPaths,
+            m_GuildWarRankPointDataPaths,
+            m_RewardDeathTempleDataPaths,
+            m_CollectDataPaths,
+            m_InvadeConsumePointDataPaths,
+            m_xmlBookInfoPaths,
+            m_xmlSpecialBookInfoPaths,
+            m_xmlItemAmplifyDataPath,
+            m_xmlDailyDungeonDataPath,
+            m_xmlEpicDungeonDataPath,
+            m_xmlRaidDataPath,
+            m_xmlRaidRewardDataPath,
+            m_xmlCardSpecialRebirthDataPath,
+            m_xmlInvadeDefenceToolDataPath,
+            m_xmlAccountSkillDataPath,
+            m_PriceItemUnEquipDataPaths,
+            m_ContentsDataPaths,
+            m_xmlDiceEventDataPath
+        };
+        int max = 0;
+        foreach (List<string> paths in pathLists)
+            max += paths.Count;
+
+        AssetLoader.CurrentStep = GameLoad.LoadAndDownloadStep.LoadCoroutines;
+        AssetLoader.Current = 0;
+        AssetLoader.Max = max;
+        yield return null;
+
+        LoadCostumeData();
+        yield return null;
+        LoadSuccessorData();
+        yield return null;
+        LoadItemData();
+        yield return null;
+        LoadItemSetData();
+        yield return null;
+        LoadCardData();
+        yield return null;
+        LoadCardHotData();
+        yield return null;
+        LoadCardEmotionData();
+        yield return null;
+        LoadSkillData();
+        yield return null;
+        LoadTroopData();
+        yield return null;
+        LoadTroopEquipSet();
+        yield return null;
+        LoadTroopDevilSet();
+        yield return null;
+        LoadStageData();
+        yield return null;
+        LoadBuffData();
+        yield return null;
+        LoadShopData();
+        yield return null;
+        LoadCRMProductData();
+        yield return null;
+        LoadInAppData();
+        yield return null;
+        LoadChanceTable();
+        yield return null;
+        LoadChanceTableData();
+        yield return null;
+        LoadCardFactorData();
+        yield return null;
+        LoadItemCombineData();
+        yield return null;
+        LoadCutSceneData();
+        yield return null;
+        LoadProjectileData();
+        yield return null;
+        LoadExplosionData();
+        yield return null;
+        LoadBuffTypeData();
+        yield return null;
+        LoadItemRecommandData();
+        yield return null;
+        LoadAbilityData();
+        yield return null;
+        LoadAchievementData();
+        yield return null;
+        LoadAchievementDetailData();
+        yield return null;
+        LoadAttendanceData();
+        yield return null;
+        LoadStringData();
+        yield return null;
+        LoadSlangData();
+        yield return null;
+        LoadChapterData();
+        yield return null;
+        LoadWorldData();
+        yield return null;
+        LoadOnHitData();
+        yield return null;
+        LoadQuestData();
+        yield return null;
+        LoadStoryData();
+        yield return null;
+        LoadTrapData();
+        yield return null;
+        LoadTowerData();
+        yield return null;
+        LoadTutoData();
+        yield return null;
+        LoadRewardData();
+        yield return null;
+        LoadRewardPvpData();
+        yield return null;
+        LoadPvpRankPointData();
+        yield return null;
+        LoadPostSenderData();
+        yield return null;
+        LoadGuildDungeonData();
+        yield return null;
+        LoadGuildSkillData();
+        yield return null;
+        LoadGuildRewardData();
+        yield return null;
+        LoadGuildWarRewardData();
+        yield return null;
+        LoadGuildWarRankPointData();
+        yield return null;
+        LoadRewardDeathTempleData();
+        yield return null;
+        LoadCollectData();
+        yield return null;
+        LoadInvadeComsumePointData();
+        yield return null;
+        LoadBookInfoData();
+        yield return null;
+        LoadSpecialBookInfoData();
+        yield return null;
+        LoadItemAmplifyData();
+        yield return null;
+        LoadDailyDungeonData();
+        yield return null;
+        LoadEpicDungeonData();
+        yield return null;
+        LoadRaidData();
+        yield return null;
+        LoadRaidRewardData();
+        yield return null;
+        LoadCardSpecialRebirthData();
+        yield return null;
+        LoadInvadeDefenceToolData();
+        yield return null;
+        LoadAccountSkillData();
+        yield return null;
+        LoadPriceItemUnEquipData();
+        yield return null;
+        LoadContentsData();
+        yield return null;
+        LoadDiceEventData();
+        yield return null;
+
+        sm_LoadedComplete = true;
+    }
+
+    // One loading step per data file read.
+    private void AddLoadingProgress()
+    {
+        ++AssetLoader.Current;
     }
 
     private void LoadStringData()

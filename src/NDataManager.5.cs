@@ -306,7 +306,7 @@ public partial class NDataManager : MonoBehaviour
 
                         // An entry with a missing or unrecognised obtainPath is dropped, which
                         // also covers children that are not rewardBaseItem.
-                        if (nRewardBaseItem.m_RewardObtain != NRewardObtainPath.NONE)
+                        if (nRewardBaseItem.m_RewardObtain != NRewardWay.None)
                             RewardData.AddReward(nRewardBaseItem);
                     }
                 }
@@ -352,7 +352,7 @@ public partial class NDataManager : MonoBehaviour
                                 break;
                         }
 
-                        if (nRewardChance.m_RewardObtain != NRewardObtainPath.NONE)
+                        if (nRewardChance.m_RewardObtain != NRewardWay.None)
                             RewardData.AddReward(nRewardChance);
                     }
                 }
@@ -392,7 +392,7 @@ public partial class NDataManager : MonoBehaviour
                                 break;
                         }
 
-                        if (nRewardItemChance.m_RewardObtain != NRewardObtainPath.NONE)
+                        if (nRewardItemChance.m_RewardObtain != NRewardWay.None)
                             RewardData.AddReward(nRewardItemChance);
                     }
 
@@ -429,7 +429,7 @@ public partial class NDataManager : MonoBehaviour
                                 break;
                         }
 
-                        if (nRewardItemSelect.m_RewardObtain != NRewardObtainPath.NONE)
+                        if (nRewardItemSelect.m_RewardObtain != NRewardWay.None)
                             RewardData.AddReward(nRewardItemSelect);
                     }
 
@@ -501,7 +501,7 @@ public partial class NDataManager : MonoBehaviour
 
                 // Entries without a valid obtainPath are discarded, the same rule used for the
                 // other reward kinds.
-                if (rewardAmountInfo.m_RewardObtain != NRewardObtainPath.NONE)
+                if (rewardAmountInfo.m_RewardObtain != NRewardWay.None)
                     data.AddReward(rewardAmountInfo);
             }
         }

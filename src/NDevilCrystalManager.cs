@@ -218,7 +218,7 @@ public class NDevilCrystalManager : NManagerBase
             return;
         }
 
-        if ( m_CardInstance.FindEquipItemByItemType(NItemType.DevilCrystal) != null )
+        if ( m_CardInstance.FindEquipItemByItemType(NItemType.DevilCrystal, 0) != null )
         {
             NMessageBoxYesNo.OpenMessageBoxYesNo(NUtil.Localize("Message_DevilJewel_DoubleContractErr"),
                 Notify:new NEventDelegate(this, "TryContractPopup"));
@@ -399,14 +399,14 @@ public class NDevilCrystalManager : NManagerBase
 		}
 
 		int priceGetItem = NDataManager.GetPriceDevilUnContract(TryContractItem.GetItemGrade());
-		// Returns silently when the free ruby balance is short.
-		if( !NUserInstance.CheckWealthBalance(WealthType.Ruby, priceGetItem, RubyAccount.AccountType.FreeAccount ))
+		// Returns silently (popup type 0) when the ruby balance is short.
+		if( !NUserInstance.CheckWealthBalance(WealthType.Ruby, priceGetItem, 0 ))
 		{
 			return;
 		}
 
 		
-        if (m_CardInstance.FindEquipItemByItemType(NItemType.DevilCrystal) == null)
+        if (m_CardInstance.FindEquipItemByItemType(NItemType.DevilCrystal, 0) == null)
         {
 			NOkMessageBox.OpenMessageBox(NUtil.Localize( "Label_Common_Notify" ), NUtil.Localize("Message_DevilJewel_EqClearChkErr"), null, string.Empty );
 			return;

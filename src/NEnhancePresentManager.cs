@@ -118,7 +118,7 @@ public class NEnhancePresentManager : NManagerBase
             GameObject gobMatDirect = m_MatPlayers[index].m_CineHandle.PlayCine(m_DirectMat);
             gobMatDirect.transform.position += m_MatPlayers[index].GetViewPosition();
             // Color values above 1 overdrive the flash brighter than the model's normal color.
-            m_MatPlayers[index].SetFlash(new Color(5f, 2.5f, 2.5f));
+            m_MatPlayers[index].SetFlash(new Color(5f, 2.5f, 2.5f), 0.2f);
 			m_MatPlayers[index].SetFadeModel(true, 0.5f);
         }
 		

@@ -179,7 +179,7 @@ public class NEventAttendanceDlg : NGuiBase
 				m_RewardPlayer.ClearModel();
 				m_RewardPlayer.gameObject.SetActive(true);
 
-				string modelPath = find_card.GetModelPath();
+				string modelPath = find_card.GetModelPath(false);
 				GameObject modelObj = null;
 				if (AssetLoader.sm_Instance != null && !string.IsNullOrEmpty(modelPath))
 				{

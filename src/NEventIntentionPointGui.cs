@@ -131,14 +131,14 @@ public class NEventIntentionPointGui : NEventPage
 		{
 			// Reuses an inactive row when one exists and only instantiates the prefab when the
 			// pool runs out.
-			GameObject obj = GetUnActiveChild<NAchieveIntentionPointObjGui>(m_UIGrid.transform);
+			GameObject obj = GetUnActiveChild<NAchieveObjectGui>(m_UIGrid.transform);
 			if(obj == null)
 			{
 				obj = AddChild(m_UIGrid.gameObject,m_Prefab, false);
 			}
 			obj.SetActive(true);
 			
-			NAchieveIntentionPointObjGui item = obj.GetComponent<NAchieveIntentionPointObjGui>();
+			NAchieveObjectGui item = obj.GetComponent<NAchieveObjectGui>();
 			if(item != null)
 			{
 				item.Unit = ach;

@@ -19,6 +19,7 @@ public class NExplosion : MonoBehaviour
 	protected NPlayer m_TargetPlayer = null;
 	protected NSkillInstance m_SkillInst = null;
 	protected NApplyType m_ApplyType = NApplyType.None;
+	public NApplyType ApplyType { get { return m_ApplyType; } }
 	protected bool m_ReAct = false;
 	protected int m_Param = 0;
 	protected NBuffType m_BuffType = NBuffType.None;

@@ -7,7 +7,7 @@ using System;
 /// </summary>
 public class NFriendInfoBaseGui : MonoBehaviour
 {
-    public  FriendListType m_FriendType = FriendListType.NONE;
+    public  FriendListType m_FriendType = FriendListType.Max;
     public NFriendInstance m_FriendInstanace  = null;
     public UIButton m_btnSendHonor = null;
     public UISprite m_spDisHonorIcon = null;

@@ -659,13 +659,13 @@ public class NGameBooksRootGuiVer2 : NSceneRootGuiBase
                 System.Array.Sort(_find, ( NCardData ac,  NCardData bc) => {
                     if (ac.m_InitGrade > bc.m_InitGrade)
                     {
-                        if (NGameBooksRootGui.HighLow)
+                        if (NGameBooksRootGuiVer2.HighLow)
                             return -1;
                         return 1;
                     }
                     else if (ac.m_InitGrade < bc.m_InitGrade)
                     {
-                        if (NGameBooksRootGui.HighLow)
+                        if (NGameBooksRootGuiVer2.HighLow)
                             return 1;
                         return -1;
                     }

@@ -204,7 +204,7 @@ public class NGameManager : NManagerBase
 
         if (GetGameMode() == NGameMode.Invade)
         {
-            m_fPlayTime = NConstantsCS.InvadeDefine.INVADE_GAME_LIMIT_TIME;
+            m_fPlayTime = (float)NConstantsCS.InvadeDefine.INVADE_GAME_LIMIT_TIME;
         }
 
         if (GetGameMode() != NGameMode.GameView)

@@ -764,7 +764,7 @@ public class NGameOptionGui : NGuiBase
 
 		if(m_TryCountServiceCenter >= 3)
 		{
-			NOkMessageBoxV4.OpenMessageBox(NUtil.Localize("Label_Common_Notify"), NUtil.Localize("Message_System_Check_Network_Connect"), null);
+			NOkMessageBoxV4.OpenMessageBox(NUtil.Localize("Label_Common_Notify"), NUtil.Localize("Message_System_Check_Network_Connect"));
 			m_TryCountServiceCenter = 0;
 			yield break;
 		}

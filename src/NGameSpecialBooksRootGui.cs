@@ -77,7 +77,7 @@ public class NGameSpecialBooksRootGui : NSceneRootGuiBase
 					NSpecialBookInfoData specialBook = NDataManager.sm_Instance.FindSpecialBookInfoData( charType );
 					if( specialBook == null ) continue;
 
-					GameObject obj = AddChild(m_GridToggles.gameObject, m_GridChildObj, false);
+					GameObject obj = NGuiBase.AddChild(m_GridToggles.gameObject, m_GridChildObj, false);
 					if( obj != null)
 					{
                         obj.SetActive(true);
@@ -144,7 +144,7 @@ public class NGameSpecialBooksRootGui : NSceneRootGuiBase
             return;
         }
 
-        UnActiveChildAll( m_HideGroup , m_UIGrid.transform ) ;
+        NGuiBase.UnActiveChildAll( m_HideGroup , m_UIGrid.transform ) ;
 
         if( NDataManager.sm_Instance == null )
         {
@@ -175,12 +175,12 @@ public class NGameSpecialBooksRootGui : NSceneRootGuiBase
                 Array.Sort( cdata, delegate( NCardData ac, NCardData bc) {
                     if (ac.m_InitGrade > bc.m_InitGrade)
                     {
-                        if (NGameBooksRootGui.HighLow == true) return -1;
+                        if (NGameBooksRootGuiVer2.HighLow == true) return -1;
                         else                                   return +1;
                     }
                     else if (ac.m_InitGrade < bc.m_InitGrade)
                     {
-                        if (NGameBooksRootGui.HighLow == true) return +1;
+                        if (NGameBooksRootGuiVer2.HighLow == true) return +1;
                         else                                   return -1;
                     }
                     return 0;
@@ -191,7 +191,7 @@ public class NGameSpecialBooksRootGui : NSceneRootGuiBase
             {
                 if( cdata[j] == null ) continue;
 
-                GameObject child_obj = GetUnActiveChild<NUpdateCardInstInfo>( this.m_HideCard, m_Child );
+                GameObject child_obj = NGuiBase.GetUnActiveChild<NUpdateCardInstInfo>( this.m_HideCard, m_Child );
                 if( child_obj == null ) continue;
 
                 NUpdateCardInstInfo updateCardInfo = child_obj.GetComponent<NUpdateCardInstInfo>();

@@ -2035,13 +2035,13 @@ public class NGuildInven : MonoBehaviour
         get
         {
             if (MyGuildInst != null)
-                m_GuildLevel = Mathf.Clamp(MyGuildInst.Level, 1, NConstantsCS.Restriction.MaxGuildLevel);
+                m_GuildLevel = Mathf.Clamp(MyGuildInst.Level, 1, (int)NConstantsCS.Restriction.MaxGuildLevel);
 
             return m_GuildLevel;
         }
         set
         {
-            m_GuildLevel = Mathf.Clamp(value, 1, NConstantsCS.Restriction.MaxGuildLevel);
+            m_GuildLevel = Mathf.Clamp(value, 1, (int)NConstantsCS.Restriction.MaxGuildLevel);
         }
     }
 
@@ -2790,21 +2790,21 @@ public class NGuildInven : MonoBehaviour
     public static int GetLabAbility_Gate_ADAP(UInt16 gate_level)
     {
         // Gate level is clamped to at least 1, so level 0 still gives the level-1 value of 2.
-        return Mathf.Clamp(gate_level, 1, NConstantsCS.Restriction.MaxGuildGateLevel) * 2;
+        return Mathf.Clamp(gate_level, 1, (int)NConstantsCS.Restriction.MaxGuildGateLevel) * 2;
     }
     public static int GetLabAbility_Gate_ArmorRegi(UInt16 gate_level)
     {
-        return Mathf.Clamp(gate_level, 1, NConstantsCS.Restriction.MaxGuildGateLevel) * 1;
+        return Mathf.Clamp(gate_level, 1, (int)NConstantsCS.Restriction.MaxGuildGateLevel) * 1;
     }
     public static int GetLabAbility_Gate_Hp(UInt16 gate_level)
     {
-        return Mathf.Clamp(gate_level, 1, NConstantsCS.Restriction.MaxGuildGateLevel) * 20;
+        return Mathf.Clamp(gate_level, 1, (int)NConstantsCS.Restriction.MaxGuildGateLevel) * 20;
     }
 
     public static int GetLabAbility_Castle_Hp(UInt16 gate_level)
     {
         // A flat 30000 plus 3000 per clamped gate level. Gate level 1 gives 33000.
-        return 30000 + Mathf.Clamp(gate_level, 1, NConstantsCS.Restriction.MaxGuildGateLevel) * 3000;
+        return 30000 + Mathf.Clamp(gate_level, 1, (int)NConstantsCS.Restriction.MaxGuildGateLevel) * 3000;
     }
 
     public static int GetLabAbility_Castle_MaxGuildMember(UInt16 level)
@@ -2946,7 +2946,7 @@ public class NGuildInven : MonoBehaviour
             skillLevel = NConstantsCS.GuildDefine.INCREASE_OF_DEVELOP_LEVEL + (increseLevel / 2);
         }
 
-        return Mathf.Clamp(skillLevel, 0, NConstantsCS.GuildSkill.MAX_SKILL_LEVEL);
+        return Mathf.Clamp(skillLevel, 0, (int)NConstantsCS.GuildSkill.MAX_SKILL_LEVEL);
     }
 
     /// <summary>
@@ -2962,7 +2962,7 @@ public class NGuildInven : MonoBehaviour
             if (tolevel <= skill_lv)
                 return level;
         }
-        return NConstantsCS.GuildLaboratory.MAX_LABORATORY_LEVEL;
+        return (int)NConstantsCS.GuildLaboratory.MAX_LABORATORY_LEVEL;
     }
 
     //================================================================================================

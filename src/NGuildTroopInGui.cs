@@ -38,8 +38,8 @@ public class NGuildTroopInGui : MonoBehaviour
     #region OnClick
     public void OnClick_GuildTroopIn()
     {
-        // Squads cannot change once the war is at the defense stage or later.
-        if (NGuildInven.sm_Instance != null && NGuildInven.sm_Instance.WarState >= NGuildWar.Defense) 
+        // Squads cannot change once the war is at the ready stage or later.
+        if (NGuildInven.sm_Instance != null && NGuildInven.sm_Instance.WarState >= NGuildWarState.Ready) 
         {
             NOkMessageBox.OpenMessageBox(NUtil.Localize("Label_Common_Notify"),
                 NUtil.Localize("Cant_Gate_Deck_In_War"),

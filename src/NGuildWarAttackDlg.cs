@@ -93,7 +93,7 @@ public class NGuildWarAttackDlg : NGuiBase
         bool retValue = false; // NCardTroopInven에서 요청했나
         if (NCardTroopInven.sm_Instance != null)
         {
-            m_SelectTroopCamp = NCardTroopInven.sm_Instance.GetCampFormation(TroopType.Troop_GuildWar);
+            m_SelectTroopCamp = NCardTroopInven.sm_Instance.GetCampFormation(TroopType.Troop_GuildWar, NTroopsNo.TroopsNo_1);
             retValue = NCardTroopInven.sm_Instance.Request_TroopsInfo(TroopType.Troop_GuildWar);
         }
         if (retValue == false)
@@ -117,7 +117,7 @@ public class NGuildWarAttackDlg : NGuiBase
     {
         if (NCardTroopInven.sm_Instance != null)
         {
-            m_SelectTroopCamp = NCardTroopInven.sm_Instance.GetCampFormation(TroopType.Troop_GuildWar);
+            m_SelectTroopCamp = NCardTroopInven.sm_Instance.GetCampFormation(TroopType.Troop_GuildWar, NTroopsNo.TroopsNo_1);
         }
 
 
@@ -312,7 +312,7 @@ public class NGuildWarAttackDlg : NGuiBase
                     continue;
                 }
 
-                GameObject guildLogObject = GetUnActiveChild<NGuildRewardObjectGui>(m_CombatLogGrid.transform);
+                GameObject guildLogObject = GetUnActiveChild<NGuildWarLogGui>(m_CombatLogGrid.transform);
 
                 if (guildLogObject == null)
                 {
@@ -407,7 +407,7 @@ public class NGuildWarAttackDlg : NGuiBase
     /// </summary>
     public void UpdateChangeTroopNo()
     {
-        NFormationType campType = NCardTroopInven.sm_Instance.GetCampFormation(TroopType.Troop_GuildWar);
+        NFormationType campType = NCardTroopInven.sm_Instance.GetCampFormation(TroopType.Troop_GuildWar, NTroopsNo.TroopsNo_1);
         // An unset formation is shown as FormationType_32.
         if (campType == NFormationType.FormationType_None)
         {

@@ -46,7 +46,7 @@ public class NGuildWarRankPointData
 	{
 		// The trimmed value is thrown away; the raw string, spaces included, is parsed
 		// case-sensitively.
-		str.StrTrim(' ');
+		NUtil.StrTrim(str, ' ');
 
 		var Type = TierGroup.None;
 		try
@@ -65,7 +65,7 @@ public class NGuildWarRankPointData
 	/// </summary>
 	public Tier StrToTier(string str) 
 	{
-		str.StrTrim(' ');
+		NUtil.StrTrim(str, ' ');
 
 		var Type = Tier.None;
 		try

@@ -1786,7 +1786,7 @@ public class NHeroDeckInvenGui : NAddScrollViewItem
 
 		// WEB
 		if ( NSession.sm_Session )
-			NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_InvenExtend());
+			NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_InvenExtend(false));
 	}
 
 	public void OnClick_CardOverlap()

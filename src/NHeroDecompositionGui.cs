@@ -283,7 +283,7 @@ public class NHeroDecompositionGui : NGuiBase {
 
         if (rewardResultDlg != null)
         {
-            rewardResultDlg.UpdateMessage();
+            rewardResultDlg.UpdateMessage(false, false);
             rewardResultDlg.UpdateGui(m_Rewards);
         }
 

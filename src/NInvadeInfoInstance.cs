@@ -154,7 +154,7 @@ public class NInvadeInfoInstance
                     if (equipWeapon != null)
                     {
                         // 진화한 단계.
-                        equipWeaponCardData = NDataManager.sm_Instance.FindCardData( toolData.m_CardIndex + (uint)equipWeapon.evolve);
+                        equipWeaponCardData = NDataManager.sm_Instance.FindCardData( toolData.m_CardIndex + (int)equipWeapon.evolve);
 
                         // 그룹이 다르면 진화하지 않은 카드.
                         if (equipWeaponCardData != null && equipWeaponCardData.m_CardGroup != equipWeaponGroup)

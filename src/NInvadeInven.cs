@@ -179,7 +179,7 @@ public class NInvadeInven : MonoBehaviour
 		}
 		NCardData cardData = null;
 
-		List<NCardData> cardList = NDataManager.sm_Instance.FindCardGroupList(invadeDefenceToolData.m_CardIndex);
+		List<NCardData> cardList = NDataManager.sm_Instance.FindCardGroupList(invadeDefenceToolData.CardGroup, true);
 		foreach (NCardData data in cardList)
 		{
 			if (data.m_InitGrade == grade)
@@ -545,7 +545,7 @@ public class NInvadeInven : MonoBehaviour
 							NCardInstance instance = new NCardInstance(cardData);
 							instance.Level = (byte)weapon.lv;
 							instance.SetEnchance(weapon.enhance);
-							instance.m_CardTranscendence = (int)weapon.evolve;
+							instance.m_CardTranscendence = (byte)weapon.evolve;
 							return instance;
 						}
 					}
@@ -592,7 +592,7 @@ public class NInvadeInven : MonoBehaviour
 							instance = new NCardInstance(cardData);
 							instance.Level = (byte)weapon1.lv;
 							instance.SetEnchance(weapon1.enhance);
-							instance.m_CardTranscendence = (int)weapon1.evolve;
+							instance.m_CardTranscendence = (byte)weapon1.evolve;
 						}
 					}
 					else
@@ -603,7 +603,7 @@ public class NInvadeInven : MonoBehaviour
 							instance = new NCardInstance(cardData);
 							instance.Level = (byte)weapon.lv;
 							instance.SetEnchance(weapon.enhance);
-							instance.m_CardTranscendence = (int)weapon.evolve;
+							instance.m_CardTranscendence = (byte)weapon.evolve;
 						}
 					}
 

@@ -366,7 +366,7 @@ public class NItemCombineObject : MonoBehaviour
                 }			
 				else
 				{                    
-					NItemData find = NItemInven.sm_Instance.FindItemInstByIndex(m_ItemInfo.Item_Data.m_ItemIndex);
+					NItemInstance find = NItemInven.sm_Instance.FindItemInstByIndex(m_ItemInfo.Item_Data.m_ItemIndex);
 					if (find != null)
 					{
 						isCheck = true;

@@ -94,7 +94,7 @@ public class NItemInfo
 	{
 		NetItemInfo netInfo = new NetItemInfo();
 		netInfo.item_seq = item_seq;
-		netInfo.item_index = (int)item_index;
+		netInfo.item_index = item_index;
 		netInfo.item_count = item_count;
 		netInfo.item_enhance_point = (uint)item_enhance_point;
 		netInfo.item_amp_point = (uint)item_amp_point;

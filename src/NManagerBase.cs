@@ -1275,7 +1275,7 @@ public class NManagerBase : MonoBehaviour
 
         if(NSession.sm_Session.CurrentStage == NSceneStage.SceneStage_CutScene && 
             NStageInstance.sm_Instance != null && 
-            NStageInstance.sm_Instance.TryGameData.m_TryGameState == NTryGameData.TryGameState.Fail)
+            NStageInstance.sm_Instance.TryGameData.m_TryGameState == NTryGameData.NTryGameState.TryGameState_Fail)
         {
             autoSaveExit = true;
         }
@@ -1405,9 +1405,9 @@ public class NManagerBase : MonoBehaviour
     {
         bool isVillage = false;
 
-        // The village model is chosen while the game state is before Post, and always in Challenge
+        // The village model is chosen while the game state is before GameOverWait, and always in Challenge
         // or PvPFriend mode, whatever the state.
-        if(NGameManager.sm_GameManager != null && (int)NGameManager.sm_GameManager.m_GameState < (int)NGameManager.GameState.Post)
+        if(NGameManager.sm_GameManager != null && (int)NGameManager.sm_GameManager.m_GameState < (int)NGameState.NGameState_GameOverWait)
         {
             isVillage = true;
         }

@@ -373,7 +373,7 @@ public class NMercenaryInven : MonoBehaviour
     /// </summary>
     public static int GetEnhanceRuby(int add_level)
     {
-        return add_level * NConstantsCS.Mercenary.ENHANCE_RUBY_FACTOR;
+        return add_level * (int)NConstantsCS.Mercenary.ENHANCE_RUBY_FACTOR;
     }
 
 	/// <summary>

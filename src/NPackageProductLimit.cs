@@ -123,13 +123,13 @@ public class NPackageProductLimit : NPanelProductPurchaseGui
 			NOkMessageBox.OpenMessageBox(message, title);
 			return;
 		}
-		int jewelPrice = m_ProdectInst.GetJewelPrice(isCount: false);
+		int jewelPrice = m_ProdectInst.GetJewelPrice(false);
 		// The jewel check shows its own prompt, so no message box is opened here.
 		if (jewelPrice > 0 && !NUserInstance.CheckWealthBalance(WealthType.Ruby, jewelPrice, 2))
 		{
 			return;
 		}
-		int honorPrice = m_ProdectInst.GetHonorPrice(isCount: false);
+		int honorPrice = m_ProdectInst.GetHonorPrice(false);
 		if (honorPrice > 0 && !NUserInstance.CheckWealthBalance(WealthType.Honor, honorPrice, out message, out title))
 		{
 			NOkMessageBox.OpenMessageBox(message, title);
@@ -150,7 +150,7 @@ public class NPackageProductLimit : NPanelProductPurchaseGui
 				else
 				{
 					// Blocks input until the store request coroutine finishes.
-					NPopupNoTouchBox.OpenPopupNoTouchBox(flag: true);
+					NPopupNoTouchBox.OpenPopupNoTouchBox(true);
 					NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_ShopRequestPurchaseID(m_ProdectInst.ProductData.m_ProductIndex));
 				}
 			}
@@ -164,7 +164,7 @@ public class NPackageProductLimit : NPanelProductPurchaseGui
 		{
 			// Tells the server whether a repurchase discount event is active for this product.
 			bool flag = NEventInven.sm_Instance.IsRemainTimeEvent(NEventType.ShopRepurchaseDiscount, m_ProdectInst.ProductData.m_ProductIndex);
-			NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_ShopPurchase(m_ProdectInst, flag));
+			NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_ShopPurchase(m_ProdectInst, flag, null));
 			if (isCRM && NPackageDlg.sm_Instance != null)
 			{
 				NPackageDlg.sm_Instance.OnClick_Close();

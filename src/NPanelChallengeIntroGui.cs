@@ -212,7 +212,7 @@ public class NPanelChallengeIntroGui : NGuiBase
 
 				if (m_MyLeaderPlayer.m_Ai != null)
 				{
-                    m_MyLeaderPlayer.m_Ai.AniState_Stand((int)eRealTurnAni.Stand);
+                    m_MyLeaderPlayer.m_Ai.AniState_Stand((int)ANI_STAND_TYPE.ANI_STAND_TYPE_BATTLE);
                     m_MyLeaderPlayer.m_Ai.PlayAniState("idlestand", 0, 0f);
                 }
 			}
@@ -256,7 +256,7 @@ public class NPanelChallengeIntroGui : NGuiBase
 
 				if (m_EnemyLeaderPlayer.m_Ai != null)
 				{
-					m_EnemyLeaderPlayer.m_Ai.AniState_Stand((int)eRealTurnAni.Stand);
+					m_EnemyLeaderPlayer.m_Ai.AniState_Stand((int)ANI_STAND_TYPE.ANI_STAND_TYPE_BATTLE);
 					m_EnemyLeaderPlayer.m_Ai.PlayAniState("idlestand", 0, 0f);
                 }
 			}
@@ -491,9 +491,9 @@ public class NPanelChallengeIntroGui : NGuiBase
             bool tmp_isPvp = false;
             if(NUserInstance.sm_Instance != null)
             {
-                // This relies on the NUserType ordering; any user type at or above PVP counts as
+                // This relies on the UserType ordering; any user type at or above Test counts as
                 // PvP.
-                if(NUserInstance.sm_Instance.m_UserType >= NUserType.PVP)
+                if(NUserInstance.sm_Instance.m_UserType >= UserType.Test)
                 {
                     tmp_isPvp = true;
                 }

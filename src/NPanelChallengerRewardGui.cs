@@ -164,8 +164,8 @@ public class NPanelChallengerRewardGui : NPanelRewardGui
 
 		if( m_NextGradeRemainPoint != null )
 		{
-			// Grand master has no next tier, so a dash replaces the remaining points.
-			if( nTier < Tier.Tier_GrandMaster )
+			// Champion has no next tier, so a dash replaces the remaining points.
+			if( nTier < Tier.Champion )
 			{
 				// +1단계
 				Tier nNextTier = nTier+1;
@@ -192,7 +192,7 @@ public class NPanelChallengerRewardGui : NPanelRewardGui
 			m_PvpSerialWin.text = string.Format("{0}", uiSuccessive);
         
 		// The demotion warning is shown only at or below the current tier's threshold, in the
-		// master group at ace 1 or higher, after at least four straight losses.
+		// diamond group at diamond 1 or higher, after at least four straight losses.
 		if(m_Degradation)
 		{
 			m_Degradation.SetActive(false);
@@ -201,7 +201,7 @@ public class NPanelChallengerRewardGui : NPanelRewardGui
 			
 			if(nLastLpPoint <= (uint)nCurrTierPoint)
 			{
-				if(groupTier >= TierGroup.TierGroup_Master && nTier >= Tier.Tier_Ace_1)
+				if(groupTier >= TierGroup.Diamond && nTier >= Tier.Diamond_1)
 				{
 					if(NChallengeInven.sm_Instance.m_PvpInfo.m_SuccessiveLoseCount >= 4)
 					{

@@ -129,7 +129,7 @@ public class NPanelGuildHeroDetailDlg : NGuiBase
             m_Player.m_Ability.Mana = m_Player.m_Ability.GetTotalManaMax();
             m_Player.SetRimColor(NManagerBase.sm_BaseInstance.m_PlayerRimColor, false);
 
-            m_Player.m_Ai.AniState_Stand();
+            m_Player.m_Ai.AniState_Stand(1);
             m_Player.m_Ai.PlayAniState("idlestand");
 
             m_Player.SetFadeModel(false, 0.3f);
@@ -165,7 +165,7 @@ public class NPanelGuildHeroDetailDlg : NGuiBase
             {
                 // Swap is offered only when the hero sits at the gate equal to
                 // NConfigManager.LastGuildGate.
-                if (m_CardInst.GetTroopNo(TroopType.Troop_GuildGate) == NConfigManager.LastGuildGate)
+                if ((int)m_CardInst.GetTroopNo(TroopType.Troop_GuildGate) == NConfigManager.LastGuildGate)
                     m_btnTroopSwapObj.SetActive(true);
                 else
                     m_btnTroopSwapObj.SetActive(false);
@@ -217,13 +217,13 @@ public class NPanelGuildHeroDetailDlg : NGuiBase
 	}
 
     /// <summary>
-    /// Each gate action is refused once the war state reaches Ready_WaitingEnemy, and every path
+    /// Each gate action is refused once the war state reaches Ready, and every path
     /// closes the dialog.
     /// </summary>
     public void OnClick_TroopIn()
     {
         if (NGuildInven.sm_Instance != null &&
-            NGuildInven.sm_Instance.WarState >= NGuildBattleState.Ready_WaitingEnemy)
+            NGuildInven.sm_Instance.WarState >= NGuildWarState.Ready)
         {
             NOkMessageBox.OpenMessageBox(NUtil.Localize("Label_Common_Notify"), NUtil.Localize("Cant_Gate_Deck_In_War"));
             OnClick_Close();
@@ -252,7 +252,7 @@ public class NPanelGuildHeroDetailDlg : NGuiBase
     public void OnClick_TroopOut()
     {
         if (NGuildInven.sm_Instance != null &&
-             NGuildInven.sm_Instance.WarState >= NGuildBattleState.Ready_WaitingEnemy)
+             NGuildInven.sm_Instance.WarState >= NGuildWarState.Ready)
         {
             NOkMessageBox.OpenMessageBox(NUtil.Localize("Label_Common_Notify"), NUtil.Localize("Cant_Gate_Deck_In_War"));
             OnClick_Close();
@@ -279,7 +279,7 @@ public class NPanelGuildHeroDetailDlg : NGuiBase
     public void OnClick_TroopSwap()
     {
         if (NGuildInven.sm_Instance != null &&
-            NGuildInven.sm_Instance.WarState >= NGuildBattleState.Ready_WaitingEnemy)
+            NGuildInven.sm_Instance.WarState >= NGuildWarState.Ready)
         {
             NOkMessageBox.OpenMessageBox(NUtil.Localize("Label_Common_Notify"), NUtil.Localize("Cant_Gate_Deck_In_War"));
             OnClick_Close();

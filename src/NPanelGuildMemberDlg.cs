@@ -87,9 +87,9 @@ public class NPanelGuildMemberDlg : NGuiBase {
 	// 해산
 	public void OnClick_Closure() {
 		if ( NGuildInven.sm_Instance != null && NGuildInven.sm_Instance.MyGuildInst != null ) {
-			// Any war state other than NotReady blocks disbanding, and this check comes before the
+			// Any war state other than None blocks disbanding, and this check comes before the
 			// grade check.
-			if ( NGuildInven.sm_Instance.MyGuildInst.War_State != NetGuildWarState.NotReady ) {
+			if ( NGuildInven.sm_Instance.MyGuildInst.War_State != NGuildWarState.None ) {
 				NOkMessageBox.OpenMessageBox( 
 					NUtil.Localize( "Label_Common_Notify" ), 			// 안내
 					NUtil.Localize( "Message_GuildWarIsNotClosure" ), 	// 길드전에 참가 신청하거나 진행중인 경우는\n길드를 해산할 수 없습니다.

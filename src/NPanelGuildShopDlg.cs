@@ -50,7 +50,7 @@ public class NPanelGuildShopDlg : NGuiBase
 			foreach (NProductData prodData in prodList)
 			{
 				// 판매중이 아니면 넘어감
-				if (prodData.m_SellingState == eSellingState.NotForSale)
+				if (prodData.m_SellingState == NSellingState.None)
 					continue;
 
 				// Products the player already has state for show that instance; otherwise the

@@ -62,7 +62,7 @@ public class NPanelGuildSkillDevelopDlg : NGuiBase
 		if (m_GuildSkillInfo == null)
 			return;
 
-		NGuildSkillData skillInfo = NDataManager.sm_Instance.FindGuildSkillData(m_GuildSkillInfo.skillSeq);
+		NGuildSkillData skillInfo = NDataManager.sm_Instance.FindGuildSkillData((int)m_GuildSkillInfo.skillSeq);
 		if (skillInfo == null)
 			return;
 
@@ -115,7 +115,7 @@ public class NPanelGuildSkillDevelopDlg : NGuiBase
 		if (m_GuildSkillInfo == null)
 			return;
 
-		NGuildSkillData skillInfo = NDataManager.sm_Instance.FindGuildSkillData(m_GuildSkillInfo.skillSeq);
+		NGuildSkillData skillInfo = NDataManager.sm_Instance.FindGuildSkillData((int)m_GuildSkillInfo.skillSeq);
 		if (skillInfo == null)
 			return;
 

@@ -450,7 +450,7 @@ public abstract class NPanelItemInfoBaseGui : NGuiBase
 			{
 				// Set items (set id above 0) use a different price row from normal items of the
 				// same grade.
-				int index = item_inst.ItemData.m_SetId > 0 ? (int)eUnEquipSetIndex.SET : (int)eUnEquipSetIndex.Normal;
+				int index = item_inst.ItemData.m_SetId > 0 ? 1 : 0;
 				priceData = itemUnEquipPrice.GetPrice(index);
 			}
 
@@ -574,7 +574,7 @@ public abstract class NPanelItemInfoBaseGui : NGuiBase
         NPriceItemUnEquip itemUnEquipPrice = NDataManager.GetPriceItemUnEquip(itemInst.GetItemGrade());
         if (itemUnEquipPrice != null)
         {
-            int index = itemInst.ItemData.m_SetId > 0 ? (int)eUnEquipSetIndex.SET : (int)eUnEquipSetIndex.Normal;
+            int index = itemInst.ItemData.m_SetId > 0 ? 1 : 0;
             priceData = itemUnEquipPrice.GetPrice(index);
         }
         if (priceData != null)
@@ -606,7 +606,7 @@ public abstract class NPanelItemInfoBaseGui : NGuiBase
 
         if (NSession.sm_Session != null)
         {
-            NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_ItemUnEquip(itemInst.BaseInfo.card_seq, itemInst.BaseInfo.item_seq));
+            NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_ItemUnEquip(itemInst.BaseInfo.card_seq, itemInst.BaseInfo.item_seq, null));
         }
 
         OnClick_Close();
@@ -753,7 +753,7 @@ public abstract class NPanelItemInfoBaseGui : NGuiBase
             int totalPrice = m_SelItemInst.GetSellPrice((int)m_SellCount);
 
             // 판매 금액을 획득했는데 Gold 최대치를 넘어가차단하도록 한다.
-            if (NUserInstance.CheckRepositAvailableSpace(NRewardReposit.GoldInven, totalPrice) != eCheckRepositSpaceResult.NONE)
+            if (NUserInstance.CheckRepositAvailableSpace(NRewardReposit.GoldInven, totalPrice) != WebResultCode.OK)
             {
                 NSkipWealthDlg.OpenMessageBox(WealthType.Gold, this, "OnTrySellCount");
 				return;

@@ -233,8 +233,8 @@ public class NPanelItemUnEquipPopup : NGuiBase
       eWealthType = WealthType.Ruby;
       Count = NDataManager.GetPriceDevilUnContract(m_target.GetItemGrade());
       // Stops before the price dialog opens when the balance check fails. Devil contracts are
-      // always checked with FullJobs.
-      if(!NUserInstance.CheckWealthBalance(eWealthType, Count, (int)NUserInstance.Job.FullJobs))
+      // always checked with the shop price dialog (2).
+      if(!NUserInstance.CheckWealthBalance(eWealthType, Count, 2))
       {
         return ;
       }
@@ -254,8 +254,8 @@ public class NPanelItemUnEquipPopup : NGuiBase
         Count = price.m_Price;
       }
       
-      // Ruby prices are checked with FullJobs and all other currencies with LobbyJobs.
-      int revCheck = (eWealthType == WealthType.Ruby) ? (int)NUserInstance.Job.FullJobs : (int)NUserInstance.Job.LobbyJobs;
+      // Ruby prices are checked with the shop price dialog (2) and all other currencies with a notice (1).
+      int revCheck = (eWealthType == WealthType.Ruby) ? 2 : 1;
       if(!NUserInstance.CheckWealthBalance(eWealthType, Count, (int)revCheck))
       {
         return ;

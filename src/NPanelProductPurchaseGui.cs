@@ -1153,7 +1153,7 @@ public class NPanelProductPurchaseGui : NGuiBase
 			if (isSaleStop == false)
 			{
 				bool isReadySale = false;
-				if (netCPInfo.product_type == (uint)EnumProductType.JewelCombi)
+				if (netCPInfo.product_type == 5u)
 				{
 					//판매하려는 상품이 콤비일때 보이는 시간도 검사한다.
 					DateTime nowTime = NSession.sm_Session != null ? NSession.sm_Session.GetServerTimeNow() : System.DateTime.Now;

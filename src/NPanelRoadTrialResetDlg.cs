@@ -158,7 +158,7 @@ public class NPanelRoadTrialResetDlg : NGuiBase
 
         // Rubies are checked even while key resets remain, so a player needs INIT_RUBY_NUM rubies
         // to open the confirm dialog on either path.
-        if ( NUserInstance.CheckWealthBalance( ProtocolDefine.WealthType.Ruby, ( int )NConstantsCS.RoadTrialDefine.INIT_RUBY_NUM ) == false )
+        if ( NUserInstance.CheckWealthBalance( WealthType.Ruby, ( int )NConstantsCS.RoadTrialDefine.INIT_RUBY_NUM ) == false )
         {
             return;
         }

@@ -125,7 +125,7 @@ public class NPanelRoadTrialSelectLODDlg : NGuiBase
 			return;
 		}
 
-		bool is_playing = ( NRoadTrialInven.sm_Instance.RoadTrialInfo != null && NRoadTrialInven.sm_Instance.RoadTrialInfo.roadTrialState == ( int )RoadTrialStateType.PLAYING );
+		bool is_playing = ( NRoadTrialInven.sm_Instance.RoadTrialInfo != null && NRoadTrialInven.sm_Instance.RoadTrialInfo.roadTrialState == NetRoadTrialState.FIRST_SEARCH );
 		
 		ushort pre_lod = NRoadTrialInven.sm_Instance.LevelOfDifficulty;
 

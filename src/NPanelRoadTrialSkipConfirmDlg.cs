@@ -40,7 +40,7 @@ public class NPanelRoadTrialSkipConfirmDlg : NGuiBase
 
     public void OnClick_Skip()
     {
-        if( NUserInstance.CheckWealthBalance( ProtocolDefine.WealthType.Ruby, ( int )NSceneRoadTrialRootGui.sm_Instance.GetSkipRuby( NSceneRoadTrialRootGui.sm_Instance.Gate ) ) == false )
+        if( NUserInstance.CheckWealthBalance( WealthType.Ruby, ( int )NSceneRoadTrialRootGui.sm_Instance.GetSkipRuby( NSceneRoadTrialRootGui.sm_Instance.Gate ) ) == false )
         {
             return;
         }

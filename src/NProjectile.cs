@@ -54,6 +54,7 @@ public class NProjectile : MonoBehaviour
     public bool ReAct { get { return m_ReAct; } set { m_ReAct = value; } }
 
     protected NApplyType m_ApplyType		 = NApplyType.None;
+    public NApplyType ApplyType { get { return m_ApplyType; } }
 	protected Vector3	 m_TargetSpot		 = Vector3.zero;
     public Vector3 TargetSpot { get { return m_TargetSpot; } set { m_TargetSpot = value; } }
     protected bool		 m_ProcReturn		 = false;

@@ -56,7 +56,7 @@ public class NRaidRewardData
 	public static NLevelOfDifficulty StrToNDifficultyType(string str) 
 	{
 		// Result unused, so padding spaces still make the parse fail.
-		str.StrTrim(' ');
+		NUtil.StrTrim(str, ' ');
 
 		var DifficultyType = NLevelOfDifficulty.Easy;
 		try

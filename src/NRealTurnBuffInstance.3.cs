@@ -880,7 +880,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance
 
                             if (m_OverlapCount > 0)
                             {
-                                NBuffInstance.OnApplyBuff(this, m_Ability.gameObject, this.m_BuffData, m_OverlapCount);
+                                NBuffInstance.OnApplyBuff(this, m_Ability.gameObject, this.m_BuffData, m_OverlapCount, NVitalDealType.Buff);
                             }
                         }
                     }
@@ -2652,7 +2652,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance
                             {
                                 NBuffInstance.OnApplyBuff(this, m_Ability.gameObject, this.m_BuffData, 0, GetDealType());
                             }
-                            m_Ability.m_Player.m_Ai.SetAiState_Skill(m_BySkillInst.m_SkillData);
+                            m_Ability.m_Player.m_Ai.SetAiState_Skill(m_BySkillInst.m_SkillData, null, false, m_Ability.m_Player.transform.position, m_Ability.m_Player.transform.rotation);
                             m_Ability.m_Player.m_SkillInven.OnSkill(m_BySkillInst.m_SkillData);
                             m_Ability.AddBuffInstance(m_CastPlayer, m_Ability.m_Player, m_BuffData, m_BySkillInst, m_ByItemInst, Vector3.zero, true);
                         }

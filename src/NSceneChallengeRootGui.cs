@@ -183,7 +183,7 @@ public class NSceneChallengeRootGui : NSceneRootGuiBase
 
 					if (NChallengeInven.sm_Instance != null)
 					{
-						StartCoroutine(NChallengeInven.sm_Instance.PlayTierEffect(m_WaitTierEffectTime));
+						StartCoroutine(NChallengeInven.sm_Instance.PlayTierEffect(m_WaitTierEffectTime, false));
 					}
 				}
 			}
@@ -198,7 +198,7 @@ public class NSceneChallengeRootGui : NSceneRootGuiBase
 
 			if (NChallengeInven.sm_Instance != null)
 			{
-				StartCoroutine(NChallengeInven.sm_Instance.PlayTierEffect(m_WaitTierEffectTime));
+				StartCoroutine(NChallengeInven.sm_Instance.PlayTierEffect(m_WaitTierEffectTime, false));
 			}
 		}
 

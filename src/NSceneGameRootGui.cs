@@ -341,7 +341,7 @@ public class NSceneGameRootGui : NSceneRootGuiBase
 		}
 
 		// The ability button is considered only if it is active in the prefab. Outside the editor
-		// it needs a user type of BUSINESS_MINUS or higher.
+		// it needs a user type of Test or higher.
 		if( m_BtnAbilityObj != null && m_BtnAbilityObj.activeSelf )
 		{
 			if( Application.isEditor == true )
@@ -350,7 +350,7 @@ public class NSceneGameRootGui : NSceneRootGuiBase
 			}
 			else
 			{
-				if(NUserInstance.sm_Instance != null && NUserInstance.sm_Instance.m_UserType >= NUserInstance.UserType.BUSINESS_MINUS)
+				if(NUserInstance.sm_Instance != null && NUserInstance.sm_Instance.m_UserType >= UserType.Test)
 				{
 					m_BtnAbilityObj.SetActive(true);
 				}

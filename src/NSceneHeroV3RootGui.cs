@@ -112,7 +112,7 @@ public class NSceneHeroV3RootGui : NSceneHeroRootGui
         // left as is.
         if (m_HeroDeckInvenGuiPrefab != null && m_HeroDeckInvenParent != null && NHeroDeckInvenGui.sm_Instance == null)
         {
-            GameObject invenObj = AddChild(m_HeroDeckInvenParent, m_HeroDeckInvenGuiPrefab);
+            GameObject invenObj = NGuiBase.AddChild(m_HeroDeckInvenParent, m_HeroDeckInvenGuiPrefab);
             if (invenObj != null)
             {
                 UIRect invenRect = invenObj.GetComponent<UIRect>();
@@ -689,7 +689,7 @@ public class NSceneHeroV3RootGui : NSceneHeroRootGui
                     m_CurHeroDetailMenuGui = null;
                 }
 
-                GameObject menuObj = AddChild(m_HeroDetailMenuParent, m_HeroDetailMenuGuiPrefab);
+                GameObject menuObj = NGuiBase.AddChild(m_HeroDetailMenuParent, m_HeroDetailMenuGuiPrefab);
                 if (menuObj != null)
                 {
                     m_CurHeroDetailMenuGui = (NHeroDetailMenuGui)menuObj.GetComponent<NHeroDetailMenuGui>();
@@ -743,7 +743,7 @@ public class NSceneHeroV3RootGui : NSceneHeroRootGui
         // the new one is anchored.
         yield return new WaitForEndOfFrame();
 
-        GameObject heroDetailInfoObj = AddChild(m_HeroDetailInfoParent, m_HeroDetailInfoGuiPrefab);
+        GameObject heroDetailInfoObj = NGuiBase.AddChild(m_HeroDetailInfoParent, m_HeroDetailInfoGuiPrefab);
         if (heroDetailInfoObj != null)
         {
             m_CurHeroDetailInfoGui = (NHeroDetailInfoGui)heroDetailInfoObj.GetComponent<NHeroDetailInfoGui>();
@@ -936,7 +936,7 @@ public class NSceneHeroV3RootGui : NSceneHeroRootGui
                 // panels.
                 if (m_CurHeroDetailAbilityGui == null)
                 {
-                    GameObject abilityObj = AddChild(m_HeroDetailAbilityParent, m_HeroDetailAbilityGuiPrefab);
+                    GameObject abilityObj = NGuiBase.AddChild(m_HeroDetailAbilityParent, m_HeroDetailAbilityGuiPrefab);
                     if (abilityObj != null)
                     {
                         UIRect abilityRect = abilityObj.GetComponent<UIRect>();
@@ -990,7 +990,7 @@ public class NSceneHeroV3RootGui : NSceneHeroRootGui
         {
             if (m_HeroDetailItemFrameGuiPrefab != null)
             {
-                GameObject itemObj = AddChild(m_HeroDetailInfoParent, m_HeroDetailItemFrameGuiPrefab);
+                GameObject itemObj = NGuiBase.AddChild(m_HeroDetailInfoParent, m_HeroDetailItemFrameGuiPrefab);
                 if (itemObj != null)
                 {
                     m_CurHeroDetailItemFrameGui = (NHeroDetailItemFrameGui)itemObj.GetComponent<NHeroDetailItemFrameGui>();

@@ -113,7 +113,7 @@ public class NSceneItemMakeRootGui : NSceneRootGuiBase
 
 			if (m_ItemMakeInfoGuiFrame != null && m_ItemMakeInfoGuiPrefab != null)
 			{
-				GameObject child = AddChild(m_ItemMakeInfoGuiFrame.gameObject, m_ItemMakeInfoGuiPrefab);
+				GameObject child = NGuiBase.AddChild(m_ItemMakeInfoGuiFrame.gameObject, m_ItemMakeInfoGuiPrefab);
 				if (child != null)
 				{
 					m_CurItemMakeInfoGui = child.GetComponent<NItemMakeInfoGui>();

@@ -110,7 +110,7 @@ public class NSceneItemMakeRootGuiV3 : NSceneRootGuiBase
         base.Start();
 
         if (null != NSession.sm_Session)
-            NSession.sm_Session.SetTryItemDetailGuid(string.Empty);
+            NSession.sm_Session.SetTryItemDetailGuid(string.Empty, 0);
 
         if (null != NDataManager.sm_Instance)
         {
@@ -204,7 +204,7 @@ public class NSceneItemMakeRootGuiV3 : NSceneRootGuiBase
             // The browsing state is reset only when the scene closes with no session action
             // pending. With an action pending, the selection, page, filter and grade survive for
             // the return trip.
-            if ((NEMoveSceneTriggerType.None == NSession.sm_Session.SessionAction))
+            if ((NSessionAction.SessionAction_None == NSession.sm_Session.SessionAction))
             {
                 NItemInven.sm_Instance.SelectCombineData = null;
                 NItemInven.sm_Instance.TryCombinePage = NCombineCategory.Weapons;

@@ -165,7 +165,7 @@ public class NSceneLoadingRootGui : NSceneRootGuiBase
     {
         if(m_AdvObj == null && AdObject != null)
         {
-            m_AdvObj = AddChild(gameObject, AdObject, false);
+            m_AdvObj = NGuiBase.AddChild(gameObject, AdObject, false);
         }
     }
     

@@ -17,6 +17,14 @@ public class NSceneRuneRootGui : NSceneRootGuiBase
 	/// </summary>
 	private int m_SelectToggle = 0;
 
+	// 탭 (m_SelectToggle 값)
+	public enum seTapSelect
+	{
+		RUNE_INFO = 0,		// 장착
+		RUNE_ENCHANT = 1,	// 합성
+		RUNE_EVOLUTE = 2,	// 변환
+	}
+
 	protected override void Awake()
 	{
 		base.Awake();

@@ -23,8 +23,8 @@ public class NSceneShopRootGui : NSceneRootGuiBase
 		
 		m_Instance = this;
 
-		// Chance and item table buttons show only for LEVEL_MASTER users or higher.
-		if (NUserInstance.sm_Instance != null && NUserInstance.sm_Instance.m_UserType >= NUserInstance.USER_TYPE.LEVEL_MASTER)
+		// Chance and item table buttons show only for Test users or higher.
+		if (NUserInstance.sm_Instance != null && NUserInstance.sm_Instance.m_UserType >= UserType.Test)
 		{
 			if (m_BtnChanceObj != null)
 				m_BtnChanceObj.SetActive(true);
@@ -258,7 +258,7 @@ public class NSceneShopRootGui : NSceneRootGuiBase
 			{
 				// Skips finished products, disabled server entries, and ones outside their time
 				// range.
-				if (prod.m_SellingState == NProductSellingState.Finish)
+				if (prod.m_SellingState == NSellingState.None)
 					continue;
 
 				NetCashProductInfo info = NShopInven.sm_Instance.FindCashProductInfo(prod.m_ProductIndex);

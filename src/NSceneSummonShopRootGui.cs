@@ -1080,7 +1080,7 @@ public class NSceneSummonShopRootGui : NSceneRootGuiBase {
 		// The point count is shown only to users whose type is at least a normal login. Start
 		// hides it first, so other users never see it.
 		if (NUserInstance.sm_Instance != null && 
-            NUserInstance.sm_Instance.m_UserType >= NConstantsCS.UserType.USERTYPE_NORMAL_LOGIN && 
+            NUserInstance.sm_Instance.m_UserType >= UserType.Normal && 
 			m_MileagePoint != null) {
 			m_MileagePoint.gameObject.SetActive (true);
 			m_MileagePoint.text = string.Format ("M : {0}", NUserInstance.sm_Instance.Mileage);

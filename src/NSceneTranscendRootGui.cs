@@ -188,7 +188,7 @@ public class NSceneTranscendRootGui : NSceneRootGuiBase
 
                 // The reward is keyed by the awakening count the card reaches next: a card
                 // awakened twice looks for condition 3.
-                uint trans = m_CardInst.m_CardTranscendence + 1;
+                uint trans = m_CardInst.m_CardTranscendence + 1u;
                 if (system != null)
                 {
                     for (int i = 0; i < system.Length; i++)

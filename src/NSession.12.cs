@@ -653,7 +653,7 @@ public partial class NSession : MonoBehaviour
                                         }
                                     }
 
-                                    if (netInfo.expireType != CardItemExpireType.None)
+                                    if (netInfo.expireType != NItemExpireType.None)
                                         instCard.SetPeriodTime(netInfo.expireType, netInfo.expireDate);
                                 }
 
@@ -707,7 +707,7 @@ public partial class NSession : MonoBehaviour
                                         }
                                     }
 
-                                    if (netInfo.expireType != CardItemExpireType.None)
+                                    if (netInfo.expireType != NItemExpireType.None)
                                         instItem.SetPeriodTime(netInfo.expireType, netInfo.expireDate);
                                 }
                             }

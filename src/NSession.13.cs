@@ -227,7 +227,7 @@ public partial class NSession : MonoBehaviour
 								{
 									option = NRepeatGameInven.RepeatStopOption.StopOption.PromotionPvp;
 								}
-								NRepeatGameInven.sm_Instance.Update_RepeatGame(option);
+								NRepeatGameInven.sm_Instance.Update_RepeatGame(option, 1);
 							}
 						}
 						if (NRepeatGameInven.sm_Instance.IsRepeatGame(NGameMode.Challenge) && NChallengeInven.sm_Instance.m_PvpEnemyInfo != null && NChallengeInven.sm_Instance.m_PvpEnemyInfo.m_MasterCardInst != null)
@@ -252,7 +252,7 @@ public partial class NSession : MonoBehaviour
 				{
 					// The repeat-count check runs on every finished match, before the defeat check
 					// and the wealth check.
-					NRepeatGameInven.sm_Instance.Update_RepeatGame(NRepeatGameInven.RepeatStopOption.StopOption.RepeatCount);
+					NRepeatGameInven.sm_Instance.Update_RepeatGame(NRepeatGameInven.RepeatStopOption.StopOption.RepeatCount, 1);
 					int count = 0;
 					switch (gameResult)
 					{

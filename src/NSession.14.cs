@@ -66,7 +66,7 @@ public partial class NSession : MonoBehaviour
 
 		if (NEventInven.sm_Instance != null)
 		{
-			NEventInven.sm_Instance.SetEventInfo(eventInfo);
+			eventInfo.ForEach(NEventInven.sm_Instance.SetEventInfo);
 		}
 
 		if (NSceneShopRootGui.m_Instance != null && NShopInven.sm_Instance != null)
@@ -230,28 +230,28 @@ public partial class NSession : MonoBehaviour
 				}
 				else
 				{
-					NProductData pData = NDataManager.sm_Instance.FindProductData((int)product_id);
-					if (pData != null)
+					NProductData purchasedData = NDataManager.sm_Instance.FindProductData((int)product_id);
+					if (purchasedData != null)
 					{
 						string strNoti = string.Empty;
 
-						if (pData.m_ShopPage == NShopPage.ShopPage_Achievement)
+						if (purchasedData.m_ShopPage == NShopPage.ShopPage_Achievement)
 						{
-							strNoti = string.Format(NUtil.Localize("Message_Shop_Purchase_Complete"), pData.GetProductNameNS());
+							strNoti = string.Format(NUtil.Localize("Message_Shop_Purchase_Complete"), purchasedData.GetProductNameNS());
 						}
-						else if (pData.m_ShopPage == NShopPage.ShopPage_Daily)
+						else if (purchasedData.m_ShopPage == NShopPage.ShopPage_Daily)
 						{
 							int cost = 0;
-							if (pData.m_RewardData != null && pData.m_RewardData.m_Rewards != null && pData.m_RewardData.m_Rewards.Count > 0)
+							if (purchasedData.m_RewardData != null && purchasedData.m_RewardData.m_Rewards != null && purchasedData.m_RewardData.m_Rewards.Count > 0)
 							{
-								NRewardData.NRewardBase rdata = pData.m_RewardData.m_Rewards[0];
+								NRewardData.NRewardBase rdata = purchasedData.m_RewardData.m_Rewards[0];
 								if (rdata != null)
 								{
 									cost = rdata.GetCount(NRewardData.NRewardBase.CountType.Min);
 								}
 							}
 
-							NAttendanceData.NAttendanceType attendanceType = NShopPackageInven.sm_Instance.GetAttenceTypeFromProduct(pData);
+							NAttendanceData.NAttendanceType attendanceType = NShopPackageInven.sm_Instance.GetAttenceTypeFromProduct(purchasedData);
 							// Unlike the productInst branch, this one does not require cost to be
 							// above 0, so a daily product can be shown with 0.
 							if (attendanceType == NAttendanceData.NAttendanceType.DailyRuby || attendanceType == NAttendanceData.NAttendanceType.DailyGold)
@@ -260,12 +260,12 @@ public partial class NSession : MonoBehaviour
 							}
 							else
 							{
-								strNoti = string.Format(NUtil.Localize("Message_Shop_Purchase_Complete"), pData.GetProductNameNS());
+								strNoti = string.Format(NUtil.Localize("Message_Shop_Purchase_Complete"), purchasedData.GetProductNameNS());
 							}
 						}
 						else
 						{
-							strNoti = string.Format(NUtil.Localize("Message_Shop_Send_Post"), pData.GetProductNameNS());
+							strNoti = string.Format(NUtil.Localize("Message_Shop_Send_Post"), purchasedData.GetProductNameNS());
 							Debug.Log(strNoti);
 						}
 
@@ -583,7 +583,7 @@ public partial class NSession : MonoBehaviour
 		rpc.SendPacket.purchase = new NetPurchaseInfo();
 		rpc.SendPacket.purchase.market = NApplication.GetMarketType();
 		rpc.SendPacket.purchase.platform = NPlatformLoginManager.PlatformType;
-		rpc.SendPacket.purchase.usertype = (UserTypeCode)NUserInstance.sm_Instance.m_UserType;
+		rpc.SendPacket.purchase.usertype = NUserInstance.sm_Instance.m_UserType;
         rpc.SendPacket.purchase.country = NApplication.GetCountryCode();
         rpc.SendPacket.purchase.language = NApplication.GetLanguageCode();
         rpc.Send(() =>
@@ -614,7 +614,7 @@ public partial class NSession : MonoBehaviour
 		rpc.SendPacket.purchase = new NetPurchaseInfo();
 		rpc.SendPacket.purchase.market = NApplication.GetMarketType();
 		rpc.SendPacket.purchase.platform = NPlatformLoginManager.PlatformType;
-		rpc.SendPacket.purchase.usertype = (UserTypeCode)NUserInstance.sm_Instance.m_UserType;
+		rpc.SendPacket.purchase.usertype = NUserInstance.sm_Instance.m_UserType;
         rpc.SendPacket.purchase.country = NApplication.GetCountryCode();
         rpc.SendPacket.purchase.language = NApplication.GetLanguageCode();
         rpc.Send(() =>

@@ -363,8 +363,8 @@ public partial class NSession : MonoBehaviour
     {
         WebPacket.DeathTempleRank webSender = new WebPacket.DeathTempleRank();
         webSender.SendPacket.type = (byte)type;
-        // TierGroup.None is sent as Group1.
-        webSender.SendPacket.tier = tier == TierGroup.None ? TierGroup.Group1 : tier;
+        // TierGroup.None is sent as Brons.
+        webSender.SendPacket.tier = tier == TierGroup.None ? TierGroup.Brons : tier;
         if (tier != TierGroup.None)
             webSender.SendPacket.tier = tier;
 
@@ -692,7 +692,7 @@ public partial class NSession : MonoBehaviour
 
             if (NHeroManager.sm_Instance)
             {
-                NHeroManager.sm_Instance.SetSpawnDeckList(troopNo, changeFmt);
+                NHeroManager.sm_Instance.SetSpawnDeckList(troopNo, changeFmt, 0);
             }
 
             if (NPanelGameReadyGui.sm_Instance)

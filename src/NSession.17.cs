@@ -692,7 +692,7 @@ public partial class NSession : MonoBehaviour
         yield return null;
     }
 
-    public IEnumerator Process_AdventureClear(NGameResult gameResult, float waitTime)
+    public IEnumerator Process_AdventureClear(float waitTime, NGameResult gameResult)
     {
         // Any open yes/no box is closed first so that it cannot act on the stage while the result
         // is being sent.
@@ -782,7 +782,55 @@ public partial class NSession : MonoBehaviour
         sender.Send(delegate ()
         {
             WebPacket.AdventureClear.Response response = sender.RecvPacket;
+            ProcessGameResult(gameResult, sender, waitTime);
         });
+
+        yield return null;
+    }
+
+    /// <summary>
+    /// Pays for a continue after a defeat; on success the stage starts again with the same game
+    /// key.
+    /// </summary>
+    public IEnumerator Process_AdventureContinue(NGameMode gameMode, WealthType wealthType)
+    {
+        WebPacket.GameContinue sender = new WebPacket.GameContinue();
+        sender.SendPacket.gameMode = gameMode;
+        sender.SendPacket.wealthType = wealthType;
+        if (NStageInstance.sm_Instance && NStageInstance.sm_Instance.TryGameData != null)
+        {
+            sender.SendPacket.game_key = NStageInstance.sm_Instance.TryGameData.m_GameKey;
+            if (NStageInstance.sm_Instance.TryGameData.TryStageData != null)
+            {
+                sender.SendPacket.stage_index = NUtil.IntToUint(NStageInstance.sm_Instance.TryGameData.TryStageData.m_StageIndex);
+            }
+        }
+
+        sender.Send(delegate ()
+        {
+            WebPacket.GameContinue.Response response = sender.RecvPacket;
+            if (NUserInstance.sm_Instance != null)
+            {
+                NUserInstance.sm_Instance.Ruby = response.ruby;
+                NUserInstance.sm_Instance.Diamond = response.diamond;
+            }
+
+            if (NPanelTopMenu.sm_Instance)
+            {
+                NPanelTopMenu.sm_Instance.UpdatePanelTopMenu();
+            }
+
+            if (NPanelGameOver.sm_Instance)
+            {
+                NPanelGameOver.sm_Instance.RecoverScreen();
+            }
+
+            // 같은 게임키로 스테이지를 다시 시작한다
+            if (NGameManager.sm_GameManager != null)
+            {
+                NGameManager.sm_GameManager.SetGameState(NGameState.NGameState_GameBegin);
+            }
+        }, null);
 
         yield return null;
     }

@@ -31,7 +31,7 @@ public partial class NSession : MonoBehaviour
 				if (killInfo == null) continue;
 
 				dicMonsterIndex2Count.Add(killInfo.card_index, (uint)killInfo.count);
-				if (killInfo.card_class == (int)eMonsterClass.BOSS)
+				if (killInfo.card_class == NConstantsCS.Troops.Mob_Class_Boss)
 				{
 					dicMonsterIndex2CountBoss.Add(killInfo.card_index, (uint)killInfo.count);
 				}
@@ -309,7 +309,7 @@ public partial class NSession : MonoBehaviour
 	/// Sends the dungeon result and applies the server's response in a callback. The coroutine
 	/// itself finishes after one frame, without waiting for that response.
 	/// </summary>
-	IEnumerator ProcessDungeonGameResult(NGameResult gameResult, float waitTime = 0.0f)
+	public IEnumerator Process_AdventureDungeonClear(float waitTime, NGameResult gameResult)
 	{
 		var sender = new WebPacket.AdventureDungeonClear();
 
@@ -325,7 +325,7 @@ public partial class NSession : MonoBehaviour
 		if (NGameManager.sm_GameManager != null)
 		{
 			sender.SendPacket.monster_kill = NGameManager.sm_GameManager.GetKillCount();
-			sender.SendPacket.boss_monster_kill = NGameManager.sm_GameManager.GetKillCount((ushort)eMonsterClass.BOSS);
+			sender.SendPacket.boss_monster_kill = NGameManager.sm_GameManager.GetKillCount((ushort)NConstantsCS.Troops.Mob_Class_Boss);
 		}
 
 		// On a clear every deck slot goes into exactly one list: the living deck or the dead deck.
@@ -341,7 +341,7 @@ public partial class NSession : MonoBehaviour
 				foreach (NPlayerStateInfo playerStateInfo in NDeckManager.sm_Instance.m_PlayerList)
 				{
 					if (playerStateInfo.m_Player != null && playerStateInfo.m_Player.CardInst != null && playerStateInfo.m_Player.CardInst.Card_Seq > 0
-						&& playerStateInfo.m_Player.CardInst.BaseInfo != null && playerStateInfo.m_Player.m_PlayerState == NCharacterState.Live)
+						&& playerStateInfo.m_Player.CardInst.BaseInfo != null && playerStateInfo.m_Player.m_PlayerState == NPlayerState.Enable)
 					{
 						sender.SendPacket.lives_deck.Add(playerStateInfo.m_Player.CardInst.BaseInfo.card_seq);
 					}
@@ -417,7 +417,7 @@ public partial class NSession : MonoBehaviour
 	/// Closes any open yes/no box first so it does not cover the result screen. The success flag is
 	/// also set before sending, so it is already correct while the request is in progress.
 	/// </summary>
-	IEnumerator ProcEventStageClear(NGameResult gameResult, float waitTime = 0.0f)
+	public IEnumerator Process_EventClear(float waitTime, NGameResult gameResult)
 	{
 		if (NMessageBoxYesNo.sm_Instance != null)
 		{
@@ -444,7 +444,7 @@ public partial class NSession : MonoBehaviour
 				foreach (NPlayerStateInfo playerStateInfo in NDeckManager.sm_Instance.m_PlayerList)
 				{
 					if (playerStateInfo.m_Player != null && playerStateInfo.m_Player.CardInst != null && playerStateInfo.m_Player.CardInst.Card_Seq > 0
-						&& playerStateInfo.m_Player.CardInst.BaseInfo != null && playerStateInfo.m_Player.m_PlayerState == NCharacterState.Live)
+						&& playerStateInfo.m_Player.CardInst.BaseInfo != null && playerStateInfo.m_Player.m_PlayerState == NPlayerState.Enable)
 					{
 						sender.SendPacket.lives_deck.Add(playerStateInfo.m_Player.CardInst.BaseInfo.card_seq);
 					}
@@ -558,7 +558,7 @@ public partial class NSession : MonoBehaviour
 				foreach (NPlayerStateInfo playerStateInfo in NDeckManager.sm_Instance.m_PlayerList)
 				{
 					if (playerStateInfo.m_Player != null && playerStateInfo.m_Player.CardInst != null && playerStateInfo.m_Player.CardInst.Card_Seq > 0
-						&& playerStateInfo.m_Player.CardInst.BaseInfo != null && playerStateInfo.m_Player.m_PlayerState == NCharacterState.Live)
+						&& playerStateInfo.m_Player.CardInst.BaseInfo != null && playerStateInfo.m_Player.m_PlayerState == NPlayerState.Enable)
 					{
 						sender.SendPacket.lives_deck.Add(playerStateInfo.m_Player.CardInst.BaseInfo.card_seq);
 					}
@@ -665,7 +665,7 @@ public partial class NSession : MonoBehaviour
 				foreach (NPlayerStateInfo playerStateInfo in NDeckManager.sm_Instance.m_PlayerList)
 				{
 					if (playerStateInfo.m_Player != null && playerStateInfo.m_Player.CardInst != null && playerStateInfo.m_Player.CardInst.Card_Seq > 0
-						&& playerStateInfo.m_Player.CardInst.BaseInfo != null && playerStateInfo.m_Player.m_PlayerState == NCharacterState.Live)
+						&& playerStateInfo.m_Player.CardInst.BaseInfo != null && playerStateInfo.m_Player.m_PlayerState == NPlayerState.Enable)
 					{
 						sender.SendPacket.lives_deck.Add(playerStateInfo.m_Player.CardInst.BaseInfo.card_seq);
 					}
@@ -693,6 +693,253 @@ public partial class NSession : MonoBehaviour
 				{
 					NGameManager.sm_GameManager.SetGameState(NGameState.NGameState_GameFail);
 				}
+			}
+		});
+
+		yield return null;
+	}
+
+	/// <summary>
+	/// Starts an adventure stage with the selected troop. The game key, drops and traps of this
+	/// run are kept for the wave and clear requests.
+	/// </summary>
+	public IEnumerator Process_AdventureStart()
+	{
+		NStageData stageData = NStageInstance.sm_Instance.TryGameData.TryStageData;
+
+		// 연속 플레이 시 0, 처음 1
+		bool bRepeatPlay = NRepeatGameInven.sm_Instance != null && NRepeatGameInven.sm_Instance.IsRepeatGame(NGameMode.Adventure)
+			&& NRepeatGameInven.sm_Instance.GetStopOptionCurrent(NRepeatGameInven.RepeatStopOption.StopOption.RepeatCount) > 0;
+
+		var sender = new WebPacket.AdventureStart();
+		sender.SendPacket.stage_index = NUtil.IntToUint(stageData.m_StageIndex);
+		sender.SendPacket.select_troops_no = (int)NCardTroopInven.sm_Instance.SelectedTroopsNo;
+		sender.SendPacket.consecutivelyPlay = bRepeatPlay ? (byte)0 : (byte)1;
+
+		sender.Send(delegate ()
+		{
+			var recv_packet = sender.RecvPacket;
+			NTryGameData tryGameData = NStageInstance.sm_Instance.TryGameData;
+
+			tryGameData.m_GameKey = recv_packet.game_key;
+			tryGameData.m_HackCheck = recv_packet.check;
+			tryGameData.m_WaveTrapList = recv_packet.wave_trap_list;
+			tryGameData.m_RewardCardIndexList = recv_packet.rewardCardIndexList;
+
+			if (NUserInstance.sm_Instance != null)
+			{
+				NUserInstance.sm_Instance.Crystal = (uint)recv_packet.CrystalCount;
+				NUserInstance.sm_Instance.Gold = recv_packet.total_gold;
+			}
+
+			if (NAdventureInven.sm_Instance != null && stageData != null)
+			{
+				NAdventureInven.sm_Instance.SetEpicSpawnCharge(stageData.m_Chapter, stageData.m_LevelOfDifficulty, recv_packet.epic_monster_charge);
+			}
+
+			if (NPanelTopMenu.sm_Instance)
+			{
+				NPanelTopMenu.sm_Instance.UpdatePanelTopMenu();
+			}
+
+			tryGameData.ClearDropFlag();
+			NStageInstance.sm_Instance.UpdateDropRewardInfo(NStageInstance.NDropRewardType.Drop, recv_packet.drop_reward_info);
+			NStageInstance.sm_Instance.UpdateDropRewardInfo(NStageInstance.NDropRewardType.Trap, recv_packet.trap_drop_reward_info);
+
+			if (NStartAdventureGameDlg.sm_Instance != null)
+			{
+				NStartAdventureGameDlg.sm_Instance.WaitForServer = false;
+			}
+
+			NStageInstance.sm_Instance.OnProcess_AdventureStart();
+		},
+		delegate ()
+		{
+			if (NStartAdventureGameDlg.sm_Instance != null)
+			{
+				NStartAdventureGameDlg.sm_Instance.WaitForServer = false;
+			}
+
+			NStageInstance.sm_Instance.FailedStartAdventureGame();
+		});
+
+		yield return null;
+	}
+
+	/// <summary>
+	/// Starts a crystal (epic) dungeon stage. The reply carries the crystals left, the chapter's
+	/// charge gauge and the time the dungeon stays open.
+	/// </summary>
+	public IEnumerator Process_CrystalDungeonStart()
+	{
+		NStageData stageData = NStageInstance.sm_Instance.TryGameData.TryStageData;
+
+		var sender = new WebPacket.AdventureDungeonStart();
+		sender.SendPacket.stage_index = NUtil.IntToUint(stageData.m_StageIndex);
+		sender.SendPacket.select_troops_no = (int)NCardTroopInven.sm_Instance.SelectedTroopsNo;
+
+		sender.Send(delegate ()
+		{
+			var recv_packet = sender.RecvPacket;
+			NTryGameData tryGameData = NStageInstance.sm_Instance.TryGameData;
+
+			tryGameData.m_GameKey = recv_packet.game_key;
+			tryGameData.m_HackCheck = recv_packet.check;
+			tryGameData.m_WaveTrapList = recv_packet.wave_trap_list;
+			tryGameData.m_RewardCardIndexList = recv_packet.rewardCardIndexList;
+
+			if (NUserInstance.sm_Instance != null)
+			{
+				NUserInstance.sm_Instance.Crystal = (uint)recv_packet.CrystalCount;
+				NUserInstance.sm_Instance.BaseInfo.stamina_update_time = recv_packet.CrystalLastUpdate;
+			}
+
+			if (NCrystalInven.sm_Instance != null && stageData != null)
+			{
+				NCrystalInven.sm_Instance.SetCrystalChargePoint(stageData.m_Chapter, recv_packet.after_charge_point);
+				NCrystalInven.sm_Instance.SetCrystalEnterTime(stageData.m_Chapter, recv_packet.dungeon_open_time);
+			}
+
+			if (NPanelTopMenu.sm_Instance)
+			{
+				NPanelTopMenu.sm_Instance.UpdatePanelTopMenu();
+			}
+
+			tryGameData.ClearDropFlag();
+			NStageInstance.sm_Instance.UpdateDropRewardInfo(NStageInstance.NDropRewardType.Drop, recv_packet.drop_reward_info);
+			NStageInstance.sm_Instance.UpdateDropRewardInfo(NStageInstance.NDropRewardType.Trap, recv_packet.trap_drop_reward_info);
+
+			NStageInstance.sm_Instance.OnProcess_CrystalDungeonStart();
+		});
+
+		yield return null;
+	}
+
+	/// <summary>
+	/// Starts an event stage with the selected troop.
+	/// </summary>
+	public IEnumerator Process_EventStart()
+	{
+		var sender = new WebPacket.EventStageStart();
+		sender.SendPacket.stage_index = NUtil.IntToUint(NStageInstance.sm_Instance.TryGameData.TryStageData.m_StageIndex);
+		sender.SendPacket.select_troops_no = (int)NCardTroopInven.sm_Instance.SelectedTroopsNo;
+
+		sender.Send(delegate ()
+		{
+			var recv_packet = sender.RecvPacket;
+			NTryGameData tryGameData = NStageInstance.sm_Instance.TryGameData;
+
+			tryGameData.m_GameKey = recv_packet.game_key;
+			tryGameData.m_WaveTrapList = recv_packet.wave_trap_list;
+			tryGameData.m_RewardCardIndexList = null;
+
+			tryGameData.ClearDropFlag();
+			NStageInstance.sm_Instance.UpdateDropRewardInfo(NStageInstance.NDropRewardType.Drop, recv_packet.drop_reward_info);
+			NStageInstance.sm_Instance.UpdateDropRewardInfo(NStageInstance.NDropRewardType.Trap, recv_packet.trap_drop_reward_info);
+
+			NStageInstance.sm_Instance.OnProcess_EventStart();
+		});
+
+		yield return null;
+	}
+
+	/// <summary>
+	/// Reports a cleared wave of an adventure stage. The reply gives the deck cards' experience,
+	/// which is applied before the next wave starts.
+	/// </summary>
+	public IEnumerator Process_AdventureWaveClear(int waveNum)
+	{
+		var sender = new WebPacket.AdventureWaveClear();
+
+		sender.SendPacket.game_key = NStageInstance.sm_Instance.TryGameData.m_GameKey;
+		sender.SendPacket.stage_index = NUtil.IntToUint(NStageInstance.sm_Instance.TryGameData.TryStageData.m_StageIndex);
+		sender.SendPacket.wave_num = (ushort)waveNum;
+
+		if (NDeckManager.sm_Instance != null)
+		{
+			foreach (NPlayerStateInfo playerStateInfo in NDeckManager.sm_Instance.m_PlayerList)
+			{
+				if (playerStateInfo.m_Player == null || playerStateInfo.m_Player.CardInst == null || playerStateInfo.m_Player.CardInst.Card_Seq <= 0
+					|| playerStateInfo.m_Player.CardInst.BaseInfo == null)
+				{
+					continue;
+				}
+
+				if (playerStateInfo.m_Player.m_PlayerState == NPlayerState.Enable)
+				{
+					sender.SendPacket.lives_deck.Add(playerStateInfo.m_Player.CardInst.BaseInfo.card_seq);
+				}
+				else
+				{
+					sender.SendPacket.death_deck.Add(playerStateInfo.m_Player.CardInst.BaseInfo.card_seq);
+				}
+			}
+		}
+
+		sender.Send(delegate ()
+		{
+			var recv_packet = sender.RecvPacket;
+			if (recv_packet.cardInfoList == null || NCardTroopInven.sm_Instance == null)
+				return;
+
+			for (int i = 0; i < recv_packet.cardInfoList.Count; i++)
+			{
+				var cardInfo = recv_packet.cardInfoList[i];
+				if (cardInfo == null) continue;
+
+				NCardInstance cardInst = NCardTroopInven.sm_Instance.TroopDic.FindCardInst(cardInfo.card_seq);
+				if (cardInst != null)
+				{
+					cardInst.m_CardExp = (int)cardInfo.card_exp;
+				}
+			}
+
+			// 웨이브 레벨업 연출 후 다음 웨이브 기준 경험치를 갱신
+			NStageInstance.sm_Instance.ProcWaveLevelUp();
+			NStageInstance.sm_Instance.UpdateWaveDeckExp();
+		});
+
+		yield return null;
+	}
+
+	/// <summary>
+	/// Fetches one chapter's state at one difficulty: stars per stage, star rewards taken, the
+	/// epic gauge and the crystal dungeon charge and open time.
+	/// </summary>
+	public IEnumerator Process_AdventureCrystalInfo(int chapter, NLevelOfDifficulty difficulty)
+	{
+		var sender = new WebPacket.AdventureCrystalInfo();
+		sender.SendPacket.chapter_index = chapter;
+		sender.SendPacket.difficulty = difficulty;
+
+		sender.Send(delegate ()
+		{
+			var recv_packet = sender.RecvPacket;
+
+			if (NUserInstance.sm_Instance != null)
+			{
+				NUserInstance.sm_Instance.SetStageClearStar(chapter, difficulty, recv_packet.clear_star);
+			}
+
+			if (NAdventureInven.sm_Instance != null)
+			{
+				NAdventureInven.sm_Instance.SetStarRewardState(chapter, difficulty, 1, recv_packet.star_reward1);
+				NAdventureInven.sm_Instance.SetStarRewardState(chapter, difficulty, 2, recv_packet.star_reward2);
+				NAdventureInven.sm_Instance.SetStarRewardState(chapter, difficulty, 3, recv_packet.star_reward3);
+				NAdventureInven.sm_Instance.SetStarRewardState(chapter, difficulty, 4, recv_packet.star_reward4);
+				NAdventureInven.sm_Instance.SetStarRewardState(chapter, difficulty, 5, recv_packet.star_reward5);
+				NAdventureInven.sm_Instance.SetEpicSpawnCharge(chapter, difficulty, recv_packet.epic_monster_charge);
+			}
+
+			if (NCrystalInven.sm_Instance != null)
+			{
+				NCrystalInven.sm_Instance.SetCrystalChargePoint(chapter, recv_packet.charge_point);
+				NCrystalInven.sm_Instance.SetCrystalEnterTime(chapter, recv_packet.last_dungeon_open_time);
+			}
+
+			if (NSceneAdventureRootGui.sm_Instance != null)
+			{
+				NSceneAdventureRootGui.sm_Instance.UpdateAdvWorldMap();
 			}
 		});
 

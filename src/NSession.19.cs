@@ -39,7 +39,7 @@ public partial class NSession : MonoBehaviour
 	/// Reports a story stage result to the server and, once it answers, applies stars, rewards,
 	/// progress and notices. On EXIT the packet is still sent but the reply is ignored.
 	/// </summary>
-	private IEnumerator StoryClearMessageSender(NGameResult gameResult, float waitTime)
+	public IEnumerator Process_StoryClear(float waitTime, NGameResult gameResult)
 	{
 		if (NMessageBoxYesNo.sm_Instance != null)
 			NMessageBoxYesNo.sm_Instance.CloseMessageBox();

@@ -728,4 +728,51 @@ public partial class NSession : MonoBehaviour
 
         yield return null;
     }
+
+    //챕터 별 보상
+    public IEnumerator Process_AdventureStarReward(int chapter, NLevelOfDifficulty difficulty, int rewardIndex, NItemData rewardItemData)
+    {
+        WebPacket.AdventureStarReward sender = new WebPacket.AdventureStarReward();
+        sender.SendPacket.chapter_index = (UInt32)chapter;
+        sender.SendPacket.difficulty = difficulty;
+        sender.SendPacket.star_reward_num = (UInt16)rewardIndex;
+        sender.Send(delegate ()
+        {
+            WebPacket.AdventureStarReward.Response res = sender.RecvPacket;
+
+            if (NAdventureInven.sm_Instance != null)
+            {
+                NAdventureInven.sm_Instance.SetStarRewardState(chapter, difficulty, rewardIndex, true);
+            }
+
+            if (res.packages != null && res.packages.Count > 0)
+            {
+                NUserInstance.ApplyRewardDatas(res.packages.ToArray());
+            }
+
+            if (NPanelTopMenu.sm_Instance)
+            {
+                NPanelTopMenu.sm_Instance.UpdatePanelTopMenu();
+            }
+
+            if (NSceneAdventureRootGui.sm_Instance != null)
+            {
+                NSceneAdventureRootGui.sm_Instance.UpdateClearStar();
+            }
+
+            // 받은 보상 아이템을 보여준다
+            if (rewardItemData != null)
+            {
+                NItemInstance rewardItem = new NItemInstance(rewardItemData);
+                if (res.packages != null && res.packages.Count > 0 && res.packages[0] != null)
+                {
+                    rewardItem.m_ItemCount = (int)res.packages[0].RewardCount;
+                }
+                NOkMessageBoxV3.OpenMessageBox(NUtil.Localize("Label_Common_Notify"), NUtil.Localize("Label_Reward"), rewardItem);
+            }
+        },
+        null);
+
+        yield return null;
+    }
 }

@@ -73,6 +73,122 @@ public partial class NSession : MonoBehaviour
 		yield return null;
 	}
 
+	public IEnumerator Process_AttendenceCheck(uint attendenceIndex)
+	{
+		WebPacket.AttendenceCheck sender = new WebPacket.AttendenceCheck();
+		sender.SendPacket.attendence_index = attendenceIndex;
+		sender.Send(() =>
+		{
+			WebPacket.AttendenceCheck.Response res = sender.RecvPacket;
+			if (NUserInstance.sm_Instance != null && res.attendenceInfo != null)
+			{
+				NUserInstance.sm_Instance.SetAttendenceInfo(res.attendenceInfo);
+
+				// 패키지 출석은 체크한 날을 기록한다
+				if (NUserInstance.sm_Instance.FindAttendenceCheckInfo(attendenceIndex, res.attendenceInfo.Day) == null)
+				{
+					NetAttendenceCheckInfo checkInfo = new NetAttendenceCheckInfo();
+					checkInfo.AttendenceIndex = attendenceIndex;
+					checkInfo.Day = res.attendenceInfo.Day;
+					checkInfo.reg_dt = GetServerTimeNow();
+					NUserInstance.sm_Instance.m_AttendenceCheckList.Add(checkInfo);
+				}
+			}
+
+			if (res.packages != null && res.packages.Count > 0)
+			{
+				NUserInstance.ApplyRewardDatas(res.packages.ToArray());
+			}
+
+			if (NAttendanceDlg.sm_Instance != null)
+			{
+				NAttendanceDlg.sm_Instance.WaitForServer = false;
+				NAttendanceDlg.sm_Instance.RecvReward();
+			}
+
+			if (NEventAttendanceDlg.sm_Instance != null)
+			{
+				NEventAttendanceDlg.sm_Instance.RecvReward();
+			}
+
+			//7Day
+			if (NPackage7DayDlg.sm_Instance != null)
+			{
+				NPackage7DayDlg.sm_Instance.UpdateGui();
+			}
+
+			if (NSceneShopPackageRootGui.sm_Instance != null)
+			{
+				NSceneShopPackageRootGui.sm_Instance.UpdatePage();
+			}
+
+			//7DayRUby
+			if (NPackage7DayRubyDlg.sm_Instance != null)
+			{
+				NPackage7DayRubyDlg.sm_Instance.UpdatePage();
+			}
+
+			if (NPanelTopMenu.sm_Instance)
+			{
+				NPanelTopMenu.sm_Instance.UpdatePanelTopMenu();
+			}
+		}, () =>
+		{
+			if (NAttendanceDlg.sm_Instance != null)
+			{
+				NAttendanceDlg.sm_Instance.WaitForServer = false;
+			}
+		});
+
+		yield return null;
+	}
+
+	// 출석 리스트 갱신
+	public IEnumerator Process_AttendenceUpdate()
+	{
+		WebPacket.AttendenceUpdate sender = new WebPacket.AttendenceUpdate();
+		sender.Send(() =>
+		{
+			WebPacket.AttendenceUpdate.Response res = sender.RecvPacket;
+
+			if (NUserInstance.sm_Instance != null)
+			{
+				NUserInstance.sm_Instance.Recv_UpdateAttendence(res.attendInfoList);
+			}
+
+			if (NAttendanceDlg.sm_Instance != null)
+			{
+				NAttendanceDlg.sm_Instance.RefreshGui();
+			}
+
+			//Root GUI
+			if (NSceneLobbyRootGui.sm_Instance != null)
+			{
+				NSceneLobbyRootGui.sm_Instance.UpdateEvent7Day();
+				NSceneLobbyRootGui.sm_Instance.UpdateEvent7DayRuby();
+			}
+
+			//7Day
+			if (NPackage7DayDlg.sm_Instance != null)
+			{
+				NPackage7DayDlg.sm_Instance.UpdateGui();
+			}
+
+			if (NSceneShopPackageRootGui.sm_Instance != null)
+			{
+				NSceneShopPackageRootGui.sm_Instance.UpdatePage();
+			}
+
+			//7DayRUby
+			if (NPackage7DayRubyDlg.sm_Instance != null)
+			{
+				NPackage7DayRubyDlg.sm_Instance.UpdatePage();
+			}
+		}, null);
+
+		yield return null;
+	}
+
 	public IEnumerator Process_AttendenceTestNextDay()
 	{
 		yield return null;

@@ -59,7 +59,7 @@ public partial class NSession : MonoBehaviour
 			{
 				for (int i = 0; i < matItemList.Count; i++)
 				{
-					NItemInven.sm_Instance.RemoveItem(matItemList[i]);
+					NItemInven.sm_Instance.RemoveItem(matItemList[i].ToString());
 				}
 			}
 
@@ -187,8 +187,8 @@ public partial class NSession : MonoBehaviour
 				}
 			}
 
-			if (NGameBooksRootGui.sm_Instance)				// 영웅 도감
-				NGameBooksRootGui.sm_Instance.UpdateGuiBySession();
+			if (NGameBooksRootGuiVer2.sm_Instance)				// 영웅 도감
+				NGameBooksRootGuiVer2.sm_Instance.UpdateGuiByChange();
 			if (NCollectionDlg.sm_Instance != null)		    // 컬렉션(서비스홈) 영웅 도감 ui갱신
 				NCollectionDlg.sm_Instance.UpdateGui();
 		}
@@ -206,7 +206,7 @@ public partial class NSession : MonoBehaviour
 		{
 			WebPacket.CardLockOrUnLock.Response recv = cmdSend.RecvPacket;
 
-			if(recv.ret_code == ebd.ok)
+			if(recv.ret_code == WebResultCode.OK)
 			{
 				NCardInstance instance = null;
 				if (NCardTroopInven.sm_Instance != null)
@@ -233,7 +233,7 @@ public partial class NSession : MonoBehaviour
 		cmdSend.Send(delegate
 		{
 			WebPacket.CardUnLockForUse.Response recv = cmdSend.RecvPacket;
-			if (recv.ret_code != ebd.ok)
+			if (recv.ret_code != WebResultCode.OK)
 				return;
 
 			// 사용가능하게 거의 초기화

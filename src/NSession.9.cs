@@ -191,11 +191,11 @@ public partial class NSession : MonoBehaviour
 			if (cardData != null)
 			{
 				// Any enchant type other than LevelUp or Enchant is announced as an evolution.
-				if (enchant_type == (int)InvadeDefine.eINVADE_ENCHANT_TYPE.LevelUp)
+				if (enchant_type == (int)NConstantsCS.InvadeDefine.eINVADE_ENCHANT_TYPE.LevelUp)
 				{
 					NNotice.OpenNotice(string.Format(NUtil.Localize("Format_Invade_Defence_LevelUp"), cardData.GetCardNameNS()));
 				}
-				else if (enchant_type == (int)InvadeDefine.eINVADE_ENCHANT_TYPE.Enchant)
+				else if (enchant_type == (int)NConstantsCS.InvadeDefine.eINVADE_ENCHANT_TYPE.Enchant)
 				{
 					NNotice.OpenNotice(string.Format(NUtil.Localize("Format_Invade_Defence_Enchant"), cardData.GetCardNameNS()));
 				}

@@ -14,8 +14,8 @@ public partial class NSession : MonoBehaviour
 	{
 		WebPacket.PvpTierRank express = new WebPacket.PvpTierRank();
 
-		// NONE is not sent as is: a caller with no tier yet gets the BRONZE ranking.
-		express.SendPacket.tierGroup = (tierGroup == TierGroup.NONE) ? TierGroup.BRONZE : tierGroup;
+		// None is not sent as is: a caller with no tier yet gets the Brons ranking.
+		express.SendPacket.tierGroup = (tierGroup == TierGroup.None) ? TierGroup.Brons : tierGroup;
 
 		express.Send(new Action( () =>
 		{

@@ -93,7 +93,7 @@ public partial class NSession
             foreach (NPlayerStateInfo info in NDeckManager.sm_Instance.m_PlayerList)
             {
                 if (info.m_Player != null && info.m_Player.CardInst != null && info.m_Player.CardInst.Card_Seq > 0 &&
-                    info.m_Player.CardInst.BaseInfo != null && info.m_Player.m_PlayerState == PlayerState.Alive)
+                    info.m_Player.CardInst.BaseInfo != null && info.m_Player.m_PlayerState == NPlayerState.Enable)
                 {
                     express.SendPacket.lives_deck.Add(info.m_Player.CardInst.BaseInfo.card_seq);
                 }

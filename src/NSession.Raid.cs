@@ -184,7 +184,7 @@ public partial class NSession
 			express.SendPacket.result.gameKey = NStageInstance.sm_Instance.TryGameData.m_GameKey;
 
 		if(NGameManager.sm_GameManager != null)
-			express.SendPacket.result.playTime = (ushort)NGameManager.sm_GameManager.GetPlayTime();
+			express.SendPacket.result.playTime = NGameManager.sm_GameManager.GetPlayTime();
 
 		express.SendPacket.result.result = gameResult;
 		express.SendPacket.session_key = this.SessoinKey;

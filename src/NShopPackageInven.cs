@@ -179,7 +179,7 @@ public class NShopPackageInven : MonoBehaviour
 
 	public void Show_CRM_ShortOfWealth(WealthType shortage_wealth)
 	{
-		if (shortage_wealth == WealthType.NONE)
+		if (shortage_wealth == WealthType.None)
 			return;
 		Show_CRM(NCRMProductData.CONDITION_TYPE.ShortOfWealth, new string[] { shortage_wealth.ToString() });
 	}
@@ -207,8 +207,8 @@ public class NShopPackageInven : MonoBehaviour
 	public void Show_CRM_From_Lottery()
 	{
 		string from_string = string.Empty;
-		// The Default origin yields no string, so no From_Lottery check runs for it.
-		if (NShopInven.sm_Instance != null && NShopInven.sm_Instance.LotteryFrom != NShopInven.NLotteryFrom.Default)
+		// The None origin yields no string, so no From_Lottery check runs for it.
+		if (NShopInven.sm_Instance != null && NShopInven.sm_Instance.LotteryFrom != NShopInven.InLotteryForm.None)
 			from_string = NShopInven.sm_Instance.LotteryFrom.ToString();
 		if (!string.IsNullOrEmpty(from_string))
 			Show_CRM(NCRMProductData.CONDITION_TYPE.From_Lottery, new string[] { from_string });

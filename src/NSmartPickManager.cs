@@ -285,11 +285,11 @@ public class NSmartPickManager : NPickManagerBase
 						}
 					}
 					{
-						NAbility ability = m_TouchDownPlayer.m_Ability;
+						NAbilityBase ability = m_TouchDownPlayer.m_Ability;
 						bool canAction = true;
 						// An attack is refused if the hero's ability reports it disabled or not
 						// accepting commands; a hero with no ability always accepts.
-						if (ability != null && (!ability.GetEnableState(NBuffType.None) || !ability.GetCommandEnableState()))
+						if (ability != null && (!ability.GetEnableState(NBuffType.None) || !ability.GetCommandEnableState(null)))
 						{
 							canAction = false;
 						}
@@ -366,7 +366,7 @@ public class NSmartPickManager : NPickManagerBase
 					}
 
 					{
-						NAbility ability = m_TouchDownPlayer.m_Ability;
+						NAbilityBase ability = m_TouchDownPlayer.m_Ability;
 						bool canMove = false;
 						bool canCommand = false;
 						if (ability != null)
@@ -374,7 +374,7 @@ public class NSmartPickManager : NPickManagerBase
 							// The condition differs from the attack case: the command is accepted
 							// when the ability is not enabled or commands are enabled, and moving
 							// additionally needs move commands enabled.
-							if (!ability.GetEnableState(NBuffType.None) || ability.GetCommandEnableState())
+							if (!ability.GetEnableState(NBuffType.None) || ability.GetCommandEnableState(null))
 							{
 								canCommand = true;
 								if (ability.GetMoveCommandEnableState())

@@ -697,7 +697,7 @@ public class NStartAdventureGameDlg : NGuiBase {
             {
                 // When the stage has a first-clear reward, only that frame is shown; otherwise
                 // only the normal reward frame is shown.
-                bShowFirstClearReward = stageData.m_RewardData.GetReward(NRewardWay.First, null) == null ? false : true;
+                bShowFirstClearReward = stageData.m_RewardData.GetReward(new NRewardWay[] { NRewardWay.First }, null) == null ? false : true;
             }
 
             if (m_StageRewardFrameInFirstClear != null)

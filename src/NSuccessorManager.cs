@@ -504,7 +504,7 @@ public class NSuccessorManager : NHeroDirectionManager
 			mat.transform.position += pos;
 
 			m_MaterialPlayers[index].SetFlash(new Color(5, 2.5f, 2.5f), 0.2f);
-			m_MaterialPlayers[index].SetFadeModel(true, 0.5f, isFadeIn: false);
+			m_MaterialPlayers[index].SetFadeModel(true, 0.5f, false);
 		}
 
 		// 상단 이펙트 연출도 하나 넣는다.

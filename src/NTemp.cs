@@ -196,7 +196,7 @@ public class NPackageAttendanceGui : MonoBehaviour
 			return;
 		}
 
-		if (productData.m_SellingState == NProductData.NSellingState.None)
+		if (productData.m_SellingState == NSellingState.None)
 		{
 			return;
 		}

@@ -25,6 +25,14 @@ public class NUDWSystemManager : MonoBehaviour
         ServerList_Error = 4,
     }
 
+    // UDW_JSON_Data.serverType 값
+    public enum eServerType
+    {
+        eLocal = 1,     // 개발 서버
+        eSandbox = 2,   // 라이브 테스트 서버
+        eLive = 3,      // 라이브 서버
+    }
+
     #region UDW SERVER
     [System.Serializable]
     public class UDW_Server

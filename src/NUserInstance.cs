@@ -1391,7 +1391,7 @@ public class NUserInstance : UnityEngine.MonoBehaviour {
                                     sm_Instance.NotifyUserLevel = true;
                                     if (NNotifyInven.sm_Instance != null)
                                     {
-                                        NNotifyInven.sm_Instance.AddNotify(NNotifyInven.NNotifyType.UserLevelUp);
+                                        NNotifyInven.sm_Instance.AddNotify(NNotifyInven.NNotifyType.UserLevelUp, string.Empty);
                                     }
                                 
                                     WealthInfo info = sm_Instance.GetWealthInfo(WealthType.Crystal);

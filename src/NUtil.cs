@@ -366,12 +366,13 @@ public class NUtil : MonoBehaviour
 		return null;
 	}
 
-	public static void StrTrim(string str, char cha)
+	public static string StrTrim(string str, char cha)
 	{
 		if (str == null)
-			return;
+			return str;
 
 		string appStr = str.Replace(cha, '\0');
+		return appStr;
 	}
 
 	private float EaseOut(float _from, float _dest, ref float _value, float _duration, float dt, float baseAcc = 1.5f)

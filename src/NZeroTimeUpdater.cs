@@ -140,10 +140,10 @@ public class NZeroTimeUpdater : MonoBehaviour
 
     private void ResetStartTime()
     {
-        NcEffectAniBehaviour[] ncEffectAniBehaviourList = GetComponentsInChildren<NcEffectAniBehaviour>();
+        NcEffectBase[] ncEffectAniBehaviourList = GetComponentsInChildren<NcEffectBase>();
         if (ncEffectAniBehaviourList != null && ncEffectAniBehaviourList.Length > 0)
         {
-            foreach (NcEffectAniBehaviour ncEffectAniBehaviour in ncEffectAniBehaviourList)
+            foreach (NcEffectBase ncEffectAniBehaviour in ncEffectAniBehaviourList)
             {
                 if (ncEffectAniBehaviour != null)
                     ncEffectAniBehaviour.ResetStartTime();

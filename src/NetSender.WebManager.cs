@@ -183,7 +183,7 @@ public partial class NSession : MonoBehaviour
 
 
                 if (sm_Session != null && res.isHack_user == 2 && isReturn)
-                    sm_Session.StartCoroutine(sm_Session.GotoTitleCo());
+                    sm_Session.StartCoroutine(sm_Session.GotoTitleCo(0f));
             }
         },      null);
         yield return null;
@@ -245,9 +245,9 @@ public partial class NSession : MonoBehaviour
         // Sends the key received at game start, so this must follow a start call with a successful
         // reply.
         webPacket.SendPacket.game_key = NStageInstance.sm_Instance.TryGameData.m_GameKey;
-        // If no infinity depth is recorded, the general stage depth is sent; otherwise the next
+        // If no infinity depth is recorded, the floor being played is sent; otherwise the next
         // step after the recorded one. For example a recorded depth of 4 sends 5.
-        webPacket.SendPacket.clear_step = (NUserInstance.sm_Instance.GetStageDepth(NStageDepth.Infinity) == 0) ? (uint)NUserInstance.sm_Instance.StageDepth : (uint)(NUserInstance.sm_Instance.GetStageDepth(NStageDepth.Infinity) + 1);
+        webPacket.SendPacket.clear_step = (NUserInstance.sm_Instance.GetStageDepth(NStageDepth.Infinity) == 0) ? NUtil.IntToUint(NStageInstance.sm_Instance.TryGameData.TryStageData.m_Slot) : (uint)(NUserInstance.sm_Instance.GetStageDepth(NStageDepth.Infinity) + 1);
 
         webPacket.Send(delegate ()
         {

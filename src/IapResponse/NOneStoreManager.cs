@@ -228,7 +228,7 @@ public class NOneStoreManager : MonoBehaviour
 
 			NetPurchase.market = NApplication.GetMarketType();
 			NetPurchase.platform = NPlatformLoginManager.PlatformType;
-			NetPurchase.usertype = (UserTypeCode)NUserInstance.sm_Instance.m_UserType;
+			NetPurchase.usertype = NUserInstance.sm_Instance.m_UserType;
 			NetPurchase.country = NApplication.GetCountryCode();
 			NetPurchase.language = NApplication.GetLanguageCode();
 			NetPurchase.purchase_seq = temp_seq;
@@ -265,7 +265,7 @@ public class NOneStoreManager : MonoBehaviour
 
 		NetPurchase.market = NApplication.GetMarketType();
 		NetPurchase.platform = NPlatformLoginManager.PlatformType;
-		NetPurchase.usertype = (UserTypeCode)NUserInstance.sm_Instance.m_UserType;
+		NetPurchase.usertype = NUserInstance.sm_Instance.m_UserType;
 		NetPurchase.country = NApplication.GetCountryCode();
 		NetPurchase.language = NApplication.GetLanguageCode();
 		NetPurchase.store_prod_id = product.id;

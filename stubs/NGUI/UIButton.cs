@@ -20,7 +20,7 @@ public class UIButtonColor : MonoBehaviour
 		set { SetState(value, false); }
 	}
 
-	public virtual void SetState(State state, bool instant)
+	public virtual void SetState(State state, bool immediate)
 	{
 		mState = state;
 	}
@@ -59,9 +59,9 @@ public class UIButton : UIButtonColor
 		}
 	}
 
-	public override void SetState(State state, bool instant)
+	public override void SetState(State state, bool immediate)
 	{
-		base.SetState(state, instant);
+		base.SetState(state, immediate);
 		if (state == State.Normal) ApplySprite();
 	}
 

@@ -216,6 +216,18 @@ namespace UnityEngine
 		}
 		public void Dispose() { if (!m_Transfer.Done) m_Transfer.Abort(); }
 	}
+
+	// Legacy networking: only the local player's address is read (sent as log info); the
+	// headless player reports the loopback address.
+	public struct NetworkPlayer
+	{
+		public string ipAddress { get { return "127.0.0.1"; } }
+	}
+
+	public static class Network
+	{
+		public static NetworkPlayer player { get { return new NetworkPlayer(); } }
+	}
 }
 
 namespace UnityEngine.Networking

@@ -9,7 +9,7 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-public static class Program
+public static class GameHost
 {
 	// The persistent managers that the "sceneDontDestory" scene holds.
 	static readonly Type[] s_PersistentComponents =
@@ -41,28 +41,40 @@ public static class Program
 		{ "sceneLobby", new[] { typeof(NLobbyManager), typeof(NSceneLobbyRootGui) } },
 	};
 
+	// Starts the game from its first scene against the game-server stand-in at 127.0.0.1:port.
+	public static void Start(int port, string dataFolder)
+	{
+		EngineHost.HttpHost = "127.0.0.1:" + port;
+		EngineHost.DataFolder = dataFolder;
+		Resources.RootPath = Path.Combine(AppContext.BaseDirectory, "Resources");
+		SceneManager.sceneLoaded += (scene, mode) => OpenScene(scene.name);
+		SceneManager.LoadScene("scenePermission");
+	}
+
+	// Runs frames until the game enters the stage, printing each stage it passes; false if it doesn't within maxFrames.
+	public static bool RunToStage(NSceneStage stage, int maxFrames)
+	{
+		return EngineHost.RunUntil(() =>
+		{
+			if (NSession.sm_Session != null && NSession.sm_Session.CurrentStage != s_Shown)
+			{
+				s_Shown = NSession.sm_Session.CurrentStage;
+				Console.WriteLine("stage: " + s_Shown);
+			}
+			return s_Shown == stage;
+		}, maxFrames);
+	}
+
+	static NSceneStage s_Shown = NSceneStage.SceneStage_None;
+
 	public static int Main(string[] args)
 	{
 		int port = args.Length > 0 ? int.Parse(args[0]) : 18080;
 		using (GameServerStandIn server = new GameServerStandIn(port))
 		{
 			server.Start();
-			EngineHost.HttpHost = "127.0.0.1:" + port;
-			EngineHost.DataFolder = Path.Combine(Path.GetTempPath(), "game-client");
-			Resources.RootPath = Path.Combine(AppContext.BaseDirectory, "Resources");
-			SceneManager.sceneLoaded += (scene, mode) => OpenScene(scene.name);
-
-			SceneManager.LoadScene("scenePermission");
-			NSceneStage shown = NSceneStage.SceneStage_None;
-			bool reached = EngineHost.RunUntil(() =>
-			{
-				if (NSession.sm_Session != null && NSession.sm_Session.CurrentStage != shown)
-				{
-					shown = NSession.sm_Session.CurrentStage;
-					Console.WriteLine("stage: " + shown);
-				}
-				return shown == NSceneStage.SceneStage_Lobby;
-			}, 20000);
+			Start(port, Path.Combine(Path.GetTempPath(), "game-client"));
+			bool reached = RunToStage(NSceneStage.SceneStage_Lobby, 20000);
 			Console.WriteLine(reached ? "the lobby is open" : "the lobby was not reached");
 			return reached ? 0 : 1;
 		}
