@@ -98,8 +98,7 @@ public static class GameHost
 		GameObject manager = new GameObject(content[0].Name);
 		if (content.Length > 1)
 		{
-			GameObject gui = new GameObject(content[1].Name);
-			gui.SetActive(false);
+			GameObject gui = Resources.Load<GameObject>(content[1].Name);
 			gui.AddComponent(content[1]);
 			((NManagerBase)manager.AddComponent(content[0])).m_MainGuiPrefab = gui;
 		}

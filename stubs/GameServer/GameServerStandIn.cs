@@ -27,6 +27,14 @@ public class GameServerStandIn : IDisposable
 	public int Port { get; private set; }
 	public string Address { get { return string.Format("http://127.0.0.1:{0}/api/", Port); } }
 	public List<string> ReceivedPackets { get; } = new List<string>();
+	// Replies set by a test for a packet, in place of its reply file.
+	readonly Dictionary<string, string> m_Replies = new Dictionary<string, string>();
+
+	public void SetReply(string packet, string json)
+	{
+		lock (m_Replies)
+			m_Replies[packet] = json;
+	}
 
 	public GameServerStandIn(int port, string replyFolder = null)
 	{
@@ -96,9 +104,14 @@ public class GameServerStandIn : IDisposable
 	JsonObject Reply(string packet, JsonObject reply)
 	{
 		string file = Path.Combine(m_ReplyFolder, packet + ".json");
-		if (File.Exists(file))
+		string json;
+		lock (m_Replies)
+			m_Replies.TryGetValue(packet, out json);
+		if (json == null && File.Exists(file))
+			json = File.ReadAllText(file);
+		if (json != null)
 		{
-			JsonObject stored = JsonNode.Parse(File.ReadAllText(file)).AsObject();
+			JsonObject stored = JsonNode.Parse(json).AsObject();
 			foreach (KeyValuePair<string, JsonNode> field in stored)
 				reply[field.Key] = field.Value?.DeepClone();
 		}

@@ -106,10 +106,10 @@ namespace UnityEngine
 		// A blank asset of the asked type: a template GameObject (with the component, if one was asked for) or a plain object.
 		internal static Object Blank(string name, Type type)
 		{
-			if (type == typeof(Object) || type == typeof(GameObject)) return new GameObject(name, true);
+			if (type == typeof(Object) || type == typeof(GameObject)) return new GameObject(name, true) { m_Blank = true };
 			if (typeof(Component).IsAssignableFrom(type))
 			{
-				GameObject go = new GameObject(name, true);
+				GameObject go = new GameObject(name, true) { m_Blank = true };
 				return type == typeof(Transform) ? go.transform : go.AddComponent(type);
 			}
 			if (type.IsAbstract) return null;

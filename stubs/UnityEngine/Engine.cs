@@ -311,6 +311,7 @@ namespace UnityEngine
 		{
 			GameObject go = new GameObject(src.name, true);
 			go.m_IsAsset = false;
+			go.m_Blank = src.m_Blank;
 			go.layer = src.layer; go.tag = src.tag; go.isStatic = src.isStatic;
 			go.m_ActiveSelf = src.m_ActiveSelf;
 			map[src] = go;

@@ -12,6 +12,7 @@ namespace UnityEngine
 		internal readonly List<Component> m_Components = new List<Component>();
 		internal bool m_ActiveSelf = true;
 		internal bool m_IsAsset;          // a loaded prefab: a template outside the scene
+		internal bool m_Blank;            // stands for a prefab whose content is not in the repo (see BlankPrefab)
 		internal bool m_DontDestroyOnLoad;
 		Transform m_Transform;
 		string m_Tag = "Untagged";
@@ -98,13 +99,14 @@ namespace UnityEngine
 			Component c = (Component)Activator.CreateInstance(componentType, true);
 			c.m_GameObject = this;
 			m_Components.Add(c);
+			if (m_Blank) BlankPrefab.FillReferences(c);
 			if (c is MonoBehaviour mb) Engine.Register(mb);
 			if (c is Behaviour || c is MonoBehaviour) Engine.RefreshComponent(c);
 			return c;
 		}
 
-		public T GetComponent<T>() { foreach (Component c in m_Components) if (c is T t && !c.m_Destroyed) return t; return default(T); }
-		public Component GetComponent(Type type) { foreach (Component c in m_Components) if (type.IsInstanceOfType(c) && !c.m_Destroyed) return c; return null; }
+		public T GetComponent<T>() { foreach (Component c in m_Components) if (c is T t && !c.m_Destroyed) return t; return m_Blank && BlankPrefab.Holds(typeof(T)) ? (T)(object)AddComponent(typeof(T)) : default(T); }
+		public Component GetComponent(Type type) { foreach (Component c in m_Components) if (type.IsInstanceOfType(c) && !c.m_Destroyed) return c; return m_Blank && BlankPrefab.Holds(type) ? AddComponent(type) : null; }
 		public Component GetComponent(string type) { foreach (Component c in m_Components) if (c.GetType().Name == type && !c.m_Destroyed) return c; return null; }
 		public T[] GetComponents<T>() { List<T> l = new List<T>(); GetComponents(l); return l.ToArray(); }
 		public void GetComponents<T>(List<T> results) { results.Clear(); foreach (Component c in m_Components) if (c is T t && !c.m_Destroyed) results.Add(t); }
