@@ -17,12 +17,12 @@ public static class GameHost
 		typeof(NApplication), typeof(NSession), typeof(AssetLoader), typeof(NDataManager),
 		typeof(NUDWSystemManager), typeof(NConstants), typeof(NConfigManager), typeof(NUserInstance),
 		typeof(NStageInstance), typeof(NPlatformLoginManager), typeof(NPopupManager), typeof(NAudioManager),
-		typeof(NShaderConstants), typeof(NBadWordManager), typeof(NAntiCheaterManager), typeof(NChatManager),
+		typeof(NShaderConstants), typeof(NBadWordManager), typeof(NAntiCheaterManager), typeof(NChatManager), typeof(NetManager), typeof(NCheatManager),
 		typeof(NItemInven), typeof(NCardTroopInven), typeof(NSkillInven), typeof(NAchieveInven), typeof(NAdventureInven),
 		typeof(NChallengeInven), typeof(NCollectionInven), typeof(NCostumeInven), typeof(NCrystalInven),
 		typeof(NDailyInven), typeof(NEventInven), typeof(NFriendInven), typeof(NGuildInven), typeof(NHelpInven),
 		typeof(NInfiniteInven), typeof(NInvadeInven), typeof(NItemTradeInven), typeof(NMercenaryInven),
-		typeof(NNetBuffInven), typeof(NNoticeBoardInven), typeof(NPostInven), typeof(NQuestInven), typeof(NRaidInven),
+		typeof(NNetBuffInven), typeof(NNoticeBoardInven), typeof(NNotifyInven), typeof(NPostInven), typeof(NQuestInven), typeof(NRaidInven),
 		typeof(NRepeatGameInven), typeof(NRoadTrialInven), typeof(NShopInven), typeof(NShopPackageInven),
 		typeof(NStoryInven), typeof(NSurvivalInven), typeof(NVisitInven),
 	};
@@ -37,8 +37,22 @@ public static class GameHost
 		{ "sceneTitle", new[] { typeof(NTitleManager), typeof(NSceneTitleRootGui) } },
 		{ "sceneRegistLoading", new[] { typeof(NRegistLoadingManager) } },
 		{ "sceneRegist", new[] { typeof(NRegistManager), typeof(NSceneRegistRootGui) } },
-		{ "sceneLobbyLoading", new[] { typeof(NLoadingManager) } },
-		{ "sceneLobby", new[] { typeof(NLobbyManager), typeof(NSceneLobbyRootGui) } },
+		{ "sceneLobbyLoading", new[] { typeof(NLobbyLoadingManager), typeof(NSceneLoadingRootGui) } },
+		{ "sceneLobby", new[] { typeof(NRtLobbyManager), typeof(NSceneLobbyRootGui) } },
+		{ "sceneCoindozer", new[] { typeof(NCoinDozerManager), typeof(NSceneCoinDozerRootGui) } },
+		{ "sceneSkillEnhance", new[] { typeof(NSkillEnhanceManager), typeof(NSceneSkillEnhanceRootGui) } },
+		{ "sceneInvade", new[] { typeof(NInvadeManager), typeof(NSceneInvadeRootGui) } },
+		{ "sceneGuild_001", new[] { typeof(NRtGuildManager), typeof(NSceneGuildRootGui) } },
+		{ "sceneChallenge", new[] { typeof(NChallengeManager), typeof(NSceneChallengeRootGui) } },
+		{ "sceneRaid", new[] { typeof(NRaidManager), typeof(NSceneRaidRootGui) } },
+		{ "sceneRoadTrial", new[] { typeof(NRoadTrialManager), typeof(NSceneRoadTrialRootGui) } },
+		{ "sceneSurvivalSelect", new[] { typeof(NSurvivalManager), typeof(NSceneSurvivalSelectRootGui) } },
+		{ "sceneInfiniteSelect", new[] { typeof(NInfiniteSelectManager), typeof(NSceneInfiniteSelectRootGui) } },
+		{ "sceneAdventure", new[] { typeof(NAdventureManager), typeof(NSceneAdventureRootGui) } },
+		{ "sceneLoading", new[] { typeof(NLoadingManager), typeof(NSceneLoadingRootGui) } },
+		{ "Stage_Forest01", new[] { typeof(NRealTurnGameManager), typeof(NSceneGameRootGui) } },
+		{ "Stage_Forest02", new[] { typeof(NRealTurnGameManager), typeof(NSceneGameRootGui) } },
+		{ "Stage_Dungeon01", new[] { typeof(NRealTurnGameManager), typeof(NSceneGameRootGui) } },
 	};
 
 	// Starts the game from its first scene against the game-server stand-in at 127.0.0.1:port.
@@ -46,6 +60,7 @@ public static class GameHost
 	{
 		EngineHost.HttpHost = "127.0.0.1:" + port;
 		EngineHost.DataFolder = dataFolder;
+		EngineHost.PrefabContent = (key, prefab) => BattleContent.FillModel(key, prefab) || TutorialContent.FillStep(key, prefab);
 		Resources.RootPath = Path.Combine(AppContext.BaseDirectory, "Resources");
 		SceneManager.sceneLoaded += (scene, mode) => OpenScene(scene.name);
 		SceneManager.LoadScene("scenePermission");
@@ -91,6 +106,7 @@ public static class GameHost
 			foreach (Type type in s_PersistentComponents)
 				managers.AddComponent(type);
 			managers.GetComponent<AssetLoader>().m_TotalPackage = true;
+			managers.GetComponent<NConstants>().NPlayerPrefab = BattleContent.CreatePlayerPrefab();
 		}
 		Type[] content;
 		if (!s_Scenes.TryGetValue(key, out content))
@@ -98,11 +114,13 @@ public static class GameHost
 		GameObject manager = new GameObject(content[0].Name);
 		if (content.Length > 1)
 		{
+			// The prefab is loaded once: its root screen is put on it at the scene's first opening.
 			GameObject gui = Resources.Load<GameObject>(content[1].Name);
-			gui.AddComponent(content[1]);
+			gui.GetComponent(content[1]);
 			((NManagerBase)manager.AddComponent(content[0])).m_MainGuiPrefab = gui;
 		}
 		else
 			manager.AddComponent(content[0]);
+		SceneContent.Fill(manager);
 	}
 }

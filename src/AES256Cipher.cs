@@ -68,7 +68,8 @@ public static class AES256Cipher
 			{
 				using (CryptoStream cryptoStream = new CryptoStream(memoryStream, transform, CryptoStreamMode.Read))
 				{
-					cryptoStream.Read(decrypted, 0, decrypted.Length);
+					// A single Read may return only part of the plain text; read to the end.
+					cryptoStream.ReadAtLeast(decrypted, decrypted.Length, false);
 				}
 			}
 		}

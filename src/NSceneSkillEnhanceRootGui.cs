@@ -26,6 +26,37 @@ public class NSceneSkillEnhanceRootGui : NSceneRootGuiBase
 	protected override void Start()
 	{
 		base.Start();
+		SelectSessionSkill();
+	}
+
+	// The hero chosen in the session and its skill picked before the scene change (m_SelectSkillIndex).
+	void SelectSessionSkill()
+	{
+		if (NSession.sm_Session == null || NCardTroopInven.sm_Instance == null || m_SelectSkill == null)
+			return;
+
+		NCardInstance cardInst = NCardTroopInven.sm_Instance.TroopDic.FindCardInst(NSession.sm_Session.SelectCardGuid);
+		if (cardInst == null)
+			return;
+
+		if (m_Player != null)
+			m_Player.BuildPlayerNoModel(cardInst);
+
+		NSkillInstance[] skillInsts = cardInst.SkillInstList;
+		if (skillInsts != null)
+		{
+			foreach (NSkillInstance skillInst in skillInsts)
+			{
+				if (skillInst != null && skillInst.m_SkillData != null && skillInst.m_SkillData.m_SkillIndex == NSession.sm_Session.m_SelectSkillIndex)
+				{
+					m_SelectSkill.m_SkillType = skillInst.m_SkillType;
+					break;
+				}
+			}
+		}
+
+		m_SelectSkill.CardInst = cardInst;
+		UpdateSkillDesc(m_SelectSkill.SkillInst);
 	}
 
 	protected override void OnDestroy()

@@ -715,9 +715,8 @@ public partial class NSession : MonoBehaviour
     {
       var res = sender.RecvPacket;
 
-      // After a restore, confirming the box runs "UserLogin" on the platform login manager by
-      // name.
-      NOkMessageBox.OpenMessageBox(NUtil.Localize("Label_Common_Notify"), NUtil.Localize("Member_Leave_Retraction_OK"), NPlatformLoginManager.sm_Instance, "UserLogin");
+      // After a restore, confirming the box runs "UserLogin" on the title manager by name.
+      NOkMessageBox.OpenMessageBox(NUtil.Localize("Label_Common_Notify"), NUtil.Localize("Member_Leave_Retraction_OK"), NTitleManager.sm_Instance, "UserLogin");
     });
 
     yield return null;
@@ -732,6 +731,7 @@ public partial class NSession : MonoBehaviour
 
   public void SendAccountRestore()
   {
+    StartCoroutine(Process_AccountRestore());
   }
 
   public IEnumerator Process_UserNickRegist(string nickName)

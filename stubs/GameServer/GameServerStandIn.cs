@@ -4,7 +4,10 @@
 //   this server.
 // - POST <prefix><PacketName>: the request is the AES-256/CBC cipher text of the packet's JSON (as
 //   the client's AES256Cipher writes it); the reply is {"Data": cipher} of the request's own fields,
-//   overlaid by replies/<PacketName>.json when that file exists, with ret_code 0 (success).
+//   overlaid by replies/<PacketName>.json when that file exists, with ret_code 0 (success) unless
+//   the reply sets one.
+// - The chat server (ChatServerStandIn) on another port of 127.0.0.1; a reply holding a chat server
+//   list gives its port.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -27,6 +30,8 @@ public class GameServerStandIn : IDisposable
 	public int Port { get; private set; }
 	public string Address { get { return string.Format("http://127.0.0.1:{0}/api/", Port); } }
 	public List<string> ReceivedPackets { get; } = new List<string>();
+	// The chat server, started with this one; its port goes out with the chat server lists.
+	public ChatServerStandIn Chat { get; } = new ChatServerStandIn();
 	// Replies set by a test for a packet, in place of its reply file.
 	readonly Dictionary<string, string> m_Replies = new Dictionary<string, string>();
 
@@ -46,6 +51,7 @@ public class GameServerStandIn : IDisposable
 	public void Start()
 	{
 		m_Listener.Start();
+		Chat.Start();
 		m_Thread = new Thread(Serve) { IsBackground = true };
 		m_Thread.Start();
 	}
@@ -53,6 +59,7 @@ public class GameServerStandIn : IDisposable
 	public void Dispose()
 	{
 		m_Listener.Close();
+		Chat.Dispose();
 	}
 
 	void Serve()
@@ -100,7 +107,7 @@ public class GameServerStandIn : IDisposable
 		return request;
 	}
 
-	// The request's fields overlaid by the packet's reply file, with ret_code 0.
+	// The request's fields overlaid by the packet's reply file, with ret_code 0 unless the reply sets one.
 	JsonObject Reply(string packet, JsonObject reply)
 	{
 		string file = Path.Combine(m_ReplyFolder, packet + ".json");
@@ -109,13 +116,18 @@ public class GameServerStandIn : IDisposable
 			m_Replies.TryGetValue(packet, out json);
 		if (json == null && File.Exists(file))
 			json = File.ReadAllText(file);
+		reply["ret_code"] = 0;
 		if (json != null)
 		{
 			JsonObject stored = JsonNode.Parse(json).AsObject();
 			foreach (KeyValuePair<string, JsonNode> field in stored)
 				reply[field.Key] = field.Value?.DeepClone();
 		}
-		reply["ret_code"] = 0;
+		// A reply that names the chat servers gives this machine's chat server port.
+		if (reply.ContainsKey("chatServer"))
+			reply["chatServerPort"] = Chat.Port;
+		if (reply.ContainsKey("chatGuildServer"))
+			reply["chatGuildServerPort"] = Chat.Port;
 		return reply;
 	}
 

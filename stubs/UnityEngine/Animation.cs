@@ -70,9 +70,30 @@ namespace UnityEngine
 	}
 
 	// States are names; a state's time runs with Time (or unscaled time) from its Play, plus what Update adds.
-	public class Animator : Behaviour
+	public class Animator : Behaviour, IFrameTicked
 	{
 		readonly Dictionary<int, object> m_Params = new Dictionary<int, object>();
+		AnimatorMachine m_Machine;      // the controller's state machine, when the controller has states (see AnimatorController)
+
+		public Animator() { Ticked.Add(this); }
+
+		AnimatorMachine Machine
+		{
+			get
+			{
+				UnityEditor.Animations.AnimatorController c = runtimeAnimatorController as UnityEditor.Animations.AnimatorController;
+				if (c == null) return null;
+				if (m_Machine == null || m_Machine.m_Owner != this || m_Machine.m_Controller != c) m_Machine = new AnimatorMachine { m_Owner = this, m_Controller = c };
+				return m_Machine;
+			}
+		}
+
+		void IFrameTicked.Tick()
+		{
+			if (!isActiveAndEnabled) return;
+			AnimatorMachine machine = Machine;
+			if (machine != null) machine.Tick((updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime) * speed);
+		}
 		readonly Dictionary<int, string> m_StateNames = new Dictionary<int, string>();
 		int m_State;
 		float m_StateStart, m_StateOffset;
@@ -150,7 +171,7 @@ namespace UnityEngine
 		public void CrossFade(int stateNameHash, float transitionDuration) { Play(stateNameHash); }
 		public void CrossFadeInFixedTime(string stateName, float transitionDuration) { Play(stateName); }
 		public void Update(float deltaTime) { m_StateOffset += deltaTime * speed; }
-		public void Rebind() { m_Params.Clear(); m_State = 0; m_StateStart = Clock; m_StateOffset = 0f; }
+		public void Rebind() { m_Params.Clear(); m_State = 0; m_StateStart = Clock; m_StateOffset = 0f; m_Machine = null; }
 		public void StartPlayback() { }
 		public void StopPlayback() { }
 		public void StartRecording(int frameCount) { }
@@ -158,6 +179,8 @@ namespace UnityEngine
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
+			AnimatorMachine machine = Machine;
+			if (machine != null && machine.m_State != null) return machine.StateInfo();
 			return new AnimatorStateInfo { m_Name = m_State, m_Path = m_State, m_NormalizedTime = StateTime, m_Length = 1f, m_Speed = speed };
 		}
 		public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }

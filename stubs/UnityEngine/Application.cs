@@ -175,29 +175,21 @@ namespace UnityEngine
 		public TouchPhase phase { get; set; }
 	}
 
-	// No device: keys and touches are what the host presses through Input.SetKey / Input.ReleaseKey.
+	// No device: no key, button or touch is ever pressed.
 	public static class Input
 	{
-		static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
-		static readonly Dictionary<KeyCode, int> s_DownFrame = new Dictionary<KeyCode, int>();
-		static readonly Dictionary<KeyCode, int> s_UpFrame = new Dictionary<KeyCode, int>();
-
-		public static void SetKey(KeyCode key) { if (s_Held.Add(key)) s_DownFrame[key] = Time.frameCount + (EngineHost.InFrame ? 0 : 1); }
-		public static void ReleaseKey(KeyCode key) { if (s_Held.Remove(key)) s_UpFrame[key] = Time.frameCount + (EngineHost.InFrame ? 0 : 1); }
-
-		public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return s_DownFrame.TryGetValue(key, out int f) && f == Time.frameCount; }
-		public static bool GetKeyUp(KeyCode key) { return s_UpFrame.TryGetValue(key, out int f) && f == Time.frameCount; }
-		public static bool GetKey(string name) { return GetKey(ParseKey(name)); }
-		public static bool GetKeyDown(string name) { return GetKeyDown(ParseKey(name)); }
-		public static bool GetKeyUp(string name) { return GetKeyUp(ParseKey(name)); }
-		static KeyCode ParseKey(string name) { return Enum.TryParse(name, true, out KeyCode k) ? k : KeyCode.None; }
+		public static bool GetKey(KeyCode key) { return false; }
+		public static bool GetKeyDown(KeyCode key) { return false; }
+		public static bool GetKeyUp(KeyCode key) { return false; }
+		public static bool GetKey(string name) { return false; }
+		public static bool GetKeyDown(string name) { return false; }
+		public static bool GetKeyUp(string name) { return false; }
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 		public static Vector3 mousePosition { get; set; }
-		public static bool anyKey { get { return s_Held.Count > 0; } }
-		public static bool anyKeyDown { get { foreach (int f in s_DownFrame.Values) if (f == Time.frameCount) return true; return false; } }
+		public static bool anyKey { get { return false; } }
+		public static bool anyKeyDown { get { return false; } }
 		public static int touchCount { get { return 0; } }
 		public static Touch[] touches { get { return new Touch[0]; } }
 		public static Touch GetTouch(int index) { throw new ArgumentOutOfRangeException(nameof(index), "Index out of bounds."); }

@@ -92,6 +92,8 @@ namespace UnityEngine
 			if (file != null && (type == typeof(Object) || type == typeof(TextAsset)))
 				return new TextAsset(File.ReadAllBytes(file)) { name = name };
 			if (type == typeof(TextAsset)) return null;
+			Object content = EngineHost.Content(path, name, type);
+			if (content != null) return content;
 			return Blank(name, type);
 		}
 		static string FindFile(string path)

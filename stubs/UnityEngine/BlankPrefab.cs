@@ -18,6 +18,32 @@ namespace UnityEngine
 				&& type != typeof(Component) && type != typeof(Behaviour) && type != typeof(MonoBehaviour);
 		}
 
+		// The component a blank object gives when asked for a type: a prefab is named after the screen it holds
+		// ("NPanelInvadeStartDlg", "NPanelGuildDetailDlgPreFab"), so asked for a base class of that screen (PushDialog asks
+		// for NGuiBase) it holds the screen itself; otherwise the asked type, if it can be held.
+		internal static Type Held(string objectName, Type asked)
+		{
+			string name = objectName.Replace("(Clone)", "").Trim();
+			if (name.IndexOf('.') > 0) name = name.Substring(0, name.IndexOf('.'));
+			foreach (string suffix in new[] { "PreFab", "Prefab" })
+				if (name.EndsWith(suffix)) name = name.Substring(0, name.Length - suffix.Length);
+			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				string an = assembly.GetName().Name;
+				if (an == "UnityEngine" || an == "NGUI" || an == "Plugins" || assembly.IsDynamic) continue;
+				Type named = assembly.GetType(name, false);
+				if (named != null && named != asked && asked.IsAssignableFrom(named) && Holds(named)) return named;
+			}
+			return Holds(asked) ? asked : null;
+		}
+
+		static bool IsTween(Type type)
+		{
+			for (Type t = type; t != null; t = t.BaseType)
+				if (t.Name == "UITweener") return true;
+			return false;
+		}
+
 		internal static void FillReferences(Component component)
 		{
 			if (s_Depth >= MaxDepth)
@@ -32,7 +58,17 @@ namespace UnityEngine
 						bool serialized = (f.IsPublic && !f.IsNotSerialized) || f.IsDefined(typeof(SerializeField), true);
 						if (!serialized || f.IsInitOnly || f.GetValue(component) != null)
 							continue;
+						// A serialized array is never null after loading: a prefab that sets none holds an empty one.
+						if (f.FieldType.IsArray)
+						{
+							f.SetValue(component, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+							continue;
+						}
 						if (f.FieldType != typeof(GameObject) && f.FieldType != typeof(Transform) && !Holds(f.FieldType))
+							continue;
+						// A tween's end runs what the prefab wired to it (a closing dialog's tween ends in its close), which a
+						// blank cannot know: a blank holds no tweens.
+						if (IsTween(f.FieldType))
 							continue;
 						GameObject child = new GameObject(f.Name);
 						child.transform.SetParent(component.transform, false);

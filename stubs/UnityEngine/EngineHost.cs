@@ -71,6 +71,26 @@ namespace UnityEngine
 			for (int i = 0; i < count; i++) RunFrame();
 		}
 
+		// Content of prefabs that the repo lacks, supplied by the host: asked with the asset key (lower case, without
+		// extension) and a fresh template GameObject, it fills the template and returns true, or returns false to leave the
+		// key a blank prefab.
+		public static Func<string, GameObject, bool> PrefabContent { get; set; }
+
+		// A prefab template outside the scene (not updated, no Awake until instantiated), for content a prefab refers to.
+		public static GameObject CreatePrefab(string name) { return new GameObject(name, true); }
+
+		internal static Object Content(string path, string name, Type type)
+		{
+			if (PrefabContent == null || (type != typeof(Object) && type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type))) return null;
+			string key = path.Replace('\\', '/').ToLowerInvariant();
+			int dot = key.LastIndexOf('.');
+			if (dot > key.LastIndexOf('/')) key = key.Substring(0, dot);
+			GameObject go = CreatePrefab(name);
+			if (!PrefabContent(key, go)) return null;
+			if (type == typeof(Object) || type == typeof(GameObject)) return go;
+			return type == typeof(Transform) ? go.transform : go.GetComponent(type);
+		}
+
 		// Runs frames until cond holds; false if it did not within maxFrames.
 		public static bool RunUntil(Func<bool> cond, int maxFrames)
 		{

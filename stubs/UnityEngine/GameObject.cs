@@ -105,8 +105,8 @@ namespace UnityEngine
 			return c;
 		}
 
-		public T GetComponent<T>() { foreach (Component c in m_Components) if (c is T t && !c.m_Destroyed) return t; return m_Blank && BlankPrefab.Holds(typeof(T)) ? (T)(object)AddComponent(typeof(T)) : default(T); }
-		public Component GetComponent(Type type) { foreach (Component c in m_Components) if (type.IsInstanceOfType(c) && !c.m_Destroyed) return c; return m_Blank && BlankPrefab.Holds(type) ? AddComponent(type) : null; }
+		public T GetComponent<T>() { foreach (Component c in m_Components) if (c is T t && !c.m_Destroyed) return t; Type held = m_Blank ? BlankPrefab.Held(name, typeof(T)) : null; return held != null ? (T)(object)AddComponent(held) : default(T); }
+		public Component GetComponent(Type type) { foreach (Component c in m_Components) if (type.IsInstanceOfType(c) && !c.m_Destroyed) return c; Type held = m_Blank ? BlankPrefab.Held(name, type) : null; return held != null ? AddComponent(held) : null; }
 		public Component GetComponent(string type) { foreach (Component c in m_Components) if (c.GetType().Name == type && !c.m_Destroyed) return c; return null; }
 		public T[] GetComponents<T>() { List<T> l = new List<T>(); GetComponents(l); return l.ToArray(); }
 		public void GetComponents<T>(List<T> results) { results.Clear(); foreach (Component c in m_Components) if (c is T t && !c.m_Destroyed) results.Add(t); }

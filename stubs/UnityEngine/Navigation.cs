@@ -117,7 +117,9 @@ namespace UnityEngine.AI
 			if (!hasPath || isStopped || !updatePosition) { velocity = Vector3.zero; return; }
 			Vector3 pos = transform.position, to = m_Destination - pos;
 			float step = speed * Time.deltaTime, dist = to.magnitude;
-			if (dist <= step) { transform.position = m_Destination; velocity = Vector3.zero; return; }
+			// Arrived (within the stopping distance or this frame's step): with auto braking the agent lets go of its path.
+			if (dist <= stoppingDistance) { velocity = Vector3.zero; if (autoBraking) m_HasPath = false; return; }
+			if (dist <= step) { transform.position = m_Destination; velocity = Vector3.zero; if (autoBraking) m_HasPath = false; return; }
 			Vector3 dir = to / dist;
 			transform.position = pos + dir * step;
 			velocity = dir * speed;

@@ -1,18 +1,10 @@
-// Stand-in for the Android Native plug-in: AndroidNotificationManager, local notifications of the device. Nothing is
-// scheduled or shown here; it counts the requests to cancel them.
+// Stand-in for the Android Native plug-in: AndroidNotificationManager, local notifications of the device. None is
+// scheduled on this machine, so there is nothing to cancel.
 using SA.Common.Pattern;
 
 public class AndroidNotificationManager : Singleton<AndroidNotificationManager>
 {
-	int m_CancelAllCount = 0;
-
-	public int CancelAllCount
-	{
-		get { return m_CancelAllCount; }
-	}
-
 	public void CancelAllLocalNotifications()
 	{
-		m_CancelAllCount++;
 	}
 }

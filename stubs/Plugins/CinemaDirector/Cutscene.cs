@@ -1,5 +1,5 @@
-// Stand-in for the Cinema Director cut-scene plug-in: Cutscene, a timeline that plays for its Duration over frames
-// and runs the global actions placed under it.
+// Stand-in for the Cinema Director cut-scene plug-in: Cutscene, a timeline that plays for its Duration over frames,
+// runs the global actions placed under it and fires its actor events to their actors.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -33,6 +33,8 @@ namespace CinemaDirector
 		}
 
 		List<ItemState> m_Items = null;
+		List<CinemaActorEvent> m_Events = null;
+		readonly List<CinemaActorEvent> m_Fired = new List<CinemaActorEvent>();
 
 		public float Duration
 		{
@@ -65,6 +67,7 @@ namespace CinemaDirector
 			{
 				m_Items.Add(new ItemState { m_Action = action });
 			}
+			m_Events = new List<CinemaActorEvent>(GetComponentsInChildren<CinemaActorEvent>());
 		}
 
 		// Starts from the current running time; a cutscene already playing goes on.
@@ -83,6 +86,7 @@ namespace CinemaDirector
 				if (item.m_Action != null)
 					item.m_Action.Initialize();
 			}
+			m_Fired.Clear();
 
 			m_Playing = true;
 			UpdateItems(0f);
@@ -101,6 +105,14 @@ namespace CinemaDirector
 					item.m_Ended = false;
 				}
 			}
+
+			foreach (CinemaActorEvent evt in m_Fired)
+			{
+				GameObject actor = evt != null ? evt.Actor : null;
+				if (actor != null)
+					evt.Reverse(actor);
+			}
+			m_Fired.Clear();
 
 			runningTime = 0f;
 			m_Playing = false;
@@ -135,6 +147,18 @@ namespace CinemaDirector
 
 		void UpdateItems(float deltaTime)
 		{
+			foreach (CinemaActorEvent evt in m_Events.ToArray())
+			{
+				if (evt == null || m_Fired.Contains(evt) || runningTime < evt.Firetime)
+					continue;
+				m_Fired.Add(evt);
+				GameObject actor = evt.Actor;
+				if (actor != null)
+					evt.Trigger(actor);
+				if (!m_Playing)
+					return;
+			}
+
 			foreach (ItemState item in m_Items)
 			{
 				CinemaGlobalAction action = item.m_Action;

@@ -1,9 +1,10 @@
-// Stand-in for the Cinema Director cut-scene plug-in: SetAttackEvent, the timeline signal that applies the cutscene's skill.
+// Stand-in for the Cinema Director cut-scene plug-in: SetAttackEvent, the timeline signal that applies the cutscene's skill:
+// at its firetime it tells the actor (OnCineSignal_Attack).
 using UnityEngine;
 
 namespace CinemaDirector
 {
-	public class SetAttackEvent : TimelineItem
+	public class SetAttackEvent : CinemaActorEvent
 	{
 		// Turns the actor toward its first target before the hit.
 		public bool m_AimRotation = false;
@@ -16,6 +17,11 @@ namespace CinemaDirector
 		public GameObject GetCollideObj()
 		{
 			return m_CollideObj;
+		}
+
+		public override void Trigger(GameObject actor)
+		{
+			actor.SendMessage("OnCineSignal_Attack", this, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 }

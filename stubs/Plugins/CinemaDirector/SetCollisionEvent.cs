@@ -1,4 +1,7 @@
-// Stand-in for the Cinema Director cut-scene plug-in: SetCollisionEvent, an attack signal given by a collision.
+// Stand-in for the Cinema Director cut-scene plug-in: SetCollisionEvent, an attack signal given by a collision: it tells the
+// actor (OnCineSignal_Collision) only when it has collided with an object.
+using UnityEngine;
+
 namespace CinemaDirector
 {
 	public class SetCollisionEvent : SetAttackEvent
@@ -10,6 +13,12 @@ namespace CinemaDirector
 		public ActorTrackGroup ActorTrackGroup
 		{
 			get { return GetComponentInParent<ActorTrackGroup>(); }
+		}
+
+		public override void Trigger(GameObject actor)
+		{
+			if (m_CollideObj != null)
+				actor.SendMessage("OnCineSignal_Collision", this, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 }

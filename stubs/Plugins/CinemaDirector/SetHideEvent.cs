@@ -1,7 +1,10 @@
-// Stand-in for the Cinema Director cut-scene plug-in: SetHideEvent, the timeline signal that hides or shows units and scenery.
+// Stand-in for the Cinema Director cut-scene plug-in: SetHideEvent, the timeline signal that hides or shows units and scenery:
+// it tells the actor at its firetime (OnSignal_ShowFlag) and undoes it when the cutscene stops (OnSignal_UndoShowFlag).
+using UnityEngine;
+
 namespace CinemaDirector
 {
-	public class SetHideEvent : TimelineItem
+	public class SetHideEvent : CinemaActorEvent
 	{
 		public enum ShowFlag
 		{
@@ -18,5 +21,15 @@ namespace CinemaDirector
 		public bool m_ApplyPlayer = true;
 		// Applies to the static scenery.
 		public bool m_ApplyStatic = false;
+
+		public override void Trigger(GameObject actor)
+		{
+			actor.SendMessage("OnSignal_ShowFlag", this, SendMessageOptions.DontRequireReceiver);
+		}
+
+		public override void Reverse(GameObject actor)
+		{
+			actor.SendMessage("OnSignal_UndoShowFlag", this, SendMessageOptions.DontRequireReceiver);
+		}
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for the EasyTouch input plug-in (HedgehogTeam.EasyTouch): EasyTouch, the static touch events.
-// Nothing reads a screen here; Raise_* sends a gesture to the listeners as a touch would.
+// Nothing reads a screen here, so no touch raises the events.
 using UnityEngine;
 
 namespace HedgehogTeam.EasyTouch
@@ -20,11 +20,5 @@ namespace HedgehogTeam.EasyTouch
 		public static event DragHandler On_Drag;
 		public static event DragEndHandler On_DragEnd;
 
-		public static void Raise_TouchStart(Gesture gesture) { if (On_TouchStart != null) On_TouchStart(gesture); }
-		public static void Raise_TouchDown(Gesture gesture) { if (On_TouchDown != null) On_TouchDown(gesture); }
-		public static void Raise_SimpleTap(Gesture gesture) { if (On_SimpleTap != null) On_SimpleTap(gesture); }
-		public static void Raise_DragStart(Gesture gesture) { if (On_DragStart != null) On_DragStart(gesture); }
-		public static void Raise_Drag(Gesture gesture) { if (On_Drag != null) On_Drag(gesture); }
-		public static void Raise_DragEnd(Gesture gesture) { if (On_DragEnd != null) On_DragEnd(gesture); }
 	}
 }

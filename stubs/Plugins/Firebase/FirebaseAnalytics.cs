@@ -1,15 +1,7 @@
-// Stand-in for the Firebase analytics SDK: FirebaseAnalytics. Nothing is sent; it only records that it was set up.
+// Stand-in for the Firebase analytics SDK: FirebaseAnalytics. Nothing is sent from this machine.
 public static class FirebaseAnalytics
 {
-	static bool s_Initialized = false;
-
-	public static bool Initialized
-	{
-		get { return s_Initialized; }
-	}
-
 	public static void Init()
 	{
-		s_Initialized = true;
 	}
 }

@@ -1,0 +1,36 @@
+// The host's part: serialized values that a scene gives its manager beyond the main GUI prefab (the prefabs of the dialogs
+// it opens, the battle field of a stage scene), as the scene file would hold them.
+using UnityEngine;
+
+public static class SceneContent
+{
+	public static void Fill(GameObject manager)
+	{
+		NAdventureManager adventure = manager.GetComponent<NAdventureManager>();
+		if (adventure != null)
+		{
+			adventure.m_StartAdventureGamePrefab = Resources.Load<NStartAdventureGameDlg>(NConstants.NStartAdventureGameDlg_Path).gameObject;
+			adventure.m_CrystalDungeonGuiPrefab = Resources.Load<NStartCrystalDungeonDlg>(NConstants.NStartCrystalDungeonDlgPreFab_Path).gameObject;
+		}
+
+		NRegistManager regist = manager.GetComponent<NRegistManager>();
+		if (regist != null)
+			regist.m_UserRegistDlgPreFab = Resources.Load<NUserRegistDlg>("NUserRegistDlgPreFab").gameObject;
+
+		NCoinDozerManager dozer = manager.GetComponent<NCoinDozerManager>();
+		if (dozer != null)
+		{
+			// The board's lamps, lit one by one up to the coins held.
+			dozer.m_CoinLightList = new GameObject[5];
+			for (int i = 0; i < dozer.m_CoinLightList.Length; i++)
+			{
+				dozer.m_CoinLightList[i] = new GameObject("CoinLight" + i);
+				dozer.m_CoinLightList[i].transform.SetParent(manager.transform, false);
+			}
+		}
+
+		NGameManager gameManager = manager.GetComponent<NGameManager>();
+		if (gameManager != null)
+			BattleContent.OpenStage(gameManager);
+	}
+}
