@@ -1,11 +1,12 @@
-// The host's part for the battle: the content that the engine would load from the game's scenes and asset bundles, which
-// the repo lacks. The persistent scene's NConstants holds the unit prefab (NPlayer with its battle AI, ability, skill inventory,
-// cinema handle and navigation). A stage scene holds the game manager, set to begin the game and wired to the main camera,
-// and the two sides' managers with their spawn spots along the field: the deck's spot 0 is where it spawns, its spot
-// w + 1 is where it fights wave w, and the enemy's spot w is where wave w spawns and fights. A model prefab is a body whose
-// animator controller has, for each skill of the cards that wear the model, a state entered when skill_Idx is the skill's
-// mecanim; the state plays the skill's cut-scene (whose attack or buff signal on the actor track applies the skill) and,
-// when it ends, sets skill_Idx back to 0.
+// The host's part for the battle: the content that the engine would load from the game's scenes and asset bundles,
+// which the repo lacks. The persistent scene's NConstants holds the unit prefab (the real-turn unit with its battle AI,
+// ability, skill inventory, cinema handle and navigation). A stage scene holds the game manager, set to begin the game
+// and wired to the main camera, the battle options, the GUI root and the two sides' managers with their spawn spots
+// along the field: the deck's spot 0 is where it spawns, its spot w + 1 is where it fights wave w, and the enemy's spot w
+// is where wave w spawns and fights. A model prefab is a body whose animator controller has, for each skill of the cards
+// that wear the model, a state entered when skill_Idx is the skill's mecanim; the state plays the skill's cut-scene
+// (whose attack or buff signal on the actor track applies the skill) and, when it ends, sets skill_Idx back to 0. A
+// projectile prefab flies at its target and applies the skill to the unit it hits.
 using System;
 using System.Collections.Generic;
 using CinemaDirector;
@@ -16,6 +17,8 @@ using UnityEngine.AI;
 public static class BattleContent
 {
 	const string ModelFolder = "bundle/model/";
+	const string ProjectileFolder = "bundle/effect/projectile/";
+	const float ProjectileSpeed = 15f;
 	const float SpotSpan = 15f;              // distance between the deck's spots, and between the enemy's
 	const float LineGap = 6f;                // distance from the deck's battle spot to the enemy's spot of the wave
 	const float SkillLength = 1f;            // seconds a skill state (and its cut-scene) plays
@@ -29,7 +32,7 @@ public static class BattleContent
 		navi.m_NavMeshAgent = prefab.AddComponent<NavMeshAgent>();
 		navi.m_CharacterController = prefab.AddComponent<CharacterController>();
 
-		NPlayer player = prefab.AddComponent<NPlayer>();
+		NPlayer player = prefab.AddComponent<NRealTurnPlayer>();
 		NBattleBehaviourAi ai = prefab.AddComponent<NBattleBehaviourAi>();
 		NRealTurnAbility ability = prefab.AddComponent<NRealTurnAbility>();
 		NRealTurnSkillInven skillInven = prefab.AddComponent<NRealTurnSkillInven>();
@@ -45,13 +48,39 @@ public static class BattleContent
 		return prefab;
 	}
 
-	// The content of a model prefab (EngineHost.PrefabContent): keys under the model folder, the lobby's light models
-	// ("_l") included.
-	public static bool FillModel(string key, GameObject model)
+	// The content of a prefab (EngineHost.PrefabContent): the models and the projectiles.
+	public static bool FillPrefab(string key, GameObject prefab)
 	{
-		if (!key.StartsWith(ModelFolder) || NDataManager.sm_Instance == null)
-			return false;
+		if (key.StartsWith(ModelFolder) && NDataManager.sm_Instance != null)
+		{
+			FillModel(key, prefab);
+			return true;
+		}
+		if (key.StartsWith(ProjectileFolder))
+		{
+			FillProjectile(prefab);
+			return true;
+		}
+		return false;
+	}
 
+	static void FillProjectile(GameObject prefab)
+	{
+		NProjectile projectile = prefab.AddComponent<NProjectile>();
+		projectile.m_StartSpeed = ProjectileSpeed;
+		projectile.m_SpeedMin = ProjectileSpeed;
+		projectile.m_SpeedMax = ProjectileSpeed;
+		projectile.m_Chase = true;
+		projectile.m_HeadingDegree = 720f;
+		projectile.m_HitCount = 1;
+		projectile.m_LifeTime = 5f;
+		projectile.m_EnableDamage = true;
+		projectile.m_HitMask = LayerMask.GetMask("Player", "EnemyPlayer");
+	}
+
+	// A model (the lobby's light models, "_l", included) of the cards that wear it.
+	static void FillModel(string key, GameObject model)
+	{
 		AnimatorController controller = new AnimatorController();
 		controller.AddParameter("skill_Idx", AnimatorControllerParameterType.Int);
 		AnimatorStateMachine machine = controller.layers[0].stateMachine;
@@ -82,7 +111,6 @@ public static class BattleContent
 		}
 
 		model.AddComponent<Animator>().runtimeAnimatorController = controller;
-		return true;
 	}
 
 	// The cards whose game or light model the key names.
@@ -138,16 +166,26 @@ public static class BattleContent
 		return cine;
 	}
 
-	// The battle field of a stage scene, around its game manager.
+	// The battle field of a stage scene, around its game manager, with the scene's GUI root.
 	public static void OpenStage(NGameManager manager)
 	{
+		GameObject uiRoot = new GameObject("UI Root");
+		uiRoot.AddComponent<UIRoot>();
+		GameObject uiCamera = new GameObject("UI Camera");
+		uiCamera.transform.SetParent(uiRoot.transform, false);
+		uiCamera.AddComponent<Camera>();
+		uiCamera.AddComponent<UICamera>();
+
 		GameObject cameraObj = new GameObject("Main Camera");
 		GameObject camTarget = new GameObject("CamTarget");
 		camTarget.transform.SetParent(cameraObj.transform, false);
 		NMainCamera mainCamera = cameraObj.AddComponent<NMainCamera>();
 		mainCamera.m_Camera = cameraObj.AddComponent<Camera>();
-		typeof(NMainCamera).GetField("m_CamTarget", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(mainCamera, camTarget.transform);
+		// The look-at point is a serialized field that only the scene sets.
+		typeof(NMainCamera).GetField("m_CamTarget", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+			.SetValue(mainCamera, camTarget.transform);
 
+		new GameObject("GameOption").AddComponent<NGameOption>();
 		CreateSide<NDeckManager>("DeckManager", 6, 0f, Vector3.right);
 		CreateSide<NEnemyManager>("EnemyManager", 5, SpotSpan + LineGap, Vector3.left);
 

@@ -40,7 +40,14 @@ public static class GameHost
 		{ "sceneLobbyLoading", new[] { typeof(NLobbyLoadingManager), typeof(NSceneLoadingRootGui) } },
 		{ "sceneLobby", new[] { typeof(NRtLobbyManager), typeof(NSceneLobbyRootGui) } },
 		{ "sceneCoindozer", new[] { typeof(NCoinDozerManager), typeof(NSceneCoinDozerRootGui) } },
+		{ "sceneSummonShop", new[] { typeof(NSummonShopManager), typeof(NSceneSummonShopRootGui) } },
+		{ "sceneLottery", new[] { typeof(NLotteryManager), typeof(NSceneLotteryRootGui) } },
+		{ "sceneVisitHero", new[] { typeof(NVisitHeroManager), typeof(NSceneVisitHeroRootGui) } },
 		{ "sceneSkillEnhance", new[] { typeof(NSkillEnhanceManager), typeof(NSceneSkillEnhanceRootGui) } },
+		{ "sceneItem", new[] { typeof(NItemManager), typeof(NSceneItemRootGui) } },
+		{ "sceneItemEnhance", new[] { typeof(NItemEnhanceManager), typeof(NSceneItemEnhanceRootGui) } },
+		{ "sceneItemMake", new[] { typeof(NItemMakeManager), typeof(NSceneItemMakeRootGuiV3) } },
+		{ "sceneDevilCrystal", new[] { typeof(NDevilCrystalManager), typeof(NSceneDevilCrystalRootGui) } },
 		{ "sceneInvade", new[] { typeof(NInvadeManager), typeof(NSceneInvadeRootGui) } },
 		{ "sceneGuild_001", new[] { typeof(NRtGuildManager), typeof(NSceneGuildRootGui) } },
 		{ "sceneChallenge", new[] { typeof(NChallengeManager), typeof(NSceneChallengeRootGui) } },
@@ -50,6 +57,9 @@ public static class GameHost
 		{ "sceneInfiniteSelect", new[] { typeof(NInfiniteSelectManager), typeof(NSceneInfiniteSelectRootGui) } },
 		{ "sceneAdventure", new[] { typeof(NAdventureManager), typeof(NSceneAdventureRootGui) } },
 		{ "sceneLoading", new[] { typeof(NLoadingManager), typeof(NSceneLoadingRootGui) } },
+		{ "sceneDailyDungeon", new[] { typeof(NDailyDungeonManager), typeof(NSceneDailyDungeonRootGui) } },
+		{ "sceneQuest", new[] { typeof(NQuestManager) } },
+		{ "sceneStory", new[] { typeof(NStoryManager), typeof(NSceneStoryRootGui) } },
 		{ "Stage_Forest01", new[] { typeof(NRealTurnGameManager), typeof(NSceneGameRootGui) } },
 		{ "Stage_Forest02", new[] { typeof(NRealTurnGameManager), typeof(NSceneGameRootGui) } },
 		{ "Stage_Dungeon01", new[] { typeof(NRealTurnGameManager), typeof(NSceneGameRootGui) } },
@@ -60,7 +70,7 @@ public static class GameHost
 	{
 		EngineHost.HttpHost = "127.0.0.1:" + port;
 		EngineHost.DataFolder = dataFolder;
-		EngineHost.PrefabContent = (key, prefab) => BattleContent.FillModel(key, prefab) || TutorialContent.FillStep(key, prefab);
+		EngineHost.PrefabContent = (key, prefab) => BattleContent.FillPrefab(key, prefab) || TutorialContent.FillStep(key, prefab);
 		Resources.RootPath = Path.Combine(AppContext.BaseDirectory, "Resources");
 		SceneManager.sceneLoaded += (scene, mode) => OpenScene(scene.name);
 		SceneManager.LoadScene("scenePermission");

@@ -29,8 +29,29 @@ public static class SceneContent
 			}
 		}
 
+		NRaidManager raid = manager.GetComponent<NRaidManager>();
+		if (raid != null)
+		{
+			AddPanels(raid.m_MainGuiPrefab, typeof(NRaidBossInvenGui), typeof(NRaidInfoGui), typeof(NRaidDetailInfo), typeof(NRaidRankGui));
+			// The boss list's row.
+			raid.m_MainGuiPrefab.GetComponentInChildren<NRaidBossInvenGui>(true).mChildPrefab = Resources.Load<NUpdateRaidBossInfo>("NUpdateRaidBossInfo").gameObject;
+		}
+
 		NGameManager gameManager = manager.GetComponent<NGameManager>();
 		if (gameManager != null)
 			BattleContent.OpenStage(gameManager);
+	}
+
+	// The panels that a GUI prefab holds beside its root screen, each on a child of its own (the prefab is loaded once).
+	static void AddPanels(GameObject gui, params System.Type[] panels)
+	{
+		foreach (System.Type panel in panels)
+		{
+			if (gui.GetComponentInChildren(panel, true) != null)
+				continue;
+			GameObject child = Resources.Load<GameObject>(panel.Name);
+			child.transform.SetParent(gui.transform, false);
+			child.GetComponent(panel);
+		}
 	}
 }

@@ -5,7 +5,8 @@ using CinemaDirector;
 /// <summary>
 /// Plays the cinematics (Cinema Director cut scenes) of one unit: skill cines, syncs and
 /// presentation cines. The last cine started is the main one; the skill it plays, its loop flag
-/// and its playback rate are what the AI and the battle ask about.
+/// and its playback rate are what the AI and the battle ask about. A skill's cine plays once: the
+/// AI waits for its end before the unit's next action.
 /// </summary>
 public class NCinemaHandle : MonoBehaviour
 {
@@ -18,6 +19,8 @@ public class NCinemaHandle : MonoBehaviour
 	protected bool m_LoopCine = false;
 	protected NSkillData m_CineSkillData = null;
 	protected float m_PlaybackRate = 1.0f;
+	// Cines spawned without beginPlay, started on the next update.
+	protected List<Cutscene> m_PendingList = new List<Cutscene>();
 
 	void Awake()
 	{
@@ -44,6 +47,13 @@ public class NCinemaHandle : MonoBehaviour
 				continue;
 			}
 
+			if (m_PendingList.Remove(cutScene) == true)
+			{
+				cutScene.Optimize();
+				cutScene.Play();
+				continue;
+			}
+
 			if (cutScene.IsPlaying == true)
 				continue;
 
@@ -62,6 +72,7 @@ public class NCinemaHandle : MonoBehaviour
 	protected void RemoveCine(Cutscene cutScene)
 	{
 		m_CineList.Remove(cutScene);
+		m_PendingList.Remove(cutScene);
 
 		if (cutScene == m_MainCutScene)
 		{
@@ -98,8 +109,9 @@ public class NCinemaHandle : MonoBehaviour
 
 	/// <summary>
 	/// Spawns the cine at the unit (under the unit for child cines, under the spawn root
-	/// otherwise), binds the unit as the actor of the track groups without one and plays it.
-	/// The spawned cine becomes the main cine.
+	/// otherwise), binds the unit as the actor of the track groups without one and plays it, at
+	/// once with beginPlay, else on the next update. The spawned cine becomes the main cine; with
+	/// isLoop it starts over when it ends, unless it plays a skill.
 	/// </summary>
 	public GameObject PlayCine(GameObject cinePrefab, Vector3 scale, float playbackRate, bool isLoop = false, bool beginPlay = true)
 	{
@@ -148,17 +160,21 @@ public class NCinemaHandle : MonoBehaviour
 		m_CineList.Add(cutScene);
 
 		m_MainCutScene = cutScene;
-		m_LoopCine = isLoop;
 		m_CineSkillData = null;
 		if (cutScene.SkillIndex > 0 && NDataManager.sm_Instance != null)
 		{
 			m_CineSkillData = NDataManager.sm_Instance.FindSkillData(cutScene.SkillIndex);
 		}
+		m_LoopCine = isLoop && m_CineSkillData == null;
 
 		if (beginPlay == true)
 		{
 			cutScene.Optimize();
 			cutScene.Play();
+		}
+		else
+		{
+			m_PendingList.Add(cutScene);
 		}
 
 		return cineObj;
@@ -181,6 +197,7 @@ public class NCinemaHandle : MonoBehaviour
 		}
 
 		m_CineList.Clear();
+		m_PendingList.Clear();
 		m_MainCutScene = null;
 		m_CineSkillData = null;
 		m_LoopCine = false;
@@ -188,7 +205,7 @@ public class NCinemaHandle : MonoBehaviour
 
 	public bool IsPlayCine()
 	{
-		return m_MainCutScene != null && m_MainCutScene.IsPlaying;
+		return m_MainCutScene != null && (m_MainCutScene.IsPlaying || m_PendingList.Contains(m_MainCutScene));
 	}
 
 	public bool IsLoopCine()

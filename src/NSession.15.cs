@@ -488,7 +488,7 @@ public partial class NSession : MonoBehaviour
                         }
                         else
                         {
-                            cardInst.AppendNetCardInfo(cardInst.BaseInfo);
+                            cardInst.AppendNetCardInfo(NCardInfo.ConverToNCardInfo(card_info));
                         }
 
                         // The master card's info is only replaced while it is flagged dirty.

@@ -69,7 +69,17 @@ public class GameServerStandIn : IDisposable
 			HttpListenerContext context;
 			try { context = m_Listener.GetContext(); }
 			catch (Exception) { return; }
-			ThreadPool.QueueUserWorkItem(_ => Answer(context));
+			ThreadPool.QueueUserWorkItem(_ =>
+			{
+				// A reply that can't be made (a broken reply file) is answered 500, as a server does.
+				try { Answer(context); }
+				catch (Exception e)
+				{
+					Console.WriteLine("game server: " + e.Message);
+					context.Response.StatusCode = 500;
+					context.Response.Close();
+				}
+			});
 		}
 	}
 

@@ -108,7 +108,13 @@ namespace UnityEngine
 		// A blank asset of the asked type: a template GameObject (with the component, if one was asked for) or a plain object.
 		internal static Object Blank(string name, Type type)
 		{
-			if (type == typeof(Object) || type == typeof(GameObject)) return new GameObject(name, true) { m_Blank = true };
+			if (type == typeof(Object) || type == typeof(GameObject))
+			{
+				GameObject blank = new GameObject(name, true) { m_Blank = true };
+				Type screen = BlankPrefab.Screen(name);
+				if (screen != null) blank.AddComponent(screen);
+				return blank;
+			}
 			if (typeof(Component).IsAssignableFrom(type))
 			{
 				GameObject go = new GameObject(name, true) { m_Blank = true };

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine API: the prefabs are not in the repo, so a prefab key gives a blank GameObject that stands
 // for the prefab with what the game asks of it. A component asked for on it (GetComponent) is there, and a component put
 // on it finds its serialized references (GameObject, Transform and component fields that the prefab would have wired)
-// filled with blank child objects named after the field; a child holding one of the game's own components is blank too.
+// filled with blank child objects named after the field (animations left out); a child holding one of the game's own
+// components is blank too; asked for an abstract NGUI type, it holds the concrete widget.
 using System;
 using System.Reflection;
 
@@ -19,22 +20,67 @@ namespace UnityEngine
 		}
 
 		// The component a blank object gives when asked for a type: a prefab is named after the screen it holds
-		// ("NPanelInvadeStartDlg", "NPanelGuildDetailDlgPreFab"), so asked for a base class of that screen (PushDialog asks
-		// for NGuiBase) it holds the screen itself; otherwise the asked type, if it can be held.
+		// ("NPanelInvadeStartDlg", "NPanelGuildDetailDlgPreFab", in any case as the asset keys are), so asked for a base
+		// class of that screen (PushDialog asks for NGuiBase) it holds the screen itself, and none of the game's other
+		// components; otherwise the asked type, if it can be held.
 		internal static Type Held(string objectName, Type asked)
 		{
 			string name = objectName.Replace("(Clone)", "").Trim();
 			if (name.IndexOf('.') > 0) name = name.Substring(0, name.IndexOf('.'));
-			foreach (string suffix in new[] { "PreFab", "Prefab" })
-				if (name.EndsWith(suffix)) name = name.Substring(0, name.Length - suffix.Length);
+			if (name.EndsWith("prefab", StringComparison.OrdinalIgnoreCase)) name = name.Substring(0, name.Length - "prefab".Length);
 			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
 			{
 				string an = assembly.GetName().Name;
 				if (an == "UnityEngine" || an == "NGUI" || an == "Plugins" || assembly.IsDynamic) continue;
-				Type named = assembly.GetType(name, false);
+				Type named = assembly.GetType(name, false, true);
 				if (named != null && named != asked && asked.IsAssignableFrom(named) && Holds(named)) return named;
+				// A prefab named after one of the game's screens holds no other of the game's own components.
+				if (named != null && named != asked && Holds(named) && !named.IsAssignableFrom(asked) && asked.Assembly == assembly) return null;
 			}
-			return Holds(asked) ? asked : null;
+			return Holds(asked) ? asked : Concrete(asked);
+		}
+
+		// The screen a blank prefab is named after (one of the game's own components), which its template holds from the
+		// start as the prefab would; null when the name names none.
+		internal static Type Screen(string objectName)
+		{
+			string name = objectName.Replace("(Clone)", "").Trim();
+			if (name.IndexOf('.') > 0) name = name.Substring(0, name.IndexOf('.'));
+			if (name.EndsWith("prefab", StringComparison.OrdinalIgnoreCase)) name = name.Substring(0, name.Length - "prefab".Length);
+			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				string an = assembly.GetName().Name;
+				if (an == "UnityEngine" || an == "NGUI" || an == "Plugins" || assembly.IsDynamic) continue;
+				Type named = assembly.GetType(name, false, true);
+				if (named != null && Holds(named)) return named;
+			}
+			return null;
+		}
+
+		// Asked for an abstract NGUI type (UIRect), a blank holds the kind the widgets are made of (UIWidget): the
+		// concrete subclass that most of NGUI's types derive from.
+		static Type Concrete(Type asked)
+		{
+			if (!asked.IsAbstract || asked.Assembly.GetName().Name != "NGUI")
+				return null;
+			Type[] types = asked.Assembly.GetTypes();
+			Type held = null;
+			int heldCount = 0;
+			foreach (Type type in types)
+			{
+				if (!Holds(type) || !asked.IsAssignableFrom(type))
+					continue;
+				int count = 0;
+				foreach (Type other in types)
+					if (type.IsAssignableFrom(other))
+						count++;
+				if (count > heldCount)
+				{
+					held = type;
+					heldCount = count;
+				}
+			}
+			return held;
 		}
 
 		static bool IsTween(Type type)
@@ -42,6 +88,15 @@ namespace UnityEngine
 			for (Type t = type; t != null; t = t.BaseType)
 				if (t.Name == "UITweener") return true;
 			return false;
+		}
+
+		static Component Holder(Transform parent, Type type)
+		{
+			for (Transform t = parent; t != null; t = t.parent)
+				foreach (Component c in t.gameObject.m_Components)
+					if (type.IsInstanceOfType(c) && !c.m_Destroyed)
+						return c;
+			return null;
 		}
 
 		internal static void FillReferences(Component component)
@@ -64,16 +119,23 @@ namespace UnityEngine
 							f.SetValue(component, Array.CreateInstance(f.FieldType.GetElementType(), 0));
 							continue;
 						}
-						if (f.FieldType != typeof(GameObject) && f.FieldType != typeof(Transform) && !Holds(f.FieldType))
-							continue;
 						// A tween's end runs what the prefab wired to it (a closing dialog's tween ends in its close), which a
 						// blank cannot know: a blank holds no tweens.
-						if (IsTween(f.FieldType))
+						if (f.FieldType != typeof(GameObject) && f.FieldType != typeof(Transform) && (!Holds(f.FieldType) || IsTween(f.FieldType)))
 							continue;
+						// A reference to a screen that holds this one (a row's link to its list) is wired to that screen.
+						Component holder = Holder(component.transform.parent, f.FieldType);
+						if (holder != null)
+						{
+							f.SetValue(component, holder);
+							continue;
+						}
 						GameObject child = new GameObject(f.Name);
 						child.transform.SetParent(component.transform, false);
 						if (f.FieldType == typeof(GameObject))
+						{
 							f.SetValue(component, child);
+						}
 						else if (f.FieldType == typeof(Transform))
 							f.SetValue(component, child.transform);
 						else

@@ -60,9 +60,12 @@ namespace UnityEngine
 				if (m_Enabled == value) return;
 				m_Enabled = value;
 				Engine.RefreshComponent(this);
+				OnEnabledChanged();
 			}
 		}
 		public bool isActiveAndEnabled { get { return m_Enabled && m_GameObject != null && m_GameObject.activeInHierarchy; } }
+		// For built-in components whose state the engine resets when they are switched off.
+		internal virtual void OnEnabledChanged() { }
 	}
 
 	public class MonoBehaviour : Behaviour

@@ -21,6 +21,9 @@ namespace UnityEngine
 		// "host:port" to which every HTTP request goes, whatever address the game names (null: as named).
 		public static string HttpHost { get { return HttpTransfer.HostOverride; } set { HttpTransfer.HostOverride = value; } }
 		public static bool QuitRequested { get; internal set; }
+		// Fixed frames wait for real time to pass, as the engine's frames do (a game that compares its time with the clock
+		// sees no fast-forward).
+		public static bool KeepRealTime { get; set; }
 		public static bool InFrame { get; private set; }
 
 		internal static float Realtime()
@@ -35,8 +38,9 @@ namespace UnityEngine
 			InFrame = true;
 			try
 			{
-				// While a web request is out, fixed frames keep to real time, so the game's own time-outs measure real waiting.
-				if (FrameDelta > 0f && HttpTransfer.AnyInFlight)
+				// While a web request is out (or when the host asks for it), fixed frames keep to real time, so the game's own
+				// time-outs and its checks of game time against the clock measure real time.
+				if (FrameDelta > 0f && (KeepRealTime || HttpTransfer.AnyInFlight))
 				{
 					double wait = s_LastReal + FrameDelta - s_Clock.Elapsed.TotalSeconds;
 					if (wait > 0) System.Threading.Thread.Sleep(TimeSpan.FromSeconds(wait));

@@ -99,6 +99,7 @@ namespace UnityEngine
 			Component c = (Component)Activator.CreateInstance(componentType, true);
 			c.m_GameObject = this;
 			m_Components.Add(c);
+			if (c is MonoBehaviour script) SerializedFields.Initialize(script);
 			if (m_Blank) BlankPrefab.FillReferences(c);
 			if (c is MonoBehaviour mb) Engine.Register(mb);
 			if (c is Behaviour || c is MonoBehaviour) Engine.RefreshComponent(c);

@@ -104,6 +104,8 @@ namespace UnityEngine.AI
 			return true;
 		}
 		public void ResetPath() { m_HasPath = false; }
+		// A disabled agent leaves the nav mesh: it drops its path, and comes back not stopped.
+		internal override void OnEnabledChanged() { if (!enabled) { m_HasPath = false; isStopped = false; velocity = Vector3.zero; } }
 		[System.Obsolete("use isStopped")] public void Stop() { isStopped = true; }
 		[System.Obsolete("use isStopped")] public void Resume() { isStopped = false; }
 		public bool Warp(Vector3 newPosition) { transform.position = newPosition; m_HasPath = false; return true; }

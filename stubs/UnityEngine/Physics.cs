@@ -184,6 +184,16 @@ namespace UnityEngine
 		public float stepOffset { get; set; } = 0.3f;
 		public bool detectCollisions { get; set; } = true;
 		public bool isGrounded { get; private set; }
+		// The capsule's box: radius wide, height tall, around the center.
+		public override Bounds bounds
+		{
+			get
+			{
+				Vector3 s = transform.lossyScale;
+				float r = radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.z));
+				return new Bounds(transform.TransformPoint(center), new Vector3(r * 2f, Mathf.Max(height * Mathf.Abs(s.y), r * 2f), r * 2f));
+			}
+		}
 		public Vector3 velocity { get; private set; }
 		public CollisionFlags collisionFlags { get; private set; }
 		public CollisionFlags Move(Vector3 motion)

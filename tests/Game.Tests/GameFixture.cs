@@ -9,14 +9,15 @@ using Xunit;
 // and run to the lobby after login; each test goes on from there.
 public class GameFixture : IDisposable
 {
-	public const int Port = 18090;
 	public GameServerStandIn Server { get; private set; }
 
 	public GameFixture()
 	{
-		Server = new GameServerStandIn(Port);
+		// GAME_TEST_PORT: another port for the stand-in, so that two test runs can go side by side.
+		int port = int.Parse(Environment.GetEnvironmentVariable("GAME_TEST_PORT") ?? "18090");
+		Server = new GameServerStandIn(port);
 		Server.Start();
-		GameHost.Start(Port, Path.Combine(Path.GetTempPath(), "game-client-tests"));
+		GameHost.Start(port, Directory.CreateTempSubdirectory("game-client-tests").FullName);
 		Assert.True(GameHost.RunToStage(NSceneStage.SceneStage_Lobby, 20000), "the lobby was not reached");
 	}
 

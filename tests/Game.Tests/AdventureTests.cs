@@ -1,0 +1,225 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+// Adventure: the adventure scene entered from the lobby, a stage started from its start dialog, played on the client to
+// the clear, and the clear that the game-server stand-in answers applied to the account.
+[Collection("Game")]
+public class AdventureTests
+{
+	readonly GameFixture m_Fixture;
+
+	public AdventureTests(GameFixture fixture)
+	{
+		m_Fixture = fixture;
+	}
+
+	int Received(string packet)
+	{
+		lock (m_Fixture.Server.ReceivedPackets)
+			return m_Fixture.Server.ReceivedPackets.FindAll(p => p == packet).Count;
+	}
+
+	// Enters the adventure scene from the lobby, runs the test there and goes back to the lobby, from wherever the test
+	// left the game.
+	internal static void InAdventure(Action test)
+	{
+		InScene(() => NSceneLobbyRootGui.sm_Instance.ChangeToAventure(),
+			() => NSession.sm_Session.CurrentStage == NSceneStage.SceneStage_Aventure && NAdventureManager.sm_Instance != null && NSceneAdventureRootGui.sm_Instance != null,
+			test);
+	}
+
+	static void InScene(Action open, Func<bool> opened, Action test)
+	{
+		Assert.True(GameFixture.RunUntil(() => NSceneLobbyRootGui.sm_Instance != null && NLobbyManager.sm_Instance != null
+			&& !NLobbyManager.sm_Instance.IsScreenFadePresent()), "the lobby is not ready");
+		open();
+		Assert.True(GameFixture.RunUntil(opened), "the scene did not open");
+		bool passed = false;
+		try
+		{
+			test();
+			passed = true;
+		}
+		finally
+		{
+			EngineHost.KeepRealTime = false;
+			GameFixture.RunUntil(() => NManagerBase.sm_BaseInstance != null && !NManagerBase.sm_BaseInstance.IsScreenFadePresent());
+			if (NGameManager.sm_GameManager != null)
+				NGameManager.sm_GameManager.ChangeToLobby();
+			else if (NAdventureManager.sm_Instance != null)
+				NAdventureManager.sm_Instance.ChangeToLobby();
+			else if (NDailyDungeonManager.sm_Instance != null)
+				NDailyDungeonManager.sm_Instance.ChangeToLobby();
+			else if (NStoryManager.sm_Instance != null)
+				NStoryManager.sm_Instance.ChangePreStage();
+			else if (NManagerBase.sm_BaseInstance != null)
+				NManagerBase.sm_BaseInstance.ChangeSceneNotify(NSceneStage.SceneStage_Lobby);
+			bool back = GameFixture.RunUntil(() => NSession.sm_Session.CurrentStage == NSceneStage.SceneStage_Lobby
+				&& NLobbyManager.sm_Instance != null && !NLobbyManager.sm_Instance.IsScreenFadePresent(), 6000);
+			if (passed)
+				Assert.True(back, "the lobby was not reached again");
+		}
+	}
+
+	// Opens the start dialog of the chapter's slot and starts the stage with the selected troop.
+	internal static void StartStage(int chapter, int slot)
+	{
+		Assert.True(GameFixture.RunUntil(() => !NAdventureManager.sm_Instance.IsScreenFadePresent()));
+		NAdventureManager.sm_Instance.OpenStartAdventureGameDlg(chapter, slot);
+		Assert.True(GameFixture.RunUntil(() => NStartAdventureGameDlg.sm_Instance != null), "the start dialog did not open");
+		NStartAdventureGameDlg.sm_Instance.OnClick_StartAdventureGame();
+	}
+
+	[Fact]
+	public void AdventureStageWonOnTheClientAppliesTheClear()
+	{
+		InAdventure(() =>
+		{
+			int clears = Received("AdventureClear");
+			// The game checks the battle's time against the clock when the stage is cleared: the battle runs in real time.
+			EngineHost.KeepRealTime = true;
+			StartStage(1, 2);
+			Assert.True(GameFixture.RunUntil(() => NGameManager.sm_GameManager != null
+				&& NGameManager.sm_GameManager.GetGameState() >= NGameState.NGameState_GameReward, 4000), "the stage was not cleared");
+			EngineHost.KeepRealTime = false;
+
+			Assert.Equal(NGameMode.Adventure, NGameManager.sm_GameManager.GetGameMode());
+			Assert.Equal(1002, (int)NStageInstance.sm_Instance.TryGameData.TryStageData.m_StageIndex);
+			Assert.Equal(2, NEnemyManager.sm_Instance.m_WaveIndex);
+			Assert.Equal(clears + 1, Received("AdventureClear"));
+			Assert.True(NStageInstance.sm_Instance.ResultGameData.Success);
+			// The start took the stage's crystals; the clear opened the next stage, with the stars of the tutorial
+			// stages, and gave the gold, the enhance stones and the heroes' experience.
+			Assert.Equal(45u, NUserInstance.sm_Instance.Crystal);
+			Assert.Equal(1002, NUserInstance.sm_Instance.GetStageDepth(NStageDepth.Adventure));
+			Assert.Equal(3, NUserInstance.sm_Instance.GetStageClearStar(1002));
+			Assert.Equal(100300, (long)NUserInstance.sm_Instance.Gold);
+			Assert.Equal(2, NItemInven.sm_Instance.FindItemInst(9201ul).m_ItemCount);
+			Assert.Equal(150, NCardTroopInven.sm_Instance.TroopDic.FindCardInst(11ul).m_CardExp);
+
+			// The result screen, then back to the adventure.
+			Assert.True(GameFixture.RunUntil(() => NPanelRewardGui.sm_Instance != null && NPanelRewardGui.sm_Instance.m_ButtonContainer.gameObject.activeSelf),
+				"the result screen did not show its buttons");
+			NPanelRewardGui.sm_Instance.OnClick_RewardNext();
+			Assert.True(GameFixture.RunUntil(() => NSession.sm_Session.CurrentStage == NSceneStage.SceneStage_Aventure && NAdventureManager.sm_Instance != null),
+				"the adventure scene did not open again");
+		});
+	}
+
+	[Fact]
+	public void DailyDungeonClearedAppliesItsRewards()
+	{
+		InScene(() => NLobbyManager.sm_Instance.ChangeToDaily(),
+			() => NSession.sm_Session.CurrentStage == NSceneStage.SceneStage_Daily && NDailyDungeonManager.sm_Instance != null && Received("DailyDungeonInfo") > 0,
+			() =>
+			{
+				Assert.True(GameFixture.RunUntil(() => NDailyDungeonManager.sm_Instance.PlayCount == 1), "the dungeon's info was not applied");
+
+				// The dungeon of the day opens its start dialog on its stage.
+				NPopupManager.sm_Instance.Add_Daily(NConstants.NStartDailyGameDlgPreFab_Path, NDataManager.sm_Instance.DATA_DAILY_DUNGEON_LIST[0], NLevelOfDifficulty.Easy);
+				NPopupManager.sm_Instance.PushPopup();
+				Assert.True(GameFixture.RunUntil(() => NStartDailyGameDlg.sm_Instance != null), "the start dialog did not open");
+				Assert.Equal(7001, (int)NStartDailyGameDlg.sm_TryStageData.m_StageIndex);
+
+				EngineHost.KeepRealTime = true;
+				NStartDailyGameDlg.sm_Instance.OnClick_StartDailyGame();
+				Assert.True(GameFixture.RunUntil(() => NGameManager.sm_GameManager != null && NGameManager.sm_GameManager.GetGameState() == NGameState.NGameState_BattleBegin
+					&& NEnemyManager.sm_Instance.GetEnablePlayerList().Count > 0, 3000), "the battle did not begin");
+				Assert.Equal("daily-game-1", NStageInstance.sm_Instance.TryGameData.m_GameKey);
+
+				// Its only wave falls: the dungeon is cleared and its rewards are given.
+				NPlayer attacker = NDeckManager.sm_Instance.GetEnablePlayerList()[0];
+				foreach (NPlayer enemy in NEnemyManager.sm_Instance.GetEnablePlayerList())
+					enemy.TakeDamage(NVitalDealType.AdDamage, (int)enemy.m_Ability.Hp, 0, true, attacker, null);
+				Assert.True(GameFixture.RunUntil(() => NGameManager.sm_GameManager.GetGameState() >= NGameState.NGameState_GameClear, 3000), "the dungeon was not cleared");
+				EngineHost.KeepRealTime = false;
+				Assert.True(NStageInstance.sm_Instance.ResultGameData.Success);
+				Assert.Equal(100200, NUserInstance.sm_Instance.Gold);
+				Assert.Equal(1, NItemInven.sm_Instance.FindItemInst(9202ul).m_ItemCount);
+			});
+	}
+
+	[Fact]
+	public void QuestPageLoadsItsQuestsAndASeenTalkOpensTheQuest()
+	{
+		InScene(() => NLobbyManager.sm_Instance.ChangeToQuest(),
+			() => NSession.sm_Session.CurrentStage == NSceneStage.SceneStage_Quest && NQuestManager.sm_Instance != null,
+			() =>
+			{
+				// The page's first quest is held; it waits for its talk to be seen, and the second for the first.
+				Assert.True(GameFixture.RunUntil(() => NQuestManager.sm_Instance.m_QuestStateMap.Count == 2), "the quest page was not loaded");
+				Assert.NotNull(NQuestInven.sm_Instance.FindQuestInst(1, 1));
+				Assert.Equal(NQuestManager.NQuestState.Lock, NQuestManager.sm_Instance.m_QuestStateMap[1]);
+				Assert.Equal(NQuestManager.NQuestState.Lock, NQuestManager.sm_Instance.m_QuestStateMap[2]);
+
+				int selects = Received("QuestTalkSelect");
+				NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_QuestTalkSelect(1, 1, 1, 2));
+				Assert.True(GameFixture.RunUntil(() => NQuestInven.sm_Instance.FindQuestInst(1).m_QuestSelectList.Count == 1), "the talk choice was not kept");
+				Assert.Equal(selects + 1, Received("QuestTalkSelect"));
+				Assert.Equal(2, NQuestInven.sm_Instance.FindQuestInst(1).m_QuestSelectList[0].m_TalkSlot);
+				NQuestManager.sm_Instance.UpdateQuestState();
+				Assert.Equal(NQuestManager.NQuestState.Open, NQuestManager.sm_Instance.m_QuestStateMap[1]);
+				Assert.Equal(NQuestManager.NQuestState.Lock, NQuestManager.sm_Instance.m_QuestStateMap[2]);
+			});
+	}
+
+	[Fact]
+	public void StoryOpensTheSavedChapterWithItsProgress()
+	{
+		int dirty = NStoryInven.sm_Instance.m_DirtyStoryInfoList.Count;
+		int infos = Received("AdventureStoryInfo");
+		InScene(() => NLobbyManager.sm_Instance.ChangeToStory(),
+			() => NSession.sm_Session.CurrentStage == NSceneStage.SceneStage_Story && NSceneStoryRootGui.sm_Instance != null,
+			() =>
+			{
+				// No chapter saved yet: the first chapter's progress is asked and kept, and the chapter is shown.
+				Assert.True(GameFixture.RunUntil(() => NStoryInven.sm_Instance.m_DirtyStoryInfoList.Count > dirty), "the chapter's progress was not kept");
+				Assert.Equal(infos + 1, Received("AdventureStoryInfo"));
+				Assert.Equal(1, NUserInstance.sm_Instance.LastStoryChapter);
+				Assert.Equal("1.", NSceneStoryRootGui.sm_Instance.m_TxChapterNo.text);
+			});
+	}
+
+	[Fact]
+	public void StoryStageStartsWithTheServersGameKey()
+	{
+		InScene(() => NLobbyManager.sm_Instance.ChangeToStory(),
+			() => NSession.sm_Session.CurrentStage == NSceneStage.SceneStage_Story && NSceneStoryRootGui.sm_Instance != null,
+			() =>
+			{
+				int starts = Received("AdventureStoryStart");
+				// The story of the first stage: its hero is in troop 1, so the story starts at once.
+				NStageInstance.sm_Instance.TryGameData.TryStageData = NDataManager.sm_Instance.FindStageData(1);
+				NStageInstance.sm_Instance.SetStoryGame();
+				Assert.True(GameFixture.RunUntil(() => NGameManager.sm_GameManager != null && NGameManager.sm_GameManager.GetGameState() >= NGameState.NGameState_IntroWave, 3000),
+					"the story stage did not begin");
+				Assert.Equal(starts + 1, Received("AdventureStoryStart"));
+				Assert.Equal(NGameMode.Story, NGameManager.sm_GameManager.GetGameMode());
+				Assert.Equal("story-game-1", NStageInstance.sm_Instance.TryGameData.m_GameKey);
+				Assert.Equal(40u, NUserInstance.sm_Instance.Crystal);
+				Assert.Equal(1, NUserInstance.sm_Instance.LastStoryStage);
+			});
+	}
+
+	[Fact]
+	public void LimitedCardEventRewardIsClaimedFromTheSummonShop()
+	{
+		InScene(() => NLobbyManager.sm_Instance.ChangeToSummonShop(),
+			() => NSession.sm_Session.CurrentStage == NSceneStage.SceneStage_SummonShop && NSceneSummonShopRootGui.m_Instance != null,
+			() =>
+			{
+				// The running limited-card event whose summons have reached the target.
+				NEventInven.sm_Instance.SetEventInfo(new NetEventInfo { eventNum = 1, eventType = NEventType.LimitCard,
+					beginDate = new DateTime(2000, 1, 1), endDate = new DateTime(2099, 1, 1), Data2 = 10, UserData1 = 10 });
+				int clears = Received("EventClear");
+				int posts = Received("GetPostList");
+
+				NSceneSummonShopRootGui.m_Instance.OnClick_EventLimitReward();
+				Assert.True(GameFixture.RunUntil(() => NEventInven.sm_Instance.GetEnableEvent(NEventType.LimitCard).UserData2 == 1), "the event was not updated");
+				Assert.Equal(clears + 1, Received("EventClear"));
+				// The reward goes to the post box, which is asked for again.
+				Assert.True(GameFixture.RunUntil(() => Received("GetPostList") > posts), "the post box was not asked for");
+			});
+	}
+}

@@ -1,0 +1,123 @@
+using System.Collections.Generic;
+using Xunit;
+
+// Job 5, skills and runes: each started with the session call its screen makes, answered by the
+// game-server stand-in, checked in the card and item inventories and the user's data.
+[Collection("Game")]
+public class SkillTests
+{
+	readonly GameFixture m_Fixture;
+
+	public SkillTests(GameFixture fixture)
+	{
+		m_Fixture = fixture;
+	}
+
+	// The hero's skill list opens the skill enhance scene for the picked skill; the enhancement
+	// raises that skill of the card, pays the gold and spends the stones.
+	[Fact]
+	public void SkillEnhance_RaisesThePickedSkill()
+	{
+		NCardInstance card = HeroTests.Hold(41901, 1);
+		NSession.sm_Session.SelectCardGuid = card.m_CardGuid;
+		NSession.sm_Session.m_SelectSkillIndex = 1002;
+		Assert.True(GameFixture.RunUntil(() => NLobbyManager.sm_Instance != null && !NLobbyManager.sm_Instance.IsScreenFadePresent()), "the lobby is not ready");
+		NLobbyManager.sm_Instance.ChangeSceneNotify(NSceneStage.SceneStage_SkillEnhance);
+		Assert.True(GameFixture.RunUntil(() => NSession.sm_Session.CurrentStage == NSceneStage.SceneStage_SkillEnhance && NSceneSkillEnhanceRootGui.sm_Instance != null
+			&& NSceneSkillEnhanceRootGui.sm_Instance.m_TxSkillLevel.text == "Lv.1" && !NSession.IsWait2S), "the skill enhance scene did not show the skill");
+		NSceneSkillEnhanceRootGui gui = NSceneSkillEnhanceRootGui.sm_Instance;
+		Assert.Same(card.GetSkillInst(NSKillInstType.Skill_Active1), gui.m_SelectSkill.SkillInst);
+		NItemInstance stones = new NItemInstance(new NItemInfo { item_seq = 41911, item_index = 8201, item_count = 5 });
+		NItemInven.sm_Instance.AddItemInst(stones);
+
+		HeroTests.Run(NSession.sm_Session.Process_SkillEnhance(1002, false, new List<NetUseMaterial> { new NetUseMaterial { ItemSeq = 41911, UseCount = 2 } }));
+		string level = gui.m_TxSkillLevel.text;
+		long gold = NUserInstance.sm_Instance.Gold;
+		NSkillEnhanceManager.sm_Instance.ChangeToPreSceneStage();
+		Assert.True(GameFixture.RunUntil(() => NSession.sm_Session.CurrentStage == NSceneStage.SceneStage_Lobby && !NSession.IsWait2S), "the lobby was not reached again");
+		HeroTests.Drop(41901);
+		NItemInven.sm_Instance.RemoveItem(stones);
+
+		Assert.Equal(2, card.GetSkillLevel(1002));
+		Assert.Equal(2, card.GetSkillInst(NSKillInstType.Skill_Active1).SkillLevel);
+		Assert.Equal("Lv.2", level);
+		Assert.Equal(3, stones.m_ItemCount);
+		Assert.Equal(92000, gold);
+	}
+
+	// Extraction takes the leader, active and ultimate skills back to level 1; the base skill stays.
+	[Fact]
+	public void SkillExtraction_ResetsTheExtractedSkillsAndGivesTheStones()
+	{
+		NCardInfo info = new NCardInfo(1) { user_seq = 1001, card_seq = 41951 };
+		foreach (uint skill in new uint[] { 1001, 1002, 1003, 1004, 1005 })
+			info.card_skill_info.Add(new NCardSkillInfo { card_seq = 41951, skill_index = skill, skill_level = 5 });
+		NCardTroopInven.sm_Instance.TroopDic.PlacementCard(info);
+		NCardInstance card = NCardTroopInven.sm_Instance.TroopDic.FindCardInst(41951);
+
+		HeroTests.Run(NSession.sm_Session.Process_SkillExtraction("41951", null, 0, true));
+		HeroTests.Drop(41951);
+		NItemInstance stones = NItemInven.sm_Instance.FindItemInst(42802);
+		NItemInven.sm_Instance.RemoveItem(stones);
+		Assert.NotNull(NAchieveRewardResultDlg.sm_Instance);
+		// Closed as its close tween ends.
+		NAchieveRewardResultDlg.sm_Instance.OnNotify_Close();
+
+		Assert.Equal(1, card.GetSkillLevel(1002));
+		Assert.Equal(1, card.GetSkillLevel(1004));
+		Assert.Equal(1, card.GetSkillLevel(1005));
+		Assert.Equal(5, card.GetSkillLevel(1001));
+		Assert.Equal(2, stones.m_ItemCount);
+		Assert.Equal(900u, NUserInstance.sm_Instance.Ruby);
+	}
+
+	[Fact]
+	public void SkillMacroInfoAndSave_LoadAndReplaceTheTroopsMacros()
+	{
+		HeroTests.Run(NSession.sm_Session.Process_SkillMacroInfo());
+		List<NetSkillMacroInfo> macros = NUserInstance.sm_Instance.GetSkillMacro(TroopType.Troop_Base, NTroopsNo.TroopsNo_1);
+		Assert.Contains(macros, s => s.card_group == 1 && s.skill_index == 1004);
+
+		List<NetSkillMacroInfo> saved = new List<NetSkillMacroInfo> { new NetSkillMacroInfo { macro_order = 1, card_group = 2, skill_index = 2004, macro_wait_sec = 1 } };
+		HeroTests.Run(NSession.sm_Session.Process_SkillMacroSave(TroopType.Troop_Base, NTroopsNo.TroopsNo_1, saved));
+
+		Assert.Same(macros, NUserInstance.sm_Instance.GetSkillMacro(TroopType.Troop_Base, NTroopsNo.TroopsNo_1));
+		Assert.Equal(2004, Assert.Single(macros).skill_index);
+	}
+
+	// The normal line and the special line each go one skill further.
+	[Fact]
+	public void UserSkillLearn_LearnsTheNextSkillOfTheLine()
+	{
+		NUserInstance user = NUserInstance.sm_Instance;
+		uint skill = user.SkillIndex, special = user.SpecialSkillIndex;
+
+		HeroTests.Run(NSession.sm_Session.Process_UserSkillLearn(false, 0));
+		Assert.Equal(skill + 1, user.SkillIndex);
+		Assert.Equal(special, user.SpecialSkillIndex);
+		HeroTests.Run(NSession.sm_Session.Process_UserSkillLearn(true, 1));
+		Assert.Equal(special + 1, user.SpecialSkillIndex);
+		Assert.Equal(50u, user.Trophy);
+
+		user.SkillIndex = skill;
+		user.SpecialSkillIndex = special;
+	}
+
+	// The rune packets are sent and answered; their reply handlers keep nothing.
+	[Fact]
+	public void Runes_ChangeEquipAndRoulettAreAnswered()
+	{
+		int sent = m_Fixture.Server.ReceivedPackets.Count;
+
+		HeroTests.Run(NSession.sm_Session.Process_RuneChange());
+		HeroTests.Run(NSession.sm_Session.Process_RuneEquip());
+		HeroTests.Run(NSession.sm_Session.Process_RuneRoulett());
+
+		List<string> packets;
+		lock (m_Fixture.Server.ReceivedPackets)
+			packets = m_Fixture.Server.ReceivedPackets.GetRange(sent, m_Fixture.Server.ReceivedPackets.Count - sent);
+		Assert.Contains("RuneChange", packets);
+		Assert.Contains("RuneEquip", packets);
+		Assert.Contains("RuneRoulett", packets);
+	}
+}
