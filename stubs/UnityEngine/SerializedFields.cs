@@ -10,35 +10,57 @@ namespace UnityEngine
 {
 	static class SerializedFields
 	{
+		static readonly Dictionary<Type, FieldInfo[]> s_Collections = new Dictionary<Type, FieldInfo[]>();
+
 		internal static void Initialize(MonoBehaviour script)
 		{
-			for (Type t = script.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+			foreach (FieldInfo f in CollectionsOf(script.GetType()))
+			{
+				if (f.GetValue(script) != null)
+					continue;
+				Type type = f.FieldType;
+				f.SetValue(script, type.IsArray ? Array.CreateInstance(type.GetElementType(), 0) : Activator.CreateInstance(type));
+			}
+		}
+
+		// The serialized array and list fields of a script class, its base classes' included.
+		static FieldInfo[] CollectionsOf(Type scriptType)
+		{
+			FieldInfo[] fields;
+			lock (s_Collections)
+				if (s_Collections.TryGetValue(scriptType, out fields))
+					return fields;
+			List<FieldInfo> found = new List<FieldInfo>();
+			for (Type t = scriptType; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					bool serialized = (f.IsPublic && !f.IsDefined(typeof(NonSerializedAttribute), false)) || f.IsDefined(typeof(SerializeField), true);
-					if (!serialized || f.IsInitOnly || f.GetValue(script) != null)
+					if (!serialized || f.IsInitOnly)
 						continue;
 					Type type = f.FieldType;
-					if (type.IsArray && type.GetArrayRank() == 1 && IsElement(type.GetElementType()))
-						f.SetValue(script, Array.CreateInstance(type.GetElementType(), 0));
-					else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) && IsElement(type.GetGenericArguments()[0]))
-						f.SetValue(script, Activator.CreateInstance(type));
+					if ((type.IsArray && type.GetArrayRank() == 1 && IsElement(type.GetElementType()))
+						|| (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) && IsElement(type.GetGenericArguments()[0])))
+						found.Add(f);
 				}
 			}
+			fields = found.ToArray();
+			lock (s_Collections)
+				s_Collections[scriptType] = fields;
+			return fields;
 		}
 
 		// An element type the serializer stores: a plain value, a string, an engine object or value, or a serializable
 		// class or struct of the game's; never a collection.
 		static bool IsElement(Type type)
 		{
-			if (type.IsArray || type.IsGenericType || type.IsAbstract || type.IsInterface)
-				return typeof(Object).IsAssignableFrom(type) && !type.IsGenericType && !type.IsArray;
+			if (type.IsArray || type.IsGenericType || type.IsInterface)
+				return false;
 			if (type.IsPrimitive || type.IsEnum || type == typeof(string) || typeof(Object).IsAssignableFrom(type))
 				return true;
 			if (type.IsValueType && type.Namespace == "UnityEngine")
 				return true;
-			return type.IsDefined(typeof(SerializableAttribute), false);
+			return !type.IsAbstract && type.IsDefined(typeof(SerializableAttribute), false);
 		}
 	}
 }

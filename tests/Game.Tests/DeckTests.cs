@@ -44,27 +44,25 @@ public class DeckTests
 	}
 
 	[Fact]
-	public void TroopsInfo_FetchesTheSelectedDeck()
+	public void TroopsInfo_FetchesTheSelectedDeckOnce()
 	{
+		int lastDeck = NConfigManager.LastDeck;
 		NCardTroopInven.sm_Instance.ClearDirty();
 		NConfigManager.LastDeck = 2;
 		try
 		{
 			Assert.True(NCardTroopInven.sm_Instance.Request_TroopsInfo(TroopType.Troop_Base));
 			Settle();
+			Assert.False(NCardTroopInven.sm_Instance.Request_TroopsInfo(TroopType.Troop_Base));
 		}
 		finally
 		{
-			NConfigManager.LastDeck = 1;
+			NConfigManager.LastDeck = lastDeck;
 		}
 
 		// A card new to the client joins, and a held card takes the server's placement too.
 		Assert.Equal(new List<ulong> { 601, 12 }, Deck(NTroopsNo.TroopsNo_2));
 		Assert.Equal(new List<ulong> { 11, 12, 13 }, Deck(NTroopsNo.TroopsNo_1));
-		// The deck is fetched once.
-		NConfigManager.LastDeck = 2;
-		Assert.False(NCardTroopInven.sm_Instance.Request_TroopsInfo(TroopType.Troop_Base));
-		NConfigManager.LastDeck = 1;
 	}
 
 	// The formation screen's button for a formation, confirmed in the yes/no box.
