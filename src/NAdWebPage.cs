@@ -6,37 +6,10 @@ using UnityEngine;
 /// Event pages shown at the title, one after another from NNotifyInven's event list. A page whose
 /// "not today" toggle is on is stored with today's date, so the list skips it until tomorrow.
 /// </summary>
-public class NAdWebPage : NGuiBase
+public class NAdWebPage : NEventWebpage
 {
-	public NGreeWebview m_View;
 	public UILabel m_TxPage;
 	public UIToggle m_TgNotToday;
-
-	protected override void Start()
-	{
-		base.Start();
-
-		if (m_View != null && m_View.uniWebViewObject != null)
-			m_View.uniWebViewObject.OnWebViewShouldClose += OnWebViewShouldClose;
-	}
-
-	protected override void OnDestroy()
-	{
-		base.OnDestroy();
-
-		if (m_View != null && m_View.uniWebViewObject != null)
-			m_View.uniWebViewObject.OnWebViewShouldClose -= OnWebViewShouldClose;
-	}
-
-	bool OnWebViewShouldClose(UniWebView webView)
-	{
-		if (m_View != null && m_View.uniWebViewObject == webView)
-		{
-			OnClick_Close();
-			return true;
-		}
-		return false;
-	}
 
 	protected virtual List<NNotifyInven.NOTICE_URL_INFO> GetUrlList()
 	{
