@@ -71,6 +71,7 @@ public static class GameHost
 		EngineHost.HttpHost = "127.0.0.1:" + port;
 		EngineHost.DataFolder = dataFolder;
 		EngineHost.PrefabContent = (key, prefab) => BattleContent.FillPrefab(key, prefab) || TutorialContent.FillStep(key, prefab);
+		EngineHost.PrefabScreen = PrefabScreens.Of;
 		Resources.RootPath = Path.Combine(AppContext.BaseDirectory, "Resources");
 		SceneManager.sceneLoaded += (scene, mode) => OpenScene(scene.name);
 		SceneManager.LoadScene("scenePermission");

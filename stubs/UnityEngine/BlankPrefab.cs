@@ -46,6 +46,8 @@ namespace UnityEngine
 		{
 			string name = objectName.Replace("(Clone)", "").Trim();
 			if (name.IndexOf('.') > 0) name = name.Substring(0, name.IndexOf('.'));
+			Type paired = EngineHost.PrefabScreen != null ? EngineHost.PrefabScreen(name) : null;
+			if (paired != null) return paired;
 			if (name.EndsWith("prefab", StringComparison.OrdinalIgnoreCase)) name = name.Substring(0, name.Length - "prefab".Length);
 			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
 			{

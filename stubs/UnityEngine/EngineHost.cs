@@ -80,6 +80,10 @@ namespace UnityEngine
 		// key a blank prefab.
 		public static Func<string, GameObject, bool> PrefabContent { get; set; }
 
+		// The screen a blank prefab holds where its name doesn't name it, supplied by the host: asked with the prefab's
+		// name (as loaded, without extension), it gives the screen's type, or null.
+		public static Func<string, Type> PrefabScreen { get; set; }
+
 		// A prefab template outside the scene (not updated, no Awake until instantiated), for content a prefab refers to.
 		public static GameObject CreatePrefab(string name) { return new GameObject(name, true); }
 
