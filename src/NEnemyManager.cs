@@ -1604,7 +1604,7 @@ public class NEnemyManager : NCardManager
                         // These modes set the clear state before the slow-motion, while most other
                         // modes slow time first. Keep the per-mode order if this is reworked.
                         NGameManager.sm_GameManager.SetGameState(NGameState.NGameState_GameClearWait);
-                        NSession.sm_Session.StartCoroutine(NSession.sm_Session.ProcessInfinityGameResult(NGameResult.CLEAR, 3f));
+                        NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_InfinityClear(3f, NGameResult.CLEAR));
 
                         if (m_ClearSlow == true && NGameManager.sm_GameManager != null)
                             NGameManager.sm_GameManager.StartTimeScale(3f, 0.01f, 0.1f, 0.2f);

@@ -1395,7 +1395,7 @@ public class NRealTurnGameManager : NGameManager
 		{
 			case NGameMode.Infinity:
 			case NGameMode.Dragon:
-				NSession.sm_Session.StartCoroutine(NSession.sm_Session.ProcessInfinityGameResult(eGameResult, fDelayTime));
+				NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_InfinityClear(fDelayTime, eGameResult));
 				break;
 			case NGameMode.Adventure:
 				NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_AdventureClear(fDelayTime, eGameResult));
@@ -1467,7 +1467,7 @@ public class NRealTurnGameManager : NGameManager
 				// into a failed clear.
 				if((int)m_GameState < (int)NGameState.NGameState_GameOver)
 				{
-					NSession.sm_Session.StartCoroutine(NSession.sm_Session.ProcessInfinityGameResult(eGameResult, fDelayTime));
+					NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_InfinityClear(fDelayTime, eGameResult));
 				}
 				break;
 			case NGameMode.Adventure:

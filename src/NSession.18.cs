@@ -537,7 +537,7 @@ public partial class NSession : MonoBehaviour
 	/// Infinity tower and dragon stages share this request. The server returns the last cleared
 	/// stage for both modes, and both are stored.
 	/// </summary>
-	public IEnumerator ProcessInfinityGameResult(NGameResult gameResult, float waitTime = 0.0f)
+	IEnumerator ProcessInfinityGameResult(NGameResult gameResult, float waitTime = 0.0f)
 	{
 		var sender = new WebPacket.InfinityTowerClearGame();
 

@@ -239,6 +239,50 @@ public partial class NSession : MonoBehaviour
         yield return null;
     }
 
+    public System.Collections.IEnumerator Process_InfinityClear(float waitTime, NGameResult gameResult)
+    {
+        var webPacket = new InfinityClear();
+        // Sends the key received at game start, so this must follow a start call with a successful
+        // reply.
+        webPacket.SendPacket.game_key = NStageInstance.sm_Instance.TryGameData.m_GameKey;
+        // If no infinity depth is recorded, the floor being played is sent; otherwise the next
+        // step after the recorded one. For example a recorded depth of 4 sends 5.
+        webPacket.SendPacket.clear_step = (NUserInstance.sm_Instance.GetStageDepth(NStageDepth.Infinity) == 0) ? NUtil.IntToUint(NStageInstance.sm_Instance.TryGameData.TryStageData.m_Slot) : (uint)(NUserInstance.sm_Instance.GetStageDepth(NStageDepth.Infinity) + 1);
+
+        webPacket.Send(delegate ()
+        {
+            // On EXIT the clear is still sent, but no result screen or repeat count update
+            // follows.
+            if (gameResult == NGameResult.EXIT)
+                return;
+
+            NStageInstance.sm_Instance.ResultGameData.Clear();
+            NStageInstance.sm_Instance.ResultGameData.Success = (gameResult == NGameResult.CLEAR) ? true : false;
+            NStageInstance.sm_Instance.Deck_Lives = null;
+
+            //게임결과화면 show
+            if (NGameManager.sm_GameManager)
+            {
+                // With a game manager the result screen opens after waitTime; without one the
+                // client goes back to the lobby, unless a scene is loading.
+                NGameManager.sm_GameManager.StartCoroutine(NGameManager.sm_GameManager.SetGameStateCo(NGameState.NGameState_GameClear, waitTime));
+            }
+            else
+            {
+                if (!IsLoadingScene() && NManagerBase.sm_BaseInstance != null)
+                    NManagerBase.sm_BaseInstance.ChangeSceneNotify(NSceneStage.SceneStage_Lobby);
+            }
+
+            //반복
+            if (NRepeatGameInven.sm_Instance != null)
+            {
+                // Counts one finished game toward the repeat count stop option.
+                NRepeatGameInven.sm_Instance.Update_RepeatGame(NRepeatGameInven.RepeatStopOption.StopOption.RepeatCount, 1, string.Empty);
+            }
+        },                  null);
+        yield return null;
+    }
+
     //침공전 조사전에 정보 갱신용
     public System.Collections.IEnumerator Process_InfinityTowerInfo()
     {

@@ -174,30 +174,29 @@ public class SurvivalTests
 		Assert.Equal(3, NUserInstance.sm_Instance.GetStageDepth(NStageDepth.Infinity));
 	}
 
-	// A floor of the angel tower cleared, then a floor of the gold tower lost.
+	// A floor of the angel tower cleared by wiping out its wave (one game toward the repeat count), a floor of the gold
+	// tower lost by the deck's wipe: each sends infinity_clear.
 	[Fact]
-	public void TowerFloors_ClearedAndLost()
+	public void TowerFloors_ClearedAndLost_SendInfinityClear()
 	{
+		NRepeatGameInven repeat = NRepeatGameInven.sm_Instance;
+		repeat.SetRepeatGame(NGameMode.Infinity);
+		repeat.AddStopOption(NRepeatGameInven.RepeatStopOption.StopOption.RepeatCount, 5);
+		int clears = Received("InfinityClear");
 		EnterTower();
 		try
 		{
 			InDeck(TroopType.Troop_Tower);
 			NStageInstance.sm_Instance.TryGameData.m_GameKey = null;
-
 			NStageInstance.sm_Instance.SendStartInfinityTowerGame(81001);
 			Assert.True(GameFixture.RunUntil(() => NStageInstance.sm_Instance.TryGameData.m_GameKey != null), "the floor did not start");
-
 			Assert.Equal("tower-game-key", NStageInstance.sm_Instance.TryGameData.m_GameKey);
 			Assert.Equal(4u, NUserInstance.sm_Instance.TowerKey);
-			PvpTests.WaitForBattle();
+			PlayToTheEnd(false);
 			Assert.Equal(NGameMode.Infinity, NGameManager.sm_GameManager.GetGameMode());
-
-			PvpTests.Run(NSession.sm_Session.ProcessInfinityGameResult(NGameResult.CLEAR, 0f));
-
 			Assert.True(NStageInstance.sm_Instance.ResultGameData.Success);
-			Assert.Equal(4, NUserInstance.sm_Instance.GetStageDepth(NStageDepth.Infinity));
-			Assert.Single(NStageInstance.sm_Instance.ResultGameData.baseInfo.reward_data_list);
-			Assert.Equal(70u, NUserInstance.sm_Instance.Crystal);
+			Assert.Equal(clears + 1, Received("InfinityClear"));
+			Assert.Equal(1, repeat.GetStopOptionCurrent(NRepeatGameInven.RepeatStopOption.StopOption.RepeatCount));
 			PvpTests.BackToLobby(LeaveTower);
 
 			EnterTower();
@@ -205,18 +204,38 @@ public class SurvivalTests
 			NStageInstance.sm_Instance.SendStartInfinityDragonGame(92001);
 			Assert.True(GameFixture.RunUntil(() => NStageInstance.sm_Instance.TryGameData.m_GameKey != null), "the gold floor did not start");
 			Assert.Equal("gold-tower-game-key", NStageInstance.sm_Instance.TryGameData.m_GameKey);
-			PvpTests.WaitForBattle();
+			PlayToTheEnd(true);
 			Assert.Equal(NGameMode.Dragon, NGameManager.sm_GameManager.GetGameMode());
-
-			PvpTests.Run(NSession.sm_Session.ProcessInfinityGameResult(NGameResult.FAIL, 0f));
-
 			Assert.False(NStageInstance.sm_Instance.ResultGameData.Success);
-			Assert.Equal(NGameState.NGameState_GameFail, NGameManager.sm_GameManager.GetGameState());
-			Assert.Equal(4, NUserInstance.sm_Instance.GetStageDepth(NStageDepth.Infinity));
+			Assert.Equal(clears + 2, Received("InfinityClear"));
 		}
 		finally
 		{
+			repeat.Clear();
 			PvpTests.BackToLobby(LeaveTower);
 		}
+	}
+
+	// Wipes out the losing side's units (the enemy's or the deck's), as blows of the other side, until the battle shows
+	// its result.
+	static void PlayToTheEnd(bool deckLoses)
+	{
+		PvpTests.WaitForBattle();
+		Assert.True(GameFixture.RunUntil(() =>
+		{
+			NGameManager game = NGameManager.sm_GameManager;
+			NCardManager losers = deckLoses ? NDeckManager.sm_Instance : NEnemyManager.sm_Instance;
+			NCardManager winners = deckLoses ? NEnemyManager.sm_Instance : NDeckManager.sm_Instance;
+			if (game.GetGameState() == NGameState.NGameState_BattleBegin && losers.GetEnablePlayerList().Count > 0 && winners.GetEnablePlayerList().Count > 0)
+				foreach (NPlayer player in losers.GetEnablePlayerList())
+					player.TakeDamage(NVitalDealType.AdDamage, (int)player.m_Ability.Hp, 0, true, winners.GetEnablePlayerList()[0], null);
+			return game.GetGameState() == NGameState.NGameState_GameClear;
+		}, 6000), "the battle did not end");
+	}
+
+	int Received(string packet)
+	{
+		lock (m_Fixture.Server.ReceivedPackets)
+			return m_Fixture.Server.ReceivedPackets.FindAll(p => p == packet).Count;
 	}
 }
