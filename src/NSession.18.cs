@@ -941,6 +941,12 @@ public partial class NSession : MonoBehaviour
 			{
 				NSceneAdventureRootGui.sm_Instance.UpdateAdvWorldMap();
 			}
+
+			// The lobby of a user in the forced tutorial waits for this answer to set itself up.
+			if (NRtLobbyManager.sm_RtInstance != null)
+			{
+				NRtLobbyManager.sm_RtInstance.InitLobby();
+			}
 		});
 
 		yield return null;

@@ -48,15 +48,17 @@ public class LoginTests
 		Assert.False(user.IsForceTutorial());
 	}
 
-	// A user without a nickname goes to registration: the prologue is skipped, the nickname dialog sends UserNickRegist
-	// and the lobby opens with the new name.
+	// A new user (no nickname, no tutorial) goes from the title to registration: the prologue is skipped, the nickname
+	// dialog sends UserNickRegist; the lobby, set up once the forced tutorial's requests are answered, opens with the new
+	// name and plays the first tutorial.
 	[Fact]
-	public void Registration_WithoutNickName_RegistersAndOpensLobby()
+	public void NewUser_RegistersAndEntersTheForcedTutorialInTheLobby()
 	{
 		JsonObject login = StoredReply("UserLogin");
 		login["user_info"]["nick_name"] = "";
 		m_Fixture.Server.SetReply("UserLogin", login.ToJsonString());
-		int regists = Count("UserNickRegist");
+		m_Fixture.Server.SetReply("TutorialList", "{ \"tutolist\": [] }");
+		int regists = Count("UserNickRegist"), crystalInfos = Count("AdventureCrystalInfo");
 		try
 		{
 			NManagerBase.ChangeStage(NSceneStage.SceneStage_Title);
@@ -77,10 +79,15 @@ public class LoginTests
 			Assert.True(GameFixture.RunUntil(() => Stage == NSceneStage.SceneStage_Lobby, 3000), "the lobby did not open");
 			Assert.Equal("NewHero", NUserInstance.sm_Instance.BaseInfo.nick_name);
 			Assert.Equal(regists + 1, Count("UserNickRegist"));
+			Assert.Equal(crystalInfos + 1, Count("AdventureCrystalInfo"));
+			Assert.True(NUserInstance.sm_Instance.IsForceTutorial());
+			Assert.True(GameFixture.RunUntil(() => NTutorialManagerGui.sm_Instance != null, 300), "the forced tutorial did not start");
+			Assert.Equal(1, NTutorialManagerGui.sm_Instance.TutoIndex);
 		}
 		finally
 		{
 			m_Fixture.Server.SetReply("UserLogin", null);
+			m_Fixture.Server.SetReply("TutorialList", null);
 		}
 		Relogin();
 	}
