@@ -1,9 +1,11 @@
-// Stand-in for the Cinema Director cut-scene plug-in: SetHideEvent, the timeline signal that hides or shows units and scenery:
-// it tells the actor at its firetime (OnSignal_ShowFlag) and undoes it when the cutscene stops (OnSignal_UndoShowFlag).
 using UnityEngine;
 
 namespace CinemaDirector
 {
+	/// <summary>
+	/// Cut-scene signal that hides or shows units and scenery: it tells the actor at its fire time
+	/// (NPlayer.OnSignal_ShowFlag) and undoes it when the cut-scene stops (OnSignal_UndoShowFlag).
+	/// </summary>
 	public class SetHideEvent : CinemaActorEvent
 	{
 		public enum ShowFlag

@@ -1,9 +1,11 @@
-// Stand-in for the Cinema Director cut-scene plug-in: SetBuffEvent, the timeline signal that applies or removes the cutscene's buff:
-// at its firetime it tells the actor (OnCineSignal_Buff).
 using UnityEngine;
 
 namespace CinemaDirector
 {
+	/// <summary>
+	/// Cut-scene signal that applies or removes the cut-scene's buff: at its fire time it tells the
+	/// actor (NPlayer.OnCineSignal_Buff).
+	/// </summary>
 	public class SetBuffEvent : CinemaActorEvent
 	{
 		public override void Trigger(GameObject actor)

@@ -1,9 +1,11 @@
-// Stand-in for the Cinema Director cut-scene plug-in: SetAttackEvent, the timeline signal that applies the cutscene's skill:
-// at its firetime it tells the actor (OnCineSignal_Attack).
 using UnityEngine;
 
 namespace CinemaDirector
 {
+	/// <summary>
+	/// Cut-scene signal that applies the cut-scene's skill: at its fire time it tells the actor
+	/// (NPlayer.OnCineSignal_Attack).
+	/// </summary>
 	public class SetAttackEvent : CinemaActorEvent
 	{
 		// Turns the actor toward its first target before the hit.

@@ -1,9 +1,11 @@
-// Stand-in for the Cinema Director cut-scene plug-in: SetCollisionEvent, an attack signal given by a collision: it tells the
-// actor (OnCineSignal_Collision) only when it has collided with an object.
 using UnityEngine;
 
 namespace CinemaDirector
 {
+	/// <summary>
+	/// Attack signal given by a collision: it tells the actor (NPlayer.OnCineSignal_Collision) only
+	/// when it has collided with an object.
+	/// </summary>
 	public class SetCollisionEvent : SetAttackEvent
 	{
 		// Skips the hit stop on collision.

@@ -1,9 +1,11 @@
-// Stand-in for the Cinema Director cut-scene plug-in: SpawnTrack, a track that keeps the objects it spawned.
 using System.Collections.Generic;
 using UnityEngine;
 
 namespace CinemaDirector
 {
+	/// <summary>
+	/// Cut-scene track that keeps the objects it spawned; NPlayer's hit stop freezes them with the actor.
+	/// </summary>
 	public class SpawnTrack : MonoBehaviour
 	{
 		public List<GameObject> m_SpawnList = new List<GameObject>();
