@@ -42,22 +42,26 @@ public class NPlatformManager : MonoBehaviour
 
 	/// <summary>
 	/// Shows an alert with an OK button, or OK and cancel when onCancel is given. Each callback
-	/// runs once, on its button. Without a scene manager to show the box, the OK callback runs at
-	/// once so a waiting loader does not stall.
+	/// runs once, on its button. Without a scene manager to show the box, the platform's native
+	/// popup asks.
 	/// </summary>
 	public static void OpenAlert(string title, string message, Action onOk, Action onCancel = null)
 	{
 		Debug.Log(string.Format("NPlatformManager::OpenAlert {0} : {1}", title, message));
 
+		if (NManagerBase.sm_BaseInstance == null)
+		{
+			// Each native popup keeps its own answer.
+			if (onCancel == null)
+				AndroidMessage.Create(title, message).ActionComplete += () => onOk?.Invoke();
+			else
+				AndroidDialog.Create(title, message).ActionComplete += result => (result == AndroidDialogResult.YES ? onOk : onCancel)?.Invoke();
+			return;
+		}
+
 		NPlatformManager inst = GetInstance();
 		inst.m_AlertOk = onOk;
 		inst.m_AlertCancel = onCancel;
-
-		if (NManagerBase.sm_BaseInstance == null)
-		{
-			inst.OnAlert_Ok();
-			return;
-		}
 
 		if (onCancel == null)
 			NOkMessageBox.OpenMessageBox(title, message, inst, "OnAlert_Ok");
