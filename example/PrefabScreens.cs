@@ -12,6 +12,8 @@ public static class PrefabScreens
 		{ "NPostBoxPrefab", typeof(NPostBoxGui) },
 		{ "NAchievementDlgPrefab", typeof(NAchieveDlgGui) },
 		{ "NPanelMercenaryDlg", typeof(NMercenaryDlg) },
+		// login, tutorial, chat
+		{ "NChatWindowV3PreFab", typeof(NChatWindowGui) },
 		// heroes, skills, decks
 		// battle modes, adventure, PvP, raid, road trial, survival, invade
 		// guild, guild war, events

@@ -3,8 +3,9 @@ using System.Collections.Generic;
 using System.Text;
 
 /// <summary>
-/// Chat window: the lines of the community or the guild channel kept by the chat manager. It
-/// redraws whenever the shown channel gets a new line.
+/// Chat window: the lines of the community or the guild channel kept by the chat manager, and the
+/// input whose send tap sends a line on the shown channel. It redraws whenever the shown channel
+/// gets a new line.
 /// </summary>
 public class NChatWindowGui : NGuiBase
 {
@@ -12,6 +13,7 @@ public class NChatWindowGui : NGuiBase
 
 	public UILabel		m_TxChat;
 	public UIToggle		m_TgGuild;
+	public UIInput		m_InputChat;
 
 	protected bool		m_GuildChannel = false;
 	protected int		m_ShownCount = -1;
@@ -20,6 +22,8 @@ public class NChatWindowGui : NGuiBase
 	protected virtual void Awake()
 	{
 		sm_Instance = this;
+		if (m_InputChat != null)
+			m_InputChat.characterLimit = NConstantsCS.Chat.MAX_CHAT_LENGTH;
 	}
 
 	protected override void Start()
@@ -60,6 +64,23 @@ public class NChatWindowGui : NGuiBase
 
 		m_GuildChannel = tg.value;
 		UpdateChatGui();
+	}
+
+	/// <summary>
+	/// Sends the typed line, censored, on the shown channel and empties the input. An empty line
+	/// is not sent.
+	/// </summary>
+	public void OnClick_Send()
+	{
+		if (m_InputChat == null || string.IsNullOrEmpty(m_InputChat.value.Trim()) || NetManager.sm_Instance == null)
+			return;
+
+		string chat = m_InputChat.value;
+		if (NBadWordManager.sm_Instance != null)
+			chat = NBadWordManager.sm_Instance.CensorText(chat);
+
+		NetManager.sm_Instance.RequestChat(chat, m_GuildChannel);
+		m_InputChat.value = string.Empty;
 	}
 
 	/// <summary>

@@ -91,6 +91,23 @@ public class NetManager : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Sends a chat line of the player on the guild channel when isGuild is set, otherwise on the
+	/// community channel; nothing while that channel is not connected.
+	/// </summary>
+	public void RequestChat(string chat, bool isGuild)
+	{
+		if (isGuild ? IsConnect_Guild == false : IsConnect == false)
+			return;
+
+		NUserInstance user = NUserInstance.sm_Instance;
+		int cardIndex = (user != null && user.MasterCardInst != null) ? (int)user.MasterCardInst.m_CardIndex : 0;
+		ChatC2S.Proxy proxy = isGuild ? m_GuildProxy : m_CommunityProxy;
+		proxy.RequestChat(HostID.HostID_Server, new RmiContext(true), user != null ? user.m_NickName : string.Empty,
+			(byte)(isGuild ? NChatType.Guild : NChatType.Normal), (byte)NBroadcastChatWay.None, chat, 0,
+			NConfigManager.LastSessionKey, cardIndex, NSession.sm_Session.GetServerTimeNow().ToString("yyyy-MM-dd HH:mm:ss"));
+	}
+
+	/// <summary>
 	/// Tells the guild chat that a member was expelled, so the server drops them from the room.
 	/// </summary>
 	public void RequestUserDeportation(ulong deportation_user_seq)

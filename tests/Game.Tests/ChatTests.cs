@@ -6,7 +6,8 @@ using Xunit;
 
 // Job 21, chat: the chat server lists asked of the game server (Process_ChatServerList /
 // Process_ChatGuildServerList, as the lobby asks when it has none), after which NetManager connects to
-// the chosen server and the ChatC2S proxy logs on; the chat-server stand-in takes the messages.
+// the chosen server and the ChatC2S proxy logs on; a line typed in the lobby's chat window is sent by
+// its send tap; the chat-server stand-in takes the messages.
 [Collection("Game")]
 public class ChatTests
 {
@@ -87,6 +88,49 @@ public class ChatTests
 			m_Fixture.Server.SetReply("ChatGuildServerList", null);
 			NetManager.sm_Instance.DisconnectGuild();
 			NGuildInven.sm_Instance.GuildSeq = guildSeq;
+		}
+	}
+
+	// The chat tap of the lobby's top menu opens the chat window; its send tap sends the typed line on the community
+	// channel (an empty line is not sent) and empties the input.
+	[Fact]
+	public void ChatWindow_SendsTheTypedLine()
+	{
+		if (!NetManager.sm_Instance.IsConnect)
+			NRtLobbyManager.sm_RtInstance.TryConnectChatServer();
+		Assert.True(GameFixture.RunUntil(() => NetManager.sm_Instance.IsConnect), "the chat server was not connected");
+		// The lobby's top menu, as the lobby scene opens it.
+		NPanelTopMenu menu = NPanelTopMenu.OpenTopMenu(NManagerBase.NTopMenu.TopMenu_AS_G_R_D);
+		NChatWindowGui window = null;
+		try
+		{
+			GameFixture.RunUntil(() => false, 2);
+			menu.OpenChatDlg();
+			window = NChatWindowGui.sm_Instance;
+			Assert.NotNull(window);
+			int before = m_Fixture.Server.Chat.Received.Count;
+			window.m_InputChat.value = "  ";
+			window.OnClick_Send();
+			window.m_InputChat.value = "Hello there";
+			window.OnClick_Send();
+
+			Assert.True(SpinWait.SpinUntil(() => m_Fixture.Server.Chat.Received.Count > before, TimeSpan.FromSeconds(5)), "no message reached the chat server");
+			// The first message after the blank line is the typed one.
+			ChatServerStandIn.Message chat = m_Fixture.Server.Chat.Received[before];
+			Assert.Equal(3003, chat.RmiId);
+			// nick_name, chat_type, get_type, chat
+			Assert.Equal(NUserInstance.sm_Instance.m_NickName, chat.ReadString(0));
+			int type = 4 + Encoding.UTF8.GetByteCount(NUserInstance.sm_Instance.m_NickName);
+			Assert.Equal((byte)NChatType.Normal, chat.Arguments[type]);
+			Assert.Equal("Hello there", chat.ReadString(type + 2));
+			Assert.Equal(string.Empty, window.m_InputChat.value);
+		}
+		finally
+		{
+			if (window != null)
+				window.OnClick_Close();
+			menu.CloseTopMenu();
+			GameFixture.RunUntil(() => NChatWindowGui.sm_Instance == null, 10);
 		}
 	}
 }
