@@ -198,6 +198,10 @@ public partial class NDataManager : MonoBehaviour
                         case "tutoName":
                             TutoData.m_TutoNameNs = node.InnerText;
                             break;
+
+                        case "skipClearIndex":
+                            TutoData.m_SkipClearIndex = XmlConvert.ToInt32(node.InnerText);
+                            break;
                     }
                 }
 

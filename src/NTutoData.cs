@@ -14,6 +14,7 @@ public class NTutoData
 	public int m_TutoIndex = 0;
 	public string m_TutoNameNs = string.Empty;
 	public NRewardData m_TutoReward = null;			// null when the tutorial gives nothing
+	public int m_SkipClearIndex = 0;				// the last tutorial its skip clears; 0 when it can't be skipped
 	public List<NTutoStep> m_TutoStepList = new List<NTutoStep>();
 
 	public string GetTutoName()

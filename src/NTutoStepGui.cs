@@ -112,6 +112,23 @@ public class NTutoStepGui : MonoBehaviour
 			NextTutoElement(1);
 	}
 
+	/// <summary>
+	/// The step's skip tap: opens the skip dialog, which skips from the playing tutorial up to the
+	/// one its tutorial data names. A tutorial whose data names none has no skip.
+	/// </summary>
+	public void OnClick_Skip()
+	{
+		NTutorialManagerGui manager = NTutorialManagerGui.sm_Instance;
+		if (m_Finished || manager == null || manager.TutoData == null || manager.TutoData.m_SkipClearIndex <= 0)
+			return;
+		if (NPanelSkipTutorialDlg.sm_Instance != null || NManagerBase.sm_BaseInstance == null)
+			return;
+
+		GameObject dlgObj = NManagerBase.sm_BaseInstance.PushDialog(NConstants.NPanelSkipTutorialDlg_Path);
+		if (dlgObj != null)
+			dlgObj.GetComponent<NPanelSkipTutorialDlg>().m_ClearTutoIndex = manager.TutoData.m_SkipClearIndex;
+	}
+
 	// The manager closes the step first; the last element then runs what follows the tutorial.
 	protected void FinishTutoStep(NTutoElementGui lastElement)
 	{

@@ -148,8 +148,9 @@ public class LoginTests
 		ReloadTutorialList(null);
 	}
 
-	// The skip dialog of a playing tutorial sends TutorialSkip for the tutorials from it up to its clear index; they
-	// are started and cleared, and the tutorial ends.
+	// The skip tap of a playing tutorial's step opens the skip dialog up to the index its tutorial data gives; the
+	// dialog sends TutorialSkip for the tutorials from it up to there; they are started and cleared, and the tutorial
+	// ends.
 	[Fact]
 	public void Tutorial_Skip_ClearsTheSkippedTutorials()
 	{
@@ -158,8 +159,10 @@ public class LoginTests
 
 		NTutorialManagerGui.PlayTutorial(1, 2);
 		Assert.NotNull(NTutorialManagerGui.sm_Instance);
-		NPanelSkipTutorialDlg skip = NManagerBase.sm_BaseInstance.PushDialog(NConstants.NPanelSkipTutorialDlg_Path).GetComponent<NPanelSkipTutorialDlg>();
-		skip.m_ClearTutoIndex = 10;
+		NTutorialManagerGui.sm_Instance.TutoStepGui.OnClick_Skip();
+		NPanelSkipTutorialDlg skip = NPanelSkipTutorialDlg.sm_Instance;
+		Assert.NotNull(skip);
+		Assert.Equal(10, skip.m_ClearTutoIndex);
 		skip.OnClick_TutoSkip();
 
 		Assert.True(GameFixture.RunUntil(() => NTutorialManagerGui.sm_Instance == null, 300), "the tutorial did not end");
