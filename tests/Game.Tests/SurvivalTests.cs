@@ -216,21 +216,22 @@ public class SurvivalTests
 		}
 	}
 
-	// Wipes out the losing side's units (the enemy's or the deck's), as blows of the other side, until the battle shows
-	// its result.
-	static void PlayToTheEnd(bool deckLoses)
+	// Wipes out the losing side's units (the enemy's or the deck's), as blows of the other side, until the battle sends
+	// its result and the answer is in (the result screen, a few seconds on, is not waited for).
+	void PlayToTheEnd(bool deckLoses)
 	{
+		int clears = Received("InfinityClear");
 		PvpTests.WaitForBattle();
 		Assert.True(GameFixture.RunUntil(() =>
 		{
-			NGameManager game = NGameManager.sm_GameManager;
 			NCardManager losers = deckLoses ? NDeckManager.sm_Instance : NEnemyManager.sm_Instance;
 			NCardManager winners = deckLoses ? NEnemyManager.sm_Instance : NDeckManager.sm_Instance;
-			if (game.GetGameState() == NGameState.NGameState_BattleBegin && losers.GetEnablePlayerList().Count > 0 && winners.GetEnablePlayerList().Count > 0)
+			if (NGameManager.sm_GameManager.GetGameState() == NGameState.NGameState_BattleBegin && losers.GetEnablePlayerList().Count > 0 && winners.GetEnablePlayerList().Count > 0)
 				foreach (NPlayer player in losers.GetEnablePlayerList())
 					player.TakeDamage(NVitalDealType.AdDamage, (int)player.m_Ability.Hp, 0, true, winners.GetEnablePlayerList()[0], null);
-			return game.GetGameState() == NGameState.NGameState_GameClear;
-		}, 6000), "the battle did not end");
+			return Received("InfinityClear") > clears;
+		}, 6000), "the battle sent no result");
+		PvpTests.Settle();
 	}
 
 	int Received(string packet)
