@@ -537,7 +537,7 @@ public partial class NSession : MonoBehaviour
 	/// Infinity tower and dragon stages share this request. The server returns the last cleared
 	/// stage for both modes, and both are stored.
 	/// </summary>
-	public IEnumerator ProcessInfinityGameResult(NGameResult gameResult, float waitTime = 0.0f)
+	IEnumerator ProcessInfinityGameResult(NGameResult gameResult, float waitTime = 0.0f)
 	{
 		var sender = new WebPacket.InfinityTowerClearGame();
 
@@ -940,6 +940,12 @@ public partial class NSession : MonoBehaviour
 			if (NSceneAdventureRootGui.sm_Instance != null)
 			{
 				NSceneAdventureRootGui.sm_Instance.UpdateAdvWorldMap();
+			}
+
+			// The lobby of a user in the forced tutorial waits for this answer to set itself up.
+			if (NRtLobbyManager.sm_RtInstance != null)
+			{
+				NRtLobbyManager.sm_RtInstance.InitLobby();
 			}
 		});
 
