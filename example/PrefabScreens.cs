@@ -14,6 +14,7 @@ public static class PrefabScreens
 		{ "NPanelMercenaryDlg", typeof(NMercenaryDlg) },
 		// heroes, skills, decks
 		// battle modes, adventure, PvP, raid, road trial, survival, invade
+		{ "NBattleSelectDlgPrefab", typeof(NBattleSelectDlgGui) },
 		// guild, guild war, events
 	};
 

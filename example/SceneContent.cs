@@ -17,6 +17,7 @@ public static class SceneContent
 		if (regist != null)
 			regist.m_UserRegistDlgPreFab = Resources.Load<NUserRegistDlg>("NUserRegistDlgPreFab").gameObject;
 
+		ModeContent.Fill(manager);
 		NCoinDozerManager dozer = manager.GetComponent<NCoinDozerManager>();
 		if (dozer != null)
 		{

@@ -57,4 +57,14 @@ public class NAngelTowerInfoDlg : NGuiBase
 		if (m_Reward != null)
 			m_Reward.SetStageData(FindFloorStage(), false);
 	}
+
+	// Entering the floor opens its start dialog.
+	public void OnClick_Enter()
+	{
+		if (NPopupManager.sm_Instance == null)
+			return;
+
+		NPopupManager.sm_Instance.Add_Infinite(NConstants.NStartInfiGameDlgPreFab_Path, m_IsAngelTower, m_Floor);
+		NPopupManager.sm_Instance.PushPopup();
+	}
 }

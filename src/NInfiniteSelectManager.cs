@@ -169,10 +169,13 @@ public class NInfiniteSelectManager : NManagerBase
 
 	/// <summary>
 	/// First stage of the tower; floor n is this stage plus n. The tower table's own start, when
-	/// loaded, is used by the callers instead.
+	/// loaded, comes before the default.
 	/// </summary>
 	public int GetPatternStageIndex(bool isAngelTower)
 	{
+		NTowerData tower = NInfiniteInven.sm_Instance != null ? NInfiniteInven.sm_Instance.TowerData : null;
+		if (tower != null)
+			return isAngelTower ? tower.m_AngelStageBegin : tower.m_DragonStageBegin;
 		return isAngelTower ? NConstantsCS.InfinityDefine.START_INFI_STAGE_OFFSET : NConstantsCS.InfinityDefine.START_DRAGON_STAGE_OFFSET;
 	}
 

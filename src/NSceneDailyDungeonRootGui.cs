@@ -1,4 +1,5 @@
 using UnityEngine;
+using System;
 using System.Collections.Generic;
 
 /// <summary>
@@ -52,6 +53,25 @@ public class NSceneDailyDungeonRootGui : NSceneRootGuiBase
 			NDailyDungeonStageData stageData = FindStage();
 			m_TxDifficulty.text = stageData != null ? stageData.GetDifficultyNs() : string.Empty;
 		}
+	}
+
+	/// <summary>
+	/// Opens the start dialog of the dungeon shown at its difficulty; before one is shown, of the
+	/// day's dungeon (the week's first when the day has none).
+	/// </summary>
+	public void OnClick_StartDailyGame()
+	{
+		NDailyDungeonData dungeon = m_DailyDungeonData;
+		if (dungeon == null && NDataManager.sm_Instance != null && NDataManager.sm_Instance.DATA_DAILY_DUNGEON_LIST.Count > 0)
+		{
+			DayOfWeek today = (NSession.sm_Session != null) ? NSession.sm_Session.GetServerTimeNow().DayOfWeek : DateTime.Now.DayOfWeek;
+			dungeon = NDataManager.sm_Instance.DATA_DAILY_DUNGEON_LIST.Find(d => d.DayOfWeek == today) ?? NDataManager.sm_Instance.DATA_DAILY_DUNGEON_LIST[0];
+		}
+		if (dungeon == null || NPopupManager.sm_Instance == null)
+			return;
+
+		NPopupManager.sm_Instance.Add_Daily(NConstants.NStartDailyGameDlgPreFab_Path, dungeon, m_Difficulty);
+		NPopupManager.sm_Instance.PushPopup();
 	}
 
 	/// <summary>

@@ -1,0 +1,115 @@
+// The host's part for the battle modes, the adventure and the showcase: serialized values that these scenes give their
+// managers and root screens (the prefabs of the dialogs they open, the adventure's chapter maps, the rank lists), as the
+// scene files and prefabs would hold them.
+using UnityEngine;
+
+public static class ModeContent
+{
+	// The adventure chapter maps, one per chapter of the world.
+	static readonly string[] s_ChapterPaths = { "bundle/shape/adventure/chapter_01.prefab" };
+	// A chapter's stage slots; the crystal (epic) slot comes after them, as slot 9.
+	const int StageSlots = 8;
+	// The floors a tower shows.
+	const int TowerFloors = 5;
+
+	public static void Fill(GameObject manager)
+	{
+		NRtLobbyManager lobby = manager.GetComponent<NRtLobbyManager>();
+		if (lobby != null)
+			Root<NSceneLobbyRootGui>(lobby).m_BattleMenuDlgPrefab = Prefab("bundle/gui/lobby/NBattleSelectDlgPrefab.prefab");
+
+		NAdventureManager adventure = manager.GetComponent<NAdventureManager>();
+		if (adventure != null)
+		{
+			NSceneAdventureRootGui root = Root<NSceneAdventureRootGui>(adventure);
+			root.m_ChapterPathList = s_ChapterPaths;
+			root.m_SlotSelectGuiPrefab = Prefab("NAdventureSlotSelectGui");
+			root.m_CrystalSelectGuiPrefab = Prefab("NAdventureCrystalSelectGui");
+			for (int i = 0; i < s_ChapterPaths.Length; i++)
+				FillChapterMap(Prefab(s_ChapterPaths[i]), i + 1);
+		}
+
+		NRaidManager raid = manager.GetComponent<NRaidManager>();
+		if (raid != null)
+			Root<NSceneRaidRootGui>(raid).m_StartGameReadyDlgPrefab = Prefab(NConstants.NPanelGameReadyGui_Path);
+
+		NInfiniteSelectManager tower = manager.GetComponent<NInfiniteSelectManager>();
+		if (tower != null)
+		{
+			// The towers' floors, each with its gate; a floor tapped shows its info, whose entry opens the start dialog.
+			tower.m_AngelTowerFloorList = Floors(tower.transform, "AngelFloor");
+			tower.m_DragonTowerFloorList = Floors(tower.transform, "DragonFloor");
+			NSceneInfiniteSelectRootGui root = Root<NSceneInfiniteSelectRootGui>(tower);
+			root.m_TowerEnterPrefab = Prefab("NTowerEnterGui");
+			root.m_AngelTowerInfoPrefab = Prefab("NAngelTowerInfoDlg");
+			root.m_DragonTowerInfoPrefab = Prefab("NAngelTowerInfoDlg");
+		}
+
+		NChallengeManager challenge = manager.GetComponent<NChallengeManager>();
+		if (challenge != null)
+		{
+			// A tab per ranking, shown when its tab is chosen.
+			NSceneChallengeRootGui root = Root<NSceneChallengeRootGui>(challenge);
+			if (root.m_RankerListGuis.Length == 0)
+			{
+				RankingsType[] tabs = { RankingsType.Tier, RankingsType.High, RankingsType.Friend, RankingsType.HOF, RankingsType.MyRnak };
+				root.m_RankerListGuis = new NChallengeRankerListGui[tabs.Length];
+				for (int i = 0; i < tabs.Length; i++)
+				{
+					GameObject tab = new GameObject("RankerList_" + tabs[i]);
+					tab.transform.SetParent(root.transform, false);
+					root.m_RankerListGuis[i] = tab.AddComponent<NChallengeRankerListGui>();
+					root.m_RankerListGuis[i].m_RankingsType = tabs[i];
+				}
+			}
+		}
+	}
+
+	static GameObject[] Floors(Transform parent, string name)
+	{
+		GameObject[] floors = new GameObject[TowerFloors];
+		for (int i = 0; i < floors.Length; i++)
+		{
+			floors[i] = new GameObject(name + i);
+			floors[i].transform.SetParent(parent, false);
+			floors[i].transform.localPosition = new Vector3(0f, 5f * i, 0f);
+		}
+		return floors;
+	}
+
+	// A chapter's map: its stage slots in a row and, at the end, the chapter's crystal (epic) slot.
+	static void FillChapterMap(GameObject map, int chapter)
+	{
+		if (map.GetComponent<NAdvWorldMap>() != null)
+			return;
+		NAdvWorldMap worldMap = map.AddComponent<NAdvWorldMap>();
+		worldMap.m_Chapter = chapter;
+		worldMap.m_StageSlotList = new NStageSlot[StageSlots];
+		for (int i = 0; i < worldMap.m_StageSlotList.Length; i++)
+		{
+			GameObject slot = new GameObject("StageSlot" + (i + 1));
+			slot.transform.SetParent(map.transform, false);
+			slot.transform.localPosition = new Vector3(10f * i, 0f, 0f);
+			worldMap.m_StageSlotList[i] = slot.AddComponent<NStageSlot>();
+		}
+		GameObject crystal = new GameObject("StageCrystalSlot");
+		crystal.transform.SetParent(map.transform, false);
+		crystal.transform.localPosition = new Vector3(10f * worldMap.m_StageSlotList.Length, 0f, 0f);
+		worldMap.m_StageCrystalSlot = crystal.AddComponent<NStageCrystalSlot>();
+		worldMap.m_X_MinMax = new Vector2(0f, crystal.transform.localPosition.x);
+	}
+
+	// The scene's root screen, on its main GUI prefab.
+	static T Root<T>(NManagerBase manager) where T : Component
+	{
+		return manager.m_MainGuiPrefab.GetComponent<T>();
+	}
+
+	// A prefab as the game loads it by its asset path (Resources keys are lower case, without extension).
+	static GameObject Prefab(string path)
+	{
+		string key = path.ToLowerInvariant();
+		int dot = key.LastIndexOf('.');
+		return Resources.Load<GameObject>(dot > key.LastIndexOf('/') ? key.Substring(0, dot) : key);
+	}
+}
