@@ -11,6 +11,8 @@ public static class ModeContent
 	const int StageSlots = 8;
 	// The floors a tower shows.
 	const int TowerFloors = 5;
+	// The rivals the challenge's rival list shows.
+	const int RivalRows = 3;
 
 	public static void Fill(GameObject manager)
 	{
@@ -39,6 +41,8 @@ public static class ModeContent
 			// The towers' floors, each with its gate; a floor tapped shows its info, whose entry opens the start dialog.
 			tower.m_AngelTowerFloorList = Floors(tower.transform, "AngelFloor");
 			tower.m_DragonTowerFloorList = Floors(tower.transform, "DragonFloor");
+			tower.m_TowerSpin = new NInfiniteSelectManager.NTowerSpin();
+			tower.m_TowerSpin.m_TowerRoot = new GameObject("TowerRoot");
 			NSceneInfiniteSelectRootGui root = Root<NSceneInfiniteSelectRootGui>(tower);
 			root.m_TowerEnterPrefab = Prefab("NTowerEnterGui");
 			root.m_AngelTowerInfoPrefab = Prefab("NAngelTowerInfoDlg");
@@ -56,10 +60,22 @@ public static class ModeContent
 				root.m_RankerListGuis = new NChallengeRankerListGui[tabs.Length];
 				for (int i = 0; i < tabs.Length; i++)
 				{
-					GameObject tab = new GameObject("RankerList_" + tabs[i]);
+					GameObject tab = EngineHost.CreatePrefab("RankerList_" + tabs[i]);
 					tab.transform.SetParent(root.transform, false);
 					root.m_RankerListGuis[i] = tab.AddComponent<NChallengeRankerListGui>();
 					root.m_RankerListGuis[i].m_RankingsType = tabs[i];
+				}
+			}
+			// The rival list's rows.
+			NPanelChallengeSelectMatchGui selectMatch = Prefab("bundle/gui/challenge/NPanelChallengeSelectMatchGui.prefab").GetComponent<NPanelChallengeSelectMatchGui>();
+			if (selectMatch.m_MatchObjs.Length == 0)
+			{
+				selectMatch.m_MatchObjs = new NChallengeSelectMatchObjGui[RivalRows];
+				for (int i = 0; i < RivalRows; i++)
+				{
+					GameObject row = EngineHost.CreatePrefab("Rival" + i);
+					row.transform.SetParent(selectMatch.transform, false);
+					selectMatch.m_MatchObjs[i] = row.AddComponent<NChallengeSelectMatchObjGui>();
 				}
 			}
 		}
@@ -80,23 +96,20 @@ public static class ModeContent
 	// A chapter's map: its stage slots in a row and, at the end, the chapter's crystal (epic) slot.
 	static void FillChapterMap(GameObject map, int chapter)
 	{
-		if (map.GetComponent<NAdvWorldMap>() != null)
+		NAdvWorldMap worldMap = map.GetComponent<NAdvWorldMap>();
+		if (worldMap.m_StageSlotList.Length > 0)
 			return;
-		NAdvWorldMap worldMap = map.AddComponent<NAdvWorldMap>();
 		worldMap.m_Chapter = chapter;
 		worldMap.m_StageSlotList = new NStageSlot[StageSlots];
 		for (int i = 0; i < worldMap.m_StageSlotList.Length; i++)
 		{
-			GameObject slot = new GameObject("StageSlot" + (i + 1));
+			GameObject slot = EngineHost.CreatePrefab("StageSlot" + (i + 1));
 			slot.transform.SetParent(map.transform, false);
 			slot.transform.localPosition = new Vector3(10f * i, 0f, 0f);
 			worldMap.m_StageSlotList[i] = slot.AddComponent<NStageSlot>();
 		}
-		GameObject crystal = new GameObject("StageCrystalSlot");
-		crystal.transform.SetParent(map.transform, false);
-		crystal.transform.localPosition = new Vector3(10f * worldMap.m_StageSlotList.Length, 0f, 0f);
-		worldMap.m_StageCrystalSlot = crystal.AddComponent<NStageCrystalSlot>();
-		worldMap.m_X_MinMax = new Vector2(0f, crystal.transform.localPosition.x);
+		worldMap.m_StageCrystalSlot.transform.localPosition = new Vector3(10f * StageSlots, 0f, 0f);
+		worldMap.m_X_MinMax = new Vector2(0f, 10f * StageSlots);
 	}
 
 	// The scene's root screen, on its main GUI prefab.

@@ -31,13 +31,38 @@ public class PvpTests
 		Settle();
 	}
 
-	// Runs frames until the stage is entered, its screen has started and its requests are answered.
+	// Runs frames until the stage is entered, its screen has started and its requests are answered. Back in the lobby, the
+	// battle menu that a mode's entry queued to show again is closed.
 	internal static void RunToStage(NSceneStage stage)
 	{
 		Assert.True(GameFixture.RunUntil(() => NSession.sm_Session.CurrentStage == stage && NManagerBase.sm_BaseInstance != null
 			&& !NManagerBase.sm_BaseInstance.IsScreenFadePresent()), "the stage " + stage + " was not reached");
 		GameFixture.RunUntil(() => false, 3);
 		Settle();
+		if (stage == NSceneStage.SceneStage_Lobby && GameFixture.RunUntil(() => NBattleSelectDlgGui.sm_Instance != null, 30))
+		{
+			NBattleSelectDlgGui.sm_Instance.OnClick_Close();
+			Assert.True(GameFixture.RunUntil(() => NBattleSelectDlgGui.sm_Instance == null), "the battle menu stayed open");
+		}
+	}
+
+	// The lobby's battle button, then the mode's entry in its menu, tapped by a user whose level opens every mode.
+	internal static void FromBattleMenu(Action<NBattleSelectDlgGui> entry, NSceneStage stage)
+	{
+		RunToStage(NSceneStage.SceneStage_Lobby);
+		NSceneLobbyRootGui.sm_Instance.OnClick_Battle();
+		Assert.True(GameFixture.RunUntil(() => NBattleSelectDlgGui.sm_Instance != null), "the battle menu did not open");
+		uint exp = NUserInstance.sm_Instance.BaseInfo.user_exp;
+		NUserInstance.sm_Instance.BaseInfo.user_exp = 100000000;
+		try
+		{
+			entry(NBattleSelectDlgGui.sm_Instance);
+		}
+		finally
+		{
+			NUserInstance.sm_Instance.BaseInfo.user_exp = exp;
+		}
+		RunToStage(stage);
 	}
 
 	// Runs frames until the started game's battle is open.
@@ -83,9 +108,19 @@ public class PvpTests
 	// The lobby's battle menu opens the challenge screen, which asks for the PvP info.
 	static void EnterChallenge()
 	{
-		RunToStage(NSceneStage.SceneStage_Lobby);
-		NLobbyManager.sm_Instance.ChangeToChallenge();
-		RunToStage(NSceneStage.SceneStage_Challenge);
+		FromBattleMenu(menu => menu.OnClick_Pvp(), NSceneStage.SceneStage_Challenge);
+		// The new season's notice.
+		NOkMessageBox.CloseMessageBox();
+	}
+
+	// The rival list from the challenge screen's button; its rows once the list has arrived.
+	static NChallengeSelectMatchObjGui[] OpenRivals()
+	{
+		NSceneChallengeRootGui.sm_Instance.OnClick_SelectMatch();
+		Assert.True(GameFixture.RunUntil(() => NPanelChallengeSelectMatchGui.sm_Instance != null), "the rival list did not open");
+		GameFixture.RunUntil(() => false, 3);
+		Settle();
+		return NPanelChallengeSelectMatchGui.sm_Instance.m_MatchObjs;
 	}
 
 	static void LeaveChallenge()
@@ -123,16 +158,23 @@ public class PvpTests
 	public void BattleMenu_BelowThePvpLevelStaysInTheLobby()
 	{
 		RunToStage(NSceneStage.SceneStage_Lobby);
-		NBattleSelectDlgGui menu = UnityEngine.Resources.Load<UnityEngine.GameObject>("NBattleSelectDlgGui").GetComponent<NBattleSelectDlgGui>();
 		Assert.True(NUserInstance.sm_Instance.UserLevel < NConstantsCS.ContentsLock.pvpUserLevel);
-		NOkMessageBox.CloseMessageBox();
+		NSceneLobbyRootGui.sm_Instance.OnClick_Battle();
+		Assert.True(GameFixture.RunUntil(() => NBattleSelectDlgGui.sm_Instance != null), "the battle menu did not open");
+		try
+		{
+			NBattleSelectDlgGui.sm_Instance.OnClick_Pvp();
+			GameFixture.RunUntil(() => false, 5);
 
-		menu.OnClick_Pvp();
-		GameFixture.RunUntil(() => false, 5);
-
-		Assert.Equal(NSceneStage.SceneStage_Lobby, NSession.sm_Session.CurrentStage);
-		Assert.NotNull(NOkMessageBox.sm_OkMessageBox);
-		NOkMessageBox.CloseMessageBox();
+			Assert.Equal(NSceneStage.SceneStage_Lobby, NSession.sm_Session.CurrentStage);
+			Assert.NotNull(NOkMessageBox.sm_OkMessageBox);
+		}
+		finally
+		{
+			NOkMessageBox.CloseMessageBox();
+			NBattleSelectDlgGui.sm_Instance.OnClick_Close();
+			Assert.True(GameFixture.RunUntil(() => NBattleSelectDlgGui.sm_Instance == null), "the battle menu stayed open");
+		}
 	}
 
 	// Not joined yet: the inventory registers the player for the season; a refused registration
@@ -171,53 +213,66 @@ public class PvpTests
 		Assert.True(Challenge.m_PvpInfo.m_SeasonJoin);
 	}
 
-	// The ranking tabs' requests: each list is kept sorted by rank, the hall of fame by season.
+	// The challenge screen's ranking tabs, each asking for its list when shown: each list is kept sorted by rank, the hall
+	// of fame by season.
 	[Fact]
-	public void Ranks_FillTheRankingLists()
+	public void RankTabs_FillTheRankingLists()
 	{
 		Challenge.ClearDirtyFlag(NChallengeInven.NChallengeFlag.PvpRankFriend);
 		Challenge.ClearDirtyFlag(NChallengeInven.NChallengeFlag.PvpRankHOF);
-
-		Challenge.Request_PvpTierRank(TierGroup.None);
-		Challenge.Request_PvpThisWeeklyRank();
-		Assert.True(Challenge.Request_PvpFriendRank());
-		Assert.True(Challenge.Request_PvpHallOfFameRank());
-		Challenge.Request_PvpMyRank();
-		Settle();
-
-		foreach (RankingsType type in new[] { RankingsType.Tier, RankingsType.High, RankingsType.Friend, RankingsType.MyRnak })
+		EnterChallenge();
+		try
 		{
-			NPvpUserRankInfo[] rankers = Challenge.GetRankers(type);
-			Assert.Equal(2, rankers.Length);
-			Assert.Equal(1ul, rankers[0].rank);
-			Assert.Equal("Rival", rankers[0].nick_name);
-		}
-		NPvpUserRankInfo[] hof = Challenge.GetRankers(RankingsType.HOF);
-		Assert.Equal(new uint[] { 1, 2 }, new[] { hof[0].SeasonNumber, hof[1].SeasonNumber });
+			foreach (NChallengeRankerListGui tab in NSceneChallengeRootGui.sm_Instance.m_RankerListGuis)
+			{
+				tab.gameObject.SetActive(true);
+				GameFixture.RunUntil(() => false, 2);
+				Settle();
+				tab.gameObject.SetActive(false);
+			}
 
-		// A friend list already held is not asked for again.
-		Assert.False(Challenge.Request_PvpFriendRank());
+			foreach (RankingsType type in new[] { RankingsType.Tier, RankingsType.High, RankingsType.Friend, RankingsType.MyRnak })
+			{
+				NPvpUserRankInfo[] rankers = Challenge.GetRankers(type);
+				Assert.Equal(2, rankers.Length);
+				Assert.Equal(1ul, rankers[0].rank);
+				Assert.Equal("Rival", rankers[0].nick_name);
+			}
+			NPvpUserRankInfo[] hof = Challenge.GetRankers(RankingsType.HOF);
+			Assert.Equal(new uint[] { 1, 2 }, new[] { hof[0].SeasonNumber, hof[1].SeasonNumber });
+
+			// A friend list already held is not asked for again.
+			Assert.False(Challenge.Request_PvpFriendRank());
+		}
+		finally
+		{
+			LeaveChallenge();
+		}
 	}
 
 	// The rival list: the free list leaves the ruby alone; a rival's detail is kept on its entry.
 	[Fact]
 	public void SelectMatch_ListsTheRivalsAndTheirDecks()
 	{
+		PvpDeckIn("11", 1);
 		EnterChallenge();
 		try
 		{
 			uint ruby = NUserInstance.sm_Instance.Ruby;
 			Challenge.ClearSelectMatchList();
-			Assert.True(Challenge.Request_PvpSelectMatch());
-			Settle();
+			NChallengeSelectMatchObjGui[] rows = OpenRivals();
 
 			Assert.Equal(2, Challenge.SelectMatchList.Count);
 			Assert.Equal(2001ul, Challenge.SelectMatchList[0].net.user_seq);
+			Assert.Same(Challenge.SelectMatchList[0], rows[0].PvpNetRivalInfo);
+			Assert.Null(rows[2].PvpNetRivalInfo);
 			Assert.Equal(ruby, NUserInstance.sm_Instance.Ruby);
 			// A list held is used again without asking.
 			Assert.False(Challenge.Request_PvpSelectMatch());
 
-			Run(NSession.sm_Session.Process_PvpRivalInfo(2001));
+			// The rival's detail button asks for its deck.
+			rows[0].OnClick_Detail();
+			Settle();
 
 			NChallengeInven.RivalInstance rival = Challenge.SelectMatchList[0];
 			Assert.True(rival.dirty);
@@ -228,6 +283,7 @@ public class PvpTests
 		finally
 		{
 			LeaveChallenge();
+			PvpDeckOut("11");
 		}
 	}
 
@@ -262,10 +318,9 @@ public class PvpTests
 		try
 		{
 			uint wins = Challenge.m_PvpInfo.m_WinCount;
-			Challenge.TrySelectMatchSeq = 2001;
 			NStageInstance.sm_Instance.TryGameData.m_GameKey = null;
 
-			NSceneChallengeRootGui.sm_Instance.StartChallengeGame();
+			OpenRivals()[0].OnClick_StartGame();
 			Assert.True(GameFixture.RunUntil(() => NStageInstance.sm_Instance.TryGameData.m_GameKey != null), "the match did not start");
 
 			NPvpEnemyInfo enemy = Challenge.m_PvpEnemyInfo;
@@ -321,8 +376,7 @@ public class PvpTests
 		try
 		{
 			uint losses = Challenge.m_PvpInfo.m_LoseCount;
-			Challenge.TrySelectMatchSeq = 2001;
-			NSceneChallengeRootGui.sm_Instance.StartChallengeGame();
+			OpenRivals()[0].OnClick_StartGame();
 			WaitForBattle();
 
 			Run(NSession.sm_Session.Process_PvpClearGame(NGameResult.LOSE, 0f));
