@@ -163,6 +163,7 @@ public class NRoadTrialInven : MonoBehaviour
 		public	List<NetGuildSkillSimpleInfo>		m_GuildSkillInfoList;
 		public void	Clear()
 		{
+			m_Gate				=	0;
 			m_User_seq			=	0;
 			m_Nick_name			=	string.Empty;
 			m_UserSkill			=	0;

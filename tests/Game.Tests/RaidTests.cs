@@ -19,9 +19,7 @@ public class RaidTests
 	// The lobby's battle menu opens the raid screen; its boss list asks for the raids.
 	static void EnterRaid()
 	{
-		PvpTests.RunToStage(NSceneStage.SceneStage_Lobby);
-		NLobbyManager.sm_Instance.ChangeToRaid();
-		PvpTests.RunToStage(NSceneStage.SceneStage_Raid);
+		PvpTests.FromBattleMenu(menu => menu.OnClick_Raid(), NSceneStage.SceneStage_Raid);
 	}
 
 	static void LeaveRaid()
@@ -61,7 +59,8 @@ public class RaidTests
 		}
 	}
 
-	// The raid from the ready dialog, cleared with 300 damage: the points are the rise of the total.
+	// The raid screen's start button opens the ready dialog, whose start begins the raid; cleared with 300 damage, the
+	// points are the rise of the total.
 	[Fact]
 	public void StartAndClear_CountTheDamageAndTheAttack()
 	{
@@ -74,7 +73,9 @@ public class RaidTests
 			PvpTests.Run(NSession.sm_Session.Process_TroopsCardChange(NCardTroopInven.sm_Instance.TroopDic.FindCardInst(11), TroopType.Troop_Raid, NTroopsNo.TroopsNo_1, 1));
 			NStageInstance.sm_Instance.TryGameData.m_GameKey = null;
 
-			NSceneRaidRootGui.sm_Instance.StartRaidGame();
+			NSceneRaidRootGui.sm_Instance.OnClick_StartRaidGame();
+			Assert.True(GameFixture.RunUntil(() => NPanelGameReadyGui.sm_Instance != null), "the ready dialog did not open");
+			NPanelGameReadyGui.sm_Instance.OnClick_GameStart();
 			Assert.True(GameFixture.RunUntil(() => NStageInstance.sm_Instance.TryGameData.m_GameKey != null), "the raid did not start");
 
 			Assert.Equal("raid-game-key", NStageInstance.sm_Instance.TryGameData.m_GameKey);

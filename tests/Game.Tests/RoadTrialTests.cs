@@ -22,14 +22,21 @@ public class RoadTrialTests
 	{
 		PvpTests.RunToStage(NSceneStage.SceneStage_Lobby);
 		Trial.Clear();
-		NLobbyManager.sm_Instance.ChangeToRoadTrial();
-		PvpTests.RunToStage(NSceneStage.SceneStage_RoadTrial);
+		PvpTests.FromBattleMenu(menu => menu.OnClick_RoadTrial(), NSceneStage.SceneStage_RoadTrial);
 	}
 
 	static void LeaveRoadTrial()
 	{
 		NSceneRoadTrialRootGui.sm_Instance.OnClick_PreStage();
 		PvpTests.RunToStage(NSceneStage.SceneStage_Lobby);
+	}
+
+	// The dialog pushed last, once it has started.
+	static T Dialog<T>() where T : UnityEngine.Component
+	{
+		Assert.True(GameFixture.RunUntil(() => UnityEngine.Object.FindObjectOfType<T>() != null), typeof(T).Name + " did not open");
+		GameFixture.RunUntil(() => false, 2);
+		return UnityEngine.Object.FindObjectOfType<T>();
 	}
 
 	[Fact]
@@ -43,8 +50,9 @@ public class RoadTrialTests
 			Assert.Equal(1, Trial.LevelOfDifficulty);
 			Assert.Equal(new DateTime(2030, 12, 31), Trial.EndDT);
 
-			// A gate further on shows its rival at full strength.
-			PvpTests.Run(NSession.sm_Session.Process_RoadTrialStageInfo(3));
+			// A gate further on, tapped, shows its rival at full strength.
+			NSceneRoadTrialRootGui.sm_Instance.OpenGateInfo(3);
+			PvpTests.Settle();
 			NRoadTrialInven.NRoadTrialMatchInfo match = Trial.RoadTrialMatchInfo;
 			Assert.Equal(3, match.m_Gate);
 			Assert.Equal(100, match.m_TroopDic.FindCardInst(201).BaseInfo.road_trial_hp_rate);
@@ -66,18 +74,23 @@ public class RoadTrialTests
 		}
 	}
 
-	// The next gate from the start dialog, cleared: the trial moves on a gate.
+	// The next gate tapped finds its rival and opens the start dialog, whose start begins the gate; cleared, the trial
+	// moves on a gate.
 	[Fact]
 	public void StartAndClear_MoveOnAGate()
 	{
 		EnterRoadTrial();
 		try
 		{
-			PvpTests.Run(NSession.sm_Session.Process_RoadTrialMatchInfo());
 			PvpTests.Run(NSession.sm_Session.Process_TroopsCardChange(NCardTroopInven.sm_Instance.TroopDic.FindCardInst(11), TroopType.Troop_RoadTrial, NTroopsNo.TroopsNo_1, 1));
 			NStageInstance.sm_Instance.TryGameData.m_GameKey = null;
 
-			NStageInstance.sm_Instance.SendStartRoadTrialGame();
+			NSceneRoadTrialRootGui.sm_Instance.OpenGateInfo(1);
+			PvpTests.Settle();
+			NSceneRoadTrialRootGui.sm_Instance.OnClick_StartGame();
+			Assert.True(GameFixture.RunUntil(() => NPanelRoadTrialStartDlg.sm_Instance != null), "the start dialog did not open");
+			PvpTests.Settle();
+			NPanelRoadTrialStartDlg.sm_Instance.OnClick_Start();
 			Assert.True(GameFixture.RunUntil(() => NStageInstance.sm_Instance.TryGameData.m_GameKey != null), "the gate did not start");
 
 			Assert.Equal("road-trial-game-key", NStageInstance.sm_Instance.TryGameData.m_GameKey);
@@ -97,23 +110,32 @@ public class RoadTrialTests
 		}
 	}
 
-	// The skip and the reset are paid with ruby; the reset starts the trial over; the reward is
-	// marked taken.
+	// The skip and the reset are paid with ruby, each confirmed in its dialog; the reset starts the trial over; the
+	// reward, taken in its dialog, is marked taken.
 	[Fact]
 	public void SkipRewardAndReset_ChangeTheProgress()
 	{
 		EnterRoadTrial();
 		try
 		{
-			PvpTests.Run(NSession.sm_Session.Process_RoadTrialSkip(1));
+			NSceneRoadTrialRootGui.sm_Instance.OpenGateInfo(1);
+			PvpTests.Settle();
+			NRoadTrialManager.sm_Instance.PushDialog(NConstants.NPanelRoadTrialSkipConfirmDlg_Path);
+			Dialog<NPanelRoadTrialSkipConfirmDlg>().OnClick_Skip();
+			PvpTests.Settle();
 			Assert.Equal(3, Trial.RoadTrialInfo.stageClearIndex);
 			Assert.Equal(900u, NUserInstance.sm_Instance.Ruby);
 
-			PvpTests.Run(NSession.sm_Session.Process_RoadTrialReward());
+			NSceneRoadTrialRootGui.sm_Instance.OnClick_GetReward();
+			Dialog<NPanelRoadTrialRewardDlg>().OnClick_GetReward();
+			PvpTests.Settle();
 			Assert.True(Trial.RoadTrialInfo.isReward);
 
 			Trial.RoadTrialInit = false;
-			PvpTests.Run(NSession.sm_Session.Process_RoadTrialInit());
+			NSceneRoadTrialRootGui.sm_Instance.OnClick_Reset();
+			Dialog<NPanelRoadTrialResetDlg>().OnClick_Reset();
+			Dialog<NPanelRoadTrialResetConfirmDlg>().OnClick_Reset();
+			PvpTests.Settle();
 			Assert.Equal(0, Trial.RoadTrialInfo.stageClearIndex);
 			Assert.False(Trial.RoadTrialInfo.isReward);
 			Assert.Equal(1, Trial.RoadTrialInfo.initCount);
