@@ -49,6 +49,25 @@ public static class ModeContent
 			root.m_DragonTowerInfoPrefab = Prefab("NAngelTowerInfoDlg");
 		}
 
+		NSurvivalManager survival = manager.GetComponent<NSurvivalManager>();
+		if (survival != null)
+		{
+			// The season's and the tier's rank lists.
+			NSceneSurvivalSelectRootGui root = Root<NSceneSurvivalSelectRootGui>(survival);
+			if (root.m_SurvivalRankListGui.Length == 0)
+			{
+				RankingsType[] lists = { RankingsType.High, RankingsType.Tier };
+				root.m_SurvivalRankListGui = new NSurvivalRankerListGui[lists.Length];
+				for (int i = 0; i < lists.Length; i++)
+				{
+					GameObject list = EngineHost.CreatePrefab("SurvivalRankList_" + lists[i]);
+					list.transform.SetParent(root.transform, false);
+					root.m_SurvivalRankListGui[i] = list.AddComponent<NSurvivalRankerListGui>();
+					root.m_SurvivalRankListGui[i].m_RankingsType = lists[i];
+				}
+			}
+		}
+
 		NChallengeManager challenge = manager.GetComponent<NChallengeManager>();
 		if (challenge != null)
 		{

@@ -21,8 +21,6 @@ public class NSurvivalInven : MonoBehaviour
 	[HideInInspector]
 	public Dictionary<RankingsType, List<NetDeathTempleRankingInfo>> m_RankingDic = new Dictionary<RankingsType, List<NetDeathTempleRankingInfo>>();
 
-	protected bool m_InfoLoaded = false;
-
 	private void Awake()
 	{
 		sm_Instance = this;
@@ -45,11 +43,12 @@ public class NSurvivalInven : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Asks for the standing until it has been read once; returns true when a request went out.
+	/// Asks for the standing (and a season reward waiting since the last visit); returns true when
+	/// a request went out.
 	/// </summary>
 	public bool Request_SurvivalInfo()
 	{
-		if (m_InfoLoaded || NSession.sm_Session == null)
+		if (NSession.sm_Session == null)
 			return false;
 
 		NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_SurvivalInfo());
@@ -71,8 +70,6 @@ public class NSurvivalInven : MonoBehaviour
 		m_DeathTempleInfo.m_SkullLastUpdateTime = res.skull_last_update_time;
 		m_DeathTempleInfo.m_seasonReward = res.last_season_reward_id;
 		m_DeathTempleInfo.m_seasonRewardID = res.last_season_reward_data_id;
-
-		m_InfoLoaded = true;
 	}
 
 	/// <summary>

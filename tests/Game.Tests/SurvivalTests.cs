@@ -18,21 +18,27 @@ public class SurvivalTests
 
 	static NDeathTempleInfo Temple { get { return NSurvivalInven.sm_Instance.m_DeathTempleInfo; } }
 
-	static void Enter(Action change, NSceneStage stage)
-	{
-		PvpTests.RunToStage(NSceneStage.SceneStage_Lobby);
-		change();
-		PvpTests.RunToStage(stage);
-	}
-
 	static void EnterSurvival()
 	{
-		Enter(() => NLobbyManager.sm_Instance.ChangeToSurvival(), NSceneStage.SceneStage_Survival);
+		PvpTests.FromBattleMenu(menu => menu.OnClick_Survival(), NSceneStage.SceneStage_Survival);
 	}
 
 	static void EnterTower()
 	{
-		Enter(() => NLobbyManager.sm_Instance.ChangeToInfinity(), NSceneStage.SceneStage_InfiniteSelect);
+		PvpTests.FromBattleMenu(menu => menu.OnClick_Infinity(), NSceneStage.SceneStage_InfiniteSelect);
+	}
+
+	// A floor's gate tapped shows the floor's info, whose entry opens the floor's start dialog; its start begins the floor.
+	static void StartFloor(int floor)
+	{
+		NSceneInfiniteSelectRootGui.sm_Instance.TowerEnterObjList[floor].OnClick_OpenTowerInfo();
+		Assert.True(GameFixture.RunUntil(() => UnityEngine.Object.FindObjectOfType<NAngelTowerInfoDlg>() != null
+			&& UnityEngine.Object.FindObjectOfType<NAngelTowerInfoDlg>().m_Floor == floor), "the floor's info did not open");
+		UnityEngine.Object.FindObjectOfType<NAngelTowerInfoDlg>().OnClick_Enter();
+		Assert.True(GameFixture.RunUntil(() => NStartInfiGameDlg.sm_Instance != null), "the start dialog did not open");
+		GameFixture.RunUntil(() => false, 2);
+		NStageInstance.sm_Instance.TryGameData.m_GameKey = null;
+		NStartInfiGameDlg.sm_Instance.OnClick_StartInfiDungeon();
 	}
 
 	static void LeaveTower()
@@ -57,16 +63,15 @@ public class SurvivalTests
 		EnterSurvival();
 		try
 		{
-			// The screen asks once; the inventory's request as it sends it.
-			PvpTests.Run(NSession.sm_Session.Process_SurvivalInfo());
+			// The screen asks for the standing and its rank lists.
 			Assert.Equal(340u, Temple.SurvivalPoint);
 			Assert.Equal(7ul, Temple.m_myRank);
 			Assert.Equal(4u, Temple.m_lastWave);
 			Assert.Equal(10u, Temple.m_Skull);
 			Assert.Equal(1u, Temple.m_seasonRewardID);
 
-			PvpTests.Run(NSession.sm_Session.Process_SurvivalRank(RankingsType.Tier));
 			Assert.Equal(2, NSurvivalInven.sm_Instance.m_RankingDic[RankingsType.Tier].Count);
+			Assert.Equal(2, NSurvivalInven.sm_Instance.m_RankingDic[RankingsType.High].Count);
 		}
 		finally
 		{
@@ -74,15 +79,15 @@ public class SurvivalTests
 		}
 	}
 
-	// The season reward button claims the reward once; it then arrives by mail.
+	// The last season's reward, read on each visit, is claimed by its button once; it then arrives by mail.
 	[Fact]
 	public void SeasonReward_ClaimsTheRewardOnce()
 	{
+		Temple.m_seasonReward = 0;
 		EnterSurvival();
 		try
 		{
-			Temple.m_seasonReward = 1;
-			Temple.m_seasonRewardID = 1;
+			Assert.Equal(1u, Temple.m_seasonReward);
 			NPostInven.sm_Instance.PostDirty = false;
 
 			NSceneSurvivalSelectRootGui.sm_Instance.OnClick_SeasonReward();
@@ -99,7 +104,7 @@ public class SurvivalTests
 		}
 	}
 
-	// The run from the ready dialog, ended as the enemy manager reports it.
+	// The start button opens the ready dialog, whose start begins the run; ended as the enemy manager reports it.
 	[Fact]
 	public void SurvivalStartAndClear_TakeTheNewStanding()
 	{
@@ -109,7 +114,9 @@ public class SurvivalTests
 			InDeck(TroopType.Troop_DeathTemple);
 			NStageInstance.sm_Instance.TryGameData.m_GameKey = null;
 
-			NSceneSurvivalSelectRootGui.sm_Instance.StartSurvivalGame();
+			NSceneSurvivalSelectRootGui.sm_Instance.OnClick_StartSurvival();
+			Assert.True(GameFixture.RunUntil(() => NPanelGameReadyGui.sm_Instance != null), "the ready dialog did not open");
+			NPanelGameReadyGui.sm_Instance.OnClick_GameStart();
 			Assert.True(GameFixture.RunUntil(() => NStageInstance.sm_Instance.TryGameData.m_GameKey != null), "the run did not start");
 
 			Assert.Equal("survival-game-key", NStageInstance.sm_Instance.TryGameData.m_GameKey);
@@ -182,9 +189,7 @@ public class SurvivalTests
 		try
 		{
 			InDeck(TroopType.Troop_Tower);
-			NStageInstance.sm_Instance.TryGameData.m_GameKey = null;
-
-			NStageInstance.sm_Instance.SendStartInfinityTowerGame(81001);
+			StartFloor(1);
 			Assert.True(GameFixture.RunUntil(() => NStageInstance.sm_Instance.TryGameData.m_GameKey != null), "the floor did not start");
 
 			Assert.Equal("tower-game-key", NStageInstance.sm_Instance.TryGameData.m_GameKey);
@@ -200,9 +205,12 @@ public class SurvivalTests
 			Assert.Equal(70u, NUserInstance.sm_Instance.Crystal);
 			PvpTests.BackToLobby(LeaveTower);
 
+			// The gold tower, chosen by its switch.
 			EnterTower();
-			NStageInstance.sm_Instance.TryGameData.m_GameKey = null;
-			NStageInstance.sm_Instance.SendStartInfinityDragonGame(92001);
+			InDeck(TroopType.Troop_Gold_Tower);
+			NSceneInfiniteSelectRootGui.sm_Instance.m_tgSwitchTower.value = true;
+			NSceneInfiniteSelectRootGui.sm_Instance.OnToggle_SwitchTower();
+			StartFloor(1);
 			Assert.True(GameFixture.RunUntil(() => NStageInstance.sm_Instance.TryGameData.m_GameKey != null), "the gold floor did not start");
 			Assert.Equal("gold-tower-game-key", NStageInstance.sm_Instance.TryGameData.m_GameKey);
 			PvpTests.WaitForBattle();
@@ -217,6 +225,8 @@ public class SurvivalTests
 		finally
 		{
 			PvpTests.BackToLobby(LeaveTower);
+			NConfigManager.LastTower = true;
+			NInfiniteInven.sm_Instance.IsAngelTower = true;
 		}
 	}
 }
