@@ -56,18 +56,29 @@ public class AdventureTests
 			else if (NManagerBase.sm_BaseInstance != null)
 				NManagerBase.sm_BaseInstance.ChangeSceneNotify(NSceneStage.SceneStage_Lobby);
 			bool back = GameFixture.RunUntil(() => NSession.sm_Session.CurrentStage == NSceneStage.SceneStage_Lobby
-				&& NLobbyManager.sm_Instance != null && !NLobbyManager.sm_Instance.IsScreenFadePresent(), 6000);
+				&& NLobbyManager.sm_Instance != null && !NLobbyManager.sm_Instance.IsScreenFadePresent(), 6000) && PvpTests.CloseBattleMenu();
 			if (passed)
 				Assert.True(back, "the lobby was not reached again");
 		}
 	}
 
-	// Opens the start dialog of the chapter's slot and starts the stage with the selected troop.
-	internal static void StartStage(int chapter, int slot)
+	// Taps the stage's slot on the chapter's map, which opens its start dialog.
+	internal static void OpenStage(int stageIndex)
 	{
-		Assert.True(GameFixture.RunUntil(() => !NAdventureManager.sm_Instance.IsScreenFadePresent()));
-		NAdventureManager.sm_Instance.OpenStartAdventureGameDlg(chapter, slot);
+		Assert.True(GameFixture.RunUntil(() => !NAdventureManager.sm_Instance.IsScreenFadePresent()
+			&& NSceneAdventureRootGui.sm_Instance.AdvWorldMap != null), "the chapter's map was not built");
+		NAdventureSlotSelectGui slot = Array.Find(UnityEngine.Object.FindObjectsOfType<NAdventureSlotSelectGui>(),
+			s => s.StageIndex == stageIndex && !(s is NAdventureCrystalSelectGui));
+		Assert.NotNull(slot);
+		slot.OnClick_SelectSlot();
 		Assert.True(GameFixture.RunUntil(() => NStartAdventureGameDlg.sm_Instance != null), "the start dialog did not open");
+		GameFixture.RunUntil(() => false, 2);
+	}
+
+	// The stage tapped on the map, started from its dialog with the selected troop.
+	internal static void StartStage(int stageIndex)
+	{
+		OpenStage(stageIndex);
 		NStartAdventureGameDlg.sm_Instance.OnClick_StartAdventureGame();
 	}
 
@@ -79,7 +90,14 @@ public class AdventureTests
 			int clears = Received("AdventureClear");
 			// The game checks the battle's time against the clock when the stage is cleared: the battle runs in real time.
 			EngineHost.KeepRealTime = true;
-			StartStage(1, 2);
+			// The first stage's dialog steps on to the next stage and back, and on again.
+			OpenStage(1001);
+			NStartAdventureGameDlg.sm_Instance.OnClick_AfterStage();
+			Assert.Equal(1002, (int)NStageInstance.sm_Instance.TryGameData.TryStageData.m_StageIndex);
+			NStartAdventureGameDlg.sm_Instance.OnClick_BeforeStage();
+			Assert.Equal(1001, (int)NStageInstance.sm_Instance.TryGameData.TryStageData.m_StageIndex);
+			NStartAdventureGameDlg.sm_Instance.OnClick_AfterStage();
+			NStartAdventureGameDlg.sm_Instance.OnClick_StartAdventureGame();
 			Assert.True(GameFixture.RunUntil(() => NGameManager.sm_GameManager != null
 				&& NGameManager.sm_GameManager.GetGameState() >= NGameState.NGameState_GameReward, 4000), "the stage was not cleared");
 			EngineHost.KeepRealTime = false;
@@ -107,18 +125,39 @@ public class AdventureTests
 		});
 	}
 
+	// Short of the stage's crystals, the start offers to charge them for ruby.
+	[Fact]
+	public void StageWithoutCrystalsOffersTheCharge()
+	{
+		InAdventure(() =>
+		{
+			uint crystal = NUserInstance.sm_Instance.Crystal;
+			NUserInstance.sm_Instance.Crystal = 0;
+			try
+			{
+				StartStage(1001);
+				Assert.True(GameFixture.RunUntil(() => NWealthChargeMsgBoxGui.sm_Instance != null), "the charge box did not open");
+				Assert.Equal(NSceneStage.SceneStage_Aventure, NSession.sm_Session.CurrentStage);
+				NWealthChargeMsgBoxGui.sm_Instance.OnClick_No();
+			}
+			finally
+			{
+				NUserInstance.sm_Instance.Crystal = crystal;
+			}
+		});
+	}
+
 	[Fact]
 	public void DailyDungeonClearedAppliesItsRewards()
 	{
-		InScene(() => NLobbyManager.sm_Instance.ChangeToDaily(),
+		InScene(() => PvpTests.FromBattleMenu(menu => menu.OnClick_Daily(), NSceneStage.SceneStage_Daily),
 			() => NSession.sm_Session.CurrentStage == NSceneStage.SceneStage_Daily && NDailyDungeonManager.sm_Instance != null && Received("DailyDungeonInfo") > 0,
 			() =>
 			{
 				Assert.True(GameFixture.RunUntil(() => NDailyDungeonManager.sm_Instance.PlayCount == 1), "the dungeon's info was not applied");
 
-				// The dungeon of the day opens its start dialog on its stage.
-				NPopupManager.sm_Instance.Add_Daily(NConstants.NStartDailyGameDlgPreFab_Path, NDataManager.sm_Instance.DATA_DAILY_DUNGEON_LIST[0], NLevelOfDifficulty.Easy);
-				NPopupManager.sm_Instance.PushPopup();
+				// The screen's start opens the dungeon's start dialog on its stage.
+				NSceneDailyDungeonRootGui.sm_Instance.OnClick_StartDailyGame();
 				Assert.True(GameFixture.RunUntil(() => NStartDailyGameDlg.sm_Instance != null), "the start dialog did not open");
 				Assert.Equal(7001, (int)NStartDailyGameDlg.sm_TryStageData.m_StageIndex);
 

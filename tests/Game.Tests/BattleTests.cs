@@ -42,7 +42,7 @@ public class BattleTests
 		{
 			int waveClears = Received("AdventureWaveClear");
 			int clears = Received("AdventureClear");
-			AdventureTests.StartStage(1, 1);
+			AdventureTests.StartStage(1001);
 			Assert.True(GameFixture.RunUntil(InBattle, 4000), "the battle did not begin");
 			Assert.Equal(3, NDeckManager.sm_Instance.GetEnablePlayerList().Count);
 			Assert.Equal(new[] { 901, 901, 902 }, NEnemyManager.sm_Instance.GetEnablePlayerList().ConvertAll(p => p.CardInst.CardData.m_CardIndex).ToArray());
@@ -68,7 +68,7 @@ public class BattleTests
 	{
 		AdventureTests.InAdventure(() =>
 		{
-			AdventureTests.StartStage(1, 1);
+			AdventureTests.StartStage(1001);
 			Assert.True(GameFixture.RunUntil(InBattle, 4000), "the battle did not begin");
 			NPlayer knight = NDeckManager.sm_Instance.FindPlayerByCardIndex(1);
 			NPlayer mage = NDeckManager.sm_Instance.FindPlayerByCardIndex(2);

@@ -39,11 +39,17 @@ public class PvpTests
 			&& !NManagerBase.sm_BaseInstance.IsScreenFadePresent()), "the stage " + stage + " was not reached");
 		GameFixture.RunUntil(() => false, 3);
 		Settle();
-		if (stage == NSceneStage.SceneStage_Lobby && GameFixture.RunUntil(() => NBattleSelectDlgGui.sm_Instance != null, 30))
-		{
-			NBattleSelectDlgGui.sm_Instance.OnClick_Close();
-			Assert.True(GameFixture.RunUntil(() => NBattleSelectDlgGui.sm_Instance == null), "the battle menu stayed open");
-		}
+		if (stage == NSceneStage.SceneStage_Lobby)
+			Assert.True(CloseBattleMenu(), "the battle menu stayed open");
+	}
+
+	// Closes the battle menu if it shows again in the lobby; false if it stays open.
+	internal static bool CloseBattleMenu()
+	{
+		if (!GameFixture.RunUntil(() => NBattleSelectDlgGui.sm_Instance != null, 30))
+			return true;
+		NBattleSelectDlgGui.sm_Instance.OnClick_Close();
+		return GameFixture.RunUntil(() => NBattleSelectDlgGui.sm_Instance == null);
 	}
 
 	// The lobby's battle button, then the mode's entry in its menu, tapped by a user whose level opens every mode.
