@@ -23,14 +23,14 @@ public class InvadeTests
 			return m_Fixture.Server.ReceivedPackets.FindAll(p => p == packet).Count;
 	}
 
-	// Enters the invade scene the way the lobby does; its manager asks for the invade info, and the
+	// Enters the invade scene from the lobby's battle menu; its manager asks for the invade info, and the
 	// test runs in the scene, which is left for the lobby again (unless the test ends there) whatever
 	// the test's outcome.
 	void InInvade(Action test)
 	{
 		Assert.True(GameFixture.RunUntil(() => NLobbyManager.sm_Instance != null && !NLobbyManager.sm_Instance.IsScreenFadePresent()), "the lobby is not ready");
 		int infos = Received("InvadeInfo");
-		NLobbyManager.sm_Instance.ChangeToInvade();
+		PvpTests.FromBattleMenu(menu => menu.OnClick_Invade(), NSceneStage.SceneStage_Invade);
 		Assert.True(GameFixture.RunUntil(() => NSession.sm_Session.CurrentStage == NSceneStage.SceneStage_Invade && NSceneInvadeRootGui.sm_Instance != null
 			&& Received("InvadeInfo") > infos && !NSession.IsWait2S), "the invade scene did not open with its info");
 		try
@@ -43,6 +43,7 @@ public class InvadeTests
 				NSceneInvadeRootGui.sm_Instance.ChangeToPreSceneStage();
 			Assert.True(GameFixture.RunUntil(() => NSession.sm_Session.CurrentStage == NSceneStage.SceneStage_Lobby
 				&& NLobbyManager.sm_Instance != null && !NLobbyManager.sm_Instance.IsScreenFadePresent()), "the lobby was not reached again");
+			Assert.True(PvpTests.CloseBattleMenu(), "the battle menu stayed open");
 		}
 	}
 
