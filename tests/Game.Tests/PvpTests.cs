@@ -398,6 +398,39 @@ public class PvpTests
 		}
 	}
 
+	// The challenge deck's hero shows its showcase, loaded by the showcase's loading scene; back through the deck.
+	[Fact]
+	public void ChallengeDeck_ShowsTheHerosShowcase()
+	{
+		EnterChallenge();
+		try
+		{
+			NSceneChallengeRootGui.sm_Instance.OnClick_ChangeChallengeDeck();
+			RunToStage(NSceneStage.SceneStage_ChallengeDeck);
+			Assert.Equal(TroopType.Troop_Pvp, NHeroManager.sm_Instance.GetTroopType());
+
+			NSession.sm_Session.SelectCardGuid = "11";
+			((NSceneHeroV3RootGui)NSceneHeroRootGui.sm_Instance).OnClick_Showcase();
+			RunToStage(NSceneStage.SceneStage_Showcase);
+			Assert.NotNull(NShowcaseManager.sm_Instance);
+			Assert.Equal(1, NSession.sm_Session.m_SelectCardDataIndex);
+
+			NShowcaseManager.sm_Instance.ChangeToPreSceneStage();
+			RunToStage(NSceneStage.SceneStage_ChallengeDeck);
+		}
+		finally
+		{
+			// The deck comes back in its hero's detail, which the first back closes.
+			for (int i = 0; i < 3 && NSession.sm_Session.CurrentStage == NSceneStage.SceneStage_ChallengeDeck; i++)
+			{
+				NHeroManager.sm_Instance.ChangeToPreStage();
+				GameFixture.RunUntil(() => NSession.sm_Session.CurrentStage != NSceneStage.SceneStage_ChallengeDeck, 100);
+			}
+			RunToStage(NSceneStage.SceneStage_Challenge);
+			LeaveChallenge();
+		}
+	}
+
 	// The season reward button claims the reward once; it then arrives by mail.
 	[Fact]
 	public void SeasonReward_ClaimsTheRewardOnce()
