@@ -6,14 +6,6 @@ using UnityEngine;
 /// </summary>
 public class NInfinityDeckManager : NRtHeroManager
 {
-	public static NInfinityDeckManager sm_InfinityDeckInst = null;
-
-	protected override void Awake()
-	{
-		base.Awake();
-		sm_InfinityDeckInst = this;
-	}
-
 	protected override void Start()
 	{
 		base.Start();
@@ -28,12 +20,6 @@ public class NInfinityDeckManager : NRtHeroManager
 			NSession.sm_Session.CurrentStage = NSceneStage.SceneStage_InfinityDeck;
 			NSession.sm_Session.PushSceneStage(NSession.sm_Session.CurrentStage);
 		}
-	}
-
-	protected override void OnDestroy()
-	{
-		base.OnDestroy();
-		sm_InfinityDeckInst = null;
 	}
 
 	public override TroopType GetTroopType()

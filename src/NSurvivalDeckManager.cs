@@ -5,14 +5,6 @@ using UnityEngine;
 /// </summary>
 public class NSurvivalDeckManager : NRtHeroManager
 {
-	public static NSurvivalDeckManager sm_SurvivalDeckInst = null;
-
-	protected override void Awake()
-	{
-		base.Awake();
-		sm_SurvivalDeckInst = this;
-	}
-
 	protected override void Start()
 	{
 		base.Start();
@@ -27,12 +19,6 @@ public class NSurvivalDeckManager : NRtHeroManager
 			NSession.sm_Session.CurrentStage = NSceneStage.SceneStage_SurvivalDeck;
 			NSession.sm_Session.PushSceneStage(NSession.sm_Session.CurrentStage);
 		}
-	}
-
-	protected override void OnDestroy()
-	{
-		base.OnDestroy();
-		sm_SurvivalDeckInst = null;
 	}
 
 	public override TroopType GetTroopType()

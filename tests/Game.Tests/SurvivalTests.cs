@@ -72,6 +72,14 @@ public class SurvivalTests
 
 			Assert.Equal(2, NSurvivalInven.sm_Instance.m_RankingDic[RankingsType.Tier].Count);
 			Assert.Equal(2, NSurvivalInven.sm_Instance.m_RankingDic[RankingsType.High].Count);
+
+			// The deck button opens the survival deck, which edits the survival troop.
+			NSceneSurvivalSelectRootGui.sm_Instance.OnClick_ChangeSurvivalDeck();
+			PvpTests.RunToStage(NSceneStage.SceneStage_SurvivalDeck);
+			Assert.Equal(TroopType.Troop_DeathTemple, NHeroManager.sm_Instance.GetTroopType());
+			Assert.Equal(TroopType.Troop_DeathTemple, NCardTroopInven.sm_Instance.SelectedTroopType);
+			NHeroManager.sm_Instance.ChangeToPreStage();
+			PvpTests.RunToStage(NSceneStage.SceneStage_Survival);
 		}
 		finally
 		{
@@ -153,6 +161,14 @@ public class SurvivalTests
 			Assert.Equal(3, NUserInstance.sm_Instance.GetStageDepth(NStageDepth.Infinity));
 			Assert.Equal(1, NUserInstance.sm_Instance.GetStageDepth(NStageDepth.Dragon));
 			Assert.Equal(5u, NUserInstance.sm_Instance.TowerKey);
+
+			// The tower's deck, as the start dialog's hero button opens it.
+			NInfiniteSelectManager.sm_Instance.ChangeTowerDeck();
+			PvpTests.RunToStage(NSceneStage.SceneStage_InfinityDeck);
+			Assert.Equal(TroopType.Troop_AngelTower, NHeroManager.sm_Instance.GetTroopType());
+			Assert.Equal(TroopType.Troop_AngelTower, NCardTroopInven.sm_Instance.SelectedTroopType);
+			NHeroManager.sm_Instance.ChangeToPreStage();
+			PvpTests.RunToStage(NSceneStage.SceneStage_InfiniteSelect);
 		}
 		finally
 		{
