@@ -208,7 +208,7 @@ public class AdventureTests
 	{
 		int dirty = NStoryInven.sm_Instance.m_DirtyStoryInfoList.Count;
 		int infos = Received("AdventureStoryInfo");
-		InScene(() => NLobbyManager.sm_Instance.ChangeToStory(),
+		InScene(() => NSceneLobbyRootGui.sm_Instance.ChangeToStory(),
 			() => NSession.sm_Session.CurrentStage == NSceneStage.SceneStage_Story && NSceneStoryRootGui.sm_Instance != null,
 			() =>
 			{
@@ -223,7 +223,7 @@ public class AdventureTests
 	[Fact]
 	public void StoryStageStartsWithTheServersGameKey()
 	{
-		InScene(() => NLobbyManager.sm_Instance.ChangeToStory(),
+		InScene(() => NSceneLobbyRootGui.sm_Instance.ChangeToStory(),
 			() => NSession.sm_Session.CurrentStage == NSceneStage.SceneStage_Story && NSceneStoryRootGui.sm_Instance != null,
 			() =>
 			{
