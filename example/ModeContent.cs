@@ -46,6 +46,7 @@ public static class ModeContent
 			NSceneInfiniteSelectRootGui root = Root<NSceneInfiniteSelectRootGui>(tower);
 			root.m_TowerEnterPrefab = Prefab("NTowerEnterGui");
 			root.m_AngelTowerInfoPrefab = Prefab("NAngelTowerInfoDlg");
+			// One floor info panel serves both towers.
 			root.m_DragonTowerInfoPrefab = Prefab("NAngelTowerInfoDlg");
 		}
 
@@ -100,6 +101,7 @@ public static class ModeContent
 		}
 	}
 
+	// A tower's floor anchors, from the first floor up.
 	static GameObject[] Floors(Transform parent, string name)
 	{
 		GameObject[] floors = new GameObject[TowerFloors];
