@@ -16,6 +16,7 @@ public static class PrefabScreens
 		{ "NChatWindowV3PreFab", typeof(NChatWindowGui) },
 		// heroes, skills, decks
 		// battle modes, adventure, PvP, raid, road trial, survival, invade
+		{ "NBattleSelectDlgPrefab", typeof(NBattleSelectDlgGui) },
 		// guild, guild war, events
 	};
 
