@@ -5,13 +5,44 @@ using System.Collections.Generic;
 
 public static class PrefabScreens
 {
-	// By the prefab's file name, without extension.
+	// By the prefab's file name, without extension; a row prefab held in a screen's field by "Screen.m_Field".
 	static readonly Dictionary<string, Type> s_Screens = new Dictionary<string, Type>(StringComparer.OrdinalIgnoreCase)
 	{
 		// lobby, items, shop, friends, mail, achievements, books
 		{ "NPostBoxPrefab", typeof(NPostBoxGui) },
 		{ "NAchievementDlgPrefab", typeof(NAchieveDlgGui) },
 		{ "NPanelMercenaryDlg", typeof(NMercenaryDlg) },
+		{ "NGameOptionDlgPreFab", typeof(NGameOptionGui) },
+		{ "NGameOptionCouponPopupPreFab", typeof(NGameOptionCouponDlg) },
+		{ "NEventPromotionWebPage", typeof(NEventWebpage) },
+		{ "NPlayerDetailHeadUpGuiPrefab", typeof(NPlayerDetailShortCutGui) },
+		{ "NPanelGrowStrongImgGuiTWPrefab", typeof(NPanelGrowStrongImgGui) },
+		{ "NPanelAdvSchoolDlgPrefab", typeof(NAdventureSchoolDlgGui) },
+		{ "NAchieveDetailDlgPrefab", typeof(NAchieveDetailDlgGui) },
+		{ "NAchieveDetailDlgV2Prefab", typeof(NAchieveDetailDlgGui) },
+		{ "NPostReadBoxPrefab", typeof(NPostReadMessage) },
+		{ "NPostSendBoxPrefab", typeof(NPostSendMessage) },
+		{ "NPostItemChoiceRootGui", typeof(NPostItemChoiceGui) },
+		{ "NPostHeroChoiceRootGui", typeof(NPostHeroChoiceGui) },
+		{ "NPanelSimpleItemInfoDlgGuiPrefab", typeof(NPanelItemInfoDlgGui) },
+		{ "NPanelFriendItemInfoDlg", typeof(NPanelItemInfoDlgGui) },
+		{ "pfSimpleItemInfoDlgInBooks", typeof(NSimpleItemInfoDlgInBooks) },
+		{ "NCompareItemInfoDlgGuiPrefab", typeof(NPanelItemInfoComparisonDlgGui) },
+		{ "NPanelEquipSelectGuiPreGab", typeof(NPanelEquipSelectGui) },
+		{ "NPanelAmplifyCheckGuiPrefab", typeof(NItemAmplifyProtectionGui) },
+		{ "NPanelItemGetDlg", typeof(NPanelGetItemDlgGui) },
+		{ "NItemDecompositionResultDlg", typeof(NItemDecompositionReusltGui) },
+		{ "NPanelItemMakeInfoDlgPreFab", typeof(NItemCombineInfoDlg) },
+		{ "NRecommendItemDlg", typeof(NRecommandItemDlg) },
+		{ "NPanelPeriodUnLockGui", typeof(NPeriodCardUnLockPopup) },
+		{ "NPurchaseGuiPreFab", typeof(NPanelProductPurchaseGui) },
+		{ "NPurchaseV2GuiPreFab", typeof(NPanelProductPurchaseGui) },
+		{ "NPanelProductTableDlgGuiPrefab", typeof(NProductTableGui) },
+		{ "NPanelShopMileageRewardTableDlg", typeof(NShopMileageRewardTableDlg) },
+		// rows held in a screen's field, by "Screen.m_Field"
+		{ "NPostBoxGui.m_PostPrefab", typeof(NPostObjectGui) },
+		{ "NPostItemChoiceGui.mChildPrefab", typeof(NUpdateItemInfo) },
+		{ "NAchieveDlgGui.mChildPrefab", typeof(NAchieveObjectGui) },
 		// heroes, skills, decks
 		// battle modes, adventure, PvP, raid, road trial, survival, invade
 		// guild, guild war, events

@@ -92,13 +92,16 @@ namespace UnityEngine
 			return false;
 		}
 
+		// The screen whose row prefab is being filled: the row's link to its list is wired to it.
+		static Component s_RowHolder;
+
 		static Component Holder(Transform parent, Type type)
 		{
 			for (Transform t = parent; t != null; t = t.parent)
 				foreach (Component c in t.gameObject.m_Components)
 					if (type.IsInstanceOfType(c) && !c.m_Destroyed)
 						return c;
-			return null;
+			return s_RowHolder != null && type.IsInstanceOfType(s_RowHolder) ? s_RowHolder : null;
 		}
 
 		internal static void FillReferences(Component component)
@@ -125,6 +128,19 @@ namespace UnityEngine
 						// blank cannot know: a blank holds no tweens.
 						if (f.FieldType != typeof(GameObject) && f.FieldType != typeof(Transform) && (!Holds(f.FieldType) || IsTween(f.FieldType)))
 							continue;
+						// A row prefab that the host pairs with the field ("NPostBoxGui.m_PostPrefab") is a prefab of its own holding
+						// its row screen.
+						Type row = f.FieldType == typeof(GameObject) && EngineHost.PrefabScreen != null ? EngineHost.PrefabScreen(component.GetType().Name + "." + f.Name) : null;
+						if (row != null)
+						{
+							GameObject prefab = new GameObject(f.Name, true) { m_Blank = true };
+							Component outer = s_RowHolder;
+							s_RowHolder = component;
+							try { prefab.AddComponent(row); }
+							finally { s_RowHolder = outer; }
+							f.SetValue(component, prefab);
+							continue;
+						}
 						// A reference to a screen that holds this one (a row's link to its list) is wired to that screen.
 						Component holder = Holder(component.transform.parent, f.FieldType);
 						if (holder != null)

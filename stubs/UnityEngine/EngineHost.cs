@@ -81,7 +81,8 @@ namespace UnityEngine
 		public static Func<string, GameObject, bool> PrefabContent { get; set; }
 
 		// The screen a blank prefab holds where its name doesn't name it, supplied by the host: asked with the prefab's
-		// name (as loaded, without extension), it gives the screen's type, or null.
+		// name (as loaded, without extension), or with "Screen.m_Field" for a row prefab held in a screen's field, it gives
+		// the screen's type, or null.
 		public static Func<string, Type> PrefabScreen { get; set; }
 
 		// A prefab template outside the scene (not updated, no Awake until instantiated), for content a prefab refers to.

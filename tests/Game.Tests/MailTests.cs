@@ -25,7 +25,6 @@ public class MailTests
 		GameObject dialog = GameObject.Find("npostboxprefab");
 		Assert.NotNull(dialog);
 		NPostBoxGui box = dialog.GetComponent<NPostBoxGui>();
-		box.m_PostPrefab.AddComponent<NPostObjectGui>();
 		LobbyTests.Settle();
 		return box;
 	}
@@ -132,7 +131,6 @@ public class MailTests
 			box.OnClick_Tab((int)POST_GROUP.LOTTERY);
 			Row(box.m_Grid, 103).OnClick_Take();
 			choice = GameObject.Find("npostitemchoicerootgui").GetComponent<NPostItemChoiceGui>();
-			choice.mChildPrefab.AddComponent<NUpdateItemInfo>();
 			GameFixture.RunUntil(() => false, 2);
 			Assert.Same(NPostInven.sm_Instance.PostMap[103], NPostInven.sm_Instance.m_PostInstanace);
 
