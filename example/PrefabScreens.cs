@@ -39,10 +39,16 @@ public static class PrefabScreens
 		{ "NPurchaseV2GuiPreFab", typeof(NPanelProductPurchaseGui) },
 		{ "NPanelProductTableDlgGuiPrefab", typeof(NProductTableGui) },
 		{ "NPanelShopMileageRewardTableDlg", typeof(NShopMileageRewardTableDlg) },
-		// rows held in a screen's field, by "Screen.m_Field"
+		// rows and dialogs held in a screen's field, by "Screen.m_Field"
 		{ "NPostBoxGui.m_PostPrefab", typeof(NPostObjectGui) },
 		{ "NPostItemChoiceGui.mChildPrefab", typeof(NUpdateItemInfo) },
 		{ "NAchieveDlgGui.mChildPrefab", typeof(NAchieveObjectGui) },
+		{ "NPanelItemInvenGui.mChildPrefab", typeof(NUpdateItemInfo) },
+		{ "NSceneItemRootGui.m_ItemSellPrefab", typeof(NItemSellInfoGui) },
+		{ "NSceneItemRootGui.m_ItemDevilcristalPrefab", typeof(NItemDevilCristal) },
+		{ "NSceneItemRootGui.m_ItemEquipPrefab", typeof(NItemEquipGui) },
+		{ "NSceneItemRootGui.m_ItemSellRewardGui", typeof(NSellRewardGui) },
+		{ "NSceneItemEnhanceRootGui.m_objInfoPrefab", typeof(NUpdateItemInfo) },
 		// heroes, skills, decks
 		// battle modes, adventure, PvP, raid, road trial, survival, invade
 		// guild, guild war, events

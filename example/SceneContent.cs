@@ -13,6 +13,7 @@ public static class SceneContent
 			adventure.m_CrystalDungeonGuiPrefab = Resources.Load<NStartCrystalDungeonDlg>(NConstants.NStartCrystalDungeonDlgPreFab_Path).gameObject;
 		}
 
+		ShopContent.Fill(manager);
 		NRegistManager regist = manager.GetComponent<NRegistManager>();
 		if (regist != null)
 			regist.m_UserRegistDlgPreFab = Resources.Load<NUserRegistDlg>("NUserRegistDlgPreFab").gameObject;

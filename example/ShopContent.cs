@@ -1,0 +1,94 @@
+// The host's part for the item, shop, friend, mail, achievement and book scenes: the serialized values their managers and
+// screens read beyond what a blank prefab holds (tab toggles, marks, panels, the prefabs and voices a manager is given), as
+// the scene and its prefabs would hold them.
+using System;
+using UnityEngine;
+
+public static class ShopContent
+{
+	// A hero's equipment slots, in the order of NCardInstance.GetItemEquipPartIndex.
+	static readonly NItemType[] s_EquipSlots = { NItemType.Weapon, NItemType.Armor, NItemType.Gloves, NItemType.Shose, NItemType.Ring, NItemType.Necklace };
+
+	public static void Fill(GameObject manager)
+	{
+		NItemManager item = manager.GetComponent<NItemManager>();
+		if (item != null)
+		{
+			NSceneItemRootGui root = item.m_MainGuiPrefab.GetComponent<NSceneItemRootGui>();
+			// The category tabs (gear, accessories, devil crystals, others) and their new marks.
+			if (root.m_tgCategory.Length == 0)
+			{
+				root.m_tgCategory = Children<UIToggle>(root, "Category", (int)NSceneItemRootGui.CategoryItem.Max);
+				root.m_newItemCategory = Array.ConvertAll(Children<UIWidget>(root, "NewMark", (int)NSceneItemRootGui.CategoryItem.Max), w => w.gameObject);
+				Inventory(root.m_ItemInvenGui);
+			}
+			// The deck's heroes beside the inventory, one equipment panel per deck slot, and the deck tabs.
+			if (root.GetComponentInChildren<NPanelItemViewGui>(true) == null)
+			{
+				NPanelItemViewGui view = Child<NPanelItemViewGui>(root, "ItemView");
+				view.m_Toggles = Children<UIToggle>(view, "Troop", (int)NTroopsNo.TroopsNo_Max);
+				view.m_ItemInvens = Children<NItemInvenGui>(view, "HeroItems", 4);
+				foreach (NItemInvenGui hero in view.m_ItemInvens)
+				{
+					hero.mCardInfo = Child<NUpdateCardInstInfo>(hero, "Card");
+					hero.mItemInfo = Children<NUpdateItemInfo>(hero, "Slot", 6);
+					for (int i = 0; i < hero.mItemInfo.Length; i++)
+						hero.mItemInfo[i].m_EquipType = s_EquipSlots[i];
+				}
+			}
+			// The awaken screen's ability lines, one for each buff an item can hold.
+			NUpdateAwakenItemInfo awaken = Prefab(NConstants.NAwakenItemGui_Path).GetComponent<NpanelAwakenItemGui>().m_NUpdateItemInfo;
+			if (awaken.m_lbCurrentAbility.Length == 0)
+			{
+				awaken.m_lbCurrentAbility = Children<UILabel>(awaken, "CurrentAbility", 4);
+				awaken.m_lbNextAbility = Children<UILabel>(awaken, "NextAbility", 4);
+			}
+		}
+
+		NItemEnhanceManager enhance = manager.GetComponent<NItemEnhanceManager>();
+		if (enhance != null)
+			Inventory(enhance.m_MainGuiPrefab.GetComponent<NSceneItemEnhanceRootGui>().m_ItemInvenGui);
+
+		NDevilCrystalManager devil = manager.GetComponent<NDevilCrystalManager>();
+		if (devil != null && devil.m_MainGuiPrefab.GetComponent<NSceneDevilCrystalRootGui>() != null)
+			Inventory(devil.m_MainGuiPrefab.GetComponent<NSceneDevilCrystalRootGui>().m_ItemInvenGui);
+
+		NItemMakeManager make = manager.GetComponent<NItemMakeManager>();
+		if (make != null)
+		{
+			// The new marks of the recipe categories.
+			NSceneItemMakeRootGuiV3 makeRoot = make.m_MainGuiPrefab.GetComponent<NSceneItemMakeRootGuiV3>();
+			if (makeRoot.m_NewMarks.Length == 0)
+				makeRoot.m_NewMarks = Array.ConvertAll(Children<UIWidget>(makeRoot, "NewMark", 4), w => w.gameObject);
+		}
+	}
+
+	// An item inventory panel: its filter popup redraws the grid.
+	static void Inventory(NPanelItemInvenGui inven)
+	{
+		if (inven.m_PopupFilter.onChange.Count == 0)
+			inven.m_PopupFilter.onChange.Add(new EventDelegate(inven, "UpdateGui"));
+	}
+
+	// A dialog prefab as the asset loader loads it by its path.
+	static GameObject Prefab(string path)
+	{
+		return Resources.Load<GameObject>(path.Substring(0, path.LastIndexOf('.')).ToLowerInvariant());
+	}
+
+	// A child object of the prefab holding a component.
+	static T Child<T>(Component parent, string name) where T : Component
+	{
+		GameObject child = EngineHost.CreatePrefab(name);
+		child.transform.SetParent(parent.transform, false);
+		return child.AddComponent<T>();
+	}
+
+	static T[] Children<T>(Component parent, string name, int count) where T : Component
+	{
+		T[] children = new T[count];
+		for (int i = 0; i < count; i++)
+			children[i] = Child<T>(parent, name + i);
+		return children;
+	}
+}
