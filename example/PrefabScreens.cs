@@ -49,6 +49,9 @@ public static class PrefabScreens
 		{ "NSceneItemRootGui.m_ItemEquipPrefab", typeof(NItemEquipGui) },
 		{ "NSceneItemRootGui.m_ItemSellRewardGui", typeof(NSellRewardGui) },
 		{ "NSceneItemEnhanceRootGui.m_objInfoPrefab", typeof(NUpdateItemInfo) },
+		{ "NFriendListBaseGui.mChildPrefab", typeof(NFriendInfoBaseGui) },
+		{ "NMercenaryDeckInvenGui.m_Prefab", typeof(NMercenaryCardGui) },
+		{ "NHeroDeckInvenGui.mChildPrefab", typeof(NUpdateCardInstInfo) },
 		// heroes, skills, decks
 		// battle modes, adventure, PvP, raid, road trial, survival, invade
 		// guild, guild war, events

@@ -53,6 +53,25 @@ public static class ShopContent
 		if (devil != null && devil.m_MainGuiPrefab.GetComponent<NSceneDevilCrystalRootGui>() != null)
 			Inventory(devil.m_MainGuiPrefab.GetComponent<NSceneDevilCrystalRootGui>().m_ItemInvenGui);
 
+		NFriendManager friend = manager.GetComponent<NFriendManager>();
+		if (friend != null)
+		{
+			// The menu tabs (friends, recommended) and their frames, the request tabs, and a list for each FriendListType.
+			NSceneFriendRootGui root = friend.m_MainGuiPrefab.GetComponent<NSceneFriendRootGui>();
+			if (root.m_FriendListGuis.Length == 0)
+			{
+				root.m_TgMenuList = Children<UIToggle>(root, "Menu", 2);
+				root.m_FriendFrameList = Children<UIWidget>(root, "Frame", 2);
+				root.m_TgReqList = Children<UIToggle>(root, "Request", 2);
+				root.m_FriendListGuis = new NFriendListBaseGui[(int)FriendListType.Max];
+				for (int i = 0; i < root.m_FriendListGuis.Length; i++)
+				{
+					root.m_FriendListGuis[i] = Panel<NFriendListBaseGui>(root, "FriendList" + i);
+					root.m_FriendListGuis[i].m_FriendType = (FriendListType)i;
+				}
+			}
+		}
+
 		NItemMakeManager make = manager.GetComponent<NItemMakeManager>();
 		if (make != null)
 		{
@@ -74,6 +93,14 @@ public static class ShopContent
 	static GameObject Prefab(string path)
 	{
 		return Resources.Load<GameObject>(path.Substring(0, path.LastIndexOf('.')).ToLowerInvariant());
+	}
+
+	// A panel of the prefab holding T, its references filled as a blank prefab's are (each panel has a name of its own).
+	static T Panel<T>(Component parent, string name) where T : Component
+	{
+		T panel = Resources.Load<T>(parent.GetType().Name + "_" + name);
+		panel.transform.SetParent(parent.transform, false);
+		return panel;
 	}
 
 	// A child object of the prefab holding a component.
