@@ -52,6 +52,7 @@ public static class PrefabScreens
 		{ "NFriendListBaseGui.mChildPrefab", typeof(NFriendInfoBaseGui) },
 		{ "NMercenaryDeckInvenGui.m_Prefab", typeof(NMercenaryCardGui) },
 		{ "NHeroDeckInvenGui.mChildPrefab", typeof(NUpdateCardInstInfo) },
+		{ "NShopProductFrameGui.mChildPrefab", typeof(NShopProductGui) },
 		// heroes, skills, decks
 		// battle modes, adventure, PvP, raid, road trial, survival, invade
 		// guild, guild war, events

@@ -72,6 +72,34 @@ public static class ShopContent
 			}
 		}
 
+		NShopManager shop = manager.GetComponent<NShopManager>();
+		if (shop != null)
+		{
+			shop.m_PurchaseGuiPreFab = Prefab("bundle/gui/shop/NPurchaseGuiPreFab.prefab");
+			// A tab for each shop page.
+			NSceneShopRootGui root = shop.m_MainGuiPrefab.GetComponent<NSceneShopRootGui>();
+			if (root.m_ShopButtonList.Length == 0)
+				root.m_ShopButtonList = Children<UIToggle>(root, "Page", Enum.GetValues(typeof(NShopPage)).Length);
+		}
+
+		NSummonShopManager summon = manager.GetComponent<NSummonShopManager>();
+		if (summon != null)
+		{
+			// The purchase dialog, and the shop keeper's voices.
+			summon.m_PurchaseGuiPreFab = Prefab("bundle/gui/shop/NPurchaseGuiPreFab.prefab");
+			summon.m_IntroVoiceList = new[] { AudioClip.Create("IntroVoice", 44100, 1, 44100, false) };
+			summon.m_TouchVoiceList = new[] { AudioClip.Create("TouchVoice", 44100, 1, 44100, false) };
+		}
+
+		NItemTradeManager trade = manager.GetComponent<NItemTradeManager>();
+		if (trade != null)
+		{
+			// The inventory whose items are put on the market.
+			NSceneItemTradeRootGui root = trade.m_MainGuiPrefab.GetComponent<NSceneItemTradeRootGui>();
+			if (root.GetComponentInChildren<NPanelItemInvenGui>(true) == null)
+				Inventory(Panel<NPanelItemInvenGui>(root, "ItemInven"));
+		}
+
 		NItemMakeManager make = manager.GetComponent<NItemMakeManager>();
 		if (make != null)
 		{

@@ -4,11 +4,11 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 19, shop: the shop info, purchases started the way the purchase dialog starts them
-// (NPanelProductPurchaseGui.GlobalShopPurchanse), the ruby-to-gold exchange dialog, in-app billing
-// (the billing stand-in never pays, so nothing is granted), and the trade market; answered by the
-// game-server stand-in (replies/<Packet>.json), checked in NShopInven, NItemTradeInven, NItemInven and
-// the user's wealth.
+// Job 19, shop: the shop and the summon shop entered from the lobby's buttons, a product's row and the purchase
+// dialog's yes (NPanelProductPurchaseGui), the lottery that shows a summon, in-app billing (the billing stand-in never
+// pays, so nothing is granted), the ruby-to-gold exchange asked for by a gold shortfall, and the trade market entered
+// from the lobby manager; answered by the game-server stand-in (replies/<Packet>.json), checked in NShopInven,
+// NItemTradeInven, NItemInven and the user's wealth. Each case goes back to the lobby with no dialog open.
 [Collection("Game")]
 public class ShopTests
 {
@@ -34,6 +34,7 @@ public class ShopTests
 	static void Wait()
 	{
 		Assert.True(GameFixture.RunUntil(() => !NSession.IsWait2S), "the packet was not answered");
+		EngineHost.RunFrames(2);
 	}
 
 	int Received(string packet)
@@ -42,70 +43,134 @@ public class ShopTests
 			return m_Fixture.Server.ReceivedPackets.Count(p => p == packet);
 	}
 
-	static NProductInstance Product(int index)
+	static void Enter(Action tap, NSceneStage stage)
 	{
-		Run(NSession.sm_Session.Process_ShopInfo());
-		NProductInstance product = Shop.FindProductInst(index);
-		Assert.NotNull(product);
-		return product;
+		Assert.True(GameFixture.RunUntil(() => NScreenFadeGui.sm_Instance == null));
+		tap();
+		Assert.True(GameHost.RunToStage(stage, 3000), stage + " was not entered");
+		Wait();
+	}
+
+	// The shop, entered from the lobby's shop button, which asks for the shop info; the page's tab tapped.
+	static NSceneShopRootGui EnterShop(NShopPage page)
+	{
+		Shop.DirtyFlag = true;
+		Enter(() => NSceneLobbyRootGui.sm_Instance.ChangeToShop(), NSceneStage.SceneStage_Shop);
+		NSceneShopRootGui root = NSceneShopRootGui.m_Instance;
+		root.m_ShopButtonList[(int)page].value = true;
+		root.OnChangeToggle_ShopPage((int)page);
+		return root;
+	}
+
+	// The purchase dialog of the page's product (one a page here), as its row's buy button opens it.
+	static NPanelProductPurchaseGui OpenProduct(NSceneShopRootGui root)
+	{
+		root.m_ShopProductFrameGui.mGrid.GetComponentsInChildren<NShopProductGui>().Single().OnClick_Purchase();
+		EngineHost.RunFrames(2);
+		Assert.NotNull(NPanelProductPurchaseGui.sm_Instance);
+		return NPanelProductPurchaseGui.sm_Instance;
+	}
+
+	// Closes what the case left open and leaves for the lobby, from wherever it is.
+	static void BackToLobby()
+	{
+		NOkMessageBox.CloseMessageBox();
+		if (NYNMessageBox.sm_Instance != null)
+			NYNMessageBox.sm_Instance.OnClick_Close();
+		if (NMercenaryDlg.sm_Instance != null)
+			NMercenaryDlg.sm_Instance.OnClick_Close();
+		Assert.True(GameFixture.RunUntil(() => NScreenFadeGui.sm_Instance == null && !NSession.IsWait2S));
+		if (NSession.sm_Session.CurrentStage != NSceneStage.SceneStage_Lobby)
+		{
+			NSession.sm_Session.ToSceneStage = NSceneStage.SceneStage_Lobby;
+			NManagerBase.sm_BaseInstance.LoadToSceneStage();
+		}
+		Assert.True(GameHost.RunToStage(NSceneStage.SceneStage_Lobby, 5000), "the lobby was not entered again");
+		EngineHost.RunFrames(2);
+		Assert.True(NPanelProductPurchaseGui.sm_Instance == null, "the purchase dialog was left open");
 	}
 
 	[Fact]
-	public void ShopInfoAndRubyPurchase_GiveTheProductForItsPrice()
+	public void ShopInfoAndGoldPurchase_GiveTheProductForItsRubies()
 	{
-		NProductInstance gold = Product(20001);
-		Assert.Equal(10u, User.Mileage);
-		Assert.NotNull(Shop.FindCashProductInfo(40002));
-		Assert.Null(Shop.FindCashProductInfo(20001));
+		int infos = Received("ShopProductInfo");
+		try
+		{
+			NSceneShopRootGui root = EnterShop(NShopPage.ShopPage_Gold);
+			Assert.Equal(infos + 1, Received("ShopProductInfo"));
+			Assert.Equal(10u, User.Mileage);
+			Assert.NotNull(Shop.FindCashProductInfo(40002));
+			Assert.Null(Shop.FindCashProductInfo(20001));
 
-		NPanelProductPurchaseGui.GlobalShopPurchanse(gold, false, null);
-		Wait();
+			OpenProduct(root).OnClick_Yes();
+			Wait();
 
-		Assert.Equal(950u, User.Ruby);
-		Assert.Equal(110000, User.Gold);
+			Assert.Equal(950u, User.Ruby);
+			Assert.Equal(110000, User.Gold);
+		}
+		finally
+		{
+			BackToLobby();
+		}
 	}
 
+	// The summon shop's hero summon with too few rubies sends no purchase.
 	[Fact]
 	public void ShortRuby_SendsNoPurchase()
 	{
-		NProductInstance summon = Product(10102);
 		uint ruby = User.Ruby;
-		int sent = Received("ShopPurchase");
 		User.Ruby = 100;
 		try
 		{
-			NPanelProductPurchaseGui.GlobalShopPurchanse(summon, false, null);
+			Enter(() => NSceneLobbyRootGui.sm_Instance.ChangeToSummonShop(), NSceneStage.SceneStage_SummonShop);
+			int sent = Received("ShopPurchase");
+			NSceneSummonShopRootGui.m_Instance.OnClick_PurchaseProduct(10102);
+			EngineHost.RunFrames(2);
+			NPanelProductPurchaseGui.sm_Instance.OnClick_Yes();
 			Wait();
+
 			Assert.Equal(sent, Received("ShopPurchase"));
 			Assert.Equal(100u, User.Ruby);
 		}
 		finally
 		{
 			User.Ruby = ruby;
+			BackToLobby();
 		}
 	}
 
-	// A cash product goes to the store with the purchase id the game server gives; the store stand-in
-	// never pays, so no purchase reaches the game server and nothing is granted.
+	// A cash product goes to the store with the purchase id the game server gives; the store stand-in never pays, so
+	// no purchase reaches the game server and nothing is granted.
 	[Fact]
 	public void CashPurchase_GoesToTheStoreAndGrantsNothingUnpaid()
 	{
-		NProductInstance rubies = Product(40002);
-		uint ruby = User.Ruby;
-		int asked = Received("ShopRequestPurchaseID");
-		int purchases = Received("ShopPurchase") + Received("ShopRequestPurchaseCheck");
+		DateTime birthday = User.BaseInfo.birthday;
+		User.BaseInfo.birthday = new DateTime(1990, 1, 1);
+		try
+		{
+			NSceneShopRootGui root = EnterShop(NShopPage.ShopPage_Ruby);
+			uint ruby = User.Ruby;
+			int asked = Received("ShopRequestPurchaseID");
+			int purchases = Received("ShopPurchase") + Received("ShopRequestPurchaseCheck");
 
-		NPanelProductPurchaseGui.GlobalShopPurchanse(rubies, false, null);
-		Wait();
-		EngineHost.RunFrames(300);
+			OpenProduct(root).OnClick_Yes();
+			Wait();
+			EngineHost.RunFrames(300);
 
-		Assert.Equal(asked + 1, Received("ShopRequestPurchaseID"));
-		Assert.Equal(purchases, Received("ShopPurchase") + Received("ShopRequestPurchaseCheck"));
-		Assert.Equal(ruby, User.Ruby);
+			Assert.Equal(asked + 1, Received("ShopRequestPurchaseID"));
+			Assert.Equal(purchases, Received("ShopPurchase") + Received("ShopRequestPurchaseCheck"));
+			Assert.Equal(ruby, User.Ruby);
+		}
+		finally
+		{
+			User.BaseInfo.birthday = birthday;
+			BackToLobby();
+		}
 	}
 
-	// The store's order checked with the game server: while the server has had no payment notice it
-	// is checked again every 5 seconds, three times, and then given up, with nothing granted.
+	// The store's order checked with the game server (as the store's payment notice starts it; the store stand-in
+	// gives none): while the server has had no payment notice it is checked again every 5 seconds, three times, and
+	// then given up, with nothing granted.
 	[Fact]
 	public void PurchaseCheckWithoutPayment_IsRetriedThreeTimesAndGrantsNothing()
 	{
@@ -122,30 +187,52 @@ public class ShopTests
 		Assert.Equal(gold, User.Gold);
 	}
 
+	// Registering a mercenary with too little gold asks for the missing gold in rubies first (250 short buys one ruby's
+	// worth); the exchange then goes on with the registration.
 	[Fact]
-	public void ExchangeGold_BuysTheMissingGoldWithRuby()
+	public void ExchangeGold_BuysTheMissingGoldWithRubyAndGoesOn()
 	{
-		User.Gold = 1000;
-		// 1250 gold needed, 1000 held: 250 short buys one ruby's worth.
-		int use, get;
-		NExchangeWealthDlg.ExchangeWealth(WealthType.Ruby, WealthType.Gold, 1250, out use, out get);
-		Assert.Equal(1, use);
-		Assert.Equal(NConstantsCS.BasicExchangeRate.GOLD, get);
+		User.Gold = 750;
+		User.Ruby = 1000;
+		try
+		{
+			NSceneLobbyRootGui.sm_Instance.OnClick_Mecenary();
+			Wait();
+			NMercenaryDlg dlg = NMercenaryDlg.sm_Instance;
+			dlg.OnClick_Tab((int)NMercenaryDlg.RestoreGui.Regist);
+			dlg.OnClick_Tab((int)NMercenaryDlg.RestoreGui.Hire);
+			dlg.OnClick_Tab((int)NMercenaryDlg.RestoreGui.Regist);
+			Wait();
+			dlg.m_NHeroDeckInvenGui.mGrid.GetComponentsInChildren<NUpdateCardInstInfo>().First(c => c.Card_Inst != null && c.Card_Inst.Card_Seq == 12).OnClick_Pic();
+			dlg.OnClick_RegistMercenary();
+			EngineHost.RunFrames(2);
+			NOkPriceDlg.sm_Instance.OnClick_Ok();
+			EngineHost.RunFrames(2);
 
-		NExchangeWealthDlg.OpenMessageBox(WealthType.Ruby, WealthType.Gold, 1250);
-		NExchangeWealthDlg.sm_EWMessageBox.GetComponent<NExchangeWealthDlg>().OnClick_Exchange();
-		Wait();
+			int use, get;
+			NExchangeWealthDlg.ExchangeWealth(WealthType.Ruby, WealthType.Gold, NConstantsCS.Mercenary.REGIST_PRICE, out use, out get);
+			Assert.Equal(1, use);
+			Assert.Equal(NConstantsCS.BasicExchangeRate.GOLD, get);
+			int registers = Received("MercenaryRegister");
+			NExchangeWealthDlg.sm_EWMessageBox.GetComponent<NExchangeWealthDlg>().OnClick_Exchange();
+			Wait();
 
-		Assert.Equal(200000, User.Gold);
-		Assert.Equal(900u, User.Ruby);
+			Assert.Equal(900u, User.Ruby);
+			Assert.Equal(registers + 1, Received("MercenaryRegister"));
+			Assert.Equal(99000, User.Gold);
+		}
+		finally
+		{
+			BackToLobby();
+		}
 	}
 
-	// A package sold once: its panel's buy button is off once the shop info, asked again after the
-	// purchase, counts it bought.
+	// A package sold once: its panel's buy button is off once the shop info, asked again after the purchase, counts it
+	// bought.
 	[Fact]
 	public void OnceOnlyPackage_IsNotForSaleAfterItsPurchase()
 	{
-		Product(40001);
+		Run(NSession.sm_Session.Process_ShopInfo());
 		NPackageProductLimit panel = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("NPackageProductLimit"))).AddComponent<NPackageProductLimit>();
 		panel.Init(new NetEventInfo { eventNum = 40001 });
 		Assert.True(panel.m_BtnBuy.enabled);
@@ -156,54 +243,56 @@ public class ShopTests
 		{
 			panel.OnClick_Buy();
 			Assert.True(GameFixture.RunUntil(() => Received("ShopProductInfo") == infos + 1 && !NSession.IsWait2S));
+			panel.UpdateGui();
+			Assert.False(panel.m_BtnBuy.enabled);
 		}
 		finally
 		{
 			m_Fixture.Server.SetReply("ShopProductInfo", null);
+			UnityEngine.Object.Destroy(panel.gameObject);
+			Run(NSession.sm_Session.Process_ShopInfo());
 		}
-		panel.UpdateGui();
-		Assert.False(panel.m_BtnBuy.enabled);
-		UnityEngine.Object.Destroy(panel.gameObject);
-		Run(NSession.sm_Session.Process_ShopInfo());
 	}
 
-	// A hero summon bought in the summon shop: the hero joins the cards and the lottery scene shows
-	// it; closing it goes back to the shop, and the shop back to the lobby.
+	// A hero summon bought in the summon shop: the hero joins the cards and the lottery scene shows it; closing it goes
+	// back to the shop, and the shop back to the lobby.
 	[Fact]
 	public void SummonShopPurchase_ShowsTheSummonedHeroInTheLottery()
 	{
-		Assert.True(GameFixture.RunUntil(() => NScreenFadeGui.sm_Instance == null));
-		NLobbyManager.sm_Instance.ChangeToSummonShop();
-		Assert.True(GameHost.RunToStage(NSceneStage.SceneStage_SummonShop, 3000), "the summon shop was not entered");
-		Wait();
-
+		User.Ruby = 1000;
 		m_Fixture.Server.SetReply("ShopPurchase", "{ \"after_jewel\": 700, \"after_gold\": 100000, \"after_honor\": 100, \"after_diamond\": 500, \"after_mileage\": 11, " +
 			"\"packages\": [ { \"RewardReposit\": 1, \"RewardIndex\": 2, \"RewardGuid\": 51001, \"RewardCount\": 1 } ], \"eventInfo\": [] }");
 		try
 		{
-			NPanelProductPurchaseGui.GlobalShopPurchanse(Shop.FindProductInst(10102), false, null);
+			Enter(() => NSceneLobbyRootGui.sm_Instance.ChangeToSummonShop(), NSceneStage.SceneStage_SummonShop);
+			NSceneSummonShopRootGui.m_Instance.OnClick_PurchaseProduct(10102);
+			EngineHost.RunFrames(2);
+			NPanelProductPurchaseGui.sm_Instance.OnClick_Yes();
 			Assert.True(GameHost.RunToStage(NSceneStage.SceneStage_Lottery, 3000), "the lottery was not shown");
+
+			NCardInstance hero = NCardTroopInven.sm_Instance.TroopDic.FindCardInst(51001);
+			Assert.Equal(2u, hero.m_CardIndex);
+			Assert.Equal(700u, User.Ruby);
+			Assert.True(GameFixture.RunUntil(() => NSceneLotteryRootGui.sm_Instance.m_CardInfo.Card_Inst != null, 600));
+			Assert.Equal(2u, NSceneLotteryRootGui.sm_Instance.m_CardInfo.Card_Inst.m_CardIndex);
+
+			Assert.True(GameFixture.RunUntil(() => NScreenFadeGui.sm_Instance == null));
+			NSceneLotteryRootGui.sm_Instance.OnClick_Close();
+			Assert.True(GameHost.RunToStage(NSceneStage.SceneStage_SummonShop, 3000), "the summon shop was not shown again");
+			Assert.Empty(Shop.m_TryShopCards);
+			Assert.True(GameFixture.RunUntil(() => NScreenFadeGui.sm_Instance == null));
+			NSceneSummonShopRootGui.m_Instance.OnClick_ChangePreStage();
+			Assert.True(GameHost.RunToStage(NSceneStage.SceneStage_Lobby, 5000), "the lobby was not reached again");
 		}
 		finally
 		{
 			m_Fixture.Server.SetReply("ShopPurchase", null);
+			NCardTroopInven.sm_Instance.TroopDic.Withdraw(51001);
+			BackToLobby();
 		}
-		NCardInstance hero = NCardTroopInven.sm_Instance.TroopDic.FindCardInst(51001);
-		Assert.Equal(2u, hero.m_CardIndex);
-		Assert.Equal(700u, User.Ruby);
-		Assert.True(GameFixture.RunUntil(() => NSceneLotteryRootGui.sm_Instance.m_CardInfo.Card_Inst != null, 600));
-		Assert.Equal(2u, NSceneLotteryRootGui.sm_Instance.m_CardInfo.Card_Inst.m_CardIndex);
-
-		Assert.True(GameFixture.RunUntil(() => NScreenFadeGui.sm_Instance == null));
-		NSceneLotteryRootGui.sm_Instance.OnClick_Close();
-		Assert.True(GameHost.RunToStage(NSceneStage.SceneStage_SummonShop, 3000), "the summon shop was not shown again");
-		Assert.Empty(Shop.m_TryShopCards);
-		Assert.True(GameFixture.RunUntil(() => NScreenFadeGui.sm_Instance == null));
-		NSceneSummonShopRootGui.m_Instance.OnClick_ChangePreStage();
-		Assert.True(GameHost.RunToStage(NSceneStage.SceneStage_Lobby, 5000), "the lobby was not reached again");
-		NCardTroopInven.sm_Instance.TroopDic.Withdraw(51001);
 	}
 
+	// The market's browsing, search and buying have no screen that sends them: the session's calls are the start.
 	[Fact]
 	public void TradeMarket_BrowseSearchAndBuy()
 	{
@@ -220,36 +309,55 @@ public class ShopTests
 		Assert.Empty(Trade.m_ItemTradeProductMap);
 	}
 
+	// An item of the inventory tapped on the market's my-trade tab is listed for the price typed; the listings are then
+	// taken back cancelled, sold (the profit) and expired (the latter have no screen that sends them).
 	[Fact]
 	public void TradeMarket_RegisterThenTakeBackCancelledSoldAndExpired()
 	{
 		NItemInstance sword = new NItemInstance(new NItemInfo { item_seq = 6201, item_index = 100101, item_count = 1, tradableCount = 3 });
 		NItemInven.sm_Instance.AddItemInst(sword);
+		try
+		{
+			Enter(() => NLobbyManager.sm_Instance.ChangeToTrade(), NSceneStage.SceneStage_ItemTrade);
+			NSceneItemTradeRootGui root = NSceneItemTradeRootGui.sm_Instance;
+			root.OnClick_TabMyTrade();
+			Wait();
+			Assert.Equal(new[] { "601", "602", "603" }, Trade.m_MyItemTradeMap.Keys.OrderBy(k => k));
 
-		Run(NSession.sm_Session.Process_TradeProductRegister("6201", 1500, NTradeDayType.Day_3));
-		Assert.Equal(99500, User.Gold);
-		Assert.Null(NItemInven.sm_Instance.FindItemInst("6201"));
-		NetTradeProductInfo listed;
-		Assert.True(Trade.FindMyItemTradeInfo("604", out listed));
-		// Listed for three days; the listing uses one of the item's trades.
-		Assert.InRange((listed.ExpireDate - NSession.sm_Session.GetServerTimeNow()).TotalDays, 2.99, 3.0);
-		Assert.Equal(2, listed.ItemInfo.tradableCount);
+			// The inventory drawn by its order toggle; the sword tapped, its price typed, three days kept.
+			NPanelItemInvenGui.sm_Instance.OnToggleHighLow();
+			NPanelItemInvenGui.sm_Instance.mGrid.GetComponentsInChildren<NUpdateItemInfo>().First(c => c.Item_Inst == sword).OnClick_ItemDetail();
+			root.m_InputPrice.value = "1500";
+			root.m_TradeDay = NTradeDayType.Day_3;
+			root.OnClick_Register();
+			Wait();
 
-		Run(NSession.sm_Session.Process_TradeProductMyList());
-		Assert.Equal(new[] { "601", "602", "603" }, Trade.m_MyItemTradeMap.Keys.OrderBy(k => k));
+			Assert.Equal(99500, User.Gold);
+			Assert.Null(NItemInven.sm_Instance.FindItemInst("6201"));
+			NetTradeProductInfo listed;
+			Assert.True(Trade.FindMyItemTradeInfo("604", out listed));
+			// Listed for three days; the listing uses one of the item's trades.
+			Assert.InRange((listed.ExpireDate - NSession.sm_Session.GetServerTimeNow()).TotalDays, 2.99, 3.0);
+			Assert.Equal(2, listed.ItemInfo.tradableCount);
 
-		Run(NSession.sm_Session.Process_TradeProductCancle("601"));
-		Run(NSession.sm_Session.Process_TradeProductProfit("602"));
-		Assert.Equal(99500 + 3600, User.Gold);
-		Run(NSession.sm_Session.Process_TradeProductGetExpireProduct("603"));
+			Run(NSession.sm_Session.Process_TradeProductMyList());
+			Run(NSession.sm_Session.Process_TradeProductCancle("601"));
+			Run(NSession.sm_Session.Process_TradeProductProfit("602"));
+			Assert.Equal(99500 + 3600, User.Gold);
+			Run(NSession.sm_Session.Process_TradeProductGetExpireProduct("603"));
 
-		Assert.Empty(Trade.m_MyItemTradeMap);
-		NItemInstance ring = NItemInven.sm_Instance.FindItemInst("6101");
-		NItemInstance expired = NItemInven.sm_Instance.FindItemInst("6103");
-		Assert.Equal(100501, ring.m_ItemIndex);
-		Assert.Equal(100101, expired.m_ItemIndex);
-		Assert.Null(NItemInven.sm_Instance.FindItemInst("6102"));
-		NItemInven.sm_Instance.RemoveItem(ring);
-		NItemInven.sm_Instance.RemoveItem(expired);
+			Assert.Empty(Trade.m_MyItemTradeMap);
+			NItemInstance ring = NItemInven.sm_Instance.FindItemInst("6101");
+			NItemInstance expired = NItemInven.sm_Instance.FindItemInst("6103");
+			Assert.Equal(100501, ring.m_ItemIndex);
+			Assert.Equal(100101, expired.m_ItemIndex);
+			Assert.Null(NItemInven.sm_Instance.FindItemInst("6102"));
+			NItemInven.sm_Instance.RemoveItem(ring);
+			NItemInven.sm_Instance.RemoveItem(expired);
+		}
+		finally
+		{
+			BackToLobby();
+		}
 	}
 }
