@@ -53,6 +53,7 @@ public static class PrefabScreens
 		{ "NMercenaryDeckInvenGui.m_Prefab", typeof(NMercenaryCardGui) },
 		{ "NHeroDeckInvenGui.mChildPrefab", typeof(NUpdateCardInstInfo) },
 		{ "NShopProductFrameGui.mChildPrefab", typeof(NShopProductGui) },
+		{ "NGameBooksRootGuiVer2.m_Child", typeof(NUpdateCardInstInfo) },
 		// heroes, skills, decks
 		// battle modes, adventure, PvP, raid, road trial, survival, invade
 		// guild, guild war, events

@@ -100,6 +100,19 @@ public static class ShopContent
 				Inventory(Panel<NPanelItemInvenGui>(root, "ItemInven"));
 		}
 
+		NGameBooksManager books = manager.GetComponent<NGameBooksManager>();
+		if (books != null)
+		{
+			// The book's tabs, the core heroes' tab last, and a tab for each job.
+			NGameBooksRootGuiVer2 root = books.m_MainGuiPrefab.GetComponent<NGameBooksRootGuiVer2>();
+			if (root.m_Toggles.Length == 0)
+			{
+				root.m_Toggles = Children<UIToggle>(root, "Book", 2);
+				root.m_CoreToggleIndex = 1;
+				root.m_Jobs = Children<UIToggle>(root, "Job", (int)NGameBooksRootGuiVer2.SortJob.Max);
+			}
+		}
+
 		NItemMakeManager make = manager.GetComponent<NItemMakeManager>();
 		if (make != null)
 		{

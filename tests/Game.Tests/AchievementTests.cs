@@ -1,35 +1,32 @@
 using System;
-using System.Collections;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 20, achievements, collection and books: the achievement list and its rewards through
-// NAchieveInven (the list's progress comes in the replies' achievement block), the card library, and
-// the collection dialog's take; answered by the game-server stand-in (replies/<Packet>.json).
+// Job 20, achievements, collection and books: the lobby's achievement dialog (its list and a row's reward), the
+// survey event button that completes an achievement the server is told of, the collection dialog's take and the hero
+// book screen with the card library; answered by the game-server stand-in (replies/<Packet>.json). Each case goes back
+// to the lobby with no dialog open.
 [Collection("Game")]
 public class AchievementTests
 {
 	readonly GameFixture m_Fixture;
+	readonly LobbyTests m_Lobby;
 
 	public AchievementTests(GameFixture fixture)
 	{
 		m_Fixture = fixture;
+		m_Lobby = new LobbyTests(fixture);
 		// Each test starts once the game has had the answers to what it asked before.
 		Wait();
 	}
 
 	static NAchieveInven Achieve { get { return NAchieveInven.sm_Instance; } }
 
-	static void Run(IEnumerator process)
-	{
-		NSession.sm_Session.StartCoroutine(process);
-		Wait();
-	}
-
 	static void Wait()
 	{
 		Assert.True(GameFixture.RunUntil(() => !NSession.IsWait2S), "the packet was not answered");
+		EngineHost.RunFrames(2);
 	}
 
 	// The list fetched again, as on a new day.
@@ -40,26 +37,60 @@ public class AchievementTests
 		Wait();
 	}
 
+	// The lobby's achievement button: the dialog asks for the list on opening and draws its rows (the daily tab).
 	[Fact]
 	public void AchieveListAndTakeReward_GiveTheRewardAndMarkItTaken()
 	{
-		LoadList();
-		NAchieveInven.AchieveInstance done = Achieve.FindAchieveInstances(10001);
-		Assert.Equal(NAchieveState.Complete, done.State);
-		Assert.Equal(3u, done.Count);
-		Assert.Equal(NAchieveState.None, Achieve.FindAchieveInstances(20001).State);
-		Assert.True(Achieve.IsRemainAchieveComplete);
+		Achieve.Clear();
+		NAchieveDlgGui dlg = null;
+		try
+		{
+			NSceneLobbyRootGui.sm_Instance.OnClick_AchieveDlg();
+			EngineHost.RunFrame();
+			Wait();
+			dlg = NAchieveDlgGui.sm_Instance;
+			NAchieveObjectGui row = dlg.mGrid.GetComponentsInChildren<NAchieveObjectGui>().Single();
+			NAchieveInven.AchieveInstance daily = row.Unit;
+			Assert.Equal(20001u, daily.Data_ID);
+			Assert.Equal(NAchieveState.Complete, daily.State);
+			Assert.Equal(NAchieveState.Complete, Achieve.FindAchieveInstances(10001).State);
+			Assert.Equal(3u, Achieve.FindAchieveInstances(10001).Count);
+			Assert.True(Achieve.IsRemainAchieveComplete);
 
-		Achieve.Request_TakeAchievementReward(new[] { done });
-		Wait();
+			row.OnClick_TakeReward();
+			Wait();
 
-		Assert.Equal(NAchieveState.Rewarded, Achieve.FindAchieveInstances(10001).State);
-		Assert.Equal(1020u, NUserInstance.sm_Instance.Ruby);
-		Assert.False(Achieve.IsRemainAchieveComplete);
+			Assert.Equal(NAchieveState.Rewarded, Achieve.FindAchieveInstances(20001).State);
+			Assert.Equal(1020u, NUserInstance.sm_Instance.Ruby);
+		}
+		finally
+		{
+			if (NAchieveRewardResultDlg.sm_Instance != null)
+				NAchieveRewardResultDlg.sm_Instance.OnClick_Close();
+			if (dlg != null)
+				dlg.OnClick_Close();
+			EngineHost.RunFrames(2);
+			Assert.True(NAchieveDlgGui.sm_Instance == null, "the achievement dialog was left open");
+		}
 	}
 
-	// The game counts an achievement's progress itself: a stage-clear achievement completes at the
-	// first stage clear after the user's adventure progress has reached its stage.
+	// The lobby's survey event completes the survey achievement, which the game reports to the server itself.
+	[Fact]
+	public void SurveyEvent_CompletesTheSurveyAchievementAndReportsIt()
+	{
+		LoadList();
+		Assert.Equal(NAchieveState.None, Achieve.FindAchieveInstances(40001).State);
+		m_Lobby.ForgetReceived();
+
+		NSceneLobbyRootGui.sm_Instance.OnClick_SurvayEvent();
+		Wait();
+
+		Assert.Equal(NAchieveState.Complete, Achieve.FindAchieveInstances(40001).State);
+		Assert.True(m_Lobby.Received("AchievementForceComplete"));
+	}
+
+	// The game counts an achievement's progress itself: a stage-clear achievement completes at the first stage clear
+	// after the user's adventure progress has reached its stage.
 	[Fact]
 	public void StageClear_CompletesTheAchievementOnceTheProgressReachesItsStage()
 	{
@@ -83,32 +114,80 @@ public class AchievementTests
 		}
 	}
 
+	// The lobby's collection button: the dialog asks for the collection info; collection 1 (heroes 1, 2 and 3, all
+	// owned) waits and is taken, collection 2 was taken before.
 	[Fact]
-	public void CardLibraryAndCollection_TakeTheCollectionOfTheOwnedHeroes()
+	public void Collection_TakesTheCollectionOfTheOwnedHeroes()
 	{
-		Run(NSession.sm_Session.Process_ExistedCardList());
+		NCollectionInven collection = NCollectionInven.sm_Instance;
+		collection.Clear();
+		NCollectionDlg dlg = null;
+		try
+		{
+			NSceneLobbyRootGui.sm_Instance.OnClick_OpenCollection();
+			EngineHost.RunFrame();
+			Wait();
+			dlg = NCollectionDlg.sm_Instance;
+			Assert.True(collection.IsTake(2));
+			Assert.True(collection.IsPossibleTake(1));
+			Assert.True(collection.m_NewReward);
+			Assert.True(dlg.m_BtnTake.isEnabled);
+
+			dlg.OnClick_Take();
+			Wait();
+
+			Assert.True(collection.IsTake(1));
+			Assert.False(collection.m_NewReward);
+			Assert.False(dlg.m_BtnTake.isEnabled);
+		}
+		finally
+		{
+			if (dlg != null)
+				dlg.OnClick_Close();
+			EngineHost.RunFrames(2);
+			Assert.True(NCollectionDlg.sm_Instance == null, "the collection dialog was left open");
+		}
+	}
+
+	// The hero book, entered from the lobby's book button, shows the kings' cards marked by the card library that the
+	// lobby asked for (heroes 1, 2 and 3 owned, 2 at its top level); a card tapped opens its detail, and back returns to
+	// the book.
+	[Fact]
+	public void HeroBook_ShowsTheCardLibraryAndOpensACardsDetail()
+	{
 		Assert.Equal(new uint[] { 1, 2, 3 }, NUserInstance.sm_Instance.ExistedCardData.Keys.OrderBy(k => k));
 		Assert.True(NUserInstance.sm_Instance.ExistedCardData[2].is_max_level);
+		try
+		{
+			Assert.True(GameFixture.RunUntil(() => NScreenFadeGui.sm_Instance == null));
+			NSceneLobbyRootGui.sm_Instance.ChangeToBooks();
+			Assert.True(GameHost.RunToStage(NSceneStage.SceneStage_Books, 3000), "the book was not entered");
+			EngineHost.RunFrames(3);
+			// The kings' kind: hero 1, owned, and hero 4 of its group, not.
+			NUpdateCardInstInfo[] cards = NGameBooksRootGuiVer2.sm_Instance.m_UIGrid.GetComponentsInChildren<NUpdateCardInstInfo>();
+			Assert.Equal(new[] { 1, 4 }, cards.Select(c => c.Card_Data.m_CardIndex).OrderBy(i => i));
+			NUpdateCardInstInfo card = cards.Single(c => c.Card_Data.m_CardIndex == 1);
+			Assert.True(card.m_IsExist);
+			Assert.False(cards.Single(c => c.Card_Data.m_CardIndex == 4).m_IsExist);
 
-		NCollectionInven collection = NCollectionInven.sm_Instance;
-		collection.RequestCollectInfo(true);
-		Wait();
-		// Collection 2 was taken before; collection 1 (heroes 1, 2 and 3, all owned) waits.
-		Assert.True(collection.IsTake(2));
-		Assert.True(collection.IsPossibleTake(1));
-		Assert.True(collection.m_NewReward);
+			Assert.True(GameFixture.RunUntil(() => NScreenFadeGui.sm_Instance == null));
+			card.OnClick_Pic();
+			Assert.True(GameHost.RunToStage(NSceneStage.SceneStage_BooksDetail, 3000), "the card's detail was not opened");
+			Assert.Equal(1, NSession.sm_Session.m_SelectCardDataIndex);
 
-		NCollectionDlg dlg = NManagerBase.sm_BaseInstance.PushDialog(NConstants.NCollectionDlg_Path).AddComponent<NCollectionDlg>();
-		EngineHost.RunFrames(2);
-		Wait();
-		Assert.True(dlg.m_BtnTake.isEnabled);
-		dlg.OnClick_Take();
-		Wait();
-
-		Assert.True(collection.IsTake(1));
-		Assert.False(collection.m_NewReward);
-		Assert.False(dlg.m_BtnTake.isEnabled);
-		dlg.OnClick_Close();
-		UnityEngine.Object.Destroy(dlg.gameObject);
+			Assert.True(GameFixture.RunUntil(() => NScreenFadeGui.sm_Instance == null));
+			NSceneBooksDetailRootGui.sm_Instance.OnClick_Back();
+			Assert.True(GameHost.RunToStage(NSceneStage.SceneStage_Books, 3000), "the book was not entered again");
+		}
+		finally
+		{
+			Assert.True(GameFixture.RunUntil(() => NScreenFadeGui.sm_Instance == null));
+			if (NSession.sm_Session.CurrentStage != NSceneStage.SceneStage_Lobby)
+			{
+				NSession.sm_Session.ToSceneStage = NSceneStage.SceneStage_Lobby;
+				NManagerBase.sm_BaseInstance.LoadToSceneStage();
+			}
+			Assert.True(GameHost.RunToStage(NSceneStage.SceneStage_Lobby, 3000), "the lobby was not entered again");
+		}
 	}
 }

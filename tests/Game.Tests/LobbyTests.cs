@@ -167,11 +167,13 @@ public class LobbyTests
 		}
 	}
 
-	// The options dialog, opened from the lobby screen.
+	// The options dialog, opened from the lobby screen; it is up once it has started.
 	static NGameOptionGui OpenOptions()
 	{
 		NSceneLobbyRootGui.sm_Instance.OnClick_OpenOption();
-		return Pushed<NGameOptionGui>("bundle/gui/etc/NGameOptionDlgPreFab.prefab");
+		EngineHost.RunFrame();
+		Assert.NotNull(NGameOptionGui.sm_Instance);
+		return NGameOptionGui.sm_Instance;
 	}
 
 	[Fact]
@@ -179,7 +181,8 @@ public class LobbyTests
 	{
 		NGameOptionGui options = OpenOptions();
 		options.OnClick_Coupon();
-		NGameOptionCouponDlg coupon = Pushed<NGameOptionCouponDlg>("bundle/gui/etc/NGameOptionCouponPopupPreFab.prefab");
+		NGameOptionCouponDlg coupon = NGameOptionCouponDlg.sm_Instance;
+		Assert.NotNull(coupon);
 		try
 		{
 			coupon.m_UiCoupon.value = "WELCOME2024";
