@@ -1,6 +1,6 @@
-// The host's part for the item, shop, friend, mail, achievement and book scenes: the serialized values their managers and
-// screens read beyond what a blank prefab holds (tab toggles, marks, panels, the prefabs and voices a manager is given), as
-// the scene and its prefabs would hold them.
+// The host's part for the item, item enhance, devil crystal, item make, shop, summon shop, trade, friend and book scenes:
+// the serialized values their managers and screens read beyond what a blank prefab holds (tabs, marks, panels, the
+// prefabs and voices a manager is given), as the scene and its prefabs would hold them.
 using System;
 using UnityEngine;
 

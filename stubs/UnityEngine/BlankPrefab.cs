@@ -2,7 +2,8 @@
 // for the prefab with what the game asks of it. A component asked for on it (GetComponent) is there, and a component put
 // on it finds its serialized references (GameObject, Transform and component fields that the prefab would have wired)
 // filled with blank child objects named after the field (animations left out); a child holding one of the game's own
-// components is blank too; asked for an abstract NGUI type, it holds the concrete widget.
+// components is blank too; a GameObject field that the host pairs with a row screen (EngineHost.PrefabScreen) holds a
+// prefab of its own with that screen; asked for an abstract NGUI type, it holds the concrete widget.
 using System;
 using System.Reflection;
 
