@@ -6,6 +6,7 @@ public static class SceneContent
 {
 	public static void Fill(GameObject manager)
 	{
+		HeroContent.Fill(manager);
 		NAdventureManager adventure = manager.GetComponent<NAdventureManager>();
 		if (adventure != null)
 		{
