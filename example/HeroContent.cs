@@ -6,20 +6,77 @@ public static class HeroContent
 {
 	public static void Fill(GameObject manager)
 	{
+		NEnhanceManager enhance = manager.GetComponent<NEnhanceManager>();
+		if (enhance != null)
+		{
+			enhance.m_MainGuiPrefab.GetComponent<NSceneEnhanceRootGui>().m_HeroDeckInvenGuiPrefab = HeroInven();
+			AddPanels(enhance.m_MainGuiPrefab, typeof(NHeroEnhanceGui));
+		}
+
+		NHeroComposeManager compose = manager.GetComponent<NHeroComposeManager>();
+		if (compose != null)
+		{
+			NSceneHeroComposeGui gui = compose.m_MainGuiPrefab.GetComponent<NSceneHeroComposeGui>();
+			gui.m_HeroDeckInvenGuiPrefab = HeroInven();
+			gui.m_HeroInven = NoBlank(gui.m_HeroInven);
+		}
+
+		NPromoteManager promote = manager.GetComponent<NPromoteManager>();
+		if (promote != null)
+		{
+			NScenePromoteRootGui gui = promote.m_MainGuiPrefab.GetComponent<NScenePromoteRootGui>();
+			gui.m_HeroDeckInvenGuiPrefab = HeroInven();
+			gui.m_HeroInven = NoBlank(gui.m_HeroInven);
+		}
+
+		NTranscendManager transcend = manager.GetComponent<NTranscendManager>();
+		if (transcend != null)
+			transcend.m_MainGuiPrefab.GetComponent<NSceneTranscendRootGui>().m_HeroDeckInvenGuiPrefab = HeroInven();
+
+		NSuccessorManager successor = manager.GetComponent<NSuccessorManager>();
+		if (successor != null)
+			successor.m_MainGuiPrefab.GetComponent<NSceneSuccessorRootGui>().m_HeroDeckInvenGuiPrefab = HeroInven();
+
 		NRtHeroManager hero = manager.GetComponent<NRtHeroManager>();
 		if (hero != null)
 		{
 			NSceneHeroV3RootGui gui = hero.m_MainGuiPrefab.GetComponent<NSceneHeroV3RootGui>();
-			// The hero inventory, a row per card.
-			gui.m_HeroDeckInvenGuiPrefab = Resources.Load<NHeroDeckInvenGui>("NHeroDeckInvenGui").gameObject;
+			gui.m_HeroDeckInvenGuiPrefab = HeroInven();
 			// The hero detail's panels and the deck edit dialog.
 			gui.m_HeroDetailInfoGuiPrefab = Resources.Load<NHeroDetailInfoGui>("NHeroDetailInfoGui").gameObject;
 			gui.m_HeroDetailMenuGuiPrefab = Resources.Load<NHeroDetailMenuGui>("NHeroDetailMenuGui").gameObject;
 			gui.m_HeroDetailAbilityGuiPrefab = Resources.Load<NUpdateAbilityInfo>("NUpdateAbilityInfo").gameObject;
 			gui.m_HeroDetailItemFrameGuiPrefab = Resources.Load<NHeroDetailItemFrameGui>("NHeroDetailItemFrameGui").gameObject;
 			gui.m_HeroDeckEditPrefab = Resources.Load<NHeroDeckEditDlg>("NHeroDeckEditDlg").gameObject;
-			NHeroDeckInvenGui inven = gui.m_HeroDeckInvenGuiPrefab.GetComponent<NHeroDeckInvenGui>();
-			inven.mChildPrefab = Resources.Load<NUpdateCardInstInfo>("NUpdateCardInstInfo").gameObject;
+		}
+	}
+
+	// A reference the prefab leaves empty (the screen sets it to what it makes): none, and no blank in its place.
+	static T NoBlank<T>(T blank) where T : Component
+	{
+		if (blank != null)
+			Object.DestroyImmediate(blank.gameObject);
+		return null;
+	}
+
+	// The hero inventory prefab, a row per card.
+	static GameObject HeroInven()
+	{
+		NHeroDeckInvenGui inven = Resources.Load<NHeroDeckInvenGui>("NHeroDeckInvenGui");
+		inven.mChildPrefab = Resources.Load<NUpdateCardInstInfo>("NUpdateCardInstInfo").gameObject;
+		return inven.gameObject;
+	}
+
+	// The panels that a GUI prefab holds beside its root screen, each on a child of its own (the prefab is loaded once).
+	static void AddPanels(GameObject gui, params System.Type[] panels)
+	{
+		foreach (System.Type panel in panels)
+		{
+			if (gui.GetComponentInChildren(panel, true) != null)
+				continue;
+			GameObject child = Resources.Load<GameObject>(panel.Name);
+			child.transform.SetParent(gui.transform, false);
+			child.GetComponent(panel);
 		}
 	}
 }
