@@ -16,6 +16,8 @@ public static class HeroContent
 		NHeroComposeManager compose = manager.GetComponent<NHeroComposeManager>();
 		if (compose != null)
 		{
+			compose.m_SelectCharacter = Player(manager, "SelectCharacter");
+			compose.m_MaterialCharacter = Player(manager, "MaterialCharacter");
 			NSceneHeroComposeGui gui = compose.m_MainGuiPrefab.GetComponent<NSceneHeroComposeGui>();
 			gui.m_HeroDeckInvenGuiPrefab = HeroInven();
 			gui.m_HeroInven = NoBlank(gui.m_HeroInven);
@@ -24,6 +26,9 @@ public static class HeroContent
 		NPromoteManager promote = manager.GetComponent<NPromoteManager>();
 		if (promote != null)
 		{
+			promote.m_SelectCharacter = Player(manager, "SelectCharacter");
+			promote.m_MaterialCharacter = Player(manager, "MaterialCharacter");
+			promote.m_MaterialCore = Player(manager, "MaterialCore");
 			NScenePromoteRootGui gui = promote.m_MainGuiPrefab.GetComponent<NScenePromoteRootGui>();
 			gui.m_HeroDeckInvenGuiPrefab = HeroInven();
 			gui.m_HeroInven = NoBlank(gui.m_HeroInven);
@@ -31,7 +36,12 @@ public static class HeroContent
 
 		NTranscendManager transcend = manager.GetComponent<NTranscendManager>();
 		if (transcend != null)
-			transcend.m_MainGuiPrefab.GetComponent<NSceneTranscendRootGui>().m_HeroDeckInvenGuiPrefab = HeroInven();
+		{
+			NSceneTranscendRootGui gui = transcend.m_MainGuiPrefab.GetComponent<NSceneTranscendRootGui>();
+			gui.m_HeroDeckInvenGuiPrefab = HeroInven();
+			// The owner's and the material's card.
+			gui.m_CardGuiPrefab = Resources.Load<NUpdateCardInstInfo>("NUpdateCardInstInfo").gameObject;
+		}
 
 		NSuccessorManager successor = manager.GetComponent<NSuccessorManager>();
 		if (successor != null)
@@ -51,6 +61,14 @@ public static class HeroContent
 		}
 	}
 
+	// A hero model spot of the scene, on its own object under the manager.
+	static NPlayer Player(GameObject manager, string name)
+	{
+		GameObject player = Object.Instantiate(NConstants.sm_Instance.NPlayerPrefab, manager.transform);
+		player.name = name;
+		return player.GetComponent<NPlayer>();
+	}
+
 	// A reference the prefab leaves empty (the screen sets it to what it makes): none, and no blank in its place.
 	static T NoBlank<T>(T blank) where T : Component
 	{
@@ -64,6 +82,9 @@ public static class HeroContent
 	{
 		NHeroDeckInvenGui inven = Resources.Load<NHeroDeckInvenGui>("NHeroDeckInvenGui");
 		inven.mChildPrefab = Resources.Load<NUpdateCardInstInfo>("NUpdateCardInstInfo").gameObject;
+		// Its sell and break-down panels.
+		inven.m_HeroSellPrefab = Resources.Load<NHeroSellInfoGui>("NHeroSellInfoGui").gameObject;
+		inven.m_HeroDecompositionPrefab = Resources.Load<NHeroDecompositionGui>("NHeroDecompositionGui").gameObject;
 		return inven.gameObject;
 	}
 

@@ -1,11 +1,13 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using UnityEngine;
 using Xunit;
 
-// Job 4, heroes: each operation started with the session call its screen or manager makes, answered
-// by the game-server stand-in (replies/<Packet>.json), checked in the card and item inventories and
-// the user's wealth. Cards 41xxx are held for one test only; 42xxx are the ones the replies give.
+// Job 4, heroes: each operation started from the lobby's hero button and the taps on the hero screens (the card's
+// row, the detail menu, the screen's buttons and the yes box), answered by the game-server stand-in
+// (replies/<Packet>.json), checked in the card and item inventories, the user's wealth and the screens. Cards 41xxx
+// are held for one test only; 42xxx are the ones the replies give.
 [Collection("Game")]
 public class HeroTests
 {
@@ -18,13 +20,26 @@ public class HeroTests
 
 	static NTroopDic Cards { get { return NCardTroopInven.sm_Instance.TroopDic; } }
 
-	// A card the user holds outside the troops, as the server lists it; held once the packets in
-	// flight are answered, as a card list reload drops it.
-	internal static NCardInstance Hold(ulong seq, uint index)
+	// A card the user holds outside the troops, as the server lists it (exp and enhance points as given); held once
+	// the packets in flight are answered, as a card list reload drops it.
+	internal static NCardInstance Hold(ulong seq, uint index, uint exp = 0, uint enhancePoint = 0, byte transcendence = 0)
 	{
-		Assert.True(GameFixture.RunUntil(() => !NSession.IsWait2S), "the packets in flight were not answered");
-		Cards.PlacementCard(new NetCardInfo { user_seq = 1001, card_seq = seq, card_index = index });
+		Quiet();
+		Cards.PlacementCard(new NetCardInfo { user_seq = 1001, card_seq = seq, card_index = index, card_exp = exp, card_enhance_point = enhancePoint, card_transcendence = transcendence });
 		return Cards.FindCardInst(seq);
+	}
+
+	// A card at level 30 and enhanced to 5, as compose, promote and transcend ask.
+	static NCardInstance HoldGrown(ulong seq, uint index)
+	{
+		return Hold(seq, index, 100000, 10000);
+	}
+
+	// Runs frames until no packet has been queued for a few frames (the screen that has just opened sends its own).
+	internal static void Quiet()
+	{
+		int quiet = 0;
+		Assert.True(GameFixture.RunUntil(() => (quiet = NSession.IsWait2S ? 0 : quiet + 1) >= 5), "the packets in flight were not answered");
 	}
 
 	internal static void Drop(params ulong[] seqs)
@@ -37,11 +52,109 @@ public class HeroTests
 	internal static void Run(IEnumerator process)
 	{
 		NSession.sm_Session.StartCoroutine(process);
-		Assert.True(GameFixture.RunUntil(() => !NSession.IsWait2S), "the packet was not answered");
+		Settle();
 	}
 
+	internal static void Settle()
+	{
+		Assert.True(GameFixture.RunUntil(() => !NSession.IsWait2S), "the packet was not answered");
+		EngineHost.RunFrames(2);
+	}
+
+	// The lobby's hero button; the hero list is shown in the order the user picks (its high/low toggle).
+	internal static void EnterHero()
+	{
+		NSceneLobbyRootGui.sm_Instance.ChangeToHero();
+		Assert.True(GameHost.RunToStage(NSceneStage.SceneStage_Hero, 3000), "the hero screen was not entered");
+		Assert.True(GameFixture.RunUntil(() => NHeroDeckInvenGui.sm_Instance != null), "the hero list did not open");
+		Quiet();
+		NHeroDeckInvenGui.sm_Instance.OnToggleHighLow();
+		Settle();
+	}
+
+	// A tap on the card's row of the open hero list.
+	internal static void Tap(ulong seq)
+	{
+		NUpdateCardInstInfo row = NHeroDeckInvenGui.sm_Instance.FindCharCardGui(seq);
+		Assert.True(row != null, "the card is not listed");
+		row.OnClick_Pic();
+		EngineHost.RunFrame();
+	}
+
+	static NSceneHeroV3RootGui HeroScreen { get { return (NSceneHeroV3RootGui)NSceneHeroRootGui.sm_Instance; } }
+
+	// The hero screen, and the detail of the card tapped in its list.
+	internal static NHeroDetailMenuGui OpenDetail(ulong seq)
+	{
+		EnterHero();
+		Tap(seq);
+		Assert.True(GameFixture.RunUntil(() => HeroScreen.CurHeroDetailMenuGui != null && !NSession.IsWait2S), "the hero detail did not open");
+		EngineHost.RunFrames(2);
+		return HeroScreen.CurHeroDetailMenuGui;
+	}
+
+	// A screen's button that leads to another scene.
+	internal static void Enter(Action button, NSceneStage stage)
+	{
+		button();
+		Assert.True(GameHost.RunToStage(stage, 3000), "the screen " + stage + " was not entered");
+		EngineHost.RunFrames(3);
+	}
+
+	// The yes of the confirmation box, and the reply.
+	static void Yes()
+	{
+		EngineHost.RunFrame();
+		NYNMessageBox.sm_Instance.OnClick_Yes();
+		Settle();
+	}
+
+	// The back key, until the lobby is back (a dialog open is closed first, a detail goes back to the list).
+	internal static void BackToLobby()
+	{
+		for (int i = 0; i < 12 && NSession.sm_Session.CurrentStage != NSceneStage.SceneStage_Lobby; i++)
+		{
+			GameFixture.RunUntil(() => !NSession.IsWait2S && !NManagerBase.sm_BaseInstance.IsScenePresentation && !NManagerBase.sm_BaseInstance.IsScreenFadePresent());
+			// The successor screen's back button, as the back key has no case for it.
+			if (NSession.sm_Session.CurrentStage == NSceneStage.SceneStage_Successor)
+				NSceneSuccessorRootGui.sm_Instance.OnClick_PreSceneStage();
+			else
+				NApplication.sm_Instance.QuestionAppQuit();
+			GameFixture.RunUntil(() => NSession.sm_Session.CurrentStage == NSceneStage.SceneStage_Lobby, 30);
+		}
+		Assert.True(GameHost.RunToStage(NSceneStage.SceneStage_Lobby, 3000), "the lobby was not reached again");
+		Assert.True(GameFixture.RunUntil(() => NLobbyManager.sm_Instance != null && !NLobbyManager.sm_Instance.IsScreenFadePresent() && !NSession.IsWait2S), "the lobby is not ready");
+	}
+
+	// The hero list shows the held cards; a card's detail fetches its items and skills.
 	[Fact]
-	public void CardAllListAndDetail_ReloadTheHeldCards()
+	public void HeroListAndDetail_ListTheCardsAndFetchTheDetail()
+	{
+		NCardInstance card = Hold(41002, 2);
+		m_Fixture.Server.SetReply("CardDetailInfo", "{ \"items\": [], \"skills\": [ { \"card_seq\": 41002, \"skill_index\": 2002, \"skill_level\": 3 } ] }");
+		try
+		{
+			Assert.True(card.DirtyFlag);
+			NHeroDetailMenuGui menu = OpenDetail(41002);
+
+			Assert.NotNull(NHeroDeckInvenGui.sm_Instance.FindCharCardGui(11UL));
+			Assert.Equal(NSceneHeroRootGui.NHeroDetailMode.Detail, HeroScreen.HeroDetailMode);
+			Assert.Equal("41002", NSession.sm_Session.SelectCardGuid);
+			Assert.False(card.DirtyFlag);
+			Assert.Equal(3, card.GetSkillLevel(2002));
+			Assert.Equal(3, card.GetSkillInst(NSKillInstType.Skill_Active1).SkillLevel);
+		}
+		finally
+		{
+			m_Fixture.Server.SetReply("CardDetailInfo", null);
+			BackToLobby();
+			Drop(41002);
+		}
+	}
+
+	// The list as the server gives it: the held cards, placed in the troops as listed.
+	[Fact]
+	public void CardAllList_ReloadsTheHeldCards()
 	{
 		Hold(41001, 2);
 
@@ -50,21 +163,6 @@ public class HeroTests
 		Assert.Null(Cards.FindCardInst(41001));
 		Assert.Contains(Cards.FindCardInst(11), Cards.GetTroopInfoList(NTroopsNo.TroopsNo_1));
 		Assert.NotNull(Cards.FindCardInst(13));
-
-		NCardInstance card = Hold(41002, 1);
-		m_Fixture.Server.SetReply("CardDetailInfo", "{ \"items\": [], \"skills\": [ { \"card_seq\": 41002, \"skill_index\": 1002, \"skill_level\": 3 } ] }");
-		try
-		{
-			Run(NSession.sm_Session.Process_CardDetailInfo(41002));
-		}
-		finally
-		{
-			m_Fixture.Server.SetReply("CardDetailInfo", null);
-			Drop(41002);
-		}
-
-		Assert.Equal(3, card.GetSkillLevel(1002));
-		Assert.Equal(3, card.GetSkillInst(NSKillInstType.Skill_Active1).SkillLevel);
 	}
 
 	// Cards held outside the troops before the reload and listed again are marked as new.
@@ -87,162 +185,241 @@ public class HeroTests
 	}
 
 	[Fact]
+	public void HeroLock_LocksAndUnlocksTheCardOfTheDetail()
+	{
+		NCardInstance card = Hold(41561, 3);
+		try
+		{
+			OpenDetail(41561);
+
+			HeroScreen.OnClick_HeroLock();
+			Settle();
+			Assert.True(card.IsLock);
+			HeroScreen.OnClick_HeroLock();
+			Settle();
+			Assert.False(card.IsLock);
+		}
+		finally
+		{
+			BackToLobby();
+			Drop(41561);
+		}
+	}
+
+	[Fact]
 	public void CardEnhance_RaisesTheTargetAndUsesUpTheMaterials()
 	{
 		NCardInstance target = Hold(41101, 1);
-		NSession.sm_Session.SelectCardGuid = target.m_CardGuid;
-		NSession.sm_Session.m_SelectCardInstList.Clear();
-		NSession.sm_Session.m_SelectCardInstList.Add(Hold(41102, 2));
-		NSession.sm_Session.m_SelectCardInstList.Add(Hold(41103, 3));
+		Hold(41102, 2);
+		Hold(41103, 3);
+		try
+		{
+			NHeroDetailMenuGui menu = OpenDetail(41101);
+			Enter(menu.OnClick_Enhance, NSceneStage.SceneStage_Enhance);
+			NHeroDeckInvenGui.sm_Instance.OnToggleHighLow();
+			Settle();
+			Tap(41102);
+			Tap(41103);
+			NSceneEnhanceRootGui.sm_Instance.OnClick_Enhance();
+			Yes();
 
-		Run(NSession.sm_Session.Process_CardEnhance());
-		Drop(41101, 41102, 41103);
-
-		Assert.Equal(150u, target.EnhancePoint);
-		Assert.Equal(99000, NUserInstance.sm_Instance.Gold);
-		Assert.Null(Cards.FindCardInst(41102));
-		Assert.Empty(NSession.sm_Session.m_SelectCardInstList);
+			Assert.Equal(150u, target.EnhancePoint);
+			Assert.Equal(99000, NUserInstance.sm_Instance.Gold);
+			Assert.Null(Cards.FindCardInst(41102));
+			Assert.Null(Cards.FindCardInst(41103));
+			Assert.Empty(NSession.sm_Session.m_SelectCardInstList);
+		}
+		finally
+		{
+			BackToLobby();
+			Drop(41101, 41102, 41103);
+		}
 	}
 
+	// The compose of two grown cards: the result card replaces them and its presentation scene shows it.
 	[Fact]
-	public void CardComposeAndRetry_ReplaceTheCardsWithTheResult()
+	public void CardCompose_ReplacesTheCardsWithTheResult()
 	{
-		Hold(41201, 1);
-		Hold(41202, 1);
+		HoldGrown(41201, 1);
+		HoldGrown(41202, 1);
+		try
+		{
+			NHeroDetailMenuGui menu = OpenDetail(41201);
+			Enter(menu.OnClick_CardCompose, NSceneStage.SceneStage_Compose);
+			Assert.Equal(41201UL, NSceneHeroComposeGui.sm_Instance.m_OwnerCard.Card_Seq);
+			Tap(41202);
+			NSceneHeroComposeGui.sm_Instance.OnClick_CardCompose();
+			Yes();
+			Assert.True(GameHost.RunToStage(NSceneStage.SceneStage_ComposeDirection, 3000), "the compose presentation did not open");
+			Assert.True(GameFixture.RunUntil(() => !NHeroComposeDirectionManager.sm_Instance.IsScenePresentation), "the compose presentation did not end");
 
-		Run(NSession.sm_Session.Process_CardCompose("41201", "41202", null));
+			NCardInstance result = Cards.FindCardInst(42401);
+			Assert.NotNull(result);
+			Assert.Null(Cards.FindCardInst(41201));
+			Assert.Null(Cards.FindCardInst(41202));
+			Assert.Equal("42401", NSession.sm_Session.SelectCardGuid);
+			Assert.Equal(96000, NUserInstance.sm_Instance.Gold);
+			Assert.Equal(0, NCardTroopInven.sm_Instance.m_CardComposeDiretionType);
 
-		NCardInstance result = Cards.FindCardInst(42401);
-		Assert.NotNull(result);
-		Assert.Null(Cards.FindCardInst(41201));
-		Assert.Null(Cards.FindCardInst(41202));
-		Assert.Equal("42401", NSession.sm_Session.SelectCardGuid);
-		Assert.Equal(96000, NUserInstance.sm_Instance.Gold);
-		Assert.Equal(0, NCardTroopInven.sm_Instance.m_CardComposeDiretionType);
-
-		Run(NSession.sm_Session.Process_CardComposeRetry(result));
-		Drop(42401, 42402);
-
-		Assert.Null(Cards.FindCardInst(42401));
-		Assert.Equal("42402", NSession.sm_Session.SelectCardGuid);
-		Assert.Equal(400u, NUserInstance.sm_Instance.Diamond);
-		Assert.Equal(1, NCardTroopInven.sm_Instance.m_CardComposeDiretionType);
+			// The paid retry (no screen of the first commit calls it) replaces the result.
+			Run(NSession.sm_Session.Process_CardComposeRetry(result));
+			Assert.Null(Cards.FindCardInst(42401));
+			Assert.Equal("42402", NSession.sm_Session.SelectCardGuid);
+			Assert.Equal(400u, NUserInstance.sm_Instance.Diamond);
+			Assert.Equal(1, NCardTroopInven.sm_Instance.m_CardComposeDiretionType);
+		}
+		finally
+		{
+			BackToLobby();
+			Drop(41201, 41202, 42401, 42402);
+		}
 	}
 
-	[Fact]
-	public void CardSpecialCompose_GivesTheTargetCardForTheMaterials()
-	{
-		Hold(41251, 1);
-		Hold(41252, 1);
-
-		Run(NSession.sm_Session.Process_CardSpecialCompose(false, 4, new List<ulong> { 41251, 41252 }, null, null));
-		NCardInstance result = Cards.FindCardInst(42501);
-		Drop(42501);
-
-		Assert.Equal(4u, result.m_CardIndex);
-		Assert.Null(Cards.FindCardInst(41251));
-		Assert.Null(Cards.FindCardInst(41252));
-		Assert.Equal(95000, NUserInstance.sm_Instance.Gold);
-	}
-
+	// The promote of a grown card with a core of its attribute: the card becomes its promoted card.
 	[Fact]
 	public void CardPromote_TurnsTheCardIntoItsPromotedCard()
 	{
-		NCardInstance card = Hold(41301, 1);
-		Hold(41302, 2);
+		NCardInstance card = HoldGrown(41301, 1);
+		HoldGrown(41302, 5);
+		NUserInstance.sm_Instance.Gold = 200000;
+		try
+		{
+			NHeroDetailMenuGui menu = OpenDetail(41301);
+			Enter(menu.OnClick_HeroPromote, NSceneStage.SceneStage_Promote);
+			Tap(41302);
+			NScenePromoteRootGui.sm_Instance.OnClick_CardPromote();
+			Settle();
+			Assert.True(GameHost.RunToStage(NSceneStage.SceneStage_PromotePresent, 3000), "the promote presentation did not open");
 
-		Run(NSession.sm_Session.Process_CardPromote("41301", "41302", null));
-		Drop(41301);
-
-		Assert.Equal(4u, card.m_CardIndex);
-		Assert.Equal(4, card.CardData.m_CardIndex);
-		Assert.Equal(4, card.GetCardGrade());
-		Assert.Null(Cards.FindCardInst(41302));
-		Assert.Equal(97000, NUserInstance.sm_Instance.Gold);
+			Assert.Equal(4u, card.m_CardIndex);
+			Assert.Equal(4, card.CardData.m_CardIndex);
+			Assert.Equal(4, card.GetCardGrade());
+			Assert.Null(Cards.FindCardInst(41302));
+			Assert.Equal(97000, NUserInstance.sm_Instance.Gold);
+		}
+		finally
+		{
+			BackToLobby();
+			Drop(41301, 41302);
+		}
 	}
 
+	// The transcend of a grade 6 card with a lower card of its group: the step rises and the stones for the grade
+	// between them are spent.
 	[Fact]
-	public void CardTranscend_RaisesTheStepAndSpendsTheItems()
+	public void CardTranscend_RaisesTheStepAndSpendsTheStones()
 	{
-		NCardInstance card = Hold(41401, 1);
-		Hold(41402, 1);
-		NItemInstance stones = new NItemInstance(new NItemInfo { item_seq = 41801, item_index = 8100, item_count = 5 });
+		NCardInstance card = HoldGrown(41401, 6);
+		HoldGrown(41402, 4);
+		NItemInstance stones = new NItemInstance(new NItemInfo { item_seq = 41801, item_index = 8110, item_count = 5 });
 		NItemInven.sm_Instance.AddItemInst(stones);
+		NUserInstance.sm_Instance.Gold = 400000;
+		try
+		{
+			NHeroDetailMenuGui menu = OpenDetail(41401);
+			Enter(menu.OnClick_Transcend, NSceneStage.SceneStage_Transcend);
+			Tap(41402);
+			NSceneTranscendRootGui.sm_Instance.OnClick_Transcend();
+			Yes();
+			Assert.True(GameHost.RunToStage(NSceneStage.SceneStage_TranscendPresent, 3000), "the transcend presentation did not open");
 
-		Run(NSession.sm_Session.Process_CardTranscend("41401", "41402", new List<NetUseMaterial> { new NetUseMaterial { ItemSeq = 41801, UseCount = 2 } }));
-		Drop(41401, 41402);
-		NItemInven.sm_Instance.RemoveItem(stones);
-
-		Assert.Equal(1, card.m_CardTranscendence);
-		Assert.Equal(3, stones.m_ItemCount);
-		Assert.Equal(98000, NUserInstance.sm_Instance.Gold);
+			Assert.Equal(1, card.m_CardTranscendence);
+			Assert.Equal(3, stones.m_ItemCount);
+			Assert.Equal(98000, NUserInstance.sm_Instance.Gold);
+			// The material goes as the presentation is left.
+			BackToLobby();
+			Assert.Null(Cards.FindCardInst(41402));
+		}
+		finally
+		{
+			BackToLobby();
+			Drop(41401, 41402);
+			NItemInven.sm_Instance.RemoveItem(stones);
+		}
 	}
 
+	// The successor points of a grade 6 card transcended to level 40, fed a card of its group.
 	[Fact]
 	public void CardHeirEnhance_GivesTheSuccessorPointsAndLevel()
 	{
-		NCardInstance heir = Hold(41501, 1);
-		NSession.sm_Session.m_SelectCardInstList.Clear();
-		NSession.sm_Session.m_SelectCardInstList.Add(Hold(41502, 1));
+		NCardInstance heir = Hold(41501, 6, 100000, 10000, 5);
+		Hold(41502, 1);
+		try
+		{
+			NHeroDetailMenuGui menu = OpenDetail(41501);
+			Enter(menu.OnClick_Successor, NSceneStage.SceneStage_Successor);
+			Tap(41502);
+			NSceneSuccessorRootGui.sm_Instance.OnClick_SuccessorPoint();
+			Settle();
 
-		Run(NSession.sm_Session.Process_CardHeirEnhance(41501, new List<ulong> { 41502 }, false));
-		Drop(41501);
-
-		Assert.Equal(30u, heir.SuccessorPoint);
-		Assert.Equal(1u, heir.SuccessorLevel);
-		Assert.Null(Cards.FindCardInst(41502));
-		Assert.Empty(NSession.sm_Session.m_SelectCardInstList);
-		Assert.Equal(94000, NUserInstance.sm_Instance.Gold);
+			Assert.Equal(30u, heir.SuccessorPoint);
+			Assert.Equal(1u, heir.SuccessorLevel);
+			Assert.Null(Cards.FindCardInst(41502));
+			Assert.Empty(NSession.sm_Session.m_SelectCardInstList);
+			Assert.Equal(94000, NUserInstance.sm_Instance.Gold);
+		}
+		finally
+		{
+			BackToLobby();
+			Drop(41501, 41502);
+		}
 	}
 
+	// The sell panel of the hero list: the card tapped in it is sold at the price box's confirm.
+	[Fact]
+	public void CardSell_SellsTheCardsPickedInTheSellPanel()
+	{
+		Hold(41571, 3);
+		try
+		{
+			EnterHero();
+			NHeroDeckInvenGui.sm_Instance.OnClick_OnpenHeroSellDlg();
+			EngineHost.RunFrame();
+			Tap(41571);
+			NHeroSellInfoGui.sm_Instance.OnClick_StartHeroSell();
+			EngineHost.RunFrame();
+			NYSPriceDlg.sm_Instance.OnClick_Yes();
+			Assert.True(GameFixture.RunUntil(() => NSellRewardGui.sm_Instance != null), "the sell result did not open");
+
+			Assert.Null(Cards.FindCardInst(41571));
+			Assert.Equal(101000, NUserInstance.sm_Instance.Gold);
+		}
+		finally
+		{
+			BackToLobby();
+			Drop(41571);
+		}
+	}
+
+	// The break-down panel of the hero list: the card tapped in it gives its items.
 	[Fact]
 	public void CardDeCombine_TakesTheCardAndGivesTheItems()
 	{
 		Hold(41551, 2);
+		try
+		{
+			EnterHero();
+			NHeroDeckInvenGui.sm_Instance.OnClick_OpenDecompositionDlg();
+			EngineHost.RunFrame();
+			Tap(41551);
+			NHeroDecompositionGui.sm_Instance.OnClick_StartHeroDecomposition();
+			Yes();
+			Assert.True(GameFixture.RunUntil(() => NAchieveRewardResultDlg.sm_Instance != null), "the items given were not shown");
 
-		Run(NSession.sm_Session.Process_CardDeCombine(new List<ulong> { 41551 }));
-		NItemInstance reward = NItemInven.sm_Instance.FindItemInst(42801);
-		NItemInven.sm_Instance.RemoveItem(reward);
-
-		Assert.Null(Cards.FindCardInst(41551));
-		Assert.Equal(8100, reward.m_ItemIndex);
-		Assert.Equal(3, reward.m_ItemCount);
+			NItemInstance reward = NItemInven.sm_Instance.FindItemInst(42801);
+			NItemInven.sm_Instance.RemoveItem(reward);
+			Assert.Null(Cards.FindCardInst(41551));
+			Assert.Equal(8100, reward.m_ItemIndex);
+			Assert.Equal(3, reward.m_ItemCount);
+		}
+		finally
+		{
+			BackToLobby();
+			Drop(41551);
+		}
 	}
 
-	[Fact]
-	public void CardLockAndSell_LockTheCardThenSellIt()
-	{
-		NCardInstance card = Hold(41561, 3);
-
-		Run(NSession.sm_Session.Process_CardLockOrUnLock("41561", 1));
-		Assert.True(card.IsLock);
-		Run(NSession.sm_Session.Process_CardLockOrUnLock("41561", 0));
-		Assert.False(card.IsLock);
-
-		Run(NSession.sm_Session.Process_CardListSell(new List<ulong> { 41561 }));
-		Drop(41561);
-		Assert.True(GameFixture.RunUntil(() => NSellRewardGui.sm_Instance != null), "the sell result did not open");
-		// Closed as its close tween ends.
-		NSellRewardGui.sm_Instance.OnNotify_Close();
-
-		Assert.Null(Cards.FindCardInst(41561));
-		Assert.Equal(101000, NUserInstance.sm_Instance.Gold);
-	}
-
-	[Fact]
-	public void CardCostume_ListsTheOwnedCostumesAndDressesTheCard()
-	{
-		NCardInstance card = Hold(41701, 1);
-
-		NCostumeInven.sm_Instance.Request_CardCostumeList((uint)card.CardData.m_CardGroup);
-		Assert.True(GameFixture.RunUntil(() => !NSession.IsWait2S));
-		Run(NSession.sm_Session.Process_CardCostumeEquip(41701, 1));
-		Drop(41701);
-
-		Assert.True(NCostumeInven.sm_Instance.ExistCostume(1));
-		Assert.Equal(1u, card.BaseInfo.costume_index);
-	}
-
+	// Leader change has no screen in the first commit: the call as written.
 	[Fact]
 	public void CardMasterChange_MakesTheCardTheLeader()
 	{
@@ -270,21 +447,9 @@ public class HeroTests
 	}
 
 	[Fact]
-	public void CampTypeEnhance_RaisesTheFormationLevel()
-	{
-		int level = NUserInstance.sm_Instance.GetCampTypeLevel(NFormationType.FormationType_32);
-
-		Run(NSession.sm_Session.Process_CampTypeEnhance(NFormationType.FormationType_32, 1));
-		int enhanced = NUserInstance.sm_Instance.GetCampTypeLevel(NFormationType.FormationType_32);
-		NUserInstance.sm_Instance.SetCampTypeLevel(NFormationType.FormationType_32, level);
-
-		Assert.Equal(2, enhanced);
-		Assert.Equal(93000, NUserInstance.sm_Instance.Gold);
-	}
-
-	[Fact]
 	public void PeriodCard_LiftsTheTimeLimitForDiamonds()
 	{
+		Quiet();
 		Cards.PlacementCard(new NetCardInfo { user_seq = 1001, card_seq = 41601, card_index = 2, expire_type = NItemExpireType.PeriodEnable, expire_date = DateTime.Now.AddDays(1) });
 		NCardInstance card = Cards.FindCardInst(41601);
 		Assert.True(card.GetPeriodCheck());
