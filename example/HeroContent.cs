@@ -1,9 +1,13 @@
 // The host's part for the hero, skill and deck scenes: the serialized values that their managers and screens read
 // (the prefabs they add and the lists they hold), as the scenes and prefabs would hold them.
+using System.Collections.Generic;
 using UnityEngine;
 
 public static class HeroContent
 {
+	const int SpecialComposeSlots = 4;
+	const int CostumeBuffLabels = 3;
+
 	public static void Fill(GameObject manager)
 	{
 		NEnhanceManager enhance = manager.GetComponent<NEnhanceManager>();
@@ -47,6 +51,30 @@ public static class HeroContent
 		if (successor != null)
 			successor.m_MainGuiPrefab.GetComponent<NSceneSuccessorRootGui>().m_HeroDeckInvenGuiPrefab = HeroInven();
 
+		NHeroSpecialComposeManager special = manager.GetComponent<NHeroSpecialComposeManager>();
+		if (special != null)
+		{
+			special.m_SelectCharacter = Player(manager, "SelectCharacter");
+			// The recipe list, a row per card a recipe gives, and the material slots.
+			AddPanels(special.m_MainGuiPrefab, typeof(NHeroSpecialComposeInvenGui));
+			special.m_MainGuiPrefab.GetComponentInChildren<NHeroSpecialComposeInvenGui>(true).mChildPrefab = Resources.Load<NUpdateCardInstInfo>("NUpdateCardInstInfo").gameObject;
+			NSceneHeroSpecialComposeGui gui = special.m_MainGuiPrefab.GetComponent<NSceneHeroSpecialComposeGui>();
+			if (gui.m_matInfos == null)
+				gui.m_matInfos = new List<NUpdateSpecialComposeInfo>(Children<NUpdateSpecialComposeInfo>(gui.gameObject, "MatInfo", SpecialComposeSlots));
+		}
+
+		NCostumeManager costume = manager.GetComponent<NCostumeManager>();
+		if (costume != null)
+		{
+			costume.m_DetailPlayer = Player(manager, "DetailPlayer");
+			// The costume list, a row per costume.
+			NCostumeObjGui row = Resources.Load<NCostumeObjGui>("NCostumeObjGui");
+			costume.m_MainGuiPrefab.GetComponent<NSceneCostumeRootGui>().m_CostumeListGui.mChildPrefab = row.gameObject;
+			// A label per effect a costume gives.
+			if (row.m_TxBuffList.Length == 0)
+				row.m_TxBuffList = Children<UILabel>(row.gameObject, "TxBuff", CostumeBuffLabels);
+		}
+
 		NRtHeroManager hero = manager.GetComponent<NRtHeroManager>();
 		if (hero != null)
 		{
@@ -69,6 +97,29 @@ public static class HeroContent
 		return player.GetComponent<NPlayer>();
 	}
 
+	// Widgets of a prefab, each on a child of its own.
+	static T[] Children<T>(GameObject prefab, string name, int count) where T : Component
+	{
+		T[] children = new T[count];
+		for (int i = 0; i < count; i++)
+		{
+			GameObject child = EngineHost.CreatePrefab(name + i);
+			child.transform.SetParent(prefab.transform, false);
+			children[i] = child.AddComponent<T>();
+		}
+		return children;
+	}
+
+	// A unit of the prefab in place of its blank.
+	static NPlayer CompareUnit(NHeroDeckInvenGui inven, NPlayer blank)
+	{
+		GameObject unit = BattleContent.CreatePlayerPrefab();
+		unit.name = blank.name;
+		unit.transform.SetParent(inven.transform, false);
+		Object.DestroyImmediate(blank.gameObject);
+		return unit.GetComponent<NPlayer>();
+	}
+
 	// A reference the prefab leaves empty (the screen sets it to what it makes): none, and no blank in its place.
 	static T NoBlank<T>(T blank) where T : Component
 	{
@@ -82,6 +133,12 @@ public static class HeroContent
 	{
 		NHeroDeckInvenGui inven = Resources.Load<NHeroDeckInvenGui>("NHeroDeckInvenGui");
 		inven.mChildPrefab = Resources.Load<NUpdateCardInstInfo>("NUpdateCardInstInfo").gameObject;
+		// The two units that work out the cards' abilities to sort them by.
+		if (!(inven.m_ComparePlayerA.m_Ai is NBattleBehaviourAi))
+		{
+			inven.m_ComparePlayerA = CompareUnit(inven, inven.m_ComparePlayerA);
+			inven.m_ComparePlayerB = CompareUnit(inven, inven.m_ComparePlayerB);
+		}
 		// Its sell and break-down panels.
 		inven.m_HeroSellPrefab = Resources.Load<NHeroSellInfoGui>("NHeroSellInfoGui").gameObject;
 		inven.m_HeroDecompositionPrefab = Resources.Load<NHeroDecompositionGui>("NHeroDecompositionGui").gameObject;

@@ -365,6 +365,65 @@ public class HeroTests
 		}
 	}
 
+	// The special compose from the lobby: the recipe picked on its page, paid with the soul stones it asks.
+	[Fact]
+	public void CardSpecialCompose_GivesTheRecipesCardForTheSoulStones()
+	{
+		NUserInstance.sm_Instance.Gold = 400000;
+		try
+		{
+			Quiet();
+			int souls = NItemInven.sm_Instance.GetHaveItemCount(8201);
+			Enter(NSceneLobbyRootGui.sm_Instance.ChangeToSpecialCompose, NSceneStage.SceneStage_SpecialCompose);
+			NHeroSpecialComposeInvenGui.sm_Instance.OnClick_ToggleSort(1);
+			EngineHost.RunFrame();
+			UnityEngine.Transform recipes = NHeroSpecialComposeInvenGui.sm_Instance.mGrid.transform;
+			Assert.Equal(1, recipes.childCount);
+			NUpdateCardInstInfo recipe = recipes.GetChild(0).GetComponent<NUpdateCardInstInfo>();
+			Assert.Equal(4, recipe.Card_Data.m_CardIndex);
+			recipe.OnClick_Pic();
+			Assert.True(GameFixture.RunUntil(() => NSceneHeroSpecialComposeGui.sm_Instance.m_btnCompose.isEnabled), "the recipe's materials were not complete");
+			NSceneHeroSpecialComposeGui.sm_Instance.OnClick_CardCompose();
+			Yes();
+
+			NCardInstance result = Cards.FindCardInst(42501);
+			Assert.Equal(4u, result.m_CardIndex);
+			Assert.Equal("42501", NSession.sm_Session.SelectCardGuid);
+			Assert.Equal(souls - 5, NItemInven.sm_Instance.GetHaveItemCount(8201));
+			Assert.Equal(95000, NUserInstance.sm_Instance.Gold);
+		}
+		finally
+		{
+			BackToLobby();
+			Drop(42501);
+		}
+	}
+
+	// The costume screen of a hero's detail: the costume picked in its list is put on the card.
+	[Fact]
+	public void CardCostume_DressesTheCardInThePickedCostume()
+	{
+		NCardInstance card = Hold(41701, 1);
+		try
+		{
+			OpenDetail(41701);
+			Enter(HeroScreen.OnClick_Costume, NSceneStage.SceneStage_Costume);
+			Assert.True(GameFixture.RunUntil(() => NCostumeManager.sm_Instance.m_DetailPlayer.CardInst != null && !NSession.IsWait2S), "the hero was not shown");
+			Assert.True(NCostumeInven.sm_Instance.ExistCostume(1));
+			UnityEngine.Transform list = NSceneCostumeRootGui.sm_Instance.m_CostumeListGui.mGrid.transform;
+			list.GetChild(1).GetComponent<NCostumeObjGui>().OnClick_Select();
+			NSceneCostumeRootGui.sm_Instance.OnClick_ApplyCostume();
+			Settle();
+
+			Assert.Equal(1u, card.BaseInfo.costume_index);
+		}
+		finally
+		{
+			BackToLobby();
+			Drop(41701);
+		}
+	}
+
 	// The sell panel of the hero list: the card tapped in it is sold at the price box's confirm.
 	[Fact]
 	public void CardSell_SellsTheCardsPickedInTheSellPanel()
