@@ -78,6 +78,9 @@ public static class HeroContent
 		NRtHeroManager hero = manager.GetComponent<NRtHeroManager>();
 		if (hero != null)
 		{
+			// The spot where the hero of the detail stands.
+			hero.m_PlayerDetailObj = new GameObject("PlayerDetail");
+			hero.m_PlayerDetailObj.transform.SetParent(manager.transform, false);
 			NSceneHeroV3RootGui gui = hero.m_MainGuiPrefab.GetComponent<NSceneHeroV3RootGui>();
 			gui.m_HeroDeckInvenGuiPrefab = HeroInven();
 			// The hero detail's panels and the deck edit dialog.

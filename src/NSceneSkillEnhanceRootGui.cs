@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -9,7 +10,8 @@ public class NSceneSkillEnhanceRootGui : NSceneRootGuiBase
 	public static NSceneSkillEnhanceRootGui	sm_Instance = null;
 
 	public NSkillEnhanceInfo	m_SelectSkill;
-	[HideInInspector]
+	// The screen's own unit for the skill's figures, holding the card (the enhance reply updates that card).
+	[System.NonSerialized]
 	public NPlayer				m_Player;
 
 	public UILabel	m_TxSkillName;
@@ -39,6 +41,8 @@ public class NSceneSkillEnhanceRootGui : NSceneRootGuiBase
 		if (cardInst == null)
 			return;
 
+		if (m_Player == null)
+			m_Player = NCardData.GetDummyPlayer();
 		if (m_Player != null)
 			m_Player.BuildPlayerNoModel(cardInst);
 
@@ -62,8 +66,27 @@ public class NSceneSkillEnhanceRootGui : NSceneRootGuiBase
 	protected override void OnDestroy()
 	{
 		base.OnDestroy();
+		NCardData.ReturnDummyPlayer(m_Player);
 		if (sm_Instance == this)
 			sm_Instance = null;
+	}
+
+	// The enhance button: the cost box of the skill, whose yes sends the enhancement.
+	public void OnClick_SkillEnhance()
+	{
+		if (m_SelectSkill != null && m_SelectSkill.SkillInst != null)
+			NPanelSkillEnhanceBoxYesNo.OpenSkillEnhanceBoxYesNo(m_SelectSkill, new NEventDelegate(this, "SendSkillEnhance"));
+	}
+
+	// Called by name from the cost box: the stones of the skill, the devil crystal's for its skill.
+	public void SendSkillEnhance()
+	{
+		NSkillInstance skillInst = m_SelectSkill != null ? m_SelectSkill.SkillInst : null;
+		if (skillInst == null || skillInst.m_SkillData == null || NSession.sm_Session == null)
+			return;
+
+		List<NetUseMaterial> stones = NItemInven.sm_Instance.GetNetUseMaterials(m_SelectSkill.m_StoneIndex, m_SelectSkill.m_StoneCost);
+		NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_SkillEnhance(skillInst.m_SkillData.m_SkillIndex, skillInst.m_SkillType == NSKillInstType.Skill_Devil, stones ?? new List<NetUseMaterial>()));
 	}
 
 	/// <summary>

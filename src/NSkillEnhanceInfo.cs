@@ -12,6 +12,11 @@ public class NSkillEnhanceInfo : MonoBehaviour
 
 	[HideInInspector]
 	public int m_GoldCost = 0;
+	// The stone item and how many of it the next level takes.
+	[HideInInspector]
+	public int m_StoneIndex = 0;
+	[HideInInspector]
+	public int m_StoneCost = 0;
 
 	protected NCardInstance m_CardInst = null;
 	protected NSkillInstance m_SkillInst = null;
@@ -49,6 +54,7 @@ public class NSkillEnhanceInfo : MonoBehaviour
 	void UpdateInfo()
 	{
 		m_GoldCost = 0;
+		m_StoneIndex = 0;
 		int stoneCost = 0;
 		NItemData stoneData = null;
 
@@ -78,6 +84,9 @@ public class NSkillEnhanceInfo : MonoBehaviour
 				stoneData = NDataManager.sm_Instance.FindItemDataByType(stoneType);
 			}
 		}
+		m_StoneCost = stoneCost;
+		if (stoneData != null)
+			m_StoneIndex = stoneData.m_ItemIndex;
 
 		if (m_lbStonCost != null)
 			m_lbStonCost.text = skillInst != null ? stoneCost.ToString() : string.Empty;

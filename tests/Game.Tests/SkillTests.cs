@@ -1,7 +1,9 @@
 using System.Collections.Generic;
+using UnityEngine;
 using Xunit;
 
-// Job 5, skills and runes: each started with the session call its screen makes, answered by the
+// Job 5, skills and runes: skill enhance started from the hero screens' taps, the others with the session call
+// (their screens are not reached from the lobby, or the first commit gives them none), answered by the
 // game-server stand-in, checked in the card and item inventories and the user's data.
 [Collection("Game")]
 public class SkillTests
@@ -13,36 +15,39 @@ public class SkillTests
 		m_Fixture = fixture;
 	}
 
-	// The hero's skill list opens the skill enhance scene for the picked skill; the enhancement
-	// raises that skill of the card, pays the gold and spends the stones.
+	// The skill button of a hero's detail opens the skill enhance screen for that skill; its enhance button and the
+	// cost box's yes raise the skill of the card, pay the gold and spend the stones.
 	[Fact]
 	public void SkillEnhance_RaisesThePickedSkill()
 	{
 		NCardInstance card = HeroTests.Hold(41901, 1);
-		NSession.sm_Session.SelectCardGuid = card.m_CardGuid;
-		NSession.sm_Session.m_SelectSkillIndex = 1002;
-		Assert.True(GameFixture.RunUntil(() => NLobbyManager.sm_Instance != null && !NLobbyManager.sm_Instance.IsScreenFadePresent()), "the lobby is not ready");
-		NLobbyManager.sm_Instance.ChangeSceneNotify(NSceneStage.SceneStage_SkillEnhance);
-		Assert.True(GameFixture.RunUntil(() => NSession.sm_Session.CurrentStage == NSceneStage.SceneStage_SkillEnhance && NSceneSkillEnhanceRootGui.sm_Instance != null
-			&& NSceneSkillEnhanceRootGui.sm_Instance.m_TxSkillLevel.text == "Lv.1" && !NSession.IsWait2S), "the skill enhance scene did not show the skill");
-		NSceneSkillEnhanceRootGui gui = NSceneSkillEnhanceRootGui.sm_Instance;
-		Assert.Same(card.GetSkillInst(NSKillInstType.Skill_Active1), gui.m_SelectSkill.SkillInst);
-		NItemInstance stones = new NItemInstance(new NItemInfo { item_seq = 41911, item_index = 8201, item_count = 5 });
+		NItemInstance stones = new NItemInstance(new NItemInfo { item_seq = 41911, item_index = 8201, item_count = 12 });
 		NItemInven.sm_Instance.AddItemInst(stones);
+		try
+		{
+			NHeroDetailMenuGui menu = HeroTests.OpenDetail(41901);
+			HeroTests.Enter(() => menu.m_SkillInvenGui.OnClick_Skill(1), NSceneStage.SceneStage_SkillEnhance);
+			NSceneSkillEnhanceRootGui gui = NSceneSkillEnhanceRootGui.sm_Instance;
+			Assert.Same(card.GetSkillInst(NSKillInstType.Skill_Active1), gui.m_SelectSkill.SkillInst);
+			Assert.Equal("Lv.1", gui.m_TxSkillLevel.text);
 
-		HeroTests.Run(NSession.sm_Session.Process_SkillEnhance(1002, false, new List<NetUseMaterial> { new NetUseMaterial { ItemSeq = 41911, UseCount = 2 } }));
-		string level = gui.m_TxSkillLevel.text;
-		long gold = NUserInstance.sm_Instance.Gold;
-		NSkillEnhanceManager.sm_Instance.ChangeToPreSceneStage();
-		Assert.True(GameFixture.RunUntil(() => NSession.sm_Session.CurrentStage == NSceneStage.SceneStage_Lobby && !NSession.IsWait2S), "the lobby was not reached again");
-		HeroTests.Drop(41901);
-		NItemInven.sm_Instance.RemoveItem(stones);
+			gui.OnClick_SkillEnhance();
+			EngineHost.RunFrame();
+			NPanelSkillEnhanceBoxYesNo.sm_Instance.OnClick_Yes();
+			HeroTests.Settle();
 
-		Assert.Equal(2, card.GetSkillLevel(1002));
-		Assert.Equal(2, card.GetSkillInst(NSKillInstType.Skill_Active1).SkillLevel);
-		Assert.Equal("Lv.2", level);
-		Assert.Equal(3, stones.m_ItemCount);
-		Assert.Equal(92000, gold);
+			Assert.Equal(2, card.GetSkillLevel(1002));
+			Assert.Equal(2, card.GetSkillInst(NSKillInstType.Skill_Active1).SkillLevel);
+			Assert.Equal("Lv.2", gui.m_TxSkillLevel.text);
+			Assert.Equal(2, stones.m_ItemCount);
+			Assert.Equal(92000, NUserInstance.sm_Instance.Gold);
+		}
+		finally
+		{
+			HeroTests.BackToLobby();
+			HeroTests.Drop(41901);
+			NItemInven.sm_Instance.RemoveItem(stones);
+		}
 	}
 
 	// Extraction takes the leader, active and ultimate skills back to level 1; the base skill stays.
