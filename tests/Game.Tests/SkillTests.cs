@@ -50,30 +50,41 @@ public class SkillTests
 		}
 	}
 
-	// Extraction takes the leader, active and ultimate skills back to level 1; the base skill stays.
+	// The stone extraction of a hero's detail, paid in rubies at the price box: the leader, active and ultimate skills
+	// go back to level 1 (the base skill stays) and the stones are given.
 	[Fact]
 	public void SkillExtraction_ResetsTheExtractedSkillsAndGivesTheStones()
 	{
-		NCardInfo info = new NCardInfo(1) { user_seq = 1001, card_seq = 41951 };
-		foreach (uint skill in new uint[] { 1001, 1002, 1003, 1004, 1005 })
-			info.card_skill_info.Add(new NCardSkillInfo { card_seq = 41951, skill_index = skill, skill_level = 5 });
-		NCardTroopInven.sm_Instance.TroopDic.PlacementCard(info);
-		NCardInstance card = NCardTroopInven.sm_Instance.TroopDic.FindCardInst(41951);
+		NCardInstance card = HeroTests.Hold(41951, 1);
+		m_Fixture.Server.SetReply("CardDetailInfo", "{ \"items\": [], \"skills\": ["
+			+ string.Join(",", System.Array.ConvertAll(new[] { 1001, 1002, 1003, 1004, 1005 }, skill => "{ \"card_seq\": 41951, \"skill_index\": " + skill + ", \"skill_level\": 5 }")) + "] }");
+		try
+		{
+			NHeroDetailMenuGui menu = HeroTests.OpenDetail(41951);
+			Assert.Equal(5, card.GetSkillLevel(1002));
+			menu.OnClick_SkillStoneExtraction();
+			EngineHost.RunFrame();
+			NPanelHeroSkillStoneExtractionDlg.sm_Instance.OnClick_NoTicket();
+			EngineHost.RunFrame();
+			NYSPriceDlg.sm_Instance.OnClick_Yes();
+			HeroTests.Settle();
 
-		HeroTests.Run(NSession.sm_Session.Process_SkillExtraction("41951", null, 0, true));
-		HeroTests.Drop(41951);
-		NItemInstance stones = NItemInven.sm_Instance.FindItemInst(42802);
-		NItemInven.sm_Instance.RemoveItem(stones);
-		Assert.NotNull(NAchieveRewardResultDlg.sm_Instance);
-		// Closed as its close tween ends.
-		NAchieveRewardResultDlg.sm_Instance.OnNotify_Close();
-
-		Assert.Equal(1, card.GetSkillLevel(1002));
-		Assert.Equal(1, card.GetSkillLevel(1004));
-		Assert.Equal(1, card.GetSkillLevel(1005));
-		Assert.Equal(5, card.GetSkillLevel(1001));
-		Assert.Equal(2, stones.m_ItemCount);
-		Assert.Equal(900u, NUserInstance.sm_Instance.Ruby);
+			NItemInstance stones = NItemInven.sm_Instance.FindItemInst(42802);
+			NItemInven.sm_Instance.RemoveItem(stones);
+			Assert.NotNull(NAchieveRewardResultDlg.sm_Instance);
+			Assert.Equal(1, card.GetSkillLevel(1002));
+			Assert.Equal(1, card.GetSkillLevel(1004));
+			Assert.Equal(1, card.GetSkillLevel(1005));
+			Assert.Equal(5, card.GetSkillLevel(1001));
+			Assert.Equal(2, stones.m_ItemCount);
+			Assert.Equal(900u, NUserInstance.sm_Instance.Ruby);
+		}
+		finally
+		{
+			m_Fixture.Server.SetReply("CardDetailInfo", null);
+			HeroTests.BackToLobby();
+			HeroTests.Drop(41951);
+		}
 	}
 
 	[Fact]
