@@ -7,6 +7,9 @@ public static class HeroContent
 {
 	const int SpecialComposeSlots = 4;
 	const int CostumeBuffLabels = 3;
+	const int DeckSlots = 5;
+	const int Formations = 4;
+	const int CampColumns = 2;
 
 	public static void Fill(GameObject manager)
 	{
@@ -78,6 +81,24 @@ public static class HeroContent
 		NRtHeroManager hero = manager.GetComponent<NRtHeroManager>();
 		if (hero != null)
 		{
+			// The deck's five heroes and, per formation, the five spots they stand on.
+			hero.m_PlayerList = new NPlayer[DeckSlots];
+			for (int i = 0; i < DeckSlots; i++)
+				hero.m_PlayerList[i] = Player(manager, "DeckPlayer" + i);
+			hero.m_CampTypeList = new GameObject[Formations];
+			for (int f = 0; f < Formations; f++)
+			{
+				hero.m_CampTypeList[f] = new GameObject("Camp" + (f + 1));
+				hero.m_CampTypeList[f].transform.SetParent(manager.transform, false);
+				NGameObjList spots = hero.m_CampTypeList[f].AddComponent<NGameObjList>();
+				spots.m_GameObjs = new GameObject[DeckSlots];
+				for (int i = 0; i < DeckSlots; i++)
+				{
+					spots.m_GameObjs[i] = new GameObject("Spot" + (i + 1));
+					spots.m_GameObjs[i].transform.SetParent(hero.m_CampTypeList[f].transform, false);
+					spots.m_GameObjs[i].transform.localPosition = new Vector3(i * 2f, 0f, f);
+				}
+			}
 			// The spot where the hero of the detail stands.
 			hero.m_PlayerDetailObj = new GameObject("PlayerDetail");
 			hero.m_PlayerDetailObj.transform.SetParent(manager.transform, false);
@@ -89,6 +110,40 @@ public static class HeroContent
 			gui.m_HeroDetailAbilityGuiPrefab = Resources.Load<NUpdateAbilityInfo>("NUpdateAbilityInfo").gameObject;
 			gui.m_HeroDetailItemFrameGuiPrefab = Resources.Load<NHeroDetailItemFrameGui>("NHeroDetailItemFrameGui").gameObject;
 			gui.m_HeroDeckEditPrefab = Resources.Load<NHeroDeckEditDlg>("NHeroDeckEditDlg").gameObject;
+			// The troop panel's button over each deck spot, to put the hero in.
+			gui.m_HeroDeckInfoGui.m_HeroTroopInGuiPrefab = Resources.Load<NHeroTroopInGui>("NHeroTroopInGui").gameObject;
+			FillCampPanels();
+		}
+	}
+
+	// The dialogs the hero screen opens by their paths: the formation picker (its shortcut to the formation's
+	// enhance panel, a slot per formation), the enhance panel's figures now and after, and the auto deck's row per
+	// formation with a role icon per slot.
+	static void FillCampPanels()
+	{
+		NPanelHeroCamp camp = AssetLoader.LoadAsset<GameObject>(NConstants.NPanelHeroCamp_Path).GetComponent<NPanelHeroCamp>();
+		if (camp.m_CampTypeGui.Length == 0)
+		{
+			camp.m_ShotCutEnhance = true;
+			camp.m_CampTypeGui = Children<NHeroCampTypeGui>(camp.gameObject, "CampType", Formations);
+			for (int f = 0; f < Formations; f++)
+				camp.m_CampTypeGui[f].m_CampType = (NFormationType)(f + 1);
+			NPanelHeroCampEnhance enhance = Resources.Load<NPanelHeroCampEnhance>("NPanelHeroCampEnhance");
+			enhance.m_txLevel = Children<UILabel>(enhance.gameObject, "TxLevel", CampColumns);
+			enhance.m_txLife = Children<UILabel>(enhance.gameObject, "TxLife", CampColumns);
+			enhance.m_txDef = Children<UILabel>(enhance.gameObject, "TxDef", CampColumns);
+			enhance.m_txApReg = Children<UILabel>(enhance.gameObject, "TxApReg", CampColumns);
+			enhance.m_txAdAtk = Children<UILabel>(enhance.gameObject, "TxAdAtk", CampColumns);
+			enhance.m_txApAtk = Children<UILabel>(enhance.gameObject, "TxApAtk", CampColumns);
+			camp.m_HeroCampEnhanceGuiPrefab = enhance.gameObject;
+		}
+
+		NPanelAutoDeckDlg autoDeck = AssetLoader.LoadAsset<GameObject>(NConstants.NPanelAutoDeckDlg_Path).GetComponent<NPanelAutoDeckDlg>();
+		if (autoDeck.m_AutoDeckTroopList.Length == 0)
+		{
+			autoDeck.m_AutoDeckTroopList = Children<NAutoDeckTroop>(autoDeck.gameObject, "AutoDeckTroop", Formations);
+			foreach (NAutoDeckTroop troop in autoDeck.m_AutoDeckTroopList)
+				troop.m_SpRol = Children<UISprite>(troop.gameObject, "SpRol", DeckSlots);
 		}
 	}
 
