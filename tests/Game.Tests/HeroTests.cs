@@ -505,18 +505,29 @@ public class HeroTests
 		NOkMessageBox.CloseMessageBox();
 	}
 
+	// The time limit of a period card, lifted from its detail for diamonds.
 	[Fact]
 	public void PeriodCard_LiftsTheTimeLimitForDiamonds()
 	{
 		Quiet();
 		Cards.PlacementCard(new NetCardInfo { user_seq = 1001, card_seq = 41601, card_index = 2, expire_type = NItemExpireType.PeriodEnable, expire_date = DateTime.Now.AddDays(1) });
 		NCardInstance card = Cards.FindCardInst(41601);
-		Assert.True(card.GetPeriodCheck());
+		try
+		{
+			Assert.True(card.GetPeriodCheck());
+			NHeroDetailMenuGui menu = OpenDetail(41601);
+			menu.OnClick_PeriodUnLock();
+			EngineHost.RunFrames(2);
+			NPeriodCardUnLockPopup.sm_Instance.OnClick_UseDia();
+			Settle();
 
-		Run(NSession.sm_Session.Process_PeriodCard(card, false));
-		Drop(41601);
-
-		Assert.False(card.GetPeriodCheck());
-		Assert.Equal(300u, NUserInstance.sm_Instance.Diamond);
+			Assert.False(card.GetPeriodCheck());
+			Assert.Equal(300u, NUserInstance.sm_Instance.Diamond);
+		}
+		finally
+		{
+			BackToLobby();
+			Drop(41601);
+		}
 	}
 }
