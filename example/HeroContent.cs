@@ -10,6 +10,8 @@ public static class HeroContent
 	const int DeckSlots = 5;
 	const int Formations = 4;
 	const int CampColumns = 2;
+	const int MacroCardSkills = 3;
+	const int MacroSlots = 5;
 
 	public static void Fill(GameObject manager)
 	{
@@ -112,14 +114,15 @@ public static class HeroContent
 			gui.m_HeroDeckEditPrefab = Resources.Load<NHeroDeckEditDlg>("NHeroDeckEditDlg").gameObject;
 			// The troop panel's button over each deck spot, to put the hero in.
 			gui.m_HeroDeckInfoGui.m_HeroTroopInGuiPrefab = Resources.Load<NHeroTroopInGui>("NHeroTroopInGui").gameObject;
-			FillCampPanels();
+			FillHeroDialogs();
 		}
 	}
 
 	// The dialogs the hero screen opens by their paths: the formation picker (its shortcut to the formation's
-	// enhance panel, a slot per formation), the enhance panel's figures now and after, and the auto deck's row per
-	// formation with a role icon per slot.
-	static void FillCampPanels()
+	// enhance panel, a slot per formation), the enhance panel's figures now and after, the auto deck's row per
+	// formation with a role icon per slot, and the skill macro's card per deck slot (a mark per skill) and its
+	// macro slots.
+	static void FillHeroDialogs()
 	{
 		NPanelHeroCamp camp = AssetLoader.LoadAsset<GameObject>(NConstants.NPanelHeroCamp_Path).GetComponent<NPanelHeroCamp>();
 		if (camp.m_CampTypeGui.Length == 0)
@@ -145,6 +148,17 @@ public static class HeroContent
 			foreach (NAutoDeckTroop troop in autoDeck.m_AutoDeckTroopList)
 				troop.m_SpRol = Children<UISprite>(troop.gameObject, "SpRol", DeckSlots);
 		}
+
+		NPanelSkillMacroDlg macro = AssetLoader.LoadAsset<GameObject>(NConstants.NPanelSkillMacroDlg_Path).GetComponent<NPanelSkillMacroDlg>();
+		if (macro.m_SkillMacroCardGuiList.Length == 0)
+		{
+			macro.m_SkillMacroCardGuiList = Children<NSkillMacroCardGui>(macro.gameObject, "MacroCard", DeckSlots);
+			foreach (NSkillMacroCardGui card in macro.m_SkillMacroCardGuiList)
+				card.m_SkillSelectObjList = Objects(card.gameObject, "SkillSelect", MacroCardSkills);
+			macro.m_SkillMacroGuiList = Children<NSkillMacroGui>(macro.gameObject, "Macro", MacroSlots);
+			foreach (NSkillMacroGui slot in macro.m_SkillMacroGuiList)
+				slot.m_SetObj = Objects(slot.gameObject, "Set", 1)[0];
+		}
 	}
 
 	// A hero model spot of the scene, on its own object under the manager.
@@ -155,17 +169,22 @@ public static class HeroContent
 		return player.GetComponent<NPlayer>();
 	}
 
+	// Objects of a prefab, children of it.
+	static GameObject[] Objects(GameObject prefab, string name, int count)
+	{
+		GameObject[] objects = new GameObject[count];
+		for (int i = 0; i < count; i++)
+		{
+			objects[i] = EngineHost.CreatePrefab(name + i);
+			objects[i].transform.SetParent(prefab.transform, false);
+		}
+		return objects;
+	}
+
 	// Widgets of a prefab, each on a child of its own.
 	static T[] Children<T>(GameObject prefab, string name, int count) where T : Component
 	{
-		T[] children = new T[count];
-		for (int i = 0; i < count; i++)
-		{
-			GameObject child = EngineHost.CreatePrefab(name + i);
-			child.transform.SetParent(prefab.transform, false);
-			children[i] = child.AddComponent<T>();
-		}
-		return children;
+		return System.Array.ConvertAll(Objects(prefab, name, count), child => child.AddComponent<T>());
 	}
 
 	// A unit of the prefab in place of its blank.

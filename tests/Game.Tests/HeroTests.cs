@@ -498,11 +498,17 @@ public class HeroTests
 	{
 		NCardInstance leader = NUserInstance.sm_Instance.MasterCardInst;
 
-		Run(NSession.sm_Session.Process_CardMasterChange(leader.Card_Seq, 49999));
+		try
+		{
+			Run(NSession.sm_Session.Process_CardMasterChange(leader.Card_Seq, 49999));
 
-		Assert.Same(leader, NUserInstance.sm_Instance.MasterCardInst);
-		Assert.Equal("leader chage error.", NOkMessageBox.sm_OkMessageBox.GetComponent<NOkMessageBox>().m_TxContent.text);
-		NOkMessageBox.CloseMessageBox();
+			Assert.Same(leader, NUserInstance.sm_Instance.MasterCardInst);
+			Assert.Equal("leader chage error.", NOkMessageBox.sm_OkMessageBox.GetComponent<NOkMessageBox>().m_TxContent.text);
+		}
+		finally
+		{
+			NOkMessageBox.CloseMessageBox();
+		}
 	}
 
 	// The time limit of a period card, lifted from its detail for diamonds.

@@ -87,18 +87,36 @@ public class SkillTests
 		}
 	}
 
+	// The macros the lobby loads; the hero screen's macro dialog: a skill of a deck card put on the second macro slot
+	// and saved replaces the troop's macros.
 	[Fact]
 	public void SkillMacroInfoAndSave_LoadAndReplaceTheTroopsMacros()
 	{
 		HeroTests.Run(NSession.sm_Session.Process_SkillMacroInfo());
 		List<NetSkillMacroInfo> macros = NUserInstance.sm_Instance.GetSkillMacro(TroopType.Troop_Base, NTroopsNo.TroopsNo_1);
-		Assert.Contains(macros, s => s.card_group == 1 && s.skill_index == 1004);
+		Assert.Contains(macros, s => s.macro_order == 1 && s.card_group == 1 && s.skill_index == 1004);
+		try
+		{
+			HeroTests.EnterHero();
+			((NSceneHeroV3RootGui)NSceneHeroRootGui.sm_Instance).OnClick_SkillMacro();
+			EngineHost.RunFrame();
+			NPanelSkillMacroDlg dlg = NPanelSkillMacroDlg.sm_Instance;
+			Assert.Equal(12UL, dlg.m_SkillMacroCardGuiList[1].CardInst.Card_Seq);
+			dlg.m_SkillMacroCardGuiList[1].OnClick_SkillMacro1();
+			dlg.m_SkillMacroGuiList[1].OnClick_Skill();
+			dlg.OnClick_SetMacro();
+			HeroTests.Settle();
 
-		List<NetSkillMacroInfo> saved = new List<NetSkillMacroInfo> { new NetSkillMacroInfo { macro_order = 1, card_group = 2, skill_index = 2004, macro_wait_sec = 1 } };
-		HeroTests.Run(NSession.sm_Session.Process_SkillMacroSave(TroopType.Troop_Base, NTroopsNo.TroopsNo_1, saved));
-
-		Assert.Same(macros, NUserInstance.sm_Instance.GetSkillMacro(TroopType.Troop_Base, NTroopsNo.TroopsNo_1));
-		Assert.Equal(2004, Assert.Single(macros).skill_index);
+			Assert.Same(macros, NUserInstance.sm_Instance.GetSkillMacro(TroopType.Troop_Base, NTroopsNo.TroopsNo_1));
+			Assert.Equal(2, macros.Count);
+			NetSkillMacroInfo set = macros.Find(s => s.macro_order == 2);
+			Assert.Equal(2, set.card_group);
+			Assert.Equal(NDataManager.sm_Instance.FindCardData(2).m_ActiveSkillDataId0, set.skill_index);
+		}
+		finally
+		{
+			HeroTests.BackToLobby();
+		}
 	}
 
 	// The normal line and the special line each go one skill further.
