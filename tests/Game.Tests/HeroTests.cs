@@ -135,9 +135,10 @@ public class HeroTests
 		try
 		{
 			Assert.True(card.DirtyFlag);
-			NHeroDetailMenuGui menu = OpenDetail(41002);
+			OpenDetail(41002);
 
 			Assert.NotNull(NHeroDeckInvenGui.sm_Instance.FindCharCardGui(11UL));
+			Assert.Same(card, NRtHeroManager.sm_RtInstance.PlayerDetail.CardInst);
 			Assert.Equal(NSceneHeroRootGui.NHeroDetailMode.Detail, HeroScreen.HeroDetailMode);
 			Assert.Equal("41002", NSession.sm_Session.SelectCardGuid);
 			Assert.False(card.DirtyFlag);
