@@ -1,7 +1,9 @@
 using System.Collections.Generic;
+using UnityEngine;
 using Xunit;
 
-// Job 5, skills and runes: each started with the session call its screen makes, answered by the
+// Job 5, skills and runes: skill enhance started from the hero screens' taps, the others with the session call
+// (their screens are not reached from the lobby, or the first commit gives them none), answered by the
 // game-server stand-in, checked in the card and item inventories and the user's data.
 [Collection("Game")]
 public class SkillTests
@@ -13,76 +15,108 @@ public class SkillTests
 		m_Fixture = fixture;
 	}
 
-	// The hero's skill list opens the skill enhance scene for the picked skill; the enhancement
-	// raises that skill of the card, pays the gold and spends the stones.
+	// The skill button of a hero's detail opens the skill enhance screen for that skill; its enhance button and the
+	// cost box's yes raise the skill of the card, pay the gold and spend the stones.
 	[Fact]
 	public void SkillEnhance_RaisesThePickedSkill()
 	{
 		NCardInstance card = HeroTests.Hold(41901, 1);
-		NSession.sm_Session.SelectCardGuid = card.m_CardGuid;
-		NSession.sm_Session.m_SelectSkillIndex = 1002;
-		Assert.True(GameFixture.RunUntil(() => NLobbyManager.sm_Instance != null && !NLobbyManager.sm_Instance.IsScreenFadePresent()), "the lobby is not ready");
-		NLobbyManager.sm_Instance.ChangeSceneNotify(NSceneStage.SceneStage_SkillEnhance);
-		Assert.True(GameFixture.RunUntil(() => NSession.sm_Session.CurrentStage == NSceneStage.SceneStage_SkillEnhance && NSceneSkillEnhanceRootGui.sm_Instance != null
-			&& NSceneSkillEnhanceRootGui.sm_Instance.m_TxSkillLevel.text == "Lv.1" && !NSession.IsWait2S), "the skill enhance scene did not show the skill");
-		NSceneSkillEnhanceRootGui gui = NSceneSkillEnhanceRootGui.sm_Instance;
-		Assert.Same(card.GetSkillInst(NSKillInstType.Skill_Active1), gui.m_SelectSkill.SkillInst);
-		NItemInstance stones = new NItemInstance(new NItemInfo { item_seq = 41911, item_index = 8201, item_count = 5 });
+		NItemInstance stones = new NItemInstance(new NItemInfo { item_seq = 41911, item_index = 8201, item_count = 12 });
 		NItemInven.sm_Instance.AddItemInst(stones);
+		try
+		{
+			NHeroDetailMenuGui menu = HeroTests.OpenDetail(41901);
+			HeroTests.Enter(() => menu.m_SkillInvenGui.OnClick_Skill(1), NSceneStage.SceneStage_SkillEnhance);
+			NSceneSkillEnhanceRootGui gui = NSceneSkillEnhanceRootGui.sm_Instance;
+			Assert.Same(card.GetSkillInst(NSKillInstType.Skill_Active1), gui.m_SelectSkill.SkillInst);
+			Assert.Equal("Lv.1", gui.m_TxSkillLevel.text);
 
-		HeroTests.Run(NSession.sm_Session.Process_SkillEnhance(1002, false, new List<NetUseMaterial> { new NetUseMaterial { ItemSeq = 41911, UseCount = 2 } }));
-		string level = gui.m_TxSkillLevel.text;
-		long gold = NUserInstance.sm_Instance.Gold;
-		NSkillEnhanceManager.sm_Instance.ChangeToPreSceneStage();
-		Assert.True(GameFixture.RunUntil(() => NSession.sm_Session.CurrentStage == NSceneStage.SceneStage_Lobby && !NSession.IsWait2S), "the lobby was not reached again");
-		HeroTests.Drop(41901);
-		NItemInven.sm_Instance.RemoveItem(stones);
+			gui.OnClick_SkillEnhance();
+			EngineHost.RunFrame();
+			NPanelSkillEnhanceBoxYesNo.sm_Instance.OnClick_Yes();
+			HeroTests.Settle();
 
-		Assert.Equal(2, card.GetSkillLevel(1002));
-		Assert.Equal(2, card.GetSkillInst(NSKillInstType.Skill_Active1).SkillLevel);
-		Assert.Equal("Lv.2", level);
-		Assert.Equal(3, stones.m_ItemCount);
-		Assert.Equal(92000, gold);
+			Assert.Equal(2, card.GetSkillLevel(1002));
+			Assert.Equal(2, card.GetSkillInst(NSKillInstType.Skill_Active1).SkillLevel);
+			Assert.Equal("Lv.2", gui.m_TxSkillLevel.text);
+			Assert.Equal(2, stones.m_ItemCount);
+			Assert.Equal(92000, NUserInstance.sm_Instance.Gold);
+		}
+		finally
+		{
+			HeroTests.BackToLobby();
+			HeroTests.Drop(41901);
+			NItemInven.sm_Instance.RemoveItem(stones);
+		}
 	}
 
-	// Extraction takes the leader, active and ultimate skills back to level 1; the base skill stays.
+	// The stone extraction of a hero's detail, paid in rubies at the price box: the leader, active and ultimate skills
+	// go back to level 1 (the base skill stays) and the stones are given.
 	[Fact]
 	public void SkillExtraction_ResetsTheExtractedSkillsAndGivesTheStones()
 	{
-		NCardInfo info = new NCardInfo(1) { user_seq = 1001, card_seq = 41951 };
-		foreach (uint skill in new uint[] { 1001, 1002, 1003, 1004, 1005 })
-			info.card_skill_info.Add(new NCardSkillInfo { card_seq = 41951, skill_index = skill, skill_level = 5 });
-		NCardTroopInven.sm_Instance.TroopDic.PlacementCard(info);
-		NCardInstance card = NCardTroopInven.sm_Instance.TroopDic.FindCardInst(41951);
+		NCardInstance card = HeroTests.Hold(41951, 1);
+		m_Fixture.Server.SetReply("CardDetailInfo", "{ \"items\": [], \"skills\": ["
+			+ string.Join(",", System.Array.ConvertAll(new[] { 1001, 1002, 1003, 1004, 1005 }, skill => "{ \"card_seq\": 41951, \"skill_index\": " + skill + ", \"skill_level\": 5 }")) + "] }");
+		try
+		{
+			NHeroDetailMenuGui menu = HeroTests.OpenDetail(41951);
+			Assert.Equal(5, card.GetSkillLevel(1002));
+			menu.OnClick_SkillStoneExtraction();
+			EngineHost.RunFrame();
+			NPanelHeroSkillStoneExtractionDlg.sm_Instance.OnClick_NoTicket();
+			EngineHost.RunFrame();
+			NYSPriceDlg.sm_Instance.OnClick_Yes();
+			HeroTests.Settle();
 
-		HeroTests.Run(NSession.sm_Session.Process_SkillExtraction("41951", null, 0, true));
-		HeroTests.Drop(41951);
-		NItemInstance stones = NItemInven.sm_Instance.FindItemInst(42802);
-		NItemInven.sm_Instance.RemoveItem(stones);
-		Assert.NotNull(NAchieveRewardResultDlg.sm_Instance);
-		// Closed as its close tween ends.
-		NAchieveRewardResultDlg.sm_Instance.OnNotify_Close();
-
-		Assert.Equal(1, card.GetSkillLevel(1002));
-		Assert.Equal(1, card.GetSkillLevel(1004));
-		Assert.Equal(1, card.GetSkillLevel(1005));
-		Assert.Equal(5, card.GetSkillLevel(1001));
-		Assert.Equal(2, stones.m_ItemCount);
-		Assert.Equal(900u, NUserInstance.sm_Instance.Ruby);
+			NItemInstance stones = NItemInven.sm_Instance.FindItemInst(42802);
+			NItemInven.sm_Instance.RemoveItem(stones);
+			Assert.NotNull(NAchieveRewardResultDlg.sm_Instance);
+			Assert.Equal(1, card.GetSkillLevel(1002));
+			Assert.Equal(1, card.GetSkillLevel(1004));
+			Assert.Equal(1, card.GetSkillLevel(1005));
+			Assert.Equal(5, card.GetSkillLevel(1001));
+			Assert.Equal(2, stones.m_ItemCount);
+			Assert.Equal(900u, NUserInstance.sm_Instance.Ruby);
+		}
+		finally
+		{
+			m_Fixture.Server.SetReply("CardDetailInfo", null);
+			HeroTests.BackToLobby();
+			HeroTests.Drop(41951);
+		}
 	}
 
+	// The macros the lobby loads; the hero screen's macro dialog: a skill of a deck card put on the second macro slot
+	// and saved replaces the troop's macros.
 	[Fact]
 	public void SkillMacroInfoAndSave_LoadAndReplaceTheTroopsMacros()
 	{
 		HeroTests.Run(NSession.sm_Session.Process_SkillMacroInfo());
 		List<NetSkillMacroInfo> macros = NUserInstance.sm_Instance.GetSkillMacro(TroopType.Troop_Base, NTroopsNo.TroopsNo_1);
-		Assert.Contains(macros, s => s.card_group == 1 && s.skill_index == 1004);
+		Assert.Contains(macros, s => s.macro_order == 1 && s.card_group == 1 && s.skill_index == 1004);
+		try
+		{
+			HeroTests.EnterHero();
+			((NSceneHeroV3RootGui)NSceneHeroRootGui.sm_Instance).OnClick_SkillMacro();
+			EngineHost.RunFrame();
+			NPanelSkillMacroDlg dlg = NPanelSkillMacroDlg.sm_Instance;
+			Assert.Equal(12UL, dlg.m_SkillMacroCardGuiList[1].CardInst.Card_Seq);
+			dlg.m_SkillMacroCardGuiList[1].OnClick_SkillMacro1();
+			dlg.m_SkillMacroGuiList[1].OnClick_Skill();
+			dlg.OnClick_SetMacro();
+			HeroTests.Settle();
 
-		List<NetSkillMacroInfo> saved = new List<NetSkillMacroInfo> { new NetSkillMacroInfo { macro_order = 1, card_group = 2, skill_index = 2004, macro_wait_sec = 1 } };
-		HeroTests.Run(NSession.sm_Session.Process_SkillMacroSave(TroopType.Troop_Base, NTroopsNo.TroopsNo_1, saved));
-
-		Assert.Same(macros, NUserInstance.sm_Instance.GetSkillMacro(TroopType.Troop_Base, NTroopsNo.TroopsNo_1));
-		Assert.Equal(2004, Assert.Single(macros).skill_index);
+			Assert.Same(macros, NUserInstance.sm_Instance.GetSkillMacro(TroopType.Troop_Base, NTroopsNo.TroopsNo_1));
+			Assert.Equal(2, macros.Count);
+			NetSkillMacroInfo set = macros.Find(s => s.macro_order == 2);
+			Assert.Equal(2, set.card_group);
+			Assert.Equal(NDataManager.sm_Instance.FindCardData(2).m_ActiveSkillDataId0, set.skill_index);
+		}
+		finally
+		{
+			HeroTests.BackToLobby();
+		}
 	}
 
 	// The normal line and the special line each go one skill further.
