@@ -163,9 +163,9 @@ public class AchievementTests
 			NSceneLobbyRootGui.sm_Instance.ChangeToBooks();
 			Assert.True(GameHost.RunToStage(NSceneStage.SceneStage_Books, 3000), "the book was not entered");
 			EngineHost.RunFrames(3);
-			// The kings' kind: hero 1, owned, and hero 4 of its group, not.
+			// The kings' kind: hero 1, owned, and heroes 4, 5 and 6 of its group, not.
 			NUpdateCardInstInfo[] cards = NGameBooksRootGuiVer2.sm_Instance.m_UIGrid.GetComponentsInChildren<NUpdateCardInstInfo>();
-			Assert.Equal(new[] { 1, 4 }, cards.Select(c => c.Card_Data.m_CardIndex).OrderBy(i => i));
+			Assert.Equal(new[] { 1, 4, 5, 6 }, cards.Select(c => c.Card_Data.m_CardIndex).OrderBy(i => i));
 			NUpdateCardInstInfo card = cards.Single(c => c.Card_Data.m_CardIndex == 1);
 			Assert.True(card.m_IsExist);
 			Assert.False(cards.Single(c => c.Card_Data.m_CardIndex == 4).m_IsExist);
