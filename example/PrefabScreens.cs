@@ -54,6 +54,7 @@ public static class PrefabScreens
 		{ "NHeroDeckInvenGui.mChildPrefab", typeof(NUpdateCardInstInfo) },
 		{ "NShopProductFrameGui.mChildPrefab", typeof(NShopProductGui) },
 		{ "NGameBooksRootGuiVer2.m_Child", typeof(NUpdateCardInstInfo) },
+		{ "NSceneShopPackageRootGui.m_TabPrefab", typeof(NPackageTabGui) },
 		// login, tutorial, chat
 		{ "NChatWindowV3PreFab", typeof(NChatWindowGui) },
 		// heroes, skills, decks

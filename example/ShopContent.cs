@@ -1,6 +1,6 @@
-// The host's part for the item, item enhance, devil crystal, item make, shop, summon shop, trade, friend and book scenes:
-// the serialized values their managers and screens read beyond what a blank prefab holds (tabs, marks, panels, the
-// prefabs and voices a manager is given), as the scene and its prefabs would hold them.
+// The host's part for the item, item enhance, devil crystal, item make, shop, package shop, summon shop, trade, friend and
+// book scenes: the serialized values their managers and screens read beyond what a blank prefab holds (tabs, marks, panels,
+// the prefabs and voices a manager is given), as the scene and its prefabs would hold them.
 using System;
 using UnityEngine;
 
@@ -80,6 +80,27 @@ public static class ShopContent
 			NSceneShopRootGui root = shop.m_MainGuiPrefab.GetComponent<NSceneShopRootGui>();
 			if (root.m_ShopButtonList.Length == 0)
 				root.m_ShopButtonList = Children<UIToggle>(root, "Page", Enum.GetValues(typeof(NShopPage)).Length);
+		}
+
+		NShopPackageManager package = manager.GetComponent<NShopPackageManager>();
+		if (package != null)
+		{
+			// The tabs switch as one group; the pages are prefabs of their own, made when a tab of their kind is chosen.
+			NSceneShopPackageRootGui root = package.m_MainGuiPrefab.GetComponent<NSceneShopPackageRootGui>();
+			root.m_TabPrefab.GetComponent<UIToggle>().group = 1;
+			root.m_PackageRubyPrefab = Prefab("bundle/gui/shopPackage/NPackageRubyGui.prefab");
+			root.m_PackageAdvanturePrefab = Prefab("bundle/gui/shopPackage/NPackageAdvantureGui.prefab");
+			root.m_PackageAttendancePrefab = Prefab("bundle/gui/shopPackage/NPackageAttendanceGui.prefab");
+			// The daily page's controls for each kind of daily package (ruby, gold, the two buffs).
+			NPackageRubyGui ruby = root.m_PackageRubyPrefab.GetComponent<NPackageRubyGui>();
+			if (ruby.m_ControlTypeList.Count == 0)
+				for (int i = 0; i < 4; i++)
+					ruby.m_ControlTypeList.Add(Panel<NPackageRubyControlType>(ruby, "ControlType" + i));
+			// The goal and day lists make their rows from the page's row.
+			NPackageAdvantureGui advanture = root.m_PackageAdvanturePrefab.GetComponent<NPackageAdvantureGui>();
+			advanture.m_FrameReward.mChildPrefab = advanture.m_ConditionPrefab.gameObject;
+			NPackageAttendanceGui attendance = root.m_PackageAttendancePrefab.GetComponent<NPackageAttendanceGui>();
+			attendance.m_FrameReward.mChildPrefab = attendance.m_ConditionPrefab.gameObject;
 		}
 
 		NSummonShopManager summon = manager.GetComponent<NSummonShopManager>();

@@ -227,30 +227,56 @@ public class ShopTests
 		}
 	}
 
-	// A package sold once: its panel's buy button is off once the shop info, asked again after the purchase, counts it
-	// bought.
+	// The package shop from the lobby's package button: a tab for each package on sale (the daily ruby and the seven-day
+	// package), opening on the first; the seven-day tab tapped, its page buys it once for rubies, then its first day's
+	// reward is taken.
 	[Fact]
-	public void OnceOnlyPackage_IsNotForSaleAfterItsPurchase()
+	public void SevenDayPackage_IsBoughtOnceThenItsDayRewardTaken()
 	{
-		Run(NSession.sm_Session.Process_ShopInfo());
-		NPackageProductLimit panel = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("NPackageProductLimit"))).AddComponent<NPackageProductLimit>();
-		panel.Init(new NetEventInfo { eventNum = 40001 });
-		Assert.True(panel.m_BtnBuy.enabled);
-		int infos = Received("ShopProductInfo");
-
-		m_Fixture.Server.SetReply("ShopProductInfo", "{ \"mileage\": 10, \"shopInfo\": [ { \"ProductId\": 40001, \"BuyCount\": 1 } ] }");
+		User.Ruby = 1000;
+		NShopPackageInven.sm_Instance.LastTabIndex = 0;
+		// Sold once the stage the contents data names (1002) is cleared.
+		uint cleared = User.BaseInfo.highest_clear_advstage_index;
+		User.BaseInfo.highest_clear_advstage_index = 1002;
+		m_Fixture.Server.SetReply("ShopPurchase", "{ \"after_jewel\": 700, \"after_gold\": 100000, \"after_honor\": 100, \"after_diamond\": 500, \"after_mileage\": 10, " +
+			"\"productInfo\": { \"ProductId\": 40102, \"BuyCount\": 1 }, \"attendanceInfo\": { \"AttendenceIndex\": 6, \"Day\": 1, \"Attendence\": 1 }, " +
+			"\"packages\": [], \"eventInfo\": [] }");
+		// A package sold a limited number of times asks for the shop info again after its purchase.
+		m_Fixture.Server.SetReply("ShopProductInfo", "{ \"mileage\": 10, \"shopInfo\": [ { \"ProductId\": 40102, \"BuyCount\": 1 } ] }");
 		try
 		{
-			panel.OnClick_Buy();
-			Assert.True(GameFixture.RunUntil(() => Received("ShopProductInfo") == infos + 1 && !NSession.IsWait2S));
-			panel.UpdateGui();
-			Assert.False(panel.m_BtnBuy.enabled);
+			Enter(() => NSceneLobbyRootGui.sm_Instance.OnClick_PackageShop(), NSceneStage.SceneStage_ShopPackage);
+			NSceneShopPackageRootGui root = NSceneShopPackageRootGui.sm_Instance;
+			NPackageTabGui[] tabs = root.GetComponentsInChildren<NPackageTabGui>();
+			Assert.Equal(2, tabs.Length);
+			Assert.Equal(40101, root.PackageRuvyGui.Index);
+			Assert.True(root.PackageRuvyGui.gameObject.activeInHierarchy);
+
+			tabs[1].GetComponent<UIToggle>().OnClick();
+			NPackageAttendanceGui page = root.PackageAttendanceGui;
+			Assert.False(root.PackageRuvyGui.gameObject.activeInHierarchy);
+			Assert.True(page.m_BtnBuy_7Day.enabled);
+
+			page.OnClick_Buy();
+			Wait();
+			Assert.Equal(700u, User.Ruby);
+			Assert.Equal(1, Shop.FindProductInst(40102).BaseInfo.BuyCount);
+			Assert.False(page.m_BtnBuy_7Day.enabled);
+
+			NPackageAttendanceConditionGui day1 = page.m_FrameReward.mGrid.GetComponentsInChildren<NPackageAttendanceConditionGui>().First();
+			Assert.True(day1.m_ObjGet.activeSelf);
+			day1.OnClick_Get();
+			Wait();
+			Assert.Equal(101000, User.Gold);
+			Assert.True(day1.m_TxGetComplete.gameObject.activeSelf);
 		}
 		finally
 		{
+			User.BaseInfo.highest_clear_advstage_index = cleared;
+			m_Fixture.Server.SetReply("ShopPurchase", null);
 			m_Fixture.Server.SetReply("ShopProductInfo", null);
-			UnityEngine.Object.Destroy(panel.gameObject);
 			Run(NSession.sm_Session.Process_ShopInfo());
+			BackToLobby();
 		}
 	}
 
