@@ -94,8 +94,10 @@ public static class ShopContent
 			// The daily page's controls for each kind of daily package (ruby, gold, the two buffs).
 			NPackageRubyGui ruby = root.m_PackageRubyPrefab.GetComponent<NPackageRubyGui>();
 			if (ruby.m_ControlTypeList.Count == 0)
+			{
 				for (int i = 0; i < 4; i++)
 					ruby.m_ControlTypeList.Add(Panel<NPackageRubyControlType>(ruby, "ControlType" + i));
+			}
 			// The goal and day lists make their rows from the page's row.
 			NPackageAdvantureGui advanture = root.m_PackageAdvanturePrefab.GetComponent<NPackageAdvantureGui>();
 			advanture.m_FrameReward.mChildPrefab = advanture.m_ConditionPrefab.gameObject;

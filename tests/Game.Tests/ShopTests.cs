@@ -4,11 +4,12 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 19, shop: the shop and the summon shop entered from the lobby's buttons, a product's row and the purchase
-// dialog's yes (NPanelProductPurchaseGui), the lottery that shows a summon, in-app billing (the billing stand-in never
-// pays, so nothing is granted), the ruby-to-gold exchange asked for by a gold shortfall, and the trade market entered
-// from the lobby manager; answered by the game-server stand-in (replies/<Packet>.json), checked in NShopInven,
-// NItemTradeInven, NItemInven and the user's wealth. Each case goes back to the lobby with no dialog open.
+// Job 19, shop: the shop, the summon shop and the package shop entered from the lobby's buttons, a product's row and the
+// purchase dialog's yes (NPanelProductPurchaseGui), a package shop's tab and its page, the lottery that shows a summon,
+// in-app billing (the billing stand-in never pays, so nothing is granted), the ruby-to-gold exchange asked for by a gold
+// shortfall, and the trade market entered from the lobby manager; answered by the game-server stand-in
+// (replies/<Packet>.json), checked in NShopInven, NItemTradeInven, NItemInven and the user's wealth. Each case goes back
+// to the lobby with no dialog open.
 [Collection("Game")]
 public class ShopTests
 {
