@@ -29,6 +29,8 @@ public static class SceneContent
 			}
 		}
 
+		GuildContent.Fill(manager);
+
 		NRaidManager raid = manager.GetComponent<NRaidManager>();
 		if (raid != null)
 		{

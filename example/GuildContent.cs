@@ -1,0 +1,71 @@
+// The host's part for the guild scenes: the values the guild scene gives its manager and the content of the guild's
+// screen prefabs (their tabs wired to the screen's handlers, the panels and rows they hold), as the scene and the
+// prefabs would hold them.
+using System;
+using UnityEngine;
+
+public static class GuildContent
+{
+	const string GuildFolder = "bundle/gui/guild/";
+
+	public static void Fill(GameObject manager)
+	{
+		NRtGuildManager guild = manager.GetComponent<NRtGuildManager>();
+		if (guild != null)
+		{
+			NSceneGuildRootGui root = guild.m_MainGuiPrefab.GetComponent<NSceneGuildRootGui>();
+			Tabs(root, ref root.m_GuildToggles, "OnToggle_Lobby", "OnToggle_Member", "OnToggle_Castle", "OnToggle_Dungeon", "OnToggle_Laboratory",
+				"OnToggle_Shop", "OnToggle_Rank");
+
+			// A player without a guild gets the screen to join or create one.
+			guild.m_NoneGuildMenberGuiPath = GuildFolder + "NSceneNoneGuildRootGui.prefab";
+			NSceneNoneGuildRootGui none = Prefab<NSceneNoneGuildRootGui>("NSceneNoneGuildRootGui");
+			Tabs(none, ref none.m_GuildToggles, "OnToggle_GuildJoin", "OnToggle_GuildRank", "OnToggle_GuildCreate", "OnToggle_GuildRequest");
+			// The emblem picker, its frame and symbol rows each an emblem of two layers.
+			NPanelGuildMarkSelectGui picker = Prefab<NPanelGuildMarkSelectGui>("NPanelGuildMarkSelectGui");
+			Prefab<NPanelGuildCreateDlg>("NPanelGuildCreateDlg").m_GuildMarkSelectPrefab = picker.gameObject;
+			if (picker.m_FramePrefab.GetComponent<NGuildMark>() == null)
+			{
+				picker.m_FramePrefab = Mark("FrameRow");
+				picker.m_SymbolPrefab = Mark("SymbolRow");
+			}
+		}
+	}
+
+	// The template of a guild prefab (as loaded by its path) and the screen it holds.
+	static T Prefab<T>(string name) where T : Component
+	{
+		return Resources.Load<GameObject>((GuildFolder + name).ToLowerInvariant()).GetComponent<T>();
+	}
+
+	// A row prefab holding an emblem of two layers, the frame and the symbol.
+	static GameObject Mark(string name)
+	{
+		GameObject row = EngineHost.CreatePrefab(name);
+		NGuildMark mark = row.AddComponent<NGuildMark>();
+		mark.m_GuildMarkLayerList = new UISprite[2];
+		for (int i = 0; i < 2; i++)
+		{
+			GameObject layer = EngineHost.CreatePrefab("Layer" + i);
+			layer.transform.SetParent(row.transform, false);
+			mark.m_GuildMarkLayerList[i] = layer.AddComponent<UISprite>();
+		}
+		return row;
+	}
+
+	// A screen's tab toggles, one group, each calling its handler when switched on (once: the prefab is loaded once).
+	static void Tabs(MonoBehaviour screen, ref UIToggle[] toggles, params string[] handlers)
+	{
+		if (toggles.Length == handlers.Length)
+			return;
+		toggles = new UIToggle[handlers.Length];
+		for (int i = 0; i < handlers.Length; i++)
+		{
+			GameObject tab = EngineHost.CreatePrefab(handlers[i]);
+			tab.transform.SetParent(screen.transform, false);
+			toggles[i] = tab.AddComponent<UIToggle>();
+			toggles[i].group = screen.GetType().Name.GetHashCode();
+			toggles[i].onChange.Add(new EventDelegate(screen, handlers[i]));
+		}
+	}
+}
