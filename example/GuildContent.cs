@@ -14,13 +14,22 @@ public static class GuildContent
 		if (guild != null)
 		{
 			NSceneGuildRootGui root = guild.m_MainGuiPrefab.GetComponent<NSceneGuildRootGui>();
-			Tabs(root, ref root.m_GuildToggles, "OnToggle_Lobby", "OnToggle_Member", "OnToggle_Castle", "OnToggle_Dungeon", "OnToggle_Laboratory",
+			Tabs(root, ref root.m_GuildToggles, true, "OnToggle_Lobby", "OnToggle_Member", "OnToggle_Castle", "OnToggle_Dungeon", "OnToggle_Laboratory",
 				"OnToggle_Shop", "OnToggle_Rank");
 
 			// A player without a guild gets the screen to join or create one.
 			guild.m_NoneGuildMenberGuiPath = GuildFolder + "NSceneNoneGuildRootGui.prefab";
 			NSceneNoneGuildRootGui none = Prefab<NSceneNoneGuildRootGui>("NSceneNoneGuildRootGui");
-			Tabs(none, ref none.m_GuildToggles, "OnToggle_GuildJoin", "OnToggle_GuildRank", "OnToggle_GuildCreate", "OnToggle_GuildRequest");
+			Tabs(none, ref none.m_GuildToggles, false, "OnToggle_GuildJoin", "OnToggle_GuildRank", "OnToggle_GuildCreate", "OnToggle_GuildRequest");
+			// Joining: the recommended guilds and the search on one tab, the player's requests on another.
+			GameObject join = Prefab<NPanelGuildJoinDlg>("NPanelGuildJoinDlg").gameObject;
+			Rows(Panel<NGuildRecommendFrameGui>(join), typeof(NGuildSRObjectGui));
+			Rows(Panel<NGuildFindFrameGui>(join), typeof(NGuildSRObjectGui));
+			Rows(Panel<NGuildRequestFrameGui>(Prefab<NPanelGuildRequestDlg>("NPanelGuildRequestDlg").gameObject), typeof(NGuildSRObjectGui));
+			// The member tab: the members, and the requests to join the guild.
+			GameObject members = Prefab<NPanelGuildMemberDlg>("NPanelGuildMemberDlg").gameObject;
+			Rows(Panel<NGuildMemberFrameGui>(members), typeof(NGuildMemberObjectGui));
+			Rows(Panel<NGuildRequestRecieveFrameGui>(members), typeof(UILabel));
 			// The emblem picker, its frame and symbol rows each an emblem of two layers.
 			NPanelGuildMarkSelectGui picker = Prefab<NPanelGuildMarkSelectGui>("NPanelGuildMarkSelectGui");
 			Prefab<NPanelGuildCreateDlg>("NPanelGuildCreateDlg").m_GuildMarkSelectPrefab = picker.gameObject;
@@ -38,6 +47,24 @@ public static class GuildContent
 		return Resources.Load<GameObject>((GuildFolder + name).ToLowerInvariant()).GetComponent<T>();
 	}
 
+	// The panel a prefab holds beside its screen, on a child of its own.
+	static T Panel<T>(GameObject prefab) where T : Component
+	{
+		T panel = prefab.GetComponentInChildren<T>(true);
+		if (panel != null)
+			return panel;
+		GameObject child = Resources.Load<GameObject>(typeof(T).Name);
+		child.transform.SetParent(prefab.transform, false);
+		return child.GetComponent<T>();
+	}
+
+	// A list's row prefab, holding the row's screen.
+	static void Rows(NAddScrollViewItem list, Type row)
+	{
+		if (list.mChildPrefab == null || list.mChildPrefab.GetComponent(row) == null)
+			list.mChildPrefab = Resources.Load<GameObject>(row.Name);
+	}
+
 	// A row prefab holding an emblem of two layers, the frame and the symbol.
 	static GameObject Mark(string name)
 	{
@@ -53,8 +80,9 @@ public static class GuildContent
 		return row;
 	}
 
-	// A screen's tab toggles, one group, each calling its handler when switched on (once: the prefab is loaded once).
-	static void Tabs(MonoBehaviour screen, ref UIToggle[] toggles, params string[] handlers)
+	// A screen's tab toggles, one group, each calling its handler when it changes, or when tapped (its button) where the
+	// handler sets the toggles itself (once: the prefab is loaded once).
+	static void Tabs(MonoBehaviour screen, ref UIToggle[] toggles, bool tapped, params string[] handlers)
 	{
 		if (toggles.Length == handlers.Length)
 			return;
@@ -65,7 +93,10 @@ public static class GuildContent
 			tab.transform.SetParent(screen.transform, false);
 			toggles[i] = tab.AddComponent<UIToggle>();
 			toggles[i].group = screen.GetType().Name.GetHashCode();
-			toggles[i].onChange.Add(new EventDelegate(screen, handlers[i]));
+			if (tapped)
+				tab.AddComponent<UIButton>().onClick.Add(new EventDelegate(screen, handlers[i]));
+			else
+				toggles[i].onChange.Add(new EventDelegate(screen, handlers[i]));
 		}
 	}
 }

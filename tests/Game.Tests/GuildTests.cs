@@ -89,7 +89,7 @@ public class GuildTests
 	// A tab of the guild screen, tapped.
 	internal static void Tab(NSceneGuildRootGui.GuildMenu menu)
 	{
-		NSceneGuildRootGui.sm_Instance.m_GuildToggles[(int)menu].value = true;
+		NSceneGuildRootGui.sm_Instance.m_GuildToggles[(int)menu].GetComponent<UIButton>().OnClick();
 		GameFixture.RunUntil(() => false, 2);
 	}
 
@@ -161,6 +161,165 @@ public class GuildTests
 				m_Fixture.Server.SetReply("GuildMemberList", null);
 			}
 			Assert.Equal(NGuildGrade.Normal, Inven.GuildGrade);
+		});
+	}
+
+	// The rows a list shows.
+	internal static List<T> Rows<T>(NAddScrollViewItem list) where T : Component
+	{
+		List<T> rows = new List<T>();
+		foreach (Transform row in list.mGrid.transform)
+			if (row.gameObject.activeSelf)
+				rows.Add(row.GetComponent<T>());
+		return rows;
+	}
+
+	// Leaves the guild from the member tab, as a member listed with the given grade.
+	void Secede()
+	{
+		m_Fixture.Server.SetReply("GuildMemberList", "{\"guild_members\": [" + Tester.Replace("\"guild_member_grade\": 1", "\"guild_member_grade\": 5") + "]}");
+		try
+		{
+			Tab(NSceneGuildRootGui.GuildMenu.GM_MEMBER);
+			Settle();
+			Assert.Equal(NGuildGrade.Normal, Inven.GuildGrade);
+			NPanelGuildMemberDlg.sm_Instance.OnClick_Secede();
+			NMessageBoxYesNo.sm_Instance.OnClick_Yes();
+			Assert.True(GameFixture.RunUntil(() => !Inven.ExistGuild && NSceneNoneGuildRootGui.sm_Instance != null), "the guild was not left");
+		}
+		finally
+		{
+			m_Fixture.Server.SetReply("GuildMemberList", null);
+		}
+	}
+
+	[Fact]
+	public void SearchJoinAPublicGuildAndSecede()
+	{
+		InGuild(() =>
+		{
+			// The join tab's search finds the guild; its row joins it at once.
+			NSceneNoneGuildRootGui.sm_Instance.m_GuildToggles[0].value = true;
+			Settle();
+			NGuildFindFrameGui find = NGuildFindFrameGui.sm_Instance;
+			find.m_GuildFindInput.value = "Seek";
+			find.FindGuild(find.m_GuildFindInput.value);
+			Assert.True(GameFixture.RunUntil(() => Inven.SearchInfo == 5002 && !NSession.IsWait2S), "the search found nothing");
+			NGuildSRObjectGui row = Rows<NGuildSRObjectGui>(find)[0];
+			Assert.Equal("Seekers", row.m_GuildInfo.guild_name);
+			row.OnClick_JoinBtn();
+			NYNMessageBox.sm_Instance.OnClick_Yes();
+			Assert.True(GameFixture.RunUntil(() => Inven.GuildSeq == 5002 && NSceneGuildRootGui.sm_Instance != null && !NSession.IsWait2S), "the public guild was not joined");
+			Assert.Equal("Seekers", Inven.MyGuildInst.GuildName);
+
+			Secede();
+		});
+	}
+
+	[Fact]
+	public void JoinByRequestCancelAndBeAccepted()
+	{
+		InGuild(() =>
+		{
+			// A closed guild among the recommended takes a request, shown on the request tab.
+			NSceneNoneGuildRootGui.sm_Instance.m_GuildToggles[0].value = true;
+			Settle();
+			NGuildSRObjectGui row = Rows<NGuildSRObjectGui>(NGuildRecommendFrameGui.sm_Instance).Find(r => r.m_GuildInfo.guild_seq == 5003);
+			row.OnClick_JoinBtn();
+			NYNMessageBox.sm_Instance.OnClick_Yes();
+			Assert.True(GameFixture.RunUntil(() => Inven.IsExist_JoinReq(5003) && !NSession.IsWait2S), "no request was made");
+			Assert.False(Inven.ExistGuild);
+			NSceneNoneGuildRootGui.sm_Instance.m_GuildToggles[3].value = true;
+			Settle();
+			Assert.Equal("Closed Gate", Rows<NGuildSRObjectGui>(NGuildRequestFrameGui.sm_Instance)[0].m_GuildInfo.guild_name);
+
+			NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_GuildJoinReqCancle(5003));
+			Assert.True(GameFixture.RunUntil(() => !Inven.IsExist_JoinReq(5003)), "the request was not cancelled");
+
+			// The guild's master accepts a request: the scene's poll of the player's guild, five minutes on, enters it.
+			m_Fixture.Server.SetReply("GuildMyInfoUpdate", "{\"guild_seq\": 5003, \"grade\": 5}");
+			try
+			{
+				Inven.LastGuildMyInfoTime = Inven.LastGuildMyInfoTime.AddMinutes(-6);
+				Assert.True(GameFixture.RunUntil(() => Inven.GuildSeq == 5003 && NSceneGuildRootGui.sm_Instance != null && !NSession.IsWait2S), "the accepted guild was not entered");
+			}
+			finally
+			{
+				m_Fixture.Server.SetReply("GuildMyInfoUpdate", null);
+			}
+			Assert.Equal("Closed Gate", Inven.MyGuildInst.GuildName);
+		});
+	}
+
+	// A member's row on the member tab.
+	static NGuildMemberObjectGui MemberRow(ulong userSeq)
+	{
+		return Rows<NGuildMemberObjectGui>(NGuildMemberFrameGui.sm_Instance).Find(r => r.m_MemberInfo.user_seq == userSeq);
+	}
+
+	// The option menu of a member's row, and its choice confirmed.
+	static void MemberOption(ulong userSeq, Action<NPanelGuildMemberOptDlg> choice)
+	{
+		MemberRow(userSeq).OnClick_Option();
+		choice(Opened<NPanelGuildMemberOptDlg>());
+		NMessageBoxYesNo.sm_Instance.OnClick_Yes();
+	}
+
+	[Fact]
+	public void MembersGradesDeportationRequestsAndPermissions()
+	{
+		InGuild(() =>
+		{
+			CreateGuild();
+			Tab(NSceneGuildRootGui.GuildMenu.GM_MEMBER);
+			Assert.True(GameFixture.RunUntil(() => Rows<NGuildMemberObjectGui>(NGuildMemberFrameGui.sm_Instance).Count == 3 && !NSession.IsWait2S), "no member list arrived");
+			Assert.Equal(NGuildGrade.Master, Inven.GetGuildGrade(1001));
+
+			// With members left the master may not close the guild.
+			NPanelGuildMemberDlg.sm_Instance.OnClick_Closure();
+			Assert.Null(NMessageBoxYesNo.sm_Instance);
+			Assert.Equal(NUtil.Localize("Message_NotGuildClosure"), NOkMessageBox.sm_OkMessageBox.GetComponent<NOkMessageBox>().m_TxContent.text);
+			NOkMessageBox.CloseMessageBox();
+
+			MemberOption(1002, opt => opt.OnClick_NominateSubMaster());
+			Assert.True(GameFixture.RunUntil(() => Inven.GetGuildGrade(1002) == NGuildGrade.SubMaster), "no sub-master was named");
+
+			MemberOption(1005, opt => opt.OnClick_Deportation());
+			Assert.True(GameFixture.RunUntil(() => Inven.Find_GuildMember(5001, 1005) == null), "the member was not deported");
+			Assert.Equal(2, Inven.MyGuildInst.Member_Count);
+
+			// The requests to join: rejected, then, asked again as the tab reopens, accepted.
+			Assert.True(GameFixture.RunUntil(() => Rows<UILabel>(NGuildRequestRecieveFrameGui.sm_Instance).Count == 2 && !NSession.IsWait2S), "no join requests arrived");
+			int accepted = Received("GuildJoinReqAccept"), rejected = Received("GuildJoinReqReject");
+			NGuildRequestRecieveFrameGui.sm_Instance.OnClick_RejectAll();
+			Assert.True(GameFixture.RunUntil(() => Inven.RequestRecvs.Length == 0 && !NSession.IsWait2S), "the requests were not rejected");
+			Tab(NSceneGuildRootGui.GuildMenu.GM_LOBBY);
+			Tab(NSceneGuildRootGui.GuildMenu.GM_MEMBER);
+			Assert.True(GameFixture.RunUntil(() => Rows<UILabel>(NGuildRequestRecieveFrameGui.sm_Instance).Count == 2 && !NSession.IsWait2S), "the requests were not asked again");
+			NGuildRequestRecieveFrameGui.sm_Instance.OnClick_AcceptAll();
+			Assert.True(GameFixture.RunUntil(() => Inven.RequestRecvs.Length == 0 && !NSession.IsWait2S), "the requests were not accepted");
+			Assert.Equal(new[] { accepted + 2, rejected + 2 }, new[] { Received("GuildJoinReqAccept"), Received("GuildJoinReqReject") });
+
+			// The sub-masters' permissions, from the lobby tab's management.
+			Tab(NSceneGuildRootGui.GuildMenu.GM_LOBBY);
+			NPanelGuildLobbyDlg.sm_Instance.OnClick_Management();
+			NPanelGuildManagementDlg management = Opened<NPanelGuildManagementDlg>();
+			Assert.True(GameFixture.RunUntil(() => Inven.GuildPermission != null && Inven.GuildPermission.notice && !NSession.IsWait2S), "no permissions arrived");
+			Assert.False(management.m_TgGold.value);
+			management.m_TgGold.value = true;
+			management.OnClick_SavePermission();
+			Assert.True(GameFixture.RunUntil(() => Inven.GuildPermission.gold && !NSession.IsWait2S), "the permissions were not saved");
+			Assert.True(Inven.GuildPermission.notice);
+			NOkMessageBox.CloseMessageBox();
+			management.OnClick_Close();
+
+			// Handing the guild over: the old master becomes a normal member.
+			Tab(NSceneGuildRootGui.GuildMenu.GM_MEMBER);
+			Settle();
+			MemberOption(1002, opt => opt.OnClick_NominateMaster());
+			Assert.True(GameFixture.RunUntil(() => Inven.GetGuildGrade(1002) == NGuildGrade.Master), "the guild was not handed over");
+			Assert.Equal(NGuildGrade.Normal, Inven.GuildGrade);
+			Assert.Equal("Helper", Inven.MyGuildInst.Master_Nickname);
 		});
 	}
 
