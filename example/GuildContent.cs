@@ -16,6 +16,8 @@ public static class GuildContent
 			NSceneGuildRootGui root = guild.m_MainGuiPrefab.GetComponent<NSceneGuildRootGui>();
 			Tabs(root, ref root.m_GuildToggles, true, "OnToggle_Lobby", "OnToggle_Member", "OnToggle_Castle", "OnToggle_Dungeon", "OnToggle_Laboratory",
 				"OnToggle_Shop", "OnToggle_Rank");
+			// The guild's info above the tabs.
+			Panel<NGuildInfoGui>(root.gameObject);
 
 			// A player without a guild gets the screen to join or create one.
 			guild.m_NoneGuildMenberGuiPath = GuildFolder + "NSceneNoneGuildRootGui.prefab";
@@ -30,6 +32,11 @@ public static class GuildContent
 			GameObject members = Prefab<NPanelGuildMemberDlg>("NPanelGuildMemberDlg").gameObject;
 			Rows(Panel<NGuildMemberFrameGui>(members), typeof(NGuildMemberObjectGui));
 			Rows(Panel<NGuildRequestRecieveFrameGui>(members), typeof(UILabel));
+			// The lobby tab shows the guild's history; the rank tab the guilds' ranks.
+			NGuildLogGui log = Panel<NGuildLogGui>(Prefab<NPanelGuildLobbyDlg>("NPanelGuildLobbyDlg").gameObject);
+			if (log.m_Prefab.GetComponent<NGuildLogObjGui>() == null)
+				log.m_Prefab = Resources.Load<GameObject>("NGuildLogObjGui");
+			Rows(Panel<NGuildRankFrameGui>(Prefab<NPanelGuildRankDlg>("NPanelGuildRankDlg").gameObject), typeof(NGuildRankObjGui));
 			// The emblem picker, its frame and symbol rows each an emblem of two layers.
 			NPanelGuildMarkSelectGui picker = Prefab<NPanelGuildMarkSelectGui>("NPanelGuildMarkSelectGui");
 			Prefab<NPanelGuildCreateDlg>("NPanelGuildCreateDlg").m_GuildMarkSelectPrefab = picker.gameObject;

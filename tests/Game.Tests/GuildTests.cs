@@ -167,8 +167,13 @@ public class GuildTests
 	// The rows a list shows.
 	internal static List<T> Rows<T>(NAddScrollViewItem list) where T : Component
 	{
+		return Rows<T>(list.mGrid);
+	}
+
+	internal static List<T> Rows<T>(UIGrid grid) where T : Component
+	{
 		List<T> rows = new List<T>();
-		foreach (Transform row in list.mGrid.transform)
+		foreach (Transform row in grid.transform)
 			if (row.gameObject.activeSelf)
 				rows.Add(row.GetComponent<T>());
 		return rows;
@@ -320,6 +325,38 @@ public class GuildTests
 			Assert.True(GameFixture.RunUntil(() => Inven.GetGuildGrade(1002) == NGuildGrade.Master), "the guild was not handed over");
 			Assert.Equal(NGuildGrade.Normal, Inven.GuildGrade);
 			Assert.Equal("Helper", Inven.MyGuildInst.Master_Nickname);
+		});
+	}
+
+	[Fact]
+	public void AttendanceRewardsRankAndHistory()
+	{
+		InGuild(() =>
+		{
+			// The guild's lobby tab checks the day's attendance and the reward state by itself.
+			CreateGuild();
+			Assert.True(GameFixture.RunUntil(() => Inven.MyGuildInst.RankPoint == 1210 && Inven.m_IsAttendReward && !NSession.IsWait2S), "no attendance was recorded");
+			Assert.Equal(120u, Inven.MyGuildInst.Exp);
+
+			NPanelGuildLobbyDlg.sm_Instance.OnClick_Reward();
+			NPanelGuildCommonRewardDlg rewards = Opened<NPanelGuildCommonRewardDlg>();
+			rewards.OnClick_AttendReward();
+			rewards.OnClick_ContributivenessReward();
+			rewards.OnClick_TaxReward();
+			Assert.True(GameFixture.RunUntil(() => !Inven.m_IsAttendReward && !Inven.m_IsContributivenessReward && !Inven.m_IsTaxReward), "the rewards were not taken");
+			Assert.False(Inven.IsReward);
+			rewards.OnClick_Close();
+
+			// The rank tab: the player's guild takes its place from the list.
+			Tab(NSceneGuildRootGui.GuildMenu.GM_RANK);
+			Assert.True(GameFixture.RunUntil(() => Rows<NGuildRankObjGui>(NGuildRankFrameGui.sm_Instance).Count == 3 && !NSession.IsWait2S), "no rank list arrived");
+			Assert.Equal(3u, Inven.MyGuildInst.Rank);
+			Assert.Equal(1500u, Inven.MyGuildInst.RankPoint);
+
+			// Back on the lobby tab over a minute later, the guild's history is asked again and shown.
+			Inven.LastHistoryTime = Inven.LastHistoryTime.AddMinutes(-2);
+			Tab(NSceneGuildRootGui.GuildMenu.GM_LOBBY);
+			Assert.True(GameFixture.RunUntil(() => Rows<NGuildLogObjGui>(NGuildLogGui.sm_Instance.m_UIGrid).Count == 2 && !NSession.IsWait2S), "no history was shown");
 		});
 	}
 
