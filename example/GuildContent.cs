@@ -37,6 +37,10 @@ public static class GuildContent
 			if (log.m_Prefab.GetComponent<NGuildLogObjGui>() == null)
 				log.m_Prefab = Resources.Load<GameObject>("NGuildLogObjGui");
 			Rows(Panel<NGuildRankFrameGui>(Prefab<NPanelGuildRankDlg>("NPanelGuildRankDlg").gameObject), typeof(NGuildRankObjGui));
+			// The storage: the guild's items and the player's, each a row of an item.
+			NGuildStorageDlg storage = Prefab<NGuildStorageDlg>("NGuildStorageDlg");
+			Rows(storage.m_GuildStorageInven, typeof(NUpdateItemInfo));
+			Rows(storage.m_MyInven, typeof(NUpdateItemInfo));
 			// The emblem picker, its frame and symbol rows each an emblem of two layers.
 			NPanelGuildMarkSelectGui picker = Prefab<NPanelGuildMarkSelectGui>("NPanelGuildMarkSelectGui");
 			Prefab<NPanelGuildCreateDlg>("NPanelGuildCreateDlg").m_GuildMarkSelectPrefab = picker.gameObject;

@@ -15,6 +15,7 @@ public static class PrefabScreens
 		// heroes, skills, decks
 		// battle modes, adventure, PvP, raid, road trial, survival, invade
 		// guild, guild war, events
+		{ "NGuildStorageItemDlg", typeof(NPanelGuildStorageItemInfoDlg) },
 	};
 
 	// The screen the prefab holds (EngineHost.PrefabScreen).

@@ -360,6 +360,58 @@ public class GuildTests
 		});
 	}
 
+	// An item's row in a list, tapped.
+	static void TapItem(NAddScrollViewItem list, ulong itemSeq)
+	{
+		Assert.True(GameFixture.RunUntil(() => Rows<NUpdateItemInfo>(list).Exists(r => r.Item_Inst.ItemSeq == itemSeq) && !NSession.IsWait2S), "the item is not listed");
+		Rows<NUpdateItemInfo>(list).Find(r => r.Item_Inst.ItemSeq == itemSeq).OnClick_ItemDetail();
+	}
+
+	[Fact]
+	public void GoldAndStorage()
+	{
+		InGuild(() =>
+		{
+			CreateGuild();
+			Tab(NSceneGuildRootGui.GuildMenu.GM_MEMBER);
+			Assert.True(GameFixture.RunUntil(() => Inven.MyGuildInst.Gold == 500000 && MemberRow(1002) != null && !NSession.IsWait2S), "no members or guild gold arrived");
+
+			// The guild's gold to a member, from the member's options.
+			MemberRow(1002).OnClick_Option();
+			Opened<NPanelGuildMemberOptDlg>().OnClick_GoldSend();
+			NPanelGuildGoldSendDlg send = Opened<NPanelGuildGoldSendDlg>();
+			send.OnClick_AddSendGold(5000);
+			send.OnClick_SendGuildGold();
+			NMessageBoxYesNo.sm_Instance.OnClick_Yes();
+			Assert.True(GameFixture.RunUntil(() => Inven.MyGuildInst.Gold == 495000), "the gold was not sent");
+			Assert.Equal(1, Inven.GetSendGoldCount());
+			NOkMessageBox.CloseMessageBox();
+			send.OnClick_Close();
+
+			// An item put in the storage from the player's bag (nothing else opens the storage's chooser): it costs the
+			// player gold, and the storage is fetched again.
+			NItemInstance stone = NItemInven.sm_Instance.FindItemInst(70118);
+			int stones = stone.m_ItemCount;
+			NGuildManager.sm_Instance.PushDialog(NConstants.NGuildStorageOpnerDlg_Path, GameLoad.CachingType.Mortality_LoadStep);
+			Opened<NGuildStorageOpnerDlg>().OnClick_Put();
+			TapItem(Opened<NGuildStorageDlg>().m_MyInven, 70118);
+			Opened<NPanelGuildStorageItemInfoDlg>().OnClick_Send();
+			Assert.True(GameFixture.RunUntil(() => Inven.StorageItemMap.Count == 2 && !NSession.IsWait2S), "the storage was not fetched");
+			Assert.Equal(53000, NUserInstance.sm_Instance.Gold);
+			Assert.Equal(stones - 1, stone.m_ItemCount);
+			NGuildStorageDlg.sm_Instance.OnClick_Close();
+			GameFixture.RunUntil(() => false, 2);
+
+			// A stored item handed to a member from the member's row, for the guild's gold.
+			MemberRow(1002).OnClick_ItemSend();
+			TapItem(Opened<NGuildStorageDlg>().m_GuildStorageInven, 70201);
+			Opened<NPanelGuildStorageItemInfoDlg>().OnClick_Send();
+			Assert.True(GameFixture.RunUntil(() => Inven.MyGuildInst.Gold == 445000), "the item was not handed out");
+			Assert.Equal(1, Inven.Find_GuildMember(5001, 1002).item_recv_cnt);
+			NGuildStorageDlg.sm_Instance.OnClick_Close();
+		});
+	}
+
 	// The player's own row in a guild's member list.
 	const string Tester = "{\"user_seq\": 1001, \"user_nickname\": \"Tester\", \"user_level\": 1, \"master_card_index\": 1, \"guild_member_grade\": 1}";
 }
