@@ -41,6 +41,20 @@ public static class GuildContent
 			NGuildStorageDlg storage = Prefab<NGuildStorageDlg>("NGuildStorageDlg");
 			Rows(storage.m_GuildStorageInven, typeof(NUpdateItemInfo));
 			Rows(storage.m_MyInven, typeof(NUpdateItemInfo));
+			// The laboratory tab: a slot per laboratory and per guild skill.
+			NPanelGuildLaboratoryDlg lab = Prefab<NPanelGuildLaboratoryDlg>("NPanelGuildLaboratoryDlg");
+			if (lab.m_GuildTechGui.m_TechParentList.Length == 0)
+			{
+				lab.m_GuildTechGui.m_GuildTechGuiPrefab = Resources.Load<GameObject>("NGuildTechGuiObj");
+				lab.m_GuildTechGui.m_TechParentList = Slots(lab.m_GuildTechGui, (int)NGuildLaboratory.Max);
+				lab.m_GuildSkillGui.m_GuildSkillGuiPrefab = Resources.Load<GameObject>("NGuildSkillGuiObj");
+				lab.m_GuildSkillGui.m_SkillParentList = Slots(lab.m_GuildSkillGui, 2);
+			}
+			// The training: its slots, and the player's heroes to pick from.
+			NGuildTrainingGui training = Prefab<NGuildTrainingGui>("NPanelGuildTrainingDlg");
+			Rows(training, typeof(NGuildTrainingGuiObj));
+			training.m_HeroDeckInvenGuiPrefab = HeroInven();
+			training.m_HeroDeckInvenGuiObj = null;
 			// The emblem picker, its frame and symbol rows each an emblem of two layers.
 			NPanelGuildMarkSelectGui picker = Prefab<NPanelGuildMarkSelectGui>("NPanelGuildMarkSelectGui");
 			Prefab<NPanelGuildCreateDlg>("NPanelGuildCreateDlg").m_GuildMarkSelectPrefab = picker.gameObject;
@@ -74,6 +88,26 @@ public static class GuildContent
 	{
 		if (list.mChildPrefab == null || list.mChildPrefab.GetComponent(row) == null)
 			list.mChildPrefab = Resources.Load<GameObject>(row.Name);
+	}
+
+	// The slots a screen lays its entries in.
+	static GameObject[] Slots(Component screen, int count)
+	{
+		GameObject[] slots = new GameObject[count];
+		for (int i = 0; i < count; i++)
+		{
+			slots[i] = EngineHost.CreatePrefab("Slot" + i);
+			slots[i].transform.SetParent(screen.transform, false);
+		}
+		return slots;
+	}
+
+	// The player's heroes to pick from, a row per hero.
+	static GameObject HeroInven()
+	{
+		GameObject inven = Resources.Load<GameObject>("NHeroDeckInvenGui");
+		Rows(inven.GetComponent<NHeroDeckInvenGui>(), typeof(NUpdateCardInstInfo));
+		return inven;
 	}
 
 	// A row prefab holding an emblem of two layers, the frame and the symbol.

@@ -16,6 +16,8 @@ public static class PrefabScreens
 		// battle modes, adventure, PvP, raid, road trial, survival, invade
 		// guild, guild war, events
 		{ "NGuildStorageItemDlg", typeof(NPanelGuildStorageItemInfoDlg) },
+		{ "NPanelGuildTrainingDlg", typeof(NGuildTrainingGui) },
+		{ "NPanelGuildSkillLabDlg", typeof(NGuildSkillGui) },
 	};
 
 	// The screen the prefab holds (EngineHost.PrefabScreen).

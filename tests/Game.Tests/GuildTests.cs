@@ -412,6 +412,75 @@ public class GuildTests
 		});
 	}
 
+	// A laboratory's slot on the laboratory tab.
+	static NGuildTechGuiObj LabSlot(NGuildLaboratory lab)
+	{
+		return Array.Find(NGuildTechGui.sm_Instance.GetComponentsInChildren<NGuildTechGuiObj>(), o => o.LabInfo.labType == lab);
+	}
+
+	[Fact]
+	public void LaboratorySkillsAndTraining()
+	{
+		InGuild(() =>
+		{
+			CreateGuild();
+			Tab(NSceneGuildRootGui.GuildMenu.GM_LABORATORY);
+			Assert.True(GameFixture.RunUntil(() => LabSlot(NGuildLaboratory.Training) != null && LabSlot(NGuildLaboratory.Training).LabInfo.labLevel == 1
+				&& Inven.MyGuildInst.Gold == 500000 && !NSession.IsWait2S), "the laboratories did not arrive");
+
+			// The training ground's research, for the guild's gold; helped with the player's gold; then called off.
+			LabSlot(NGuildLaboratory.Training).OnClick_Dev();
+			Opened<NPanelGuildTechDevelopDlg>().OnClick_GuildTeckDevelop();
+			Assert.True(GameFixture.RunUntil(() => Inven.FindGuildLabinfo(NGuildLaboratory.Training).labState == NGuildLabState.Research), "no research started");
+			Assert.Equal(480000u, Inven.MyGuildInst.Gold);
+			LabSlot(NGuildLaboratory.Training).OnClick_Assist();
+			NPanelGuildLabAssistDlg assist = Opened<NPanelGuildLabAssistDlg>();
+			assist.OnClick_GoldUp();
+			assist.OnClick_Assist();
+			Assert.True(GameFixture.RunUntil(() => NUserInstance.sm_Instance.Gold == 98000), "the research was not assisted");
+			Assert.Equal(new DateTime(2024, 5, 1, 11, 0, 0), Inven.FindGuildLabinfo(NGuildLaboratory.Training).labResearchDate);
+			LabSlot(NGuildLaboratory.Training).OnClick_DevCancle();
+			NMessageBoxYesNo.sm_Instance.OnClick_Yes();
+			Assert.True(GameFixture.RunUntil(() => Inven.FindGuildLabinfo(NGuildLaboratory.Training).labState == NGuildLabState.Normal), "the research was not cancelled");
+
+			// The skill tab: the first skill's research, then its help.
+			NPanelGuildLaboratoryDlg.sm_Instance.OnToggle_GuildSkill(new GameObject("skill tab").AddComponent<UIToggle>());
+			Assert.True(GameFixture.RunUntil(() => Inven.FindGuildSkillinfo(1) != null && !NSession.IsWait2S), "the skills did not arrive");
+			NGuildSkillGui.sm_Instance.OnClick_SkillDevelop();
+			Opened<NPanelGuildSkillDevelopDlg>().OnClick_EnhanceSkill();
+			Assert.True(GameFixture.RunUntil(() => Inven.FindGuildSkillinfo(1).skillState == NGuildSkillState.Research), "no skill research started");
+			Assert.Equal(180000u, Inven.MyGuildInst.Gold);
+			NGuildSkillGui.sm_Instance.OnClick_SkillDevelopAssist();
+			NPanelGuildSkillAssistDlg skillAssist = Opened<NPanelGuildSkillAssistDlg>();
+			skillAssist.OnClick_GoldUp();
+			skillAssist.OnClick_Assist();
+			Assert.True(GameFixture.RunUntil(() => NUserInstance.sm_Instance.Gold == 99000), "the skill research was not assisted");
+
+			// The training ground's shortcut: a hero picked from the player's heroes goes to training, and comes back with
+			// the experience it gained. Sending one takes the player's flags.
+			NUserInstance.sm_Instance.Flag = 20;
+			Tab(NSceneGuildRootGui.GuildMenu.GM_LABORATORY);
+			LabSlot(NGuildLaboratory.Training).OnClick_ShotCut();
+			NGuildTrainingGui training = Opened<NGuildTrainingGui>();
+			Assert.True(GameFixture.RunUntil(() => Inven.TrainingInfoList != null && Rows<NGuildTrainingGuiObj>(training).Count == 2 && !NSession.IsWait2S), "the training did not arrive");
+			NHeroDeckInvenGui heroes = training.m_HeroDeckInvenGuiObj.GetComponent<NHeroDeckInvenGui>();
+			// A hero of a troop is not taken: the troop check shows instead.
+			Rows<NUpdateCardInstInfo>(heroes).Find(r => r.Card_Inst.Card_Seq == 12).OnClick_Pic();
+			Opened<NTranscendCheckGui>().OnClick_Close();
+			Assert.Null(NMessageBoxYesNo.sm_Instance);
+			NCardInstance card = NCardTroopInven.sm_Instance.TroopDic.FindCardInst(14);
+			Rows<NUpdateCardInstInfo>(heroes).Find(r => r.Card_Inst.Card_Seq == 14).OnClick_Pic();
+			NMessageBoxYesNo.sm_Instance.OnClick_Yes();
+			NGuildTrainingGuiObj slot = Rows<NGuildTrainingGuiObj>(training).Find(o => o.CardInst != null && o.CardInst.Card_Seq == 14);
+			slot.OnClick_StartTrain();
+			Assert.True(GameFixture.RunUntil(() => card.IsSendTraining && Inven.TrainingInfoList.Count == 1), "the card was not sent to training");
+			slot.OnClick_StopTrain();
+			Opened<NPanelGuildTrainStopDlg>().OnClick_StopTraining();
+			Assert.True(GameFixture.RunUntil(() => !card.IsSendTraining && Inven.FindGuildTraininfo(14) == null), "the card did not come back");
+			Assert.Equal(300, card.m_CardExp);
+		});
+	}
+
 	// The player's own row in a guild's member list.
 	const string Tester = "{\"user_seq\": 1001, \"user_nickname\": \"Tester\", \"user_level\": 1, \"master_card_index\": 1, \"guild_member_grade\": 1}";
 }
