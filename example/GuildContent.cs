@@ -55,6 +55,24 @@ public static class GuildContent
 			Rows(training, typeof(NGuildTrainingGuiObj));
 			training.m_HeroDeckInvenGuiPrefab = HeroInven();
 			training.m_HeroDeckInvenGuiObj = null;
+			// The castle tab: sending heroes to the guild, a slot per hero sent, from the player's heroes.
+			NPanelGuildSendDeckTroopDlg send = Prefab<NPanelGuildSendDeckTroopDlg>("NPanelGuildSendDeckTroopDlgPreFab");
+			Prefab<NPanelGuildCastleDlg>("NPanelGuildCastleDlg").m_GuildSendDeckTroopPrefab = send.gameObject;
+			if (send.m_CardInstInfoList.Length == 0)
+			{
+				send.m_CardInstInfoList = Array.ConvertAll(Slots(send, 5), slot => slot.AddComponent<NUpdateCardInstInfo>());
+				Rows(Panel<NHeroDeckInvenGui>(send.gameObject), typeof(NUpdateCardInstInfo));
+				send.m_HeroDeckInvenGuiObj = send.GetComponentInChildren<NHeroDeckInvenGui>(true).gameObject;
+			}
+			// A gate's management: the guild's sent heroes, the gate's troop of five places, the formations.
+			NPanelGuildGateManagementDlg gate = Prefab<NPanelGuildGateManagementDlg>("NPanelGuildGateManagementDlg");
+			Rows(Panel<NGuildSendTroopListGui>(gate.gameObject), typeof(NUpdateCardInstInfo));
+			if (gate.m_TroopList.Length == 0)
+			{
+				gate.m_TroopList = Slots(gate, 1);
+				Slots(gate.m_TroopList[0].transform, 5);
+				gate.m_GuildCampPrefab = Resources.Load<GameObject>("NPanelGuildCamp");
+			}
 			// The emblem picker, its frame and symbol rows each an emblem of two layers.
 			NPanelGuildMarkSelectGui picker = Prefab<NPanelGuildMarkSelectGui>("NPanelGuildMarkSelectGui");
 			Prefab<NPanelGuildCreateDlg>("NPanelGuildCreateDlg").m_GuildMarkSelectPrefab = picker.gameObject;

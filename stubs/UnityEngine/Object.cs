@@ -78,8 +78,15 @@ namespace UnityEngine
 			foreach (Object o in Engine.FindAll(typeof(T), false)) list.Add((T)o);
 			return list.ToArray();
 		}
-		public static Object[] FindObjectsOfType(Type type) { return Engine.FindAll(type, false).ToArray(); }
-		public static Object[] FindSceneObjectsOfType(Type type) { return Engine.FindAll(type, false).ToArray(); }
-		public static Object[] FindObjectsOfTypeAll(Type type) { return Engine.FindAll(type, true).ToArray(); }
+		// As the engine's, the array is of the asked type ("(Camera[])FindObjectsOfType(typeof(Camera))").
+		public static Object[] FindObjectsOfType(Type type) { return Typed(Engine.FindAll(type, false), type); }
+		public static Object[] FindSceneObjectsOfType(Type type) { return Typed(Engine.FindAll(type, false), type); }
+		public static Object[] FindObjectsOfTypeAll(Type type) { return Typed(Engine.FindAll(type, true), type); }
+		static Object[] Typed(List<Object> found, Type type)
+		{
+			Object[] typed = (Object[])Array.CreateInstance(typeof(Object).IsAssignableFrom(type) ? type : typeof(Object), found.Count);
+			found.CopyTo(typed);
+			return typed;
+		}
 	}
 }

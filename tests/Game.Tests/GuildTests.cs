@@ -67,8 +67,9 @@ public class GuildTests
 	// The no-guild screen's creation tab: a name checked, an emblem from the picker, then the creation.
 	internal static void CreateGuild()
 	{
-		// The account holds the 200000 gold that creation costs.
+		// The account holds the 200000 gold that creation costs; the guild's info held is older than its ten minutes.
 		NUserInstance.sm_Instance.Gold = 300000;
+		Inven.LastGuildInfoTime = DateTime.MinValue;
 		NSceneNoneGuildRootGui.sm_Instance.m_GuildToggles[2].value = true;
 		NPanelGuildCreateDlg dlg = NPanelGuildCreateDlg.sm_Instance;
 		dlg.m_InputName.value = "Standins";
@@ -161,6 +162,28 @@ public class GuildTests
 				m_Fixture.Server.SetReply("GuildMemberList", null);
 			}
 			Assert.Equal(NGuildGrade.Normal, Inven.GuildGrade);
+		});
+	}
+
+	[Fact]
+	public void AGuildNeedsTheCreationGold()
+	{
+		InGuild(() =>
+		{
+			NUserInstance.sm_Instance.Gold = 100000;
+			int creates = Received("GuildCreate");
+			NSceneNoneGuildRootGui.sm_Instance.m_GuildToggles[2].value = true;
+			NPanelGuildCreateDlg dlg = NPanelGuildCreateDlg.sm_Instance;
+			dlg.m_InputName.value = "Standins";
+			dlg.OnClick_OverlapCheck();
+			Settle();
+			dlg.OnNotify_SelectGuildMark(0, 1);
+			dlg.OnNotify_SelectGuildMark(1, 2);
+			dlg.OnClick_Create();
+			Settle();
+			Assert.Equal(creates, Received("GuildCreate"));
+			Assert.False(Inven.ExistGuild);
+			dlg.OnClick_Close();
 		});
 	}
 
@@ -333,10 +356,13 @@ public class GuildTests
 	{
 		InGuild(() =>
 		{
-			// The guild's lobby tab checks the day's attendance and the reward state by itself.
+			// The guild's lobby tab checks the day's attendance and the reward state by itself, on a day not yet checked.
+			Inven.LastRewardTime = Inven.LastRewardTime.AddDays(-1);
+			int attendances = Received("GuildAttendence");
 			CreateGuild();
-			Assert.True(GameFixture.RunUntil(() => Inven.MyGuildInst.RankPoint == 1210 && Inven.m_IsAttendReward && !NSession.IsWait2S), "no attendance was recorded");
-			Assert.Equal(120u, Inven.MyGuildInst.Exp);
+			Assert.True(GameFixture.RunUntil(() => Received("GuildAttendence") == attendances + 1 && Inven.m_IsAttendReward && !NSession.IsWait2S), "no attendance was recorded");
+			Assert.Equal(NUtil.Localize("Message_Guild_Attend_Complete"), NOkMessageBox.sm_OkMessageBox.GetComponent<NOkMessageBox>().m_TxContent.text);
+			NOkMessageBox.CloseMessageBox();
 
 			NPanelGuildLobbyDlg.sm_Instance.OnClick_Reward();
 			NPanelGuildCommonRewardDlg rewards = Opened<NPanelGuildCommonRewardDlg>();
@@ -478,6 +504,66 @@ public class GuildTests
 			Opened<NPanelGuildTrainStopDlg>().OnClick_StopTraining();
 			Assert.True(GameFixture.RunUntil(() => !card.IsSendTraining && Inven.FindGuildTraininfo(14) == null), "the card did not come back");
 			Assert.Equal(300, card.m_CardExp);
+		});
+	}
+
+	// A hero's row in a list of heroes.
+	static NUpdateCardInstInfo HeroRow(NAddScrollViewItem list, ulong cardSeq)
+	{
+		NUpdateCardInstInfo row = null;
+		Assert.True(GameFixture.RunUntil(() => (row = Rows<NUpdateCardInstInfo>(list).Find(r => r.Card_Inst != null && r.Card_Inst.Card_Seq == cardSeq)) != null
+			&& !NSession.IsWait2S), "the hero is not listed");
+		return row;
+	}
+
+	[Fact]
+	public void TroopsFormationsAndCastle()
+	{
+		InGuild(() =>
+		{
+			CreateGuild();
+			// The castle tab: the castle's gates and today's war hours.
+			Tab(NSceneGuildRootGui.GuildMenu.GM_CASTLE);
+			NGuildCastleInstance gates = Inven.MyGuildInst.GuildCastleInst;
+			Assert.True(GameFixture.RunUntil(() => gates.GetGateHP(NGuildGate.GateDoor) == 8000 && !NSession.IsWait2S), "no castle info arrived");
+			Assert.Equal(20000, gates.GetGateHPMax(NGuildGate.GateRoom));
+			Assert.Equal(12, Inven.WarEnableStart.Hour);
+			Assert.Equal(22, Inven.WarEnableEnd.Hour);
+
+			// A hero outside the troops sent to the guild.
+			NPanelGuildCastleDlg.sm_Instance.OnClick_SendTroop();
+			NPanelGuildSendDeckTroopDlg send = Opened<NPanelGuildSendDeckTroopDlg>();
+			HeroRow(send.m_HeroDeckInvenGuiObj.GetComponent<NHeroDeckInvenGui>(), 14).OnClick_Pic();
+			send.OnClick_SendDeckTroop();
+			NYNMessageBox.sm_Instance.OnClick_Yes();
+			Assert.True(GameFixture.RunUntil(() => NCardTroopInven.sm_Instance.TroopDic.FindCardInst(14).IsSendTroop && !NSession.IsWait2S), "no hero was sent");
+			NOkMessageBox.CloseMessageBox();
+			send.OnClick_Close();
+
+			// The first gate's management (nothing in the castle opens it): the guild's sent heroes; one stands at the gate.
+			GameObject dialog = NGuildManager.sm_Instance.PushDialog(NConstants.NPanelGuildGateManagementDlg_Path, GameLoad.CachingType.Mortality_LoadStep);
+			dialog.GetComponent<NPanelGuildGateManagementDlg>().GuildGate = NGuildGate.GateDoor;
+			NConfigManager.LastGuildGate = (int)NGuildGate.GateDoor;
+			Opened<NPanelGuildGateManagementDlg>();
+			NTroopDic castle = gates.TroopDic;
+			HeroRow(NGuildSendTroopListGui.sm_Instance, 21);
+			Assert.Equal(new ulong[] { 11 }, castle.GetDeckCardList(TroopType.Troop_GuildGate, NTroopsNo.TroopsNo_1).ConvertAll(c => c.Card_Seq).ToArray());
+
+			// A member's hero to the gate: its detail, with its equipment from the server, then a place in the troop's back
+			// row, where a hero that shoots stands.
+			HeroRow(NGuildSendTroopListGui.sm_Instance, 21).OnClick_Pic();
+			NPanelGuildHeroDetailDlg detail = Opened<NPanelGuildHeroDetailDlg>();
+			Assert.True(GameFixture.RunUntil(() => Inven.Find_CardInst(21).FindEquipItem(7701) != null), "no hero detail arrived");
+			detail.OnClick_TroopIn();
+			GameFixture.RunUntil(() => false, 2);
+			Array.Find(UnityEngine.Object.FindObjectsOfType<NGuildTroopInGui>(), t => t.transform.parent.GetSiblingIndex() == 2).OnClick_GuildTroopIn();
+			Assert.Null(NMessageBoxYesNo.sm_Instance);
+			Assert.True(GameFixture.RunUntil(() => castle.GetDeckCardList(TroopType.Troop_GuildGate, NTroopsNo.TroopsNo_1).Count == 2), "the hero did not join the gate");
+			// The gate's formation.
+			NPanelGuildGateManagementDlg.sm_Instance.OnClick_OpenCampSelectDlg();
+			Opened<NPanelGuildCamp>().OnClick_CampType23();
+			NYNMessageBox.sm_Instance.OnClick_Yes();
+			Assert.True(GameFixture.RunUntil(() => gates.GetDeckCampType(NGuildGate.GateDoor) == NFormationType.FormationType_23), "the formation was not changed");
 		});
 	}
 
