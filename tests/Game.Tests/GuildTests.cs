@@ -17,7 +17,7 @@ public class GuildTests
 
 	static NGuildInven Inven { get { return NGuildInven.sm_Instance; } }
 
-	int Received(string packet)
+	internal int Received(string packet)
 	{
 		lock (m_Fixture.Server.ReceivedPackets)
 			return m_Fixture.Server.ReceivedPackets.FindAll(p => p == packet).Count;
@@ -55,7 +55,9 @@ public class GuildTests
 				GameFixture.RunUntil(() => !Inven.ExistGuild);
 			}
 			NOkMessageBox.CloseMessageBox();
-			if (NGuildManager.sm_Instance != null)
+			if (NGameManager.sm_GameManager != null)
+				NGameManager.sm_GameManager.ChangeToLobby();
+			else if (NGuildManager.sm_Instance != null)
 				NGuildManager.sm_Instance.ChangeToPreSceneStage();
 			Assert.True(GameFixture.RunUntil(() => NSession.sm_Session.CurrentStage == NSceneStage.SceneStage_Lobby
 				&& NLobbyManager.sm_Instance != null && !NLobbyManager.sm_Instance.IsScreenFadePresent()), "the lobby was not reached again");
@@ -95,7 +97,7 @@ public class GuildTests
 	}
 
 	// The dialog a tap pushed, once it has started.
-	static T Opened<T>() where T : Component
+	internal static T Opened<T>() where T : Component
 	{
 		T dialog = null;
 		Assert.True(GameFixture.RunUntil(() => (dialog = UnityEngine.Object.FindObjectOfType<T>()) != null, 5), typeof(T).Name + " did not open");
