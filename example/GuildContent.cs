@@ -73,6 +73,11 @@ public static class GuildContent
 				Slots(gate.m_TroopList[0].transform, 5);
 				gate.m_GuildCampPrefab = Resources.Load<GameObject>("NPanelGuildCamp");
 			}
+			// The war's ranks and its reward table.
+			Rows(Prefab<NPanelGuildWarRankDlg>("NPanelGuildWarRankDlg"), typeof(NGuildRankObjGui));
+			NPanelGuildWarRewardTableDlg rewards = Prefab<NPanelGuildWarRewardTableDlg>("NPanelGuildWarRewardTableDlg");
+			if (rewards.m_ChildPrefab.GetComponent<NGuildRankRewardGui>() == null)
+				rewards.m_ChildPrefab = Resources.Load<GameObject>("NGuildRankRewardGui");
 			// The emblem picker, its frame and symbol rows each an emblem of two layers.
 			NPanelGuildMarkSelectGui picker = Prefab<NPanelGuildMarkSelectGui>("NPanelGuildMarkSelectGui");
 			Prefab<NPanelGuildCreateDlg>("NPanelGuildCreateDlg").m_GuildMarkSelectPrefab = picker.gameObject;

@@ -164,4 +164,55 @@ public class GuildWarTests
 			Assert.Equal(9000u, Inven.m_TotalWar_contributiveness);
 		});
 	}
+
+	[Fact]
+	public void ResultRewardAndRanks()
+	{
+		GuildTests.InGuild(() =>
+		{
+			GuildTests.CreateGuild();
+			// The lobby tab's reward info names the war's reward.
+			Assert.True(GameFixture.RunUntil(() => Inven.m_GuildWarRewardIndex == 1 && !NSession.IsWait2S), "no reward info arrived");
+
+			// The castle tab's war ranks open on the player's guild.
+			GuildTests.Tab(NSceneGuildRootGui.GuildMenu.GM_CASTLE);
+			NPanelGuildCastleDlg.sm_Instance.OnClicl_GuildWarRank();
+			NPanelGuildWarRankDlg ranks = GuildTests.Opened<NPanelGuildWarRankDlg>();
+			Assert.True(GameFixture.RunUntil(() => GuildTests.Rows<NGuildRankObjGui>(ranks).Count == 2 && !NSession.IsWait2S), "no war rank arrived");
+			Assert.Equal(2u, Inven.MyGuildInst.BaseInfo.guild_war_rank);
+			Assert.Equal(1025u, Inven.MyGuildInst.BaseInfo.guild_war_lp);
+
+			// The last war's result: none ended yet gives a notice, then the ended war's result.
+			m_Fixture.Server.SetReply("GuildWarResult", "{\"result\": {\"guildWarInfo\": {\"guild_war_seq\": 0}}}");
+			try
+			{
+				ranks.OnClick_LastWarResult();
+				Assert.True(GameFixture.RunUntil(() => NOkMessageBox.sm_OkMessageBox != null && !NSession.IsWait2S), "no notice was shown");
+				Assert.Equal(NUtil.Localize("Guild_War_NotExistResult"), NOkMessageBox.sm_OkMessageBox.GetComponent<NOkMessageBox>().m_TxContent.text);
+				Assert.Null(NPanelGuildWarResultlDlg.sm_Instance);
+				NOkMessageBox.CloseMessageBox();
+			}
+			finally
+			{
+				m_Fixture.Server.SetReply("GuildWarResult", null);
+			}
+			ranks.OnClick_LastWarResult();
+			Assert.True(GameFixture.RunUntil(() => NPanelGuildWarResultlDlg.sm_Instance != null && !NSession.IsWait2S), "the result did not open");
+			NPanelGuildWarResultlDlg.sm_Instance.OnClick_Close();
+
+			// The reward, taken from the ranks' reward table by the master.
+			ranks.OnClick_RankReward();
+			GuildTests.Opened<NPanelGuildWarRewardTableDlg>().OnClick_TakeReward();
+			Assert.True(GameFixture.RunUntil(() => Inven.m_GuildWarRewardIndex == 0 && !NSession.IsWait2S), "the reward was not taken");
+			NOkMessageBox.CloseMessageBox();
+			NPanelGuildWarRewardTableDlg.sm_Instance.OnClick_Close();
+			ranks.OnClick_Close();
+
+			// The members' contributions to the war.
+			NPanelGuildCastleDlg.sm_Instance.OnClick_ContributivenessRank();
+			GuildTests.Opened<NPanelGuildWarContributivenessRankDlg>();
+			Assert.True(GameFixture.RunUntil(() => Inven.ContributivenessRank.Count == 2 && !NSession.IsWait2S), "no contribution rank arrived");
+			Assert.Equal(9000u, Inven.MyContributivenessRank.guild_war_point);
+		});
+	}
 }
