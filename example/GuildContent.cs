@@ -10,6 +10,18 @@ public static class GuildContent
 
 	public static void Fill(GameObject manager)
 	{
+		if (manager.GetComponent<NLobbyManager>() != null)
+		{
+			// The lobby's event dialog: a tab per running event, one group.
+			NEventDlg events = Resources.Load<GameObject>("bundle/gui/event/neventdlg").GetComponent<NEventDlg>();
+			if (events.m_TabPrefab.GetComponent<NEventTab>() == null)
+			{
+				events.m_TabPrefab = EngineHost.CreatePrefab("EventTab");
+				events.m_TabPrefab.AddComponent<UIToggle>().group = typeof(NEventDlg).Name.GetHashCode();
+				events.m_TabPrefab.AddComponent<NEventTab>();
+			}
+		}
+
 		NRtGuildManager guild = manager.GetComponent<NRtGuildManager>();
 		if (guild != null)
 		{

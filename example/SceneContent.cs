@@ -27,6 +27,23 @@ public static class SceneContent
 				dozer.m_CoinLightList[i] = new GameObject("CoinLight" + i);
 				dozer.m_CoinLightList[i].transform.SetParent(manager.transform, false);
 			}
+			// The board the coins drop on, on the layer that the screen's taps aim at, under the main camera looking down.
+			const int BoardLayer = 8;
+			dozer.m_CoinPlatform = new GameObject("CoinPlatform") { layer = BoardLayer };
+			dozer.m_CoinPlatform.AddComponent<BoxCollider>().size = new Vector3(2f, 0.1f, 2f);
+			dozer.m_MainGuiPrefab.GetComponent<NSceneCoinDozerRootGui>().m_SpawnMask = 1 << BoardLayer;
+			GameObject cameraObj = new GameObject("Main Camera");
+			cameraObj.transform.position = new Vector3(0f, 5f, 0f);
+			cameraObj.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
+			dozer.m_MainCamera = cameraObj.AddComponent<NMainCamera>();
+			dozer.m_MainCamera.m_Camera = cameraObj.AddComponent<Camera>();
+			// A coin per kind of coin, in the order of NCoinType.
+			dozer.m_CoinPrefabList = new GameObject[(int)NCoinDozerManager.NCoinType.BoxCoin + 1];
+			for (int i = 0; i < dozer.m_CoinPrefabList.Length; i++)
+			{
+				dozer.m_CoinPrefabList[i] = EngineHost.CreatePrefab("Coin" + (NCoinDozerManager.NCoinType)i);
+				dozer.m_CoinPrefabList[i].AddComponent<NCoin>().m_CoinType = (NCoinDozerManager.NCoinType)i;
+			}
 		}
 
 		GuildContent.Fill(manager);

@@ -53,18 +53,28 @@ public class LobbyTests
 		return gui;
 	}
 
-	// A page of the event dialog, made from its prefab as the dialog's tab makes it.
-	static T EventPage<T>(string prefab, NEventType eventType) where T : NEventPage
+	// The lobby's event button: the event dialog, with a tab per running event.
+	internal static NEventDlg OpenEvents()
 	{
-		GameObject page = NGuiBase.AddChild(null, AssetLoader.LoadAsset<GameObject>(prefab, true, GameLoad.CachingType.Mortality_LoadStep), false);
-		T gui = page.GetComponent<T>();
-		gui.m_EventType = eventType;
+		NSceneLobbyRootGui.sm_Instance.OnClick_SpecialEvent();
+		NEventDlg events = Pushed<NEventDlg>("bundle/gui/event/NEventDlg.prefab");
+		Assert.NotNull(NEventDlg.sm_Instance);
+		return events;
+	}
+
+	// An event's tab, tapped: the dialog shows the event's page (the prefab's tab calls OnClick_Tab with its event).
+	internal static GameObject EventTab(NEventDlg events, NEventType eventType)
+	{
+		NEventTab tab = Array.Find(events.m_TabParent.GetComponentsInChildren<NEventTab>(), t => t.EventType == eventType);
+		Assert.NotNull(tab);
+		tab.GetComponent<UIToggle>().value = true;
+		events.OnClick_Tab(tab.Index);
 		GameFixture.RunUntil(() => false, 2);
-		return gui;
+		return events.GetPage<NEventPage>(eventType).gameObject;
 	}
 
 	// The lobby asks for the day's display (NotifyDisplay, EventDisplay) as it does on entering.
-	static void SendDisplay()
+	internal static void SendDisplay()
 	{
 		NSession.sm_Session.DirtyDisplay = true;
 		NRtLobbyManager.sm_RtInstance.SendDisplay();
@@ -116,26 +126,29 @@ public class LobbyTests
 	public void EventDiceAndRoulette_TakeTheServersMove()
 	{
 		SendDisplay();
-		NEventDiceGui dice = EventPage<NEventDiceGui>("bundle/gui/event/NEventDiceGui.prefab", NEventType.DiceGame);
-		NEventRouletteGui roulette = EventPage<NEventRouletteGui>("bundle/gui/event/NEventRouletteGui.prefab", NEventType.RouletteGame);
+		NEventDlg events = OpenEvents();
 		try
 		{
+			// A tab per running event, the first one's page shown.
+			Assert.Equal(3, events.m_TabParent.GetComponentsInChildren<NEventTab>().Length);
+			NEventDiceGui dice = EventTab(events, NEventType.DiceGame).GetComponent<NEventDiceGui>();
 			Assert.Equal("2024-01-01 00:00:00 ~ 2030-12-31 00:00:00", dice.m_TxEventTime.text);
-
 			dice.OnClick_ThrowDice();
 			Settle();
-			roulette.OnClick_Spin();
-			Settle();
-
 			Assert.Equal(2, NEventInven.sm_Instance.GetEnableEvent(NEventType.DiceGame).UserData1);
-			Assert.Equal(1, NEventInven.sm_Instance.GetEnableEvent(NEventType.RouletteGame).UserData1);
 			GameFixture.RunUntil(() => false, 2);
 			Assert.Same(NEventInven.sm_Instance.GetEnableEvent(NEventType.DiceGame), dice.m_EventInfo);
+
+			NEventRouletteGui roulette = EventTab(events, NEventType.RouletteGame).GetComponent<NEventRouletteGui>();
+			Assert.False(dice.gameObject.activeSelf);
+			roulette.OnClick_Spin();
+			Settle();
+			Assert.Equal(1, NEventInven.sm_Instance.GetEnableEvent(NEventType.RouletteGame).UserData1);
 		}
 		finally
 		{
-			UnityEngine.Object.Destroy(dice.gameObject);
-			UnityEngine.Object.Destroy(roulette.gameObject);
+			events.OnClick_Close();
+			GameFixture.RunUntil(() => false, 2);
 		}
 	}
 
@@ -145,9 +158,10 @@ public class LobbyTests
 	{
 		SendDisplay();
 		NetEventInfo dice = NEventInven.sm_Instance.GetEnableEvent(NEventType.DiceGame);
-		NEventDiceGui page = EventPage<NEventDiceGui>("bundle/gui/event/NEventDiceGui.prefab", NEventType.DiceGame);
+		NEventDlg events = OpenEvents();
 		try
 		{
+			NEventDiceGui page = EventTab(events, NEventType.DiceGame).GetComponent<NEventDiceGui>();
 			dice.endDate = NSession.sm_Session.GetServerTimeNow().Date;
 			dice.endHour = 0;
 			ForgetReceived();
@@ -162,7 +176,8 @@ public class LobbyTests
 		finally
 		{
 			NOkMessageBox.CloseMessageBox();
-			UnityEngine.Object.Destroy(page.gameObject);
+			events.OnClick_Close();
+			GameFixture.RunUntil(() => false, 2);
 			SendDisplay();
 		}
 	}
