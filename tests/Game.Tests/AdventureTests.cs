@@ -76,6 +76,9 @@ public class AdventureTests
 	{
 		InAdventure(() =>
 		{
+			// The account has cleared stage 1001 only (the login's account has cleared chapter 3).
+			int depth = NUserInstance.sm_Instance.GetStageDepth(NStageDepth.Adventure);
+			NUserInstance.sm_Instance.SetStageDepth(NStageDepth.Adventure, 1001, false);
 			int clears = Received("AdventureClear");
 			// The game checks the battle's time against the clock when the stage is cleared: the battle runs in real time.
 			EngineHost.KeepRealTime = true;
@@ -93,6 +96,7 @@ public class AdventureTests
 			// stages, and gave the gold, the enhance stones and the heroes' experience.
 			Assert.Equal(45u, NUserInstance.sm_Instance.Crystal);
 			Assert.Equal(1002, NUserInstance.sm_Instance.GetStageDepth(NStageDepth.Adventure));
+			NUserInstance.sm_Instance.SetStageDepth(NStageDepth.Adventure, depth, false);
 			Assert.Equal(3, NUserInstance.sm_Instance.GetStageClearStar(1002));
 			Assert.Equal(100300, (long)NUserInstance.sm_Instance.Gold);
 			Assert.Equal(2, NItemInven.sm_Instance.FindItemInst(9201ul).m_ItemCount);

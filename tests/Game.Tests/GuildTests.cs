@@ -39,6 +39,8 @@ public class GuildTests
 	internal static void InGuild(Action test)
 	{
 		Assert.True(GameFixture.RunUntil(() => NLobbyManager.sm_Instance != null && !NLobbyManager.sm_Instance.IsScreenFadePresent()), "the lobby is not ready");
+		// The held heroes are out of date: the guild scene reloads them as it opens.
+		NCardTroopInven.sm_Instance.DirtyFlag = true;
 		NSceneLobbyRootGui.sm_Instance.ChangeToGuild();
 		Assert.True(GameFixture.RunUntil(() => NSession.sm_Session.CurrentStage == NSceneStage.SceneStage_Guild && NGuildManager.sm_Instance != null
 			&& !NGuildManager.sm_Instance.IsScreenFadePresent() && !NSession.IsWait2S), "the guild scene did not open");
