@@ -1,6 +1,6 @@
-// The host's part for the guild scenes: the values the guild scene gives its manager and the content of the guild's
-// screen prefabs (their tabs wired to the screen's handlers, the panels and rows they hold), as the scene and the
-// prefabs would hold them.
+// The host's part for the guild scenes and the lobby's events: the values the guild scene gives its manager and the
+// content of the guild's and the event dialog's prefabs (their tabs wired to the screen's handlers, the panels and rows
+// they hold), as the scene and the prefabs would hold them.
 using System;
 using UnityEngine;
 
@@ -107,13 +107,13 @@ public static class GuildContent
 		return Resources.Load<GameObject>((GuildFolder + name).ToLowerInvariant()).GetComponent<T>();
 	}
 
-	// The panel a prefab holds beside its screen, on a child of its own.
+	// The panel a prefab holds beside its screen, on a child of its own (a template of the guild's own).
 	static T Panel<T>(GameObject prefab) where T : Component
 	{
 		T panel = prefab.GetComponentInChildren<T>(true);
 		if (panel != null)
 			return panel;
-		GameObject child = Resources.Load<GameObject>(typeof(T).Name);
+		GameObject child = Resources.Load<GameObject>((GuildFolder + typeof(T).Name).ToLowerInvariant());
 		child.transform.SetParent(prefab.transform, false);
 		return child.GetComponent<T>();
 	}
@@ -137,10 +137,10 @@ public static class GuildContent
 		return slots;
 	}
 
-	// The player's heroes to pick from, a row per hero.
+	// The player's heroes to pick from, a row per hero (the training's own prefab).
 	static GameObject HeroInven()
 	{
-		GameObject inven = Resources.Load<GameObject>("NHeroDeckInvenGui");
+		GameObject inven = Resources.Load<GameObject>((GuildFolder + "Training/NHeroDeckInvenGui").ToLowerInvariant());
 		Rows(inven.GetComponent<NHeroDeckInvenGui>(), typeof(NUpdateCardInstInfo));
 		return inven;
 	}
