@@ -29,11 +29,6 @@ public class GuildTests
 		Assert.True(GameFixture.RunUntil(() => !NSession.IsWait2S), "a packet was not answered");
 	}
 
-	internal static string ReplyFile(string packet)
-	{
-		return System.IO.File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "replies", packet + ".json"));
-	}
-
 	// Runs the test in the guild scene, entered by the lobby's guild button, and goes back to the lobby by the screen's
 	// back button, without a guild and with no dialog open, whatever the test's outcome.
 	internal static void InGuild(Action test)
@@ -113,14 +108,17 @@ public class GuildTests
 		InGuild(() =>
 		{
 			// A name is needed: an empty one is refused before anything is sent.
-			int checks = Received("GuildNameCheck");
+			int checks = Received("GuildNameCheck"), creates = Received("GuildCreate");
 			NSceneNoneGuildRootGui.sm_Instance.m_GuildToggles[2].value = true;
 			NPanelGuildCreateDlg dlg = NPanelGuildCreateDlg.sm_Instance;
 			dlg.OnClick_OverlapCheck();
 			Assert.Equal(NUtil.Localize("Message_Troop_Wrong_Info"), NOkMessageBox.sm_OkMessageBox.GetComponent<NOkMessageBox>().m_TxContent.text);
 			NOkMessageBox.CloseMessageBox();
+			dlg.OnClick_Create();
+			Assert.NotNull(NOkMessageBox.sm_OkMessageBox);
+			NOkMessageBox.CloseMessageBox();
 			Settle();
-			Assert.Equal(checks, Received("GuildNameCheck"));
+			Assert.Equal(new[] { checks, creates }, new[] { Received("GuildNameCheck"), Received("GuildCreate") });
 
 			CreateGuild();
 			Assert.Equal(checks + 1, Received("GuildNameCheck"));
