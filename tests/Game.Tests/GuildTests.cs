@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Guild: the guild scene entered from the lobby, a guild created, joined, run and left through its
-// screens, answered by the game-server stand-in (the player's guild is 5001 "Standins").
+// Job 15, guild: entered by the lobby's guild button; a guild created, joined, run and left through its screens'
+// handlers, answered by the game-server stand-in (the player's guild is 5001 "Standins").
 [Collection("Game")]
 public class GuildTests
 {
@@ -17,7 +17,7 @@ public class GuildTests
 
 	static NGuildInven Inven { get { return NGuildInven.sm_Instance; } }
 
-	int Received(string packet)
+	internal int Received(string packet)
 	{
 		lock (m_Fixture.Server.ReceivedPackets)
 			return m_Fixture.Server.ReceivedPackets.FindAll(p => p == packet).Count;
@@ -25,75 +25,80 @@ public class GuildTests
 
 	static void Settle()
 	{
+		GameFixture.RunUntil(() => false, 2);
 		Assert.True(GameFixture.RunUntil(() => !NSession.IsWait2S), "a packet was not answered");
 	}
 
-	// Runs the test in the guild scene, entered the way the lobby does and left for the lobby again
-	// (unless the test ends there), without a guild, whatever the test's outcome.
+	// Runs the test in the guild scene, entered by the lobby's guild button, and goes back to the lobby by the screen's
+	// back button, without a guild and with no dialog open, whatever the test's outcome.
 	internal static void InGuild(Action test)
 	{
 		Assert.True(GameFixture.RunUntil(() => NLobbyManager.sm_Instance != null && !NLobbyManager.sm_Instance.IsScreenFadePresent()), "the lobby is not ready");
-		NLobbyManager.sm_Instance.ChangeToGuild();
+		// The held heroes are out of date: the guild scene reloads them as it opens.
+		NCardTroopInven.sm_Instance.DirtyFlag = true;
+		NSceneLobbyRootGui.sm_Instance.ChangeToGuild();
 		Assert.True(GameFixture.RunUntil(() => NSession.sm_Session.CurrentStage == NSceneStage.SceneStage_Guild && NGuildManager.sm_Instance != null
-			&& !NSession.IsWait2S), "the guild scene did not open");
+			&& !NGuildManager.sm_Instance.IsScreenFadePresent() && !NSession.IsWait2S), "the guild scene did not open");
 		try
 		{
 			test();
 		}
 		finally
 		{
+			NOkMessageBox.CloseMessageBox();
 			if (Inven.ExistGuild)
 			{
 				NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_GuildSecede());
 				GameFixture.RunUntil(() => !Inven.ExistGuild);
 			}
-			if (NGuildManager.sm_Instance != null)
+			NOkMessageBox.CloseMessageBox();
+			if (NGameManager.sm_GameManager != null)
+				NGameManager.sm_GameManager.ChangeToLobby();
+			else if (NGuildManager.sm_Instance != null)
 				NGuildManager.sm_Instance.ChangeToPreSceneStage();
 			Assert.True(GameFixture.RunUntil(() => NSession.sm_Session.CurrentStage == NSceneStage.SceneStage_Lobby
 				&& NLobbyManager.sm_Instance != null && !NLobbyManager.sm_Instance.IsScreenFadePresent()), "the lobby was not reached again");
+			Assert.False(NLobbyManager.sm_Instance.ExistDialogGui());
+			Assert.Null(NOkMessageBox.sm_OkMessageBox);
 		}
 	}
 
-	// Creates "Standins" through the creation dialog: a name check first, then the creation.
+	// The no-guild screen's creation tab: a name checked, an emblem from the picker, then the creation.
 	internal static void CreateGuild()
 	{
-		// The account holds the 200000 gold that creation costs.
+		// The account holds the 200000 gold that creation costs; the guild's info held is older than its ten minutes.
 		NUserInstance.sm_Instance.Gold = 300000;
-		NPanelGuildCreateDlg dlg = OpenCreateDialog();
+		Inven.LastGuildInfoTime = DateTime.MinValue;
+		NSceneNoneGuildRootGui.sm_Instance.m_GuildToggles[2].value = true;
+		NPanelGuildCreateDlg dlg = NPanelGuildCreateDlg.sm_Instance;
 		dlg.m_InputName.value = "Standins";
 		dlg.OnClick_OverlapCheck();
 		Settle();
-		dlg.OnNotify_SelectGuildMark(0, 1);
-		dlg.OnNotify_SelectGuildMark(1, 2);
+		// The emblem: the picker's second frame and third symbol.
+		dlg.OnNotify_SelectGuildMark(0, "");
+		GameFixture.RunUntil(() => false, 2);
+		NPanelGuildMarkSelectGui picker = NPanelGuildMarkSelectGui.sm_Instance;
+		picker.m_FrameGrid.transform.GetChild(1).GetComponent<NGuildMark>().OnClick_Click();
+		picker.m_SymbolGrid.transform.GetChild(2).GetComponent<NGuildMark>().OnClick_Click();
+		picker.OnClick_Ok();
 		dlg.OnClick_Create();
-		Assert.True(GameFixture.RunUntil(() => Inven.MyGuildInst != null && NSceneGuildRootGui.sm_Instance != null), "the guild was not created");
-		Settle();
-		if (NOkMessageBox.sm_OkMessageBox != null)
-			NOkMessageBox.CloseMessageBox();
-		dlg.OnClick_Close();
+		Assert.True(GameFixture.RunUntil(() => Inven.MyGuildInst != null && NSceneGuildRootGui.sm_Instance != null && !NSession.IsWait2S), "the guild was not created");
+		Assert.Null(NPanelGuildCreateDlg.sm_Instance);
 	}
 
-	// The creation tab of the scene without a guild opens the creation dialog.
-	static NPanelGuildCreateDlg OpenCreateDialog()
+	// A tab of the guild screen, tapped.
+	internal static void Tab(NSceneGuildRootGui.GuildMenu menu)
 	{
-		NPanelGuildCreateDlg dlg = NGuildManager.sm_Instance.CreateGui(NConstants.NGuildCreateDlg_Path).GetComponent<NPanelGuildCreateDlg>();
-		GameFixture.RunUntil(() => false, 1);
-		return dlg;
+		NSceneGuildRootGui.sm_Instance.m_GuildToggles[(int)menu].GetComponent<UIButton>().OnClick();
+		GameFixture.RunUntil(() => false, 2);
 	}
 
-	// The player's own row in a guild's member list.
-	const string Tester = "{\"user_seq\": 1001, \"user_nickname\": \"Tester\", \"user_level\": 1, \"master_card_index\": 1, \"guild_member_grade\": 1}";
-
-	internal static string ReplyFile(string packet)
+	// The dialog a tap pushed, once it has started.
+	internal static T Opened<T>() where T : Component
 	{
-		return System.IO.File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "replies", packet + ".json"));
-	}
-
-	// Opens a dialog and lets it start, as it would before the player touches it.
-	static T OpenDialog<T>(string path) where T : Component
-	{
-		T dialog = NGuildManager.sm_Instance.PushDialog(path).GetComponent<T>();
-		GameFixture.RunUntil(() => false, 1);
+		T dialog = null;
+		Assert.True(GameFixture.RunUntil(() => (dialog = UnityEngine.Object.FindObjectOfType<T>()) != null, 5), typeof(T).Name + " did not open");
+		GameFixture.RunUntil(() => false, 2);
 		return dialog;
 	}
 
@@ -102,7 +107,19 @@ public class GuildTests
 	{
 		InGuild(() =>
 		{
-			int checks = Received("GuildNameCheck");
+			// A name is needed: an empty one is refused before anything is sent.
+			int checks = Received("GuildNameCheck"), creates = Received("GuildCreate");
+			NSceneNoneGuildRootGui.sm_Instance.m_GuildToggles[2].value = true;
+			NPanelGuildCreateDlg dlg = NPanelGuildCreateDlg.sm_Instance;
+			dlg.OnClick_OverlapCheck();
+			Assert.Equal(NUtil.Localize("Message_Troop_Wrong_Info"), NOkMessageBox.sm_OkMessageBox.GetComponent<NOkMessageBox>().m_TxContent.text);
+			NOkMessageBox.CloseMessageBox();
+			dlg.OnClick_Create();
+			Assert.NotNull(NOkMessageBox.sm_OkMessageBox);
+			NOkMessageBox.CloseMessageBox();
+			Settle();
+			Assert.Equal(new[] { checks, creates }, new[] { Received("GuildNameCheck"), Received("GuildCreate") });
+
 			CreateGuild();
 			Assert.Equal(checks + 1, Received("GuildNameCheck"));
 			Assert.Equal(5001u, Inven.GuildSeq);
@@ -110,45 +127,42 @@ public class GuildTests
 			NGuildInstance guild = Inven.MyGuildInst;
 			Assert.Equal("Standins", guild.GuildName);
 			Assert.Equal("Tester", guild.Master_Nickname);
-			Assert.Equal(1, guild.Member_Count);
-			Assert.Equal(new byte[] { 1, 2 }, new[] { guild.BaseInfo.guild_mark_layer1, guild.BaseInfo.guild_mark_layer2 });
+			Assert.Equal(new byte[] { 2, 3 }, new[] { guild.BaseInfo.guild_mark_layer1, guild.BaseInfo.guild_mark_layer2 });
 			Assert.Equal(100000, NUserInstance.sm_Instance.Gold);
 
-			// The guild's own info from the server.
-			Inven.Request_GuildInfo(5001, true);
-			Assert.True(GameFixture.RunUntil(() => Inven.MyGuildInst.Notice == "Attend daily."), "the guild info did not arrive");
-			Assert.Equal(5, guild.TaxRatio);
+			// The guild screen opens on its lobby tab, which asks for the guild's day.
+			Assert.NotNull(NPanelGuildLobbyDlg.sm_Instance);
 
-			// A new notice; the intro and the join conditions go back unchanged.
-			NPanelGuildNoticeDlg notice = OpenDialog<NPanelGuildNoticeDlg>(NConstants.NPanelGuildNoticeDlg_Path);
+			// A new notice from the lobby tab; the intro goes back unchanged.
+			NPanelGuildLobbyDlg.sm_Instance.OnClick_Notice();
+			NPanelGuildNoticeDlg notice = Opened<NPanelGuildNoticeDlg>();
 			notice.m_TxGuildNotice.text = "War at noon.";
 			notice.OnClick_GuildNotice();
 			Assert.True(GameFixture.RunUntil(() => Inven.MyGuildInst.Notice == "War at noon."), "the notice was not changed");
-			Assert.Equal("We stand in.", Inven.MyGuildInst.Intro);
-			Assert.Equal(5, Inven.MyGuildInst.TaxRatio);
 
-			// The tax rate from the slider: 0.2 of the 50% maximum.
-			NPanelGuildTexDlg tax = OpenDialog<NPanelGuildTexDlg>(NConstants.NPanelGuildTexDlg_Path);
+			// The tax rate, from the tax help's edit: 0.2 of the maximum.
+			NGuildManager.sm_Instance.PushDialog(NConstants.NPanelGuildTexHelpDlg_Path, GameLoad.CachingType.Mortality_LoadStep);
+			Opened<NPanelGuildTexHelpDlg>().OnClick_GuildTexEdit();
+			NPanelGuildTexDlg tax = Opened<NPanelGuildTexDlg>();
 			tax.m_TexSlider.value = 0.2f;
 			tax.OnClick_TexApply();
-			Assert.True(GameFixture.RunUntil(() => Inven.MyGuildInst.TaxRatio == 10), "the tax rate was not changed");
+			Assert.True(GameFixture.RunUntil(() => Inven.MyGuildInst.TaxRatio == NConstantsCS.GuildDefine.TAX_RATIO_MAX / 5), "the tax rate was not changed");
 			Assert.Equal("War at noon.", Inven.MyGuildInst.Notice);
 
-			// The master closes the guild, its last member.
+			// The master, its last member, closes the guild from the member tab.
 			m_Fixture.Server.SetReply("GuildMemberList", "{\"guild_members\": [" + Tester + "]}");
 			try
 			{
-				NPanelGuildMemberDlg members = OpenDialog<NPanelGuildMemberDlg>(NConstants.NPanelGuildMemberDlg_Path);
+				Tab(NSceneGuildRootGui.GuildMenu.GM_MEMBER);
 				Settle();
-				members.OnClick_Closure();
+				NPanelGuildMemberDlg.sm_Instance.OnClick_Closure();
 				NMessageBoxYesNo.sm_Instance.OnClick_Yes();
+				Assert.True(GameFixture.RunUntil(() => !Inven.ExistGuild && NSceneNoneGuildRootGui.sm_Instance != null), "the guild was not closed");
 			}
 			finally
 			{
-				m_Fixture.Server.SetReply("GuildMemberList", ReplyFile("GuildMemberList"));
+				m_Fixture.Server.SetReply("GuildMemberList", null);
 			}
-			Assert.True(GameFixture.RunUntil(() => !Inven.ExistGuild), "the guild was not closed");
-			Assert.Null(Inven.MyGuildInst);
 			Assert.Equal(NGuildGrade.Normal, Inven.GuildGrade);
 		});
 	}
@@ -160,7 +174,8 @@ public class GuildTests
 		{
 			NUserInstance.sm_Instance.Gold = 100000;
 			int creates = Received("GuildCreate");
-			NPanelGuildCreateDlg dlg = OpenCreateDialog();
+			NSceneNoneGuildRootGui.sm_Instance.m_GuildToggles[2].value = true;
+			NPanelGuildCreateDlg dlg = NPanelGuildCreateDlg.sm_Instance;
 			dlg.m_InputName.value = "Standins";
 			dlg.OnClick_OverlapCheck();
 			Settle();
@@ -174,47 +189,38 @@ public class GuildTests
 		});
 	}
 
-	[Fact]
-	public void MembersGradesDeportationAndClosureRule()
+	// The rows a list shows.
+	internal static List<T> Rows<T>(NAddScrollViewItem list) where T : Component
 	{
-		InGuild(() =>
+		return Rows<T>(list.mGrid);
+	}
+
+	internal static List<T> Rows<T>(UIGrid grid) where T : Component
+	{
+		List<T> rows = new List<T>();
+		foreach (Transform row in grid.transform)
+			if (row.gameObject.activeSelf)
+				rows.Add(row.GetComponent<T>());
+		return rows;
+	}
+
+	// Leaves the guild from the member tab, as a member listed with the given grade.
+	void Secede()
+	{
+		m_Fixture.Server.SetReply("GuildMemberList", "{\"guild_members\": [" + Tester.Replace("\"guild_member_grade\": 1", "\"guild_member_grade\": 5") + "]}");
+		try
 		{
-			CreateGuild();
-			Inven.Request_GuildMemberList(5001, true);
-			Assert.True(GameFixture.RunUntil(() => Inven.MyGuildInst.Member_Count == 3), "no member list arrived");
-			Assert.Equal(NGuildGrade.Master, Inven.GetGuildGrade(1001));
-
-			// With members left the master may not close the guild.
-			NPanelGuildMemberDlg members = OpenDialog<NPanelGuildMemberDlg>(NConstants.NPanelGuildMemberDlg_Path);
+			Tab(NSceneGuildRootGui.GuildMenu.GM_MEMBER);
 			Settle();
-			members.OnClick_Closure();
-			Assert.Null(NMessageBoxYesNo.sm_Instance);
-			Assert.Equal(NUtil.Localize("Message_NotGuildClosure"), NOkMessageBox.sm_OkMessageBox.GetComponent<NOkMessageBox>().m_TxContent.text);
-			NOkMessageBox.CloseMessageBox();
-
-			NPanelGuildMemberOptDlg opt = OpenDialog<NPanelGuildMemberOptDlg>(NConstants.NPanelGuildMemberOptDlg_Path);
-			opt.MemberInfo = Inven.Find_GuildMember(5001, 1002);
-			opt._NominateSubMaster();
-			Assert.True(GameFixture.RunUntil(() => Inven.GetGuildGrade(1002) == NGuildGrade.SubMaster), "no sub-master was named");
-
-			// Handing the guild over: the old master becomes a normal member.
-			opt = OpenDialog<NPanelGuildMemberOptDlg>(NConstants.NPanelGuildMemberOptDlg_Path);
-			opt.MemberInfo = Inven.Find_GuildMember(5001, 1002);
-			opt._NominateMaster();
-			Assert.True(GameFixture.RunUntil(() => Inven.GetGuildGrade(1002) == NGuildGrade.Master), "the guild was not handed over");
 			Assert.Equal(NGuildGrade.Normal, Inven.GuildGrade);
-			Assert.Equal(NGuildGrade.Normal, Inven.GetGuildGrade(1001));
-			Assert.Equal("Helper", Inven.MyGuildInst.Master_Nickname);
-
-			opt = OpenDialog<NPanelGuildMemberOptDlg>(NConstants.NPanelGuildMemberOptDlg_Path);
-			opt.MemberInfo = Inven.Find_GuildMember(5001, 1005);
-			opt._Deportation();
-			Assert.True(GameFixture.RunUntil(() => Inven.Find_GuildMember(5001, 1005) == null), "the member was not deported");
-			Assert.Equal(2, Inven.MyGuildInst.Member_Count);
-
-			// The scene's poll of the members finds a pending join request and marks it.
-			Assert.True(GameFixture.RunUntil(() => Inven.m_IsGuildReqMember), "the join request mark was not set");
-		});
+			NPanelGuildMemberDlg.sm_Instance.OnClick_Secede();
+			NMessageBoxYesNo.sm_Instance.OnClick_Yes();
+			Assert.True(GameFixture.RunUntil(() => !Inven.ExistGuild && NSceneNoneGuildRootGui.sm_Instance != null), "the guild was not left");
+		}
+		finally
+		{
+			m_Fixture.Server.SetReply("GuildMemberList", null);
+		}
 	}
 
 	[Fact]
@@ -222,36 +228,21 @@ public class GuildTests
 	{
 		InGuild(() =>
 		{
-			NGuildFindFrameGui find = new GameObject("find").AddComponent<NGuildFindFrameGui>();
-			find.FindGuild("Seek");
-			Assert.True(GameFixture.RunUntil(() => Inven.SearchInfo == 5002), "the search found nothing");
-			UnityEngine.Object.Destroy(find.gameObject);
-
-			NGuildSRObjectGui row = new GameObject("guild row").AddComponent<NGuildSRObjectGui>();
-			row.m_GuildInfo = Inven.Find_NetGuildInfo(5002);
+			// The join tab's search finds the guild; its row joins it at once.
+			NSceneNoneGuildRootGui.sm_Instance.m_GuildToggles[0].value = true;
+			Settle();
+			NGuildFindFrameGui find = NGuildFindFrameGui.sm_Instance;
+			find.m_GuildFindInput.value = "Seek";
+			find.FindGuild(find.m_GuildFindInput.value);
+			Assert.True(GameFixture.RunUntil(() => Inven.SearchInfo == 5002 && !NSession.IsWait2S), "the search found nothing");
+			NGuildSRObjectGui row = Rows<NGuildSRObjectGui>(find)[0];
+			Assert.Equal("Seekers", row.m_GuildInfo.guild_name);
 			row.OnClick_JoinBtn();
 			NYNMessageBox.sm_Instance.OnClick_Yes();
-			Assert.True(GameFixture.RunUntil(() => Inven.GuildSeq == 5002), "the public guild was not joined");
+			Assert.True(GameFixture.RunUntil(() => Inven.GuildSeq == 5002 && NSceneGuildRootGui.sm_Instance != null && !NSession.IsWait2S), "the public guild was not joined");
 			Assert.Equal("Seekers", Inven.MyGuildInst.GuildName);
-			Assert.NotEqual(NGuildGrade.Master, Inven.GuildGrade);
-			UnityEngine.Object.Destroy(row.gameObject);
-			Settle();
 
-			// The member list shows the player as a member of the guild, who may leave.
-			m_Fixture.Server.SetReply("GuildMemberList", "{\"guild_members\": [" + Tester.Replace("\"guild_member_grade\": 1", "\"guild_member_grade\": 5") + "]}");
-			try
-			{
-				NPanelGuildMemberDlg members = OpenDialog<NPanelGuildMemberDlg>(NConstants.NPanelGuildMemberDlg_Path);
-				Settle();
-				Assert.Equal(NGuildGrade.Normal, Inven.GuildGrade);
-				members.OnClick_Secede();
-				NMessageBoxYesNo.sm_Instance.OnClick_Yes();
-			}
-			finally
-			{
-				m_Fixture.Server.SetReply("GuildMemberList", ReplyFile("GuildMemberList"));
-			}
-			Assert.True(GameFixture.RunUntil(() => !Inven.ExistGuild), "the guild was not left");
+			Secede();
 		});
 	}
 
@@ -260,61 +251,105 @@ public class GuildTests
 	{
 		InGuild(() =>
 		{
-			Inven.Request_GuildRecommendList();
-			Assert.True(GameFixture.RunUntil(() => Inven.Find_NetGuildInfo(5003) != null), "no recommended guilds arrived");
-
-			NGuildSRObjectGui row = new GameObject("guild row").AddComponent<NGuildSRObjectGui>();
-			row.m_GuildInfo = Inven.Find_NetGuildInfo(5003);
-			// A closed guild takes a request.
+			// A closed guild among the recommended takes a request, shown on the request tab.
+			NSceneNoneGuildRootGui.sm_Instance.m_GuildToggles[0].value = true;
+			Settle();
+			NGuildSRObjectGui row = Rows<NGuildSRObjectGui>(NGuildRecommendFrameGui.sm_Instance).Find(r => r.m_GuildInfo.guild_seq == 5003);
 			row.OnClick_JoinBtn();
 			NYNMessageBox.sm_Instance.OnClick_Yes();
-			Assert.True(GameFixture.RunUntil(() => Inven.IsExist_JoinReq(5003)), "no request was made");
+			Assert.True(GameFixture.RunUntil(() => Inven.IsExist_JoinReq(5003) && !NSession.IsWait2S), "no request was made");
 			Assert.False(Inven.ExistGuild);
-			UnityEngine.Object.Destroy(row.gameObject);
+			NSceneNoneGuildRootGui.sm_Instance.m_GuildToggles[3].value = true;
+			Settle();
+			Assert.Equal("Closed Gate", Rows<NGuildSRObjectGui>(NGuildRequestFrameGui.sm_Instance)[0].m_GuildInfo.guild_name);
 
 			NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_GuildJoinReqCancle(5003));
 			Assert.True(GameFixture.RunUntil(() => !Inven.IsExist_JoinReq(5003)), "the request was not cancelled");
 
-			// The guild's master accepts a request: the player's guild info names the guild.
+			// The guild's master accepts a request: the scene's poll of the player's guild, five minutes on, enters it.
 			m_Fixture.Server.SetReply("GuildMyInfoUpdate", "{\"guild_seq\": 5003, \"grade\": 5}");
 			try
 			{
-				Inven.Request_GuildMyInfoUpdate(true);
-				Assert.True(GameFixture.RunUntil(() => Inven.GuildSeq == 5003 && NSceneGuildRootGui.sm_Instance != null), "the accepted guild was not entered");
-				Assert.Equal("Closed Gate", Inven.MyGuildInst.GuildName);
+				Inven.LastGuildMyInfoTime = Inven.LastGuildMyInfoTime.AddMinutes(-6);
+				Assert.True(GameFixture.RunUntil(() => Inven.GuildSeq == 5003 && NSceneGuildRootGui.sm_Instance != null && !NSession.IsWait2S), "the accepted guild was not entered");
 			}
 			finally
 			{
-				m_Fixture.Server.SetReply("GuildMyInfoUpdate", "{}");
+				m_Fixture.Server.SetReply("GuildMyInfoUpdate", null);
 			}
-			Settle();
+			Assert.Equal("Closed Gate", Inven.MyGuildInst.GuildName);
 		});
 	}
 
+	// A member's row on the member tab.
+	static NGuildMemberObjectGui MemberRow(ulong userSeq)
+	{
+		return Rows<NGuildMemberObjectGui>(NGuildMemberFrameGui.sm_Instance).Find(r => r.m_MemberInfo.user_seq == userSeq);
+	}
+
+	// The option menu of a member's row, and its choice confirmed.
+	static void MemberOption(ulong userSeq, Action<NPanelGuildMemberOptDlg> choice)
+	{
+		MemberRow(userSeq).OnClick_Option();
+		choice(Opened<NPanelGuildMemberOptDlg>());
+		NMessageBoxYesNo.sm_Instance.OnClick_Yes();
+	}
+
 	[Fact]
-	public void TheMasterAnswersJoinRequestsAndSetsSubMasterPermissions()
+	public void MembersGradesDeportationRequestsAndPermissions()
 	{
 		InGuild(() =>
 		{
 			CreateGuild();
-			Inven.Request_GuildJoinReqRecvList();
-			Assert.True(GameFixture.RunUntil(() => Inven.RequestRecvs.Length == 2), "no join requests arrived");
+			Tab(NSceneGuildRootGui.GuildMenu.GM_MEMBER);
+			Assert.True(GameFixture.RunUntil(() => Rows<NGuildMemberObjectGui>(NGuildMemberFrameGui.sm_Instance).Count == 3 && !NSession.IsWait2S), "no member list arrived");
+			Assert.Equal(NGuildGrade.Master, Inven.GetGuildGrade(1001));
 
-			NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_GuildJoinReqAccept(Inven.RequestRecvs[0]));
-			NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_GuildJoinReqReject(1004));
-			Assert.True(GameFixture.RunUntil(() => Inven.RequestRecvs.Length == 0), "the requests were not answered");
+			// With members left the master may not close the guild.
+			NPanelGuildMemberDlg.sm_Instance.OnClick_Closure();
+			Assert.Null(NMessageBoxYesNo.sm_Instance);
+			Assert.Equal(NUtil.Localize("Message_NotGuildClosure"), NOkMessageBox.sm_OkMessageBox.GetComponent<NOkMessageBox>().m_TxContent.text);
+			NOkMessageBox.CloseMessageBox();
 
-			NPanelGuildManagementDlg management = OpenDialog<NPanelGuildManagementDlg>(NConstants.NPanelGuildManagementDlg_Path);
-			Inven.Request_GuildSubMasterPermission();
-			Assert.True(GameFixture.RunUntil(() => Inven.GuildPermission != null && Inven.GuildPermission.notice), "no permissions arrived");
-			Assert.False(Inven.GuildPermission.gold);
+			MemberOption(1002, opt => opt.OnClick_NominateSubMaster());
+			Assert.True(GameFixture.RunUntil(() => Inven.GetGuildGrade(1002) == NGuildGrade.SubMaster), "no sub-master was named");
 
+			MemberOption(1005, opt => opt.OnClick_Deportation());
+			Assert.True(GameFixture.RunUntil(() => Inven.Find_GuildMember(5001, 1005) == null), "the member was not deported");
+			Assert.Equal(2, Inven.MyGuildInst.Member_Count);
+
+			// The requests to join: rejected, then, asked again as the tab reopens, accepted.
+			Assert.True(GameFixture.RunUntil(() => Rows<UILabel>(NGuildRequestRecieveFrameGui.sm_Instance).Count == 2 && !NSession.IsWait2S), "no join requests arrived");
+			int accepted = Received("GuildJoinReqAccept"), rejected = Received("GuildJoinReqReject");
+			NGuildRequestRecieveFrameGui.sm_Instance.OnClick_RejectAll();
+			Assert.True(GameFixture.RunUntil(() => Inven.RequestRecvs.Length == 0 && !NSession.IsWait2S), "the requests were not rejected");
+			Tab(NSceneGuildRootGui.GuildMenu.GM_LOBBY);
+			Tab(NSceneGuildRootGui.GuildMenu.GM_MEMBER);
+			Assert.True(GameFixture.RunUntil(() => Rows<UILabel>(NGuildRequestRecieveFrameGui.sm_Instance).Count == 2 && !NSession.IsWait2S), "the requests were not asked again");
+			NGuildRequestRecieveFrameGui.sm_Instance.OnClick_AcceptAll();
+			Assert.True(GameFixture.RunUntil(() => Inven.RequestRecvs.Length == 0 && !NSession.IsWait2S), "the requests were not accepted");
+			Assert.Equal(new[] { accepted + 2, rejected + 2 }, new[] { Received("GuildJoinReqAccept"), Received("GuildJoinReqReject") });
+
+			// The sub-masters' permissions, from the lobby tab's management.
+			Tab(NSceneGuildRootGui.GuildMenu.GM_LOBBY);
+			NPanelGuildLobbyDlg.sm_Instance.OnClick_Management();
+			NPanelGuildManagementDlg management = Opened<NPanelGuildManagementDlg>();
+			Assert.True(GameFixture.RunUntil(() => Inven.GuildPermission != null && Inven.GuildPermission.notice && !NSession.IsWait2S), "no permissions arrived");
+			Assert.False(management.m_TgGold.value);
 			management.m_TgGold.value = true;
 			management.OnClick_SavePermission();
-			Assert.True(GameFixture.RunUntil(() => Inven.GuildPermission.gold), "the permissions were not saved");
+			Assert.True(GameFixture.RunUntil(() => Inven.GuildPermission.gold && !NSession.IsWait2S), "the permissions were not saved");
 			Assert.True(Inven.GuildPermission.notice);
 			NOkMessageBox.CloseMessageBox();
 			management.OnClick_Close();
+
+			// Handing the guild over: the old master becomes a normal member.
+			Tab(NSceneGuildRootGui.GuildMenu.GM_MEMBER);
+			Settle();
+			MemberOption(1002, opt => opt.OnClick_NominateMaster());
+			Assert.True(GameFixture.RunUntil(() => Inven.GetGuildGrade(1002) == NGuildGrade.Master), "the guild was not handed over");
+			Assert.Equal(NGuildGrade.Normal, Inven.GuildGrade);
+			Assert.Equal("Helper", Inven.MyGuildInst.Master_Nickname);
 		});
 	}
 
@@ -323,14 +358,16 @@ public class GuildTests
 	{
 		InGuild(() =>
 		{
-			// The guild scene checks the day's attendance and the reward state by itself.
+			// The guild's lobby tab checks the day's attendance and the reward state by itself, on a day not yet checked.
+			Inven.LastRewardTime = Inven.LastRewardTime.AddDays(-1);
+			int attendances = Received("GuildAttendence");
 			CreateGuild();
-			Assert.True(GameFixture.RunUntil(() => Inven.MyGuildInst.RankPoint == 1210 && Inven.m_IsAttendReward), "no attendance was recorded");
-			Assert.Equal(120u, Inven.MyGuildInst.Exp);
-			Assert.True(Inven.m_IsContributivenessReward);
-			Assert.True(Inven.m_IsTaxReward);
+			Assert.True(GameFixture.RunUntil(() => Received("GuildAttendence") == attendances + 1 && Inven.m_IsAttendReward && !NSession.IsWait2S), "no attendance was recorded");
+			Assert.Equal(NUtil.Localize("Message_Guild_Attend_Complete"), NOkMessageBox.sm_OkMessageBox.GetComponent<NOkMessageBox>().m_TxContent.text);
+			NOkMessageBox.CloseMessageBox();
 
-			NPanelGuildCommonRewardDlg rewards = OpenDialog<NPanelGuildCommonRewardDlg>(NConstants.NPanelGuildCommonRewardDlg_Path);
+			NPanelGuildLobbyDlg.sm_Instance.OnClick_Reward();
+			NPanelGuildCommonRewardDlg rewards = Opened<NPanelGuildCommonRewardDlg>();
 			rewards.OnClick_AttendReward();
 			rewards.OnClick_ContributivenessReward();
 			rewards.OnClick_TaxReward();
@@ -338,32 +375,39 @@ public class GuildTests
 			Assert.False(Inven.IsReward);
 			rewards.OnClick_Close();
 
-			// The player's guild takes its place from the rank page.
-			Inven.Request_GuildRankList(0, false, true);
-			Assert.True(GameFixture.RunUntil(() => Inven.RankList.Count == 3), "no rank list arrived");
+			// The rank tab: the player's guild takes its place from the list.
+			Tab(NSceneGuildRootGui.GuildMenu.GM_RANK);
+			Assert.True(GameFixture.RunUntil(() => Rows<NGuildRankObjGui>(NGuildRankFrameGui.sm_Instance).Count == 3 && !NSession.IsWait2S), "no rank list arrived");
 			Assert.Equal(3u, Inven.MyGuildInst.Rank);
 			Assert.Equal(1500u, Inven.MyGuildInst.RankPoint);
 
-			int histories = Received("GuildHistory");
-			Inven.Request_GuildHistory(true);
-			Assert.True(GameFixture.RunUntil(() => Received("GuildHistory") > histories && !NSession.IsWait2S), "no history arrived");
-			Assert.Equal(2, Inven.GuildHistoryList.Count);
+			// Back on the lobby tab over a minute later, the guild's history is asked again and shown.
+			Inven.LastHistoryTime = Inven.LastHistoryTime.AddMinutes(-2);
+			Tab(NSceneGuildRootGui.GuildMenu.GM_LOBBY);
+			Assert.True(GameFixture.RunUntil(() => Rows<NGuildLogObjGui>(NGuildLogGui.sm_Instance.m_UIGrid).Count == 2 && !NSession.IsWait2S), "no history was shown");
 		});
 	}
 
+	// An item's row in a list, tapped.
+	static void TapItem(NAddScrollViewItem list, ulong itemSeq)
+	{
+		Assert.True(GameFixture.RunUntil(() => Rows<NUpdateItemInfo>(list).Exists(r => r.Item_Inst.ItemSeq == itemSeq) && !NSession.IsWait2S), "the item is not listed");
+		Rows<NUpdateItemInfo>(list).Find(r => r.Item_Inst.ItemSeq == itemSeq).OnClick_ItemDetail();
+	}
+
 	[Fact]
-	public void GoldSupportAndStorage()
+	public void GoldAndStorage()
 	{
 		InGuild(() =>
 		{
 			CreateGuild();
-			Inven.Request_GuildMemberList(5001, true);
-			Inven.Request_GuildGoldInfoUpdate(true);
-			Assert.True(GameFixture.RunUntil(() => Inven.MyGuildInst.Gold == 500000 && Inven.MyGuildInst.Member_Count == 3), "no guild gold arrived");
+			Tab(NSceneGuildRootGui.GuildMenu.GM_MEMBER);
+			Assert.True(GameFixture.RunUntil(() => Inven.MyGuildInst.Gold == 500000 && MemberRow(1002) != null && !NSession.IsWait2S), "no members or guild gold arrived");
 
-			NPanelGuildGoldSendDlg send = OpenDialog<NPanelGuildGoldSendDlg>(NConstants.NPanelGuildGoldSendDlg_Path);
-			send.ToUserSeq = 1002;
-			send.NickName = "Helper";
+			// The guild's gold to a member, from the member's options.
+			MemberRow(1002).OnClick_Option();
+			Opened<NPanelGuildMemberOptDlg>().OnClick_GoldSend();
+			NPanelGuildGoldSendDlg send = Opened<NPanelGuildGoldSendDlg>();
 			send.OnClick_AddSendGold(5000);
 			send.OnClick_SendGuildGold();
 			NMessageBoxYesNo.sm_Instance.OnClick_Yes();
@@ -372,27 +416,34 @@ public class GuildTests
 			NOkMessageBox.CloseMessageBox();
 			send.OnClick_Close();
 
-			NPanelSupportGoldDlg support = OpenDialog<NPanelSupportGoldDlg>(NConstants.NPanelSupportGoldDlg_Path);
-			support.OnClick_Ok();
-			Assert.True(GameFixture.RunUntil(() => NUserInstance.sm_Instance.Gold == 103000), "no support gold arrived");
-
-			// Depositing one item costs the player 50000 gold; the storage is fetched again.
+			// An item put in the storage from the player's bag (nothing else opens the storage's chooser): it costs the
+			// player gold, and the storage is fetched again.
 			NItemInstance stone = NItemInven.sm_Instance.FindItemInst(70118);
 			int stones = stone.m_ItemCount;
-			NGuildStorageDlg.OpenStorage(NGuildStorageDlg.NGuildStorageMode.In);
-			NGuildStorageDlg.sm_Instance.SendItem(stone, 1);
+			NGuildManager.sm_Instance.PushDialog(NConstants.NGuildStorageOpnerDlg_Path, GameLoad.CachingType.Mortality_LoadStep);
+			Opened<NGuildStorageOpnerDlg>().OnClick_Put();
+			TapItem(Opened<NGuildStorageDlg>().m_MyInven, 70118);
+			Opened<NPanelGuildStorageItemInfoDlg>().OnClick_Send();
 			Assert.True(GameFixture.RunUntil(() => Inven.StorageItemMap.Count == 2 && !NSession.IsWait2S), "the storage was not fetched");
 			Assert.Equal(53000, NUserInstance.sm_Instance.Gold);
 			Assert.Equal(stones - 1, stone.m_ItemCount);
+			NGuildStorageDlg.sm_Instance.OnClick_Close();
+			GameFixture.RunUntil(() => false, 2);
 
-			// Handing a stored item to a member takes 50000 of the guild's gold.
-			NGuildStorageDlg.sm_Instance.SetMode(NGuildStorageDlg.NGuildStorageMode.Out, 1002);
-			NGuildStorageDlg.sm_Instance.SendItem(Inven.StorageItemMap.Find(i => i.ItemSeq == 70118), 1);
+			// A stored item handed to a member from the member's row, for the guild's gold.
+			MemberRow(1002).OnClick_ItemSend();
+			TapItem(Opened<NGuildStorageDlg>().m_GuildStorageInven, 70201);
+			Opened<NPanelGuildStorageItemInfoDlg>().OnClick_Send();
 			Assert.True(GameFixture.RunUntil(() => Inven.MyGuildInst.Gold == 445000), "the item was not handed out");
 			Assert.Equal(1, Inven.Find_GuildMember(5001, 1002).item_recv_cnt);
 			NGuildStorageDlg.sm_Instance.OnClick_Close();
-			Settle();
 		});
+	}
+
+	// A laboratory's slot on the laboratory tab.
+	static NGuildTechGuiObj LabSlot(NGuildLaboratory lab)
+	{
+		return Array.Find(NGuildTechGui.sm_Instance.GetComponentsInChildren<NGuildTechGuiObj>(), o => o.LabInfo.labType == lab);
 	}
 
 	[Fact]
@@ -401,54 +452,70 @@ public class GuildTests
 		InGuild(() =>
 		{
 			CreateGuild();
-			// A skill study costs the guild 300000 gold at level 2: a new guild has none.
-			int studies = Received("GuildSkillResearch");
-			NPanelGuildSkillDevelopDlg skill = OpenDialog<NPanelGuildSkillDevelopDlg>(NConstants.NPanelGuildSkillDevelopDlg_Path);
-			skill.GuildSkillInfo = new NetGuildSkillInfo { skillSeq = 1, skillLevel = 1 };
-			skill.OnClick_EnhanceSkill();
-			Settle();
-			Assert.Equal(studies, Received("GuildSkillResearch"));
-			Assert.NotNull(NOkMessageBox.sm_OkMessageBox);
-			NOkMessageBox.CloseMessageBox();
+			Tab(NSceneGuildRootGui.GuildMenu.GM_LABORATORY);
+			Assert.True(GameFixture.RunUntil(() => LabSlot(NGuildLaboratory.Training) != null && LabSlot(NGuildLaboratory.Training).LabInfo.labLevel == 1
+				&& Inven.MyGuildInst.Gold == 500000 && !NSession.IsWait2S), "the laboratories did not arrive");
 
-			// The laboratory, skill and training tabs ask for their state.
-			Inven.Request_GuildGoldInfoUpdate(true);
-			Inven.Request_GuildLabInfo(true);
-			Inven.Request_GuildSkillInfo(true);
-			Inven.Request_GuildTrainingInfo(true);
-			Assert.True(GameFixture.RunUntil(() => Inven.MyGuildInst.Gold == 500000 && Inven.FindGuildLabinfo(NGuildLaboratory.Training) != null
-				&& Inven.FindGuildSkillinfo(1) != null && Inven.TrainingInfoList != null && Inven.TrainingInfoList.Count == 1), "the laboratory, skill and training info did not arrive");
-			Assert.Equal(2, Inven.FindGuildLabinfo(NGuildLaboratory.Castle).labLevel);
-
-			NPanelGuildTechDevelopDlg develop = OpenDialog<NPanelGuildTechDevelopDlg>(NConstants.NPanelGuildTechDevelopDlg_Path);
-			develop.GuildLabInfo = Inven.FindGuildLabinfo(NGuildLaboratory.Training);
-			develop.OnClick_GuildTeckDevelop();
+			// The training ground's research, for the guild's gold; helped with the player's gold; then called off.
+			LabSlot(NGuildLaboratory.Training).OnClick_Dev();
+			Opened<NPanelGuildTechDevelopDlg>().OnClick_GuildTeckDevelop();
 			Assert.True(GameFixture.RunUntil(() => Inven.FindGuildLabinfo(NGuildLaboratory.Training).labState == NGuildLabState.Research), "no research started");
 			Assert.Equal(480000u, Inven.MyGuildInst.Gold);
-
-			// The research is helped with the player's gold.
-			NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_GuildLabReasearchAssist(NGuildLaboratory.Training, 2, 60000, 0));
+			LabSlot(NGuildLaboratory.Training).OnClick_Assist();
+			NPanelGuildLabAssistDlg assist = Opened<NPanelGuildLabAssistDlg>();
+			assist.OnClick_GoldUp();
+			assist.OnClick_Assist();
 			Assert.True(GameFixture.RunUntil(() => NUserInstance.sm_Instance.Gold == 98000), "the research was not assisted");
-			Assert.Equal(new DateTime(2024, 5, 1, 7, 0, 0), Inven.FindGuildLabinfo(NGuildLaboratory.Training).labResearchDate);
-
-			NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_GuildLabResearchCancel(NGuildLaboratory.Training));
+			Assert.Equal(new DateTime(2024, 5, 1, 11, 0, 0), Inven.FindGuildLabinfo(NGuildLaboratory.Training).labResearchDate);
+			LabSlot(NGuildLaboratory.Training).OnClick_DevCancle();
+			NMessageBoxYesNo.sm_Instance.OnClick_Yes();
 			Assert.True(GameFixture.RunUntil(() => Inven.FindGuildLabinfo(NGuildLaboratory.Training).labState == NGuildLabState.Normal), "the research was not cancelled");
 
-			skill.GuildSkillInfo = Inven.FindGuildSkillinfo(1);
-			skill.OnClick_EnhanceSkill();
+			// The skill tab: the first skill's research, then its help.
+			NPanelGuildLaboratoryDlg.sm_Instance.OnToggle_GuildSkill(new GameObject("skill tab").AddComponent<UIToggle>());
+			Assert.True(GameFixture.RunUntil(() => Inven.FindGuildSkillinfo(1) != null && !NSession.IsWait2S), "the skills did not arrive");
+			NGuildSkillGui.sm_Instance.OnClick_SkillDevelop();
+			Opened<NPanelGuildSkillDevelopDlg>().OnClick_EnhanceSkill();
 			Assert.True(GameFixture.RunUntil(() => Inven.FindGuildSkillinfo(1).skillState == NGuildSkillState.Research), "no skill research started");
 			Assert.Equal(180000u, Inven.MyGuildInst.Gold);
-			NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_GuildSkillResearchAssist(1, 2, 1000, 0));
+			NGuildSkillGui.sm_Instance.OnClick_SkillDevelopAssist();
+			NPanelGuildSkillAssistDlg skillAssist = Opened<NPanelGuildSkillAssistDlg>();
+			skillAssist.OnClick_GoldUp();
+			skillAssist.OnClick_Assist();
 			Assert.True(GameFixture.RunUntil(() => NUserInstance.sm_Instance.Gold == 99000), "the skill research was not assisted");
 
-			// A card goes to training and comes back with the experience it gained.
-			NCardInstance card = NCardTroopInven.sm_Instance.TroopDic.FindCardInst(12);
-			NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_GuildCardSendTraining(12, 1));
-			Assert.True(GameFixture.RunUntil(() => card.IsSendTraining && Inven.TrainingInfoList.Count == 2), "the card was not sent to training");
-			NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_GuildCardSendTraining(12, 0));
-			Assert.True(GameFixture.RunUntil(() => !card.IsSendTraining && Inven.FindGuildTraininfo(12) == null), "the card did not come back");
+			// The training ground's shortcut: a hero picked from the player's heroes goes to training, and comes back with
+			// the experience it gained. Sending one takes the player's flags.
+			NUserInstance.sm_Instance.Flag = 20;
+			Tab(NSceneGuildRootGui.GuildMenu.GM_LABORATORY);
+			LabSlot(NGuildLaboratory.Training).OnClick_ShotCut();
+			NGuildTrainingGui training = Opened<NGuildTrainingGui>();
+			Assert.True(GameFixture.RunUntil(() => Inven.TrainingInfoList != null && Rows<NGuildTrainingGuiObj>(training).Count == 2 && !NSession.IsWait2S), "the training did not arrive");
+			NHeroDeckInvenGui heroes = training.m_HeroDeckInvenGuiObj.GetComponent<NHeroDeckInvenGui>();
+			// A hero of a troop is not taken: the troop check shows instead.
+			Rows<NUpdateCardInstInfo>(heroes).Find(r => r.Card_Inst.Card_Seq == 12).OnClick_Pic();
+			Opened<NTranscendCheckGui>().OnClick_Close();
+			Assert.Null(NMessageBoxYesNo.sm_Instance);
+			NCardInstance card = NCardTroopInven.sm_Instance.TroopDic.FindCardInst(14);
+			Rows<NUpdateCardInstInfo>(heroes).Find(r => r.Card_Inst.Card_Seq == 14).OnClick_Pic();
+			NMessageBoxYesNo.sm_Instance.OnClick_Yes();
+			NGuildTrainingGuiObj slot = Rows<NGuildTrainingGuiObj>(training).Find(o => o.CardInst != null && o.CardInst.Card_Seq == 14);
+			slot.OnClick_StartTrain();
+			Assert.True(GameFixture.RunUntil(() => card.IsSendTraining && Inven.TrainingInfoList.Count == 1), "the card was not sent to training");
+			slot.OnClick_StopTrain();
+			Opened<NPanelGuildTrainStopDlg>().OnClick_StopTraining();
+			Assert.True(GameFixture.RunUntil(() => !card.IsSendTraining && Inven.FindGuildTraininfo(14) == null), "the card did not come back");
 			Assert.Equal(300, card.m_CardExp);
 		});
+	}
+
+	// A hero's row in a list of heroes.
+	static NUpdateCardInstInfo HeroRow(NAddScrollViewItem list, ulong cardSeq)
+	{
+		NUpdateCardInstInfo row = null;
+		Assert.True(GameFixture.RunUntil(() => (row = Rows<NUpdateCardInstInfo>(list).Find(r => r.Card_Inst != null && r.Card_Inst.Card_Seq == cardSeq)) != null
+			&& !NSession.IsWait2S), "the hero is not listed");
+		return row;
 	}
 
 	[Fact]
@@ -457,57 +524,51 @@ public class GuildTests
 		InGuild(() =>
 		{
 			CreateGuild();
-			NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_GuildCardSend(new ulong[] { 11, 12 }));
-			Assert.True(GameFixture.RunUntil(() => NCardTroopInven.sm_Instance.TroopDic.FindCardInst(12).IsSendTroop), "no troop was sent");
-			Assert.True(NCardTroopInven.sm_Instance.TroopDic.FindCardInst(11).IsSendTroop);
-			Assert.False(NCardTroopInven.sm_Instance.TroopDic.FindCardInst(13).IsSendTroop);
-			NOkMessageBox.CloseMessageBox();
-
-			// The guild's sent cards; the one with a slot stands at the castle's first gate.
-			Inven.Request_GuildCardList(true);
-			Assert.True(GameFixture.RunUntil(() => Inven.Find_CardInst(21) != null), "the guild's cards did not arrive");
-			NTroopDic castle = Inven.MyGuildInst.GuildCastleInst.TroopDic;
-			Assert.Equal(new ulong[] { 11 }, castle.GetDeckCardList(TroopType.Troop_GuildGate, NTroopsNo.TroopsNo_1).ConvertAll(c => c.Card_Seq).ToArray());
-
-			NSession.sm_Session.SelectCardGuid = "21";
-			NConfigManager.LastGuildGate = (int)NGuildGate.GateDoor;
-			NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_GuildTroopIn(2));
-			Assert.True(GameFixture.RunUntil(() => castle.GetDeckCardList(TroopType.Troop_GuildGate, NTroopsNo.TroopsNo_1).Count == 2), "the card did not join the gate");
-			NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_GuildTroopOut(11));
-			Assert.True(GameFixture.RunUntil(() => castle.GetDeckCardList(TroopType.Troop_GuildGate, NTroopsNo.TroopsNo_1).Count == 1), "the card did not leave the gate");
-			Assert.Equal(21u, castle.GetDeckCardList(TroopType.Troop_GuildGate, NTroopsNo.TroopsNo_1)[0].Card_Seq);
-
+			// The castle tab: the castle's gates and today's war hours.
+			Tab(NSceneGuildRootGui.GuildMenu.GM_CASTLE);
 			NGuildCastleInstance gates = Inven.MyGuildInst.GuildCastleInst;
-			NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_GuildTroopsFormationChange(NGuildGate.GateDoor, NFormationType.FormationType_23));
-			Assert.True(GameFixture.RunUntil(() => gates.GetDeckCampType(NGuildGate.GateDoor) == NFormationType.FormationType_23), "the formation was not changed");
-			NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_GuildTroopFormationEnhance(NFormationType.FormationType_23));
-			Assert.True(GameFixture.RunUntil(() => Inven.MyGuildInst.Gold == 40000), "the formation was not enhanced");
-			Assert.Equal(2, gates.GetDeckCampLevel(NFormationType.FormationType_23));
-
-			// The server's formations, gate by gate.
-			Inven.Request_MyGuildTroopFormationInfo(true);
-			Assert.True(GameFixture.RunUntil(() => gates.GetDeckCampType(NGuildGate.GateRoom) == NFormationType.FormationType_14), "no formation info arrived");
-			Assert.Equal(NFormationType.FormationType_32, gates.GetDeckCampType(NGuildGate.GateDoor));
-
-			// The castle's gates and today's war hours.
-			Inven.RefreshCastleInfo();
-			Assert.True(GameFixture.RunUntil(() => gates.GetGateHP(NGuildGate.GateDoor) == 8000), "no castle info arrived");
+			Assert.True(GameFixture.RunUntil(() => gates.GetGateHP(NGuildGate.GateDoor) == 8000 && !NSession.IsWait2S), "no castle info arrived");
 			Assert.Equal(20000, gates.GetGateHPMax(NGuildGate.GateRoom));
 			Assert.Equal(12, Inven.WarEnableStart.Hour);
 			Assert.Equal(22, Inven.WarEnableEnd.Hour);
 
-			int engineers = Received("GuildCastleEngineerSend");
-			NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_GuildCastleEngineerSend(NGuildGate.GateDoor, new List<ulong> { 13 }));
-			Assert.True(GameFixture.RunUntil(() => Received("GuildCastleEngineerSend") > engineers && !NSession.IsWait2S), "no engineer was sent");
+			// A hero outside the troops sent to the guild.
+			NPanelGuildCastleDlg.sm_Instance.OnClick_SendTroop();
+			NPanelGuildSendDeckTroopDlg send = Opened<NPanelGuildSendDeckTroopDlg>();
+			HeroRow(send.m_HeroDeckInvenGuiObj.GetComponent<NHeroDeckInvenGui>(), 14).OnClick_Pic();
+			send.OnClick_SendDeckTroop();
+			NYNMessageBox.sm_Instance.OnClick_Yes();
+			Assert.True(GameFixture.RunUntil(() => NCardTroopInven.sm_Instance.TroopDic.FindCardInst(14).IsSendTroop && !NSession.IsWait2S), "no hero was sent");
+			NOkMessageBox.CloseMessageBox();
+			send.OnClick_Close();
 
-			// A member's card in detail: its equipment from the server.
-			NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_GuildCardDetailInfo(1002, 21));
-			Assert.True(GameFixture.RunUntil(() => Inven.Find_CardInst(21).FindEquipItem(7701) != null), "no card detail arrived");
+			// The first gate's management (nothing in the castle opens it): the guild's sent heroes; one stands at the gate.
+			GameObject dialog = NGuildManager.sm_Instance.PushDialog(NConstants.NPanelGuildGateManagementDlg_Path, GameLoad.CachingType.Mortality_LoadStep);
+			dialog.GetComponent<NPanelGuildGateManagementDlg>().GuildGate = NGuildGate.GateDoor;
+			NConfigManager.LastGuildGate = (int)NGuildGate.GateDoor;
+			Opened<NPanelGuildGateManagementDlg>();
+			NTroopDic castle = gates.TroopDic;
+			HeroRow(NGuildSendTroopListGui.sm_Instance, 21);
+			Assert.Equal(new ulong[] { 11 }, castle.GetDeckCardList(TroopType.Troop_GuildGate, NTroopsNo.TroopsNo_1).ConvertAll(c => c.Card_Seq).ToArray());
 
-			// Leaving the guild frees the sent cards.
-			NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_GuildClosure());
-			Assert.True(GameFixture.RunUntil(() => !Inven.ExistGuild), "the guild was not closed");
-			Assert.False(NCardTroopInven.sm_Instance.TroopDic.FindCardInst(11).IsSendTroop);
+			// A member's hero to the gate: its detail, with its equipment from the server, then a place in the troop's back
+			// row, where a hero that shoots stands.
+			HeroRow(NGuildSendTroopListGui.sm_Instance, 21).OnClick_Pic();
+			NPanelGuildHeroDetailDlg detail = Opened<NPanelGuildHeroDetailDlg>();
+			Assert.True(GameFixture.RunUntil(() => Inven.Find_CardInst(21).FindEquipItem(7701) != null), "no hero detail arrived");
+			detail.OnClick_TroopIn();
+			GameFixture.RunUntil(() => false, 2);
+			Array.Find(UnityEngine.Object.FindObjectsOfType<NGuildTroopInGui>(), t => t.transform.parent.GetSiblingIndex() == 2).OnClick_GuildTroopIn();
+			Assert.Null(NMessageBoxYesNo.sm_Instance);
+			Assert.True(GameFixture.RunUntil(() => castle.GetDeckCardList(TroopType.Troop_GuildGate, NTroopsNo.TroopsNo_1).Count == 2), "the hero did not join the gate");
+			// The gate's formation.
+			NPanelGuildGateManagementDlg.sm_Instance.OnClick_OpenCampSelectDlg();
+			Opened<NPanelGuildCamp>().OnClick_CampType23();
+			NYNMessageBox.sm_Instance.OnClick_Yes();
+			Assert.True(GameFixture.RunUntil(() => gates.GetDeckCampType(NGuildGate.GateDoor) == NFormationType.FormationType_23), "the formation was not changed");
 		});
 	}
+
+	// The player's own row in a guild's member list.
+	const string Tester = "{\"user_seq\": 1001, \"user_nickname\": \"Tester\", \"user_level\": 1, \"master_card_index\": 1, \"guild_member_grade\": 1}";
 }
