@@ -116,6 +116,21 @@ public static class HeroContent
 			gui.m_HeroDeckInfoGui.m_HeroTroopInGuiPrefab = Resources.Load<NHeroTroopInGui>("NHeroTroopInGui").gameObject;
 			FillHeroDialogs();
 		}
+
+		if (manager.GetComponent<NRtLobbyManager>() != null)
+			FillAccountSkillDialog();
+	}
+
+	// The lobby's account skill dialog: its page toggle, which shows the page when switched on. The data holds one page
+	// (eight skills or fewer), so one toggle; its call names no step, which is the first page's.
+	static void FillAccountSkillDialog()
+	{
+		NPanelAccountSkillListGui dlg = AssetLoader.LoadAsset<GameObject>(NConstants.AccountSkillListDlg_Path).GetComponent<NPanelAccountSkillListGui>();
+		if (dlg.m_SkillStepToggles.Length == 0)
+		{
+			dlg.m_SkillStepToggles = Children<UIToggle>(dlg.gameObject, "SkillStep", 1);
+			dlg.m_SkillStepToggles[0].onChange.Add(new EventDelegate(dlg, "OnChangeStep"));
+		}
 	}
 
 	// The dialogs the hero screen opens by their paths: the formation picker (its shortcut to the formation's

@@ -58,6 +58,9 @@ public static class PrefabScreens
 		// login, tutorial, chat
 		{ "NChatWindowV3PreFab", typeof(NChatWindowGui) },
 		// heroes, skills, decks
+		{ "NAccountSkillDlgPrefab", typeof(NPanelAccountSkillListGui) },
+		{ "NAccountSkillDetailDlgPrefab", typeof(NPanelAccountSkillInfoGui) },
+		{ "NPanelAccountSkillListGui.m_ChildObject", typeof(NUpdateAccountSkillInfoGui) },
 		// battle modes, adventure, PvP, raid, road trial, survival, invade
 		{ "NBattleSelectDlgPrefab", typeof(NBattleSelectDlgGui) },
 		// guild, guild war, events

@@ -2,9 +2,9 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Job 5, skills and runes: skill enhance started from the hero screens' taps, the others with the session call
-// (their screens are not reached from the lobby, or the first commit gives them none), answered by the
-// game-server stand-in, checked in the card and item inventories and the user's data.
+// Job 5, skills and runes: skill enhance, extraction and macros started from the hero screens' taps, the account
+// skills from the lobby's skill list, the runes with the session call (the first commit joins no screen to them),
+// answered by the game-server stand-in, checked in the card and item inventories and the user's data.
 [Collection("Game")]
 public class SkillTests
 {
@@ -119,22 +119,49 @@ public class SkillTests
 		}
 	}
 
-	// The normal line and the special line each go one skill further.
+	// The lobby's account skill button opens the skill list: the normal line's next skill, within the user's level, is
+	// learned by its tap; the special line's is paid in trophies, asked by the yes box. Each line goes one skill further.
 	[Fact]
-	public void UserSkillLearn_LearnsTheNextSkillOfTheLine()
+	public void AccountSkill_LearnsTheNextSkillOfEachLine()
 	{
 		NUserInstance user = NUserInstance.sm_Instance;
-		uint skill = user.SkillIndex, special = user.SpecialSkillIndex;
+		uint skill = user.SkillIndex, special = user.SpecialSkillIndex, trophy = user.Trophy, exp = user.BaseInfo.user_exp;
+		user.BaseInfo.user_exp = (uint)NDataManager.GetUserLevelExp(10);
+		try
+		{
+			NSceneLobbyRootGui.sm_Instance.OnClick_OpenAccountSkillDlg();
+			EngineHost.RunFrames(2);
+			NPanelAccountSkillListGui dlg = NPanelAccountSkillListGui.sm_Instance;
+			NUpdateAccountSkillInfoGui normal = dlg.m_DefaultTable.GetComponentInChildren<NUpdateAccountSkillInfoGui>();
+			NUpdateAccountSkillInfoGui paid = dlg.m_EnhanceTable.GetComponentInChildren<NUpdateAccountSkillInfoGui>();
+			Assert.Equal(NUpdateAccountSkillInfoGui.AccountSkillState.Possible, normal.m_ASState);
+			Assert.Equal(NUpdateAccountSkillInfoGui.AccountSkillState.ShortageLevel, paid.m_ASState);
 
-		HeroTests.Run(NSession.sm_Session.Process_UserSkillLearn(false, 0));
-		Assert.Equal(skill + 1, user.SkillIndex);
-		Assert.Equal(special, user.SpecialSkillIndex);
-		HeroTests.Run(NSession.sm_Session.Process_UserSkillLearn(true, 1));
-		Assert.Equal(special + 1, user.SpecialSkillIndex);
-		Assert.Equal(50u, user.Trophy);
+			normal.OnClick_SkillActive();
+			HeroTests.Settle();
+			Assert.Equal(skill + 1, user.SkillIndex);
+			Assert.Equal(special, user.SpecialSkillIndex);
+			Assert.Equal(NUpdateAccountSkillInfoGui.AccountSkillState.Active, normal.m_ASState);
 
-		user.SkillIndex = skill;
-		user.SpecialSkillIndex = special;
+			user.Trophy = 2000;
+			paid.OnClick_SkillActive();
+			EngineHost.RunFrame();
+			NMessageBoxYesNo.sm_Instance.OnClick_Yes();
+			HeroTests.Settle();
+			Assert.Equal(special + 1, user.SpecialSkillIndex);
+			Assert.Equal(50u, user.Trophy);
+			Assert.Equal(NUpdateAccountSkillInfoGui.AccountSkillState.Active, paid.m_ASState);
+		}
+		finally
+		{
+			if (NPanelAccountSkillListGui.sm_Instance != null)
+				NPanelAccountSkillListGui.sm_Instance.OnClick_Close();
+			EngineHost.RunFrames(2);
+			user.SkillIndex = skill;
+			user.SpecialSkillIndex = special;
+			user.Trophy = trophy;
+			user.BaseInfo.user_exp = exp;
+		}
 	}
 
 	// The rune packets are sent and answered; their reply handlers keep nothing.
