@@ -7,6 +7,11 @@ public static class SceneContent
 	public static void Fill(GameObject manager)
 	{
 		HeroContent.Fill(manager);
+		// The lobby opens with its top menu (the one the visit lobby sets too).
+		NRtLobbyManager lobby = manager.GetComponent<NRtLobbyManager>();
+		if (lobby != null)
+			lobby.m_TopMenu = NManagerBase.NTopMenu.TopMenu_AS_G_R_D;
+
 		NAdventureManager adventure = manager.GetComponent<NAdventureManager>();
 		if (adventure != null)
 		{

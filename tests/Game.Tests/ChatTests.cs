@@ -99,12 +99,12 @@ public class ChatTests
 		if (!NetManager.sm_Instance.IsConnect)
 			NRtLobbyManager.sm_RtInstance.TryConnectChatServer();
 		Assert.True(GameFixture.RunUntil(() => NetManager.sm_Instance.IsConnect), "the chat server was not connected");
-		// The lobby's top menu, as the lobby scene opens it.
-		NPanelTopMenu menu = NPanelTopMenu.OpenTopMenu(NManagerBase.NTopMenu.TopMenu_AS_G_R_D);
+		// The top menu the lobby opened, with its chat button.
+		NPanelTopMenu menu = NPanelTopMenu.sm_Instance;
+		Assert.Equal(NManagerBase.NTopMenu.TopMenu_AS_G_R_D, menu.MenuType);
 		NChatWindowGui window = null;
 		try
 		{
-			GameFixture.RunUntil(() => false, 2);
 			menu.OpenChatDlg();
 			window = NChatWindowGui.sm_Instance;
 			Assert.NotNull(window);
@@ -129,7 +129,6 @@ public class ChatTests
 		{
 			if (window != null)
 				window.OnClick_Close();
-			menu.CloseTopMenu();
 			GameFixture.RunUntil(() => NChatWindowGui.sm_Instance == null, 10);
 		}
 	}
