@@ -18,8 +18,11 @@ public static class HeroContent
 		NEnhanceManager enhance = manager.GetComponent<NEnhanceManager>();
 		if (enhance != null)
 		{
-			enhance.m_MainGuiPrefab.GetComponent<NSceneEnhanceRootGui>().m_HeroDeckInvenGuiPrefab = HeroInven();
+			NSceneEnhanceRootGui gui = enhance.m_MainGuiPrefab.GetComponent<NSceneEnhanceRootGui>();
+			gui.m_HeroDeckInvenGuiPrefab = HeroInven();
 			AddPanels(enhance.m_MainGuiPrefab, typeof(NHeroEnhanceGui));
+			// The result the presentation ends in.
+			gui.m_ResultDlg = Resources.Load<NEnhanceResultDlg>("NEnhanceResultDlgPreFab").gameObject;
 		}
 
 		NHeroComposeManager compose = manager.GetComponent<NHeroComposeManager>();

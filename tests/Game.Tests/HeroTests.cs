@@ -207,6 +207,8 @@ public class HeroTests
 		}
 	}
 
+	// The enhance with two materials; its presentation, played over the materials, ends in the result dialog (the
+	// target from +0 to +1), and closing it ends the presentation.
 	[Fact]
 	public void CardEnhance_RaisesTheTargetAndUsesUpTheMaterials()
 	{
@@ -229,6 +231,15 @@ public class HeroTests
 			Assert.Null(Cards.FindCardInst(41102));
 			Assert.Null(Cards.FindCardInst(41103));
 			Assert.Empty(NSession.sm_Session.m_SelectCardInstList);
+
+			Assert.True(NEnhanceManager.sm_Instance.IsScenePresentation);
+			NEnhanceResultDlg result = null;
+			Assert.True(GameFixture.RunUntil(() => (result = UnityEngine.Object.FindObjectOfType<NEnhanceResultDlg>()) != null), "the enhance result did not open");
+			Assert.Equal("+0", result.m_TxFromEnhance.text);
+			Assert.Equal("+1", result.m_TxToEnhance.text);
+			result.OnClick_Close();
+			EngineHost.RunFrame();
+			Assert.False(NEnhanceManager.sm_Instance.IsScenePresentation);
 		}
 		finally
 		{
