@@ -100,6 +100,7 @@ public static class GameHost
 		{ "sceneSurvivalDeck", new[] { typeof(NSurvivalDeckManager), typeof(NSceneHeroV3RootGui) } },
 		{ "sceneInfinityDeck", new[] { typeof(NInfinityDeckManager), typeof(NSceneHeroV3RootGui) } },
 		{ "sceneMulti", new[] { typeof(NMultiManager), typeof(NSceneMultiRootGui) } },
+		{ "sceneGameViewLoading", new[] { typeof(NLoadingManager), typeof(NSceneLoadingRootGui) } },
 		{ "sceneGameView", new[] { typeof(NPracticeManager), typeof(NScenePracticeRootGui) } },
 		{ "sceneShowcaseLoading", new[] { typeof(NShowcaseLoading), typeof(NSceneShowcaseLoadingRootGui) } },
 		{ "sceneShowcase", new[] { typeof(NShowcaseManager), typeof(NSceneShowcaseRootGui) } },

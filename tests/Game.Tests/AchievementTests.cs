@@ -5,8 +5,8 @@ using Xunit;
 
 // Job 20, achievements, collection and books: the lobby's achievement dialog (its list and a row's reward), the
 // survey event button that completes an achievement the server is told of, the collection dialog's take and the hero
-// book screen with the card library; answered by the game-server stand-in (replies/<Packet>.json). Each case goes back
-// to the lobby with no dialog open.
+// book screen with the card library, and the practice its card detail leads to (job 22); answered by the game-server
+// stand-in (replies/<Packet>.json). Each case goes back to the lobby with no dialog open.
 [Collection("Game")]
 public class AchievementTests
 {
@@ -149,6 +149,37 @@ public class AchievementTests
 		}
 	}
 
+	// The lobby's book button: the book's card rows.
+	static NUpdateCardInstInfo[] EnterBook()
+	{
+		Assert.True(GameFixture.RunUntil(() => NScreenFadeGui.sm_Instance == null));
+		NSceneLobbyRootGui.sm_Instance.ChangeToBooks();
+		Assert.True(GameHost.RunToStage(NSceneStage.SceneStage_Books, 3000), "the book was not entered");
+		EngineHost.RunFrames(3);
+		return NGameBooksRootGuiVer2.sm_Instance.m_UIGrid.GetComponentsInChildren<NUpdateCardInstInfo>();
+	}
+
+	// A card's row tapped in the book: its detail.
+	static void OpenDetail(NUpdateCardInstInfo card)
+	{
+		Assert.True(GameFixture.RunUntil(() => NScreenFadeGui.sm_Instance == null));
+		card.OnClick_Pic();
+		Assert.True(GameHost.RunToStage(NSceneStage.SceneStage_BooksDetail, 3000), "the card's detail was not opened");
+		Assert.True(GameFixture.RunUntil(() => NScreenFadeGui.sm_Instance == null));
+		EngineHost.RunFrames(3);
+	}
+
+	static void BackToLobby()
+	{
+		Assert.True(GameFixture.RunUntil(() => NScreenFadeGui.sm_Instance == null));
+		if (NSession.sm_Session.CurrentStage != NSceneStage.SceneStage_Lobby)
+		{
+			NSession.sm_Session.ToSceneStage = NSceneStage.SceneStage_Lobby;
+			NManagerBase.sm_BaseInstance.LoadToSceneStage();
+		}
+		Assert.True(GameHost.RunToStage(NSceneStage.SceneStage_Lobby, 3000), "the lobby was not entered again");
+	}
+
 	// The hero book, entered from the lobby's book button, shows the kings' cards marked by the card library that the
 	// lobby asked for (heroes 1, 2 and 3 owned, 2 at its top level); a card tapped opens its detail, and back returns to
 	// the book.
@@ -159,35 +190,47 @@ public class AchievementTests
 		Assert.True(NUserInstance.sm_Instance.ExistedCardData[2].is_max_level);
 		try
 		{
-			Assert.True(GameFixture.RunUntil(() => NScreenFadeGui.sm_Instance == null));
-			NSceneLobbyRootGui.sm_Instance.ChangeToBooks();
-			Assert.True(GameHost.RunToStage(NSceneStage.SceneStage_Books, 3000), "the book was not entered");
-			EngineHost.RunFrames(3);
 			// The kings' kind: hero 1, owned, and heroes 4, 5 and 6 of its group, not.
-			NUpdateCardInstInfo[] cards = NGameBooksRootGuiVer2.sm_Instance.m_UIGrid.GetComponentsInChildren<NUpdateCardInstInfo>();
+			NUpdateCardInstInfo[] cards = EnterBook();
 			Assert.Equal(new[] { 1, 4, 5, 6 }, cards.Select(c => c.Card_Data.m_CardIndex).OrderBy(i => i));
 			NUpdateCardInstInfo card = cards.Single(c => c.Card_Data.m_CardIndex == 1);
 			Assert.True(card.m_IsExist);
 			Assert.False(cards.Single(c => c.Card_Data.m_CardIndex == 4).m_IsExist);
 
-			Assert.True(GameFixture.RunUntil(() => NScreenFadeGui.sm_Instance == null));
-			card.OnClick_Pic();
-			Assert.True(GameHost.RunToStage(NSceneStage.SceneStage_BooksDetail, 3000), "the card's detail was not opened");
+			OpenDetail(card);
 			Assert.Equal(1, NSession.sm_Session.m_SelectCardDataIndex);
 
-			Assert.True(GameFixture.RunUntil(() => NScreenFadeGui.sm_Instance == null));
 			NSceneBooksDetailRootGui.sm_Instance.OnClick_Back();
 			Assert.True(GameHost.RunToStage(NSceneStage.SceneStage_Books, 3000), "the book was not entered again");
 		}
 		finally
 		{
-			Assert.True(GameFixture.RunUntil(() => NScreenFadeGui.sm_Instance == null));
-			if (NSession.sm_Session.CurrentStage != NSceneStage.SceneStage_Lobby)
-			{
-				NSession.sm_Session.ToSceneStage = NSceneStage.SceneStage_Lobby;
-				NManagerBase.sm_BaseInstance.LoadToSceneStage();
-			}
-			Assert.True(GameHost.RunToStage(NSceneStage.SceneStage_Lobby, 3000), "the lobby was not entered again");
+			BackToLobby();
+		}
+	}
+
+	// The practice of a card's detail in the book: the practice scene (the game view of its stage) opens with the card
+	// on both sides of the field, and the battle begins.
+	[Fact]
+	public void BookPractice_SetsTheCardAgainstItself()
+	{
+		try
+		{
+			OpenDetail(EnterBook().Single(c => c.Card_Data.m_CardIndex == 1));
+			NSceneBooksDetailRootGui.sm_Instance.Onclick_Practice();
+			Assert.True(GameHost.RunToStage(NSceneStage.SceneStage_GameView, 3000), "the practice was not entered");
+			NPracticeManager practice = NPracticeManager.sm_Instance;
+			Assert.True(GameFixture.RunUntil(() => practice.m_GameState == NGameState.NGameState_BattleBegin), "the practice battle did not begin");
+
+			Assert.Equal(1, practice.EnemyDeckList.Single().CardData.m_CardIndex);
+			Assert.Equal(1, NDeckManager.sm_Instance.m_PlayerList.Single().m_Player.CardInst.CardData.m_CardIndex);
+			Assert.Equal(1, NEnemyManager.sm_Instance.m_PlayerList.Single().m_Player.CardInst.CardData.m_CardIndex);
+		}
+		finally
+		{
+			if (NPracticeManager.sm_Instance != null)
+				NPracticeManager.sm_Instance.ChangeToLobby();
+			BackToLobby();
 		}
 	}
 }
