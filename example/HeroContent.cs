@@ -18,8 +18,11 @@ public static class HeroContent
 		NEnhanceManager enhance = manager.GetComponent<NEnhanceManager>();
 		if (enhance != null)
 		{
-			enhance.m_MainGuiPrefab.GetComponent<NSceneEnhanceRootGui>().m_HeroDeckInvenGuiPrefab = HeroInven();
+			NSceneEnhanceRootGui gui = enhance.m_MainGuiPrefab.GetComponent<NSceneEnhanceRootGui>();
+			gui.m_HeroDeckInvenGuiPrefab = HeroInven();
 			AddPanels(enhance.m_MainGuiPrefab, typeof(NHeroEnhanceGui));
+			// The result the presentation ends in.
+			gui.m_ResultDlg = Resources.Load<NEnhanceResultDlg>("NEnhanceResultDlgPreFab").gameObject;
 		}
 
 		NHeroComposeManager compose = manager.GetComponent<NHeroComposeManager>();
@@ -115,6 +118,21 @@ public static class HeroContent
 			// The troop panel's button over each deck spot, to put the hero in.
 			gui.m_HeroDeckInfoGui.m_HeroTroopInGuiPrefab = Resources.Load<NHeroTroopInGui>("NHeroTroopInGui").gameObject;
 			FillHeroDialogs();
+		}
+
+		if (manager.GetComponent<NRtLobbyManager>() != null)
+			FillAccountSkillDialog();
+	}
+
+	// The lobby's account skill dialog: its page toggle, which shows the page when switched on. The data holds one page
+	// (eight skills or fewer), so one toggle; its call names no step, which is the first page's.
+	static void FillAccountSkillDialog()
+	{
+		NPanelAccountSkillListGui dlg = AssetLoader.LoadAsset<GameObject>(NConstants.AccountSkillListDlg_Path).GetComponent<NPanelAccountSkillListGui>();
+		if (dlg.m_SkillStepToggles.Length == 0)
+		{
+			dlg.m_SkillStepToggles = Children<UIToggle>(dlg.gameObject, "SkillStep", 1);
+			dlg.m_SkillStepToggles[0].onChange.Add(new EventDelegate(dlg, "OnChangeStep"));
 		}
 	}
 
