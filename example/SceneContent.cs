@@ -10,7 +10,18 @@ public static class SceneContent
 		// The lobby opens with its top menu (the one the visit lobby sets too).
 		NRtLobbyManager lobby = manager.GetComponent<NRtLobbyManager>();
 		if (lobby != null)
+		{
 			lobby.m_TopMenu = NManagerBase.NTopMenu.TopMenu_AS_G_R_D;
+			// A hero stands on the lobby's field for each deck slot.
+			lobby.m_SpawnObjList = new NPlayer[5];
+			for (int i = 0; i < lobby.m_SpawnObjList.Length; i++)
+			{
+				GameObject hero = Object.Instantiate(NConstants.sm_Instance.NPlayerPrefab);
+				hero.transform.SetParent(manager.transform, false);
+				hero.transform.position = new Vector3(i * 2f, 0f, 0f);
+				lobby.m_SpawnObjList[i] = hero.GetComponent<NPlayer>();
+			}
+		}
 
 		NAdventureManager adventure = manager.GetComponent<NAdventureManager>();
 		if (adventure != null)

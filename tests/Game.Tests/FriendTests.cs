@@ -246,6 +246,8 @@ public class FriendTests
 			Assert.True(GameHost.RunToStage(NSceneStage.SceneStage_LobbyVisit, 5000), "the friend's lobby was not opened");
 			Assert.Equal("Friend1", NVisitInven.sm_Instance.m_FriendInfo.nick_name);
 			Assert.Equal(1u, NVisitInven.sm_Instance.TroopDic.FindCardInst(201).m_CardIndex);
+			// The friend's deck stands on the lobby's field.
+			Assert.True(GameFixture.RunUntil(() => System.Array.Exists(NLobbyManager.sm_Instance.m_SpawnObjList, p => p.gameObject.activeSelf && p.CardInst != null && p.CardInst.m_CardGuid == "201")), "the friend's heroes were not shown");
 
 			Assert.True(GameFixture.RunUntil(() => NScreenFadeGui.sm_Instance == null));
 			NLobbyManager.sm_Instance.ChangePreStage();
