@@ -3,6 +3,7 @@
 // they hold), as the scene and the prefabs would hold them.
 using System;
 using UnityEngine;
+using static SceneContent;
 
 public static class GuildContent
 {
@@ -58,9 +59,9 @@ public static class GuildContent
 			if (lab.m_GuildTechGui.m_TechParentList.Length == 0)
 			{
 				lab.m_GuildTechGui.m_GuildTechGuiPrefab = Resources.Load<GameObject>("NGuildTechGuiObj");
-				lab.m_GuildTechGui.m_TechParentList = Slots(lab.m_GuildTechGui, (int)NGuildLaboratory.Max);
+				lab.m_GuildTechGui.m_TechParentList = Objects(lab.m_GuildTechGui, "Slot", (int)NGuildLaboratory.Max);
 				lab.m_GuildSkillGui.m_GuildSkillGuiPrefab = Resources.Load<GameObject>("NGuildSkillGuiObj");
-				lab.m_GuildSkillGui.m_SkillParentList = Slots(lab.m_GuildSkillGui, 2);
+				lab.m_GuildSkillGui.m_SkillParentList = Objects(lab.m_GuildSkillGui, "Slot", 2);
 			}
 			// The training: its slots, and the player's heroes to pick from.
 			NGuildTrainingGui training = Prefab<NGuildTrainingGui>("NPanelGuildTrainingDlg");
@@ -72,7 +73,7 @@ public static class GuildContent
 			Prefab<NPanelGuildCastleDlg>("NPanelGuildCastleDlg").m_GuildSendDeckTroopPrefab = send.gameObject;
 			if (send.m_CardInstInfoList.Length == 0)
 			{
-				send.m_CardInstInfoList = Array.ConvertAll(Slots(send, 5), slot => slot.AddComponent<NUpdateCardInstInfo>());
+				send.m_CardInstInfoList = Children<NUpdateCardInstInfo>(send, "Slot", 5);
 				Rows(Panel<NHeroDeckInvenGui>(send.gameObject), typeof(NUpdateCardInstInfo));
 				send.m_HeroDeckInvenGuiObj = send.GetComponentInChildren<NHeroDeckInvenGui>(true).gameObject;
 			}
@@ -81,8 +82,8 @@ public static class GuildContent
 			Rows(Panel<NGuildSendTroopListGui>(gate.gameObject), typeof(NUpdateCardInstInfo));
 			if (gate.m_TroopList.Length == 0)
 			{
-				gate.m_TroopList = Slots(gate, 1);
-				Slots(gate.m_TroopList[0].transform, 5);
+				gate.m_TroopList = Objects(gate, "Slot", 1);
+				Objects(gate.m_TroopList[0].transform, "Slot", 5);
 				gate.m_GuildCampPrefab = Resources.Load<GameObject>("NPanelGuildCamp");
 			}
 			// The war's ranks and its reward table.
@@ -123,18 +124,6 @@ public static class GuildContent
 	{
 		if (list.mChildPrefab == null || list.mChildPrefab.GetComponent(row) == null)
 			list.mChildPrefab = Resources.Load<GameObject>(row.Name);
-	}
-
-	// The slots a screen lays its entries in.
-	static GameObject[] Slots(Component screen, int count)
-	{
-		GameObject[] slots = new GameObject[count];
-		for (int i = 0; i < count; i++)
-		{
-			slots[i] = EngineHost.CreatePrefab("Slot" + i);
-			slots[i].transform.SetParent(screen.transform, false);
-		}
-		return slots;
 	}
 
 	// The player's heroes to pick from, a row per hero (the training's own prefab).

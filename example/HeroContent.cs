@@ -2,6 +2,7 @@
 // (the prefabs they add and the lists they hold), as the scenes and prefabs would hold them.
 using System.Collections.Generic;
 using UnityEngine;
+using static SceneContent;
 
 public static class HeroContent
 {
@@ -68,7 +69,7 @@ public static class HeroContent
 			special.m_MainGuiPrefab.GetComponentInChildren<NHeroSpecialComposeInvenGui>(true).mChildPrefab = Resources.Load<NUpdateCardInstInfo>("NUpdateCardInstInfo").gameObject;
 			NSceneHeroSpecialComposeGui gui = special.m_MainGuiPrefab.GetComponent<NSceneHeroSpecialComposeGui>();
 			if (gui.m_matInfos == null)
-				gui.m_matInfos = new List<NUpdateSpecialComposeInfo>(Children<NUpdateSpecialComposeInfo>(gui.gameObject, "MatInfo", SpecialComposeSlots));
+				gui.m_matInfos = new List<NUpdateSpecialComposeInfo>(Children<NUpdateSpecialComposeInfo>(gui, "MatInfo", SpecialComposeSlots));
 		}
 
 		NCostumeManager costume = manager.GetComponent<NCostumeManager>();
@@ -80,7 +81,7 @@ public static class HeroContent
 			costume.m_MainGuiPrefab.GetComponent<NSceneCostumeRootGui>().m_CostumeListGui.mChildPrefab = row.gameObject;
 			// A label per effect a costume gives.
 			if (row.m_TxBuffList.Length == 0)
-				row.m_TxBuffList = Children<UILabel>(row.gameObject, "TxBuff", CostumeBuffLabels);
+				row.m_TxBuffList = Children<UILabel>(row, "TxBuff", CostumeBuffLabels);
 		}
 
 		NRtHeroManager hero = manager.GetComponent<NRtHeroManager>();
@@ -131,7 +132,7 @@ public static class HeroContent
 		NPanelAccountSkillListGui dlg = AssetLoader.LoadAsset<GameObject>(NConstants.AccountSkillListDlg_Path).GetComponent<NPanelAccountSkillListGui>();
 		if (dlg.m_SkillStepToggles.Length == 0)
 		{
-			dlg.m_SkillStepToggles = Children<UIToggle>(dlg.gameObject, "SkillStep", 1);
+			dlg.m_SkillStepToggles = Children<UIToggle>(dlg, "SkillStep", 1);
 			dlg.m_SkillStepToggles[0].onChange.Add(new EventDelegate(dlg, "OnChangeStep"));
 		}
 	}
@@ -146,36 +147,36 @@ public static class HeroContent
 		if (camp.m_CampTypeGui.Length == 0)
 		{
 			camp.m_ShotCutEnhance = true;
-			camp.m_CampTypeGui = Children<NHeroCampTypeGui>(camp.gameObject, "CampType", Formations);
+			camp.m_CampTypeGui = Children<NHeroCampTypeGui>(camp, "CampType", Formations);
 			for (int f = 0; f < Formations; f++)
 				camp.m_CampTypeGui[f].m_CampType = (NFormationType)(f + 1);
 			NPanelHeroCampEnhance enhance = Resources.Load<NPanelHeroCampEnhance>("NPanelHeroCampEnhance");
-			enhance.m_txLevel = Children<UILabel>(enhance.gameObject, "TxLevel", CampColumns);
-			enhance.m_txLife = Children<UILabel>(enhance.gameObject, "TxLife", CampColumns);
-			enhance.m_txDef = Children<UILabel>(enhance.gameObject, "TxDef", CampColumns);
-			enhance.m_txApReg = Children<UILabel>(enhance.gameObject, "TxApReg", CampColumns);
-			enhance.m_txAdAtk = Children<UILabel>(enhance.gameObject, "TxAdAtk", CampColumns);
-			enhance.m_txApAtk = Children<UILabel>(enhance.gameObject, "TxApAtk", CampColumns);
+			enhance.m_txLevel = Children<UILabel>(enhance, "TxLevel", CampColumns);
+			enhance.m_txLife = Children<UILabel>(enhance, "TxLife", CampColumns);
+			enhance.m_txDef = Children<UILabel>(enhance, "TxDef", CampColumns);
+			enhance.m_txApReg = Children<UILabel>(enhance, "TxApReg", CampColumns);
+			enhance.m_txAdAtk = Children<UILabel>(enhance, "TxAdAtk", CampColumns);
+			enhance.m_txApAtk = Children<UILabel>(enhance, "TxApAtk", CampColumns);
 			camp.m_HeroCampEnhanceGuiPrefab = enhance.gameObject;
 		}
 
 		NPanelAutoDeckDlg autoDeck = AssetLoader.LoadAsset<GameObject>(NConstants.NPanelAutoDeckDlg_Path).GetComponent<NPanelAutoDeckDlg>();
 		if (autoDeck.m_AutoDeckTroopList.Length == 0)
 		{
-			autoDeck.m_AutoDeckTroopList = Children<NAutoDeckTroop>(autoDeck.gameObject, "AutoDeckTroop", Formations);
+			autoDeck.m_AutoDeckTroopList = Children<NAutoDeckTroop>(autoDeck, "AutoDeckTroop", Formations);
 			foreach (NAutoDeckTroop troop in autoDeck.m_AutoDeckTroopList)
-				troop.m_SpRol = Children<UISprite>(troop.gameObject, "SpRol", DeckSlots);
+				troop.m_SpRol = Children<UISprite>(troop, "SpRol", DeckSlots);
 		}
 
 		NPanelSkillMacroDlg macro = AssetLoader.LoadAsset<GameObject>(NConstants.NPanelSkillMacroDlg_Path).GetComponent<NPanelSkillMacroDlg>();
 		if (macro.m_SkillMacroCardGuiList.Length == 0)
 		{
-			macro.m_SkillMacroCardGuiList = Children<NSkillMacroCardGui>(macro.gameObject, "MacroCard", DeckSlots);
+			macro.m_SkillMacroCardGuiList = Children<NSkillMacroCardGui>(macro, "MacroCard", DeckSlots);
 			foreach (NSkillMacroCardGui card in macro.m_SkillMacroCardGuiList)
-				card.m_SkillSelectObjList = Objects(card.gameObject, "SkillSelect", MacroCardSkills);
-			macro.m_SkillMacroGuiList = Children<NSkillMacroGui>(macro.gameObject, "Macro", MacroSlots);
+				card.m_SkillSelectObjList = Objects(card, "SkillSelect", MacroCardSkills);
+			macro.m_SkillMacroGuiList = Children<NSkillMacroGui>(macro, "Macro", MacroSlots);
 			foreach (NSkillMacroGui slot in macro.m_SkillMacroGuiList)
-				slot.m_SetObj = Objects(slot.gameObject, "Set", 1)[0];
+				slot.m_SetObj = Objects(slot, "Set", 1)[0];
 		}
 	}
 
@@ -185,24 +186,6 @@ public static class HeroContent
 		GameObject player = Object.Instantiate(NConstants.sm_Instance.NPlayerPrefab, manager.transform);
 		player.name = name;
 		return player.GetComponent<NPlayer>();
-	}
-
-	// Objects of a prefab, children of it.
-	static GameObject[] Objects(GameObject prefab, string name, int count)
-	{
-		GameObject[] objects = new GameObject[count];
-		for (int i = 0; i < count; i++)
-		{
-			objects[i] = EngineHost.CreatePrefab(name + i);
-			objects[i].transform.SetParent(prefab.transform, false);
-		}
-		return objects;
-	}
-
-	// Widgets of a prefab, each on a child of its own.
-	static T[] Children<T>(GameObject prefab, string name, int count) where T : Component
-	{
-		return System.Array.ConvertAll(Objects(prefab, name, count), child => child.AddComponent<T>());
 	}
 
 	// A unit of the prefab in place of its blank.
@@ -238,18 +221,5 @@ public static class HeroContent
 		inven.m_HeroSellPrefab = Resources.Load<NHeroSellInfoGui>("NHeroSellInfoGui").gameObject;
 		inven.m_HeroDecompositionPrefab = Resources.Load<NHeroDecompositionGui>("NHeroDecompositionGui").gameObject;
 		return inven.gameObject;
-	}
-
-	// The panels that a GUI prefab holds beside its root screen, each on a child of its own (the prefab is loaded once).
-	static void AddPanels(GameObject gui, params System.Type[] panels)
-	{
-		foreach (System.Type panel in panels)
-		{
-			if (gui.GetComponentInChildren(panel, true) != null)
-				continue;
-			GameObject child = Resources.Load<GameObject>(panel.Name);
-			child.transform.SetParent(gui.transform, false);
-			child.GetComponent(panel);
-		}
 	}
 }

@@ -2,6 +2,7 @@
 // managers and root screens (the prefabs of the dialogs they open, the adventure's chapter maps, the rank lists), as the
 // scene files and prefabs would hold them.
 using UnityEngine;
+using static SceneContent;
 
 public static class ModeContent
 {
@@ -137,13 +138,5 @@ public static class ModeContent
 	static T Root<T>(NManagerBase manager) where T : Component
 	{
 		return manager.m_MainGuiPrefab.GetComponent<T>();
-	}
-
-	// A prefab as the game loads it by its asset path (Resources keys are lower case, without extension).
-	static GameObject Prefab(string path)
-	{
-		string key = path.ToLowerInvariant();
-		int dot = key.LastIndexOf('.');
-		return Resources.Load<GameObject>(dot > key.LastIndexOf('/') ? key.Substring(0, dot) : key);
 	}
 }

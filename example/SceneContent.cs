@@ -81,7 +81,7 @@ public static class SceneContent
 	}
 
 	// The panels that a GUI prefab holds beside its root screen, each on a child of its own (the prefab is loaded once).
-	static void AddPanels(GameObject gui, params System.Type[] panels)
+	internal static void AddPanels(GameObject gui, params System.Type[] panels)
 	{
 		foreach (System.Type panel in panels)
 		{
@@ -91,5 +91,37 @@ public static class SceneContent
 			child.transform.SetParent(gui.transform, false);
 			child.GetComponent(panel);
 		}
+	}
+
+	// A prefab as the game loads it by its asset path (Resources keys are lower case, without extension).
+	internal static GameObject Prefab(string path)
+	{
+		string key = path.ToLowerInvariant();
+		int dot = key.LastIndexOf('.');
+		return Resources.Load<GameObject>(dot > key.LastIndexOf('/') ? key.Substring(0, dot) : key);
+	}
+
+	// Objects of a prefab, children of it.
+	internal static GameObject[] Objects(Component parent, string name, int count)
+	{
+		GameObject[] objects = new GameObject[count];
+		for (int i = 0; i < count; i++)
+		{
+			objects[i] = EngineHost.CreatePrefab(name + i);
+			objects[i].transform.SetParent(parent.transform, false);
+		}
+		return objects;
+	}
+
+	// A child object of the prefab holding a component.
+	internal static T Child<T>(Component parent, string name) where T : Component
+	{
+		return Objects(parent, name, 1)[0].AddComponent<T>();
+	}
+
+	// Widgets of a prefab, each on a child of its own.
+	internal static T[] Children<T>(Component parent, string name, int count) where T : Component
+	{
+		return System.Array.ConvertAll(Objects(parent, name, count), child => child.AddComponent<T>());
 	}
 }

@@ -3,6 +3,7 @@
 // the prefabs and voices a manager is given), as the scene and its prefabs would hold them.
 using System;
 using UnityEngine;
+using static SceneContent;
 
 public static class ShopContent
 {
@@ -153,33 +154,11 @@ public static class ShopContent
 			inven.m_PopupFilter.onChange.Add(new EventDelegate(inven, "UpdateGui"));
 	}
 
-	// A dialog prefab as the asset loader loads it by its path.
-	static GameObject Prefab(string path)
-	{
-		return Resources.Load<GameObject>(path.Substring(0, path.LastIndexOf('.')).ToLowerInvariant());
-	}
-
 	// A panel of the prefab holding T, its references filled as a blank prefab's are (each panel has a name of its own).
 	static T Panel<T>(Component parent, string name) where T : Component
 	{
 		T panel = Resources.Load<T>(parent.GetType().Name + "_" + name);
 		panel.transform.SetParent(parent.transform, false);
 		return panel;
-	}
-
-	// A child object of the prefab holding a component.
-	static T Child<T>(Component parent, string name) where T : Component
-	{
-		GameObject child = EngineHost.CreatePrefab(name);
-		child.transform.SetParent(parent.transform, false);
-		return child.AddComponent<T>();
-	}
-
-	static T[] Children<T>(Component parent, string name, int count) where T : Component
-	{
-		T[] children = new T[count];
-		for (int i = 0; i < count; i++)
-			children[i] = Child<T>(parent, name + i);
-		return children;
 	}
 }

@@ -169,17 +169,6 @@ public class AchievementTests
 		EngineHost.RunFrames(3);
 	}
 
-	static void BackToLobby()
-	{
-		Assert.True(GameFixture.RunUntil(() => NScreenFadeGui.sm_Instance == null));
-		if (NSession.sm_Session.CurrentStage != NSceneStage.SceneStage_Lobby)
-		{
-			NSession.sm_Session.ToSceneStage = NSceneStage.SceneStage_Lobby;
-			NManagerBase.sm_BaseInstance.LoadToSceneStage();
-		}
-		Assert.True(GameHost.RunToStage(NSceneStage.SceneStage_Lobby, 3000), "the lobby was not entered again");
-	}
-
 	// The hero book, entered from the lobby's book button, shows the kings' cards marked by the card library that the
 	// lobby asked for (heroes 1, 2 and 3 owned, 2 at its top level); a card tapped opens its detail, and back returns to
 	// the book.
@@ -205,7 +194,7 @@ public class AchievementTests
 		}
 		finally
 		{
-			BackToLobby();
+			GameFixture.BackToLobby();
 		}
 	}
 
@@ -230,7 +219,7 @@ public class AchievementTests
 		{
 			if (NPracticeManager.sm_Instance != null)
 				NPracticeManager.sm_Instance.ChangeToLobby();
-			BackToLobby();
+			GameFixture.BackToLobby();
 		}
 	}
 }

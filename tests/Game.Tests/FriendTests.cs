@@ -74,19 +74,7 @@ public class FriendTests
 	// Closes what the case left open and leaves for the lobby, from wherever it is.
 	static void BackToLobby()
 	{
-		NOkMessageBox.CloseMessageBox();
-		if (NYNMessageBox.sm_Instance != null)
-			NYNMessageBox.sm_Instance.OnClick_Close();
-		if (NMercenaryDlg.sm_Instance != null)
-			NMercenaryDlg.sm_Instance.OnClick_Close();
-		Assert.True(GameFixture.RunUntil(() => NScreenFadeGui.sm_Instance == null && !NSession.IsWait2S));
-		if (NSession.sm_Session.CurrentStage != NSceneStage.SceneStage_Lobby)
-		{
-			NSession.sm_Session.ToSceneStage = NSceneStage.SceneStage_Lobby;
-			NManagerBase.sm_BaseInstance.LoadToSceneStage();
-		}
-		Assert.True(GameHost.RunToStage(NSceneStage.SceneStage_Lobby, 5000), "the lobby was not entered again");
-		EngineHost.RunFrames(2);
+		GameFixture.BackToLobby();
 		Assert.True(NMercenaryDlg.sm_Instance == null, "the mercenary dialog was left open");
 	}
 

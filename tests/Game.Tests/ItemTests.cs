@@ -52,17 +52,7 @@ public class ItemTests
 	// Closes what the case left open and leaves for the lobby, from wherever it is.
 	static void BackToLobby()
 	{
-		NOkMessageBox.CloseMessageBox();
-		if (NMessageBoxYesNo.sm_Instance != null)
-			NMessageBoxYesNo.sm_Instance.OnClick_Close();
-		Assert.True(GameFixture.RunUntil(() => NScreenFadeGui.sm_Instance == null && !NSession.IsWait2S));
-		if (NSession.sm_Session.CurrentStage != NSceneStage.SceneStage_Lobby)
-		{
-			NSession.sm_Session.ToSceneStage = NSceneStage.SceneStage_Lobby;
-			NManagerBase.sm_BaseInstance.LoadToSceneStage();
-		}
-		Assert.True(GameHost.RunToStage(NSceneStage.SceneStage_Lobby, 3000), "the lobby was not entered again");
-		EngineHost.RunFrames(2);
+		GameFixture.BackToLobby();
 		Assert.True(NPanelItemInfoBaseGui.sm_Instance == null, "an item screen was left open");
 	}
 
