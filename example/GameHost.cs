@@ -117,6 +117,8 @@ public static class GameHost
 		EngineHost.PrefabContent = (key, prefab) => BattleContent.FillPrefab(key, prefab) || TutorialContent.FillStep(key, prefab);
 		EngineHost.PrefabScreen = PrefabScreens.Of;
 		Resources.RootPath = Path.Combine(AppContext.BaseDirectory, "Resources");
+		// The game's language source, an asset of the build: a blank placeholder, so that a term stands for its text.
+		I2.Loc.LocalizationManager.Sources.Add(new Dictionary<string, string>());
 		SceneManager.sceneLoaded += (scene, mode) => OpenScene(scene.name);
 		SceneManager.LoadScene("scenePermission");
 	}
