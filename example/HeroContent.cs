@@ -123,6 +123,17 @@ public static class HeroContent
 
 		if (manager.GetComponent<NRtLobbyManager>() != null)
 			FillAccountSkillDialog();
+
+		// The lobby's mercenary dialog: the hero list of its register tab.
+		if (manager.GetComponent<NRtLobbyManager>() != null)
+			SortPopup(AssetLoader.LoadAsset<GameObject>(NConstants.NPanelMercenaryDlg_Path).GetComponent<NMercenaryDlg>().m_NHeroDeckInvenGui);
+	}
+
+	// A hero list's sort popup redraws the list with the sort chosen.
+	static void SortPopup(NHeroDeckInvenGui inven)
+	{
+		if (inven.m_PopupSort.onChange.Count == 0)
+			inven.m_PopupSort.onChange.Add(new EventDelegate(inven, "UpdateGui"));
 	}
 
 	// The lobby's account skill dialog: its page toggle, which shows the page when switched on. The data holds one page
@@ -220,6 +231,7 @@ public static class HeroContent
 		// Its sell and break-down panels.
 		inven.m_HeroSellPrefab = Resources.Load<NHeroSellInfoGui>("NHeroSellInfoGui").gameObject;
 		inven.m_HeroDecompositionPrefab = Resources.Load<NHeroDecompositionGui>("NHeroDecompositionGui").gameObject;
+		SortPopup(inven);
 		return inven.gameObject;
 	}
 }

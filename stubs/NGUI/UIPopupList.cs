@@ -29,9 +29,10 @@ public class UIPopupList : MonoBehaviour
 		items.Clear();
 	}
 
+	// A value set is told to onChange even when it is the one already chosen: the screens set it again to redraw with
+	// it (NHeroDeckInvenGui.Start once it may draw, NPanelItemInvenGui.SetPopupList after a new filter list).
 	public void Set(string value, bool notify = true)
 	{
-		if (mSelectedItem == value) return;
 		mSelectedItem = value;
 		if (notify && onChange.Count > 0)
 		{

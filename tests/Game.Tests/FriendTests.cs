@@ -296,10 +296,7 @@ public class FriendTests
 		try
 		{
 			NMercenaryDlg dlg = OpenMercenaries();
-			// The hero list is drawn on the tab's later visits: on the first its sort popup draws it, and a popup with
-			// no sort names (no language source here) draws nothing.
-			dlg.OnClick_Tab((int)NMercenaryDlg.RestoreGui.Regist);
-			dlg.OnClick_Tab((int)NMercenaryDlg.RestoreGui.Hire);
+			// The tab's first view: its sort popup draws the hero list.
 			dlg.OnClick_Tab((int)NMercenaryDlg.RestoreGui.Regist);
 			Wait();
 			dlg.m_NHeroDeckInvenGui.mGrid.GetComponentsInChildren<NUpdateCardInstInfo>().Single(c => c.Card_Inst == card).OnClick_Pic();

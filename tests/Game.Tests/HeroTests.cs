@@ -61,15 +61,13 @@ public class HeroTests
 		EngineHost.RunFrames(2);
 	}
 
-	// The lobby's hero button; the hero list is shown in the order the user picks (its high/low toggle).
+	// The lobby's hero button; the hero list shows the held cards once the screen has opened.
 	internal static void EnterHero()
 	{
 		NSceneLobbyRootGui.sm_Instance.ChangeToHero();
 		Assert.True(GameHost.RunToStage(NSceneStage.SceneStage_Hero, 3000), "the hero screen was not entered");
 		Assert.True(GameFixture.RunUntil(() => NHeroDeckInvenGui.sm_Instance != null), "the hero list did not open");
 		Quiet();
-		NHeroDeckInvenGui.sm_Instance.OnToggleHighLow();
-		Settle();
 	}
 
 	// A tap on the card's row of the open hero list.
@@ -219,8 +217,6 @@ public class HeroTests
 		{
 			NHeroDetailMenuGui menu = OpenDetail(41101);
 			Enter(menu.OnClick_Enhance, NSceneStage.SceneStage_Enhance);
-			NHeroDeckInvenGui.sm_Instance.OnToggleHighLow();
-			Settle();
 			Tap(41102);
 			Tap(41103);
 			NSceneEnhanceRootGui.sm_Instance.OnClick_Enhance();

@@ -42,11 +42,17 @@ public class ItemTests
 		NSceneLobbyRootGui.sm_Instance.ChangeToItem();
 		Assert.True(GameHost.RunToStage(NSceneStage.SceneStage_Item, 3000), "the item screen was not entered");
 		EngineHost.RunFrames(2);
+		TapCategory(category);
+		return NSceneItemRootGui.sm_Instance;
+	}
+
+	// A category tab of the item screen tapped.
+	static void TapCategory(NSceneItemRootGui.CategoryItem category)
+	{
 		NSceneItemRootGui root = NSceneItemRootGui.sm_Instance;
 		root.m_tgCategory[(int)category].value = true;
 		root.OnChange_Category((int)category);
 		Settle();
-		return root;
 	}
 
 	// Closes what the case left open and leaves for the lobby, from wherever it is.
@@ -109,6 +115,11 @@ public class ItemTests
 			Assert.Null(Item(70199));
 			Assert.False(Inven.Dirty);
 			Assert.Same(Item(70101), Cell(70101).Item_Inst);
+
+			// The accessories' tab shows the ring in place of the gear.
+			TapCategory(NSceneItemRootGui.CategoryItem.Accessory);
+			Assert.Same(Item(70106), Cell(70106).Item_Inst);
+			Assert.DoesNotContain(NPanelItemInvenGui.sm_Instance.mGrid.GetComponentsInChildren<NUpdateItemInfo>(), c => c.Item_Inst == Item(70101));
 		}
 		finally
 		{
