@@ -72,7 +72,17 @@ public static class SceneContent
 		{
 			AddPanels(raid.m_MainGuiPrefab, typeof(NRaidBossInvenGui), typeof(NRaidInfoGui), typeof(NRaidDetailInfo), typeof(NRaidRankGui));
 			// The boss list's row.
-			raid.m_MainGuiPrefab.GetComponentInChildren<NRaidBossInvenGui>(true).mChildPrefab = Resources.Load<NUpdateRaidBossInfo>("NUpdateRaidBossInfo").gameObject;
+			NRaidBossInvenGui bosses = raid.m_MainGuiPrefab.GetComponentInChildren<NRaidBossInvenGui>(true);
+			bosses.mChildPrefab = Resources.Load<NUpdateRaidBossInfo>("NUpdateRaidBossInfo").gameObject;
+			// The detail and rank tabs, each showing its panel, and the boss list's running and ended tabs.
+			NRaidInfoGui info = raid.m_MainGuiPrefab.GetComponentInChildren<NRaidInfoGui>(true);
+			if (info.m_tgRaidTab.Count == 0)
+			{
+				info.m_tgRaidTab.AddRange(IndexedTabs(info, "OnChange_RaidMenu", 2));
+				info.m_objInfoList = new[] { raid.m_MainGuiPrefab.GetComponentInChildren<NRaidDetailInfo>(true).gameObject,
+					raid.m_MainGuiPrefab.GetComponentInChildren<NRaidRankGui>(true).gameObject };
+				bosses.m_ToggleSort = IndexedTabs(bosses, "OnChange_RaidSort", 2);
+			}
 		}
 
 		NGameManager gameManager = manager.GetComponent<NGameManager>();
@@ -91,6 +101,22 @@ public static class SceneContent
 			child.transform.SetParent(gui.transform, false);
 			child.GetComponent(panel);
 		}
+	}
+
+	// A screen's tabs, one group, each calling the handler with its index when it changes (a NParamComp on the tab holds it).
+	static UIToggle[] IndexedTabs(MonoBehaviour screen, string handler, int count)
+	{
+		UIToggle[] tabs = Children<UIToggle>(screen, handler, count);
+		for (int i = 0; i < count; i++)
+		{
+			tabs[i].group = handler.GetHashCode();
+			NParamComp index = tabs[i].gameObject.AddComponent<NParamComp>();
+			index.m_ParamA = i;
+			EventDelegate call = new EventDelegate(screen, handler);
+			call.parameters[0] = new EventDelegate.Parameter(index, "m_ParamA");
+			tabs[i].onChange.Add(call);
+		}
+		return tabs;
 	}
 
 	// A prefab as the game loads it by its asset path (Resources keys are lower case, without extension).

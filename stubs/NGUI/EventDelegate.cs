@@ -11,6 +11,7 @@ public class EventDelegate
 
 	[SerializeField] MonoBehaviour mTarget;
 	[SerializeField] string mMethodName;
+	[SerializeField] Parameter[] mParameters;
 	[System.NonSerialized] Callback mCachedCallback;
 	[System.NonSerialized] MethodInfo mMethod;
 
@@ -24,6 +25,38 @@ public class EventDelegate
 	public EventDelegate(MonoBehaviour target, string methodName)
 	{
 		Set(target, methodName);
+	}
+
+	// An argument of the method, as the prefab wires it: the named field of obj, or obj itself.
+	[System.Serializable]
+	public class Parameter
+	{
+		public UnityEngine.Object obj;
+		public string field;
+
+		public Parameter() { }
+
+		public Parameter(UnityEngine.Object obj, string field)
+		{
+			this.obj = obj;
+			this.field = field;
+		}
+
+		public object value
+		{
+			get { return string.IsNullOrEmpty(this.field) || obj == null ? obj : obj.GetType().GetField(this.field).GetValue(obj); }
+		}
+	}
+
+	// The method's arguments, one per parameter of the method.
+	public Parameter[] parameters
+	{
+		get
+		{
+			if (mParameters == null && mTarget != null && FindMethod(mTarget.GetType(), mMethodName) is MethodInfo m)
+				mParameters = new Parameter[m.GetParameters().Length];
+			return mParameters;
+		}
 	}
 
 	public void Set(Callback call)
@@ -43,6 +76,7 @@ public class EventDelegate
 	{
 		mTarget = null;
 		mMethodName = null;
+		mParameters = null;
 		mCachedCallback = null;
 		mMethod = null;
 	}
@@ -72,7 +106,8 @@ public class EventDelegate
 		{
 			args = new object[pars.Length];
 			for (int i = 0; i < pars.Length; ++i)
-				args[i] = pars[i].HasDefaultValue ? pars[i].DefaultValue : null;
+				args[i] = mParameters != null && i < mParameters.Length && mParameters[i] != null ? mParameters[i].value
+					: pars[i].HasDefaultValue ? pars[i].DefaultValue : null;
 		}
 		try
 		{

@@ -22,6 +22,13 @@ public class RaidTests
 		PvpTests.FromBattleMenu(menu => menu.OnClick_Raid(), NSceneStage.SceneStage_Raid);
 	}
 
+	// A tap on a tab of the raid's panel, which shows that tab's panel.
+	static void Tab(NRaidInfoGui.RaidDetailType tab)
+	{
+		NRaidInfoGui.sm_Instance.m_tgRaidTab[(int)tab].OnClick();
+		PvpTests.Settle();
+	}
+
 	static void LeaveRaid()
 	{
 		NSceneRaidRootGui.sm_Instance.OnClick_PreStage();
@@ -43,13 +50,14 @@ public class RaidTests
 			Assert.Equal(501ul, Raids.m_SelectRaidSeq);
 			NUpdateRaidBossInfo boss = NRaidBossInvenGui.sm_Instance.RaidInfoList[0];
 
-			NRaidInfoGui.sm_Instance.ChangeMenu((int)NRaidInfoGui.RaidDetailType.R_DetailInfo);
-			PvpTests.Settle();
+			Tab(NRaidInfoGui.RaidDetailType.R_DetailInfo);
 			Assert.Equal(1200ul, boss.RaidDetailInfo.Damage);
 			Assert.Same(boss.RaidDetailInfo, NRaidDetailInfo.sm_Instance.m_Detailinfo);
+			Assert.True(NRaidDetailInfo.sm_Instance.gameObject.activeSelf);
 
-			NRaidInfoGui.sm_Instance.ChangeMenu((int)NRaidInfoGui.RaidDetailType.R_Rank);
-			PvpTests.Settle();
+			Tab(NRaidInfoGui.RaidDetailType.R_Rank);
+			Assert.False(NRaidDetailInfo.sm_Instance.gameObject.activeSelf);
+			Assert.True(NRaidRankGui.sm_Instance.gameObject.activeSelf);
 			Assert.Equal(2, boss.RankList.Count);
 			Assert.Equal("Rival", boss.RankList[0].nick_name);
 		}
@@ -68,8 +76,7 @@ public class RaidTests
 		EnterRaid();
 		try
 		{
-			NRaidInfoGui.sm_Instance.ChangeMenu((int)NRaidInfoGui.RaidDetailType.R_DetailInfo);
-			PvpTests.Settle();
+			Tab(NRaidInfoGui.RaidDetailType.R_DetailInfo);
 			PvpTests.Run(NSession.sm_Session.Process_TroopsCardChange(NCardTroopInven.sm_Instance.TroopDic.FindCardInst(11), TroopType.Troop_Raid, NTroopsNo.TroopsNo_1, 1));
 			NStageInstance.sm_Instance.TryGameData.m_GameKey = null;
 
@@ -113,16 +120,10 @@ public class RaidTests
 		{
 			Raids.m_SelectRaidSeq = 0;
 			EnterRaid();
-		}
-		finally
-		{
-			m_Fixture.Server.SetReply("RaidInfo", null);
-		}
-		try
-		{
-			NRaidBossInvenGui.sm_Instance.UpdateSortInven(NRaidBossInvenGui.RaidToggleType.RT_END);
-			NRaidInfoGui.sm_Instance.ChangeMenu((int)NRaidInfoGui.RaidDetailType.R_DetailInfo);
+			// The boss list's tab of ended raids.
+			NRaidBossInvenGui.sm_Instance.m_ToggleSort[(int)NRaidBossInvenGui.RaidToggleType.RT_END].OnClick();
 			PvpTests.Settle();
+			Tab(NRaidInfoGui.RaidDetailType.R_DetailInfo);
 			Assert.Equal(502ul, Raids.m_SelectRaidSeq);
 			Assert.True(NRaidDetailInfo.sm_Instance.m_btnReward.isEnabled);
 
@@ -136,6 +137,7 @@ public class RaidTests
 		}
 		finally
 		{
+			m_Fixture.Server.SetReply("RaidInfo", null);
 			LeaveRaid();
 		}
 	}
