@@ -141,7 +141,7 @@ public static class HeroContent
 	// enhance panel, a slot per formation), the enhance panel's figures now and after, the auto deck's row per
 	// formation with a role icon per slot, and the skill macro's card per deck slot (a mark per skill) and its
 	// macro slots.
-	static void FillHeroDialogs()
+	internal static void FillHeroDialogs()
 	{
 		NPanelHeroCamp camp = AssetLoader.LoadAsset<GameObject>(NConstants.NPanelHeroCamp_Path).GetComponent<NPanelHeroCamp>();
 		if (camp.m_CampTypeGui.Length == 0)
@@ -166,6 +166,13 @@ public static class HeroContent
 			autoDeck.m_AutoDeckTroopList = Children<NAutoDeckTroop>(autoDeck, "AutoDeckTroop", Formations);
 			foreach (NAutoDeckTroop troop in autoDeck.m_AutoDeckTroopList)
 				troop.m_SpRol = Children<UISprite>(troop, "SpRol", DeckSlots);
+		}
+		// The invade troop's rows, a role icon per hero slot of the invade troop.
+		if (autoDeck.m_AutoDeckInvadeTroopList.Length == 0)
+		{
+			autoDeck.m_AutoDeckInvadeTroopList = Children<NAutoDeckTroop>(autoDeck, "AutoDeckInvadeTroop", Formations);
+			foreach (NAutoDeckTroop troop in autoDeck.m_AutoDeckInvadeTroopList)
+				troop.m_SpRol = Children<UISprite>(troop, "SpRol", (int)NConstantsCS.Troops.Invade_Troop_Member_Max);
 		}
 
 		NPanelSkillMacroDlg macro = AssetLoader.LoadAsset<GameObject>(NConstants.NPanelSkillMacroDlg_Path).GetComponent<NPanelSkillMacroDlg>();
@@ -207,7 +214,7 @@ public static class HeroContent
 	}
 
 	// The hero inventory prefab, a row per card.
-	static GameObject HeroInven()
+	internal static GameObject HeroInven()
 	{
 		NHeroDeckInvenGui inven = Resources.Load<NHeroDeckInvenGui>("NHeroDeckInvenGui");
 		inven.mChildPrefab = Resources.Load<NUpdateCardInstInfo>("NUpdateCardInstInfo").gameObject;

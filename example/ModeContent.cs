@@ -14,6 +14,9 @@ public static class ModeContent
 	const int TowerFloors = 5;
 	// The rivals the challenge's rival list shows.
 	const int RivalRows = 3;
+	// The invade troops, and a troop's positions: its heroes', then its two defence tools'.
+	const int InvadeTroops = 3;
+	const int InvadeTroopPositions = 5;
 
 	public static void Fill(GameObject manager)
 	{
@@ -35,6 +38,28 @@ public static class ModeContent
 		NRaidManager raid = manager.GetComponent<NRaidManager>();
 		if (raid != null)
 			Root<NSceneRaidRootGui>(raid).m_StartGameReadyDlgPrefab = Prefab(NConstants.NPanelGameReadyGui_Path);
+
+		NInvadeManager invade = manager.GetComponent<NInvadeManager>();
+		if (invade != null)
+		{
+			// The troop view: the hero inventory, each troop's positions with the buttons that put a hero in, and the auto
+			// deck dialog it opens; beside the info, the history list, a row per raid.
+			NSceneInvadeRootGui root = Root<NSceneInvadeRootGui>(invade);
+			root.m_HeroDeckInvenGuiPrefab = HeroContent.HeroInven();
+			root.m_HeroTroopInGuiPath = "bundle/gui/hero/NHeroTroopInGui.prefab";
+			if (root.m_InvadeTroopGuiList.Length == 0)
+			{
+				root.m_InvadeTroopGuiList = Children<NInvadeTroopGui>(root, "InvadeTroop", InvadeTroops);
+				foreach (NInvadeTroopGui troop in root.m_InvadeTroopGuiList)
+				{
+					troop.m_DeckParentList = Objects(troop, "Position", InvadeTroopPositions);
+					troop.m_CardPrefab = Resources.Load<NUpdateCardInstInfo>("NUpdateCardInstInfo").gameObject;
+				}
+			}
+			HeroContent.FillHeroDialogs();
+			AddPanels(invade.m_MainGuiPrefab, typeof(NInvadeHistoryListGui));
+			invade.m_MainGuiPrefab.GetComponentInChildren<NInvadeHistoryListGui>(true).m_Child = Resources.Load<NInvadeHistoryGui>("NInvadeHistoryGui").gameObject;
+		}
 
 		NInfiniteSelectManager tower = manager.GetComponent<NInfiniteSelectManager>();
 		if (tower != null)

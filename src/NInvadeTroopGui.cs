@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// One invade troop: a card in each deck position (m_DeckParentList[i] holds position i), for the
-/// player's own troop or the raided player's.
+/// player's own troop or the raided player's; after the heroes, the own troop's defence tools.
 /// </summary>
 public class NInvadeTroopGui : MonoBehaviour
 {
@@ -31,6 +31,14 @@ public class NInvadeTroopGui : MonoBehaviour
 				continue;
 
 			NCardInstance cardInst = (deck != null && slot < deck.Length) ? deck[slot] : null;
+			// The positions after the heroes' hold the player's own troop's defence tools, tool slot 1 first.
+			int toolSlot = slot + 1 - (int)NConstantsCS.Troops.Invade_Troop_Member_Max;
+			if (toolSlot > 0 && !isEnemy && NInvadeInven.sm_Instance != null)
+			{
+				cardInst = NInvadeInven.sm_Instance.CreateDefenceToolCardInstance(troopsNo, (byte)toolSlot);
+				if (cardInst != null)
+					cardInst.SetDeckSlotPos(TroopType.Troop_Invade, troopsNo, (byte)(slot + 1));
+			}
 
 			// The slot's card icon is made once and reused.
 			NUpdateCardInstInfo cardInfo = null;

@@ -4,7 +4,8 @@ using UnityEngine;
 using Xunit;
 
 // Invade: the invade scene entered from the lobby, its info, match search, history and revenge, the
-// mine, the resource extraction and the defence tools, answered by the game-server stand-in.
+// troop view (a hero put in a troop, the auto deck), the mine, the resource extraction and the defence
+// tools, answered by the game-server stand-in.
 [Collection("Game")]
 public class InvadeTests
 {
@@ -21,6 +22,27 @@ public class InvadeTests
 	{
 		lock (m_Fixture.Server.ReceivedPackets)
 			return m_Fixture.Server.ReceivedPackets.FindAll(p => p == packet).Count;
+	}
+
+	static NTroopDic Troops { get { return NCardTroopInven.sm_Instance.TroopDic; } }
+
+	// The screen's troop button: the troop view with the hero inventory and the troops.
+	static NSceneInvadeRootGui TroopMode()
+	{
+		NSceneInvadeRootGui.sm_Instance.OnClick_TroopMode();
+		PvpTests.Settle();
+		return NSceneInvadeRootGui.sm_Instance;
+	}
+
+	// Takes the cards out of the invade troop again, on this side only.
+	static void TakeOut(NTroopsNo troopsNo, params NCardInstance[] cards)
+	{
+		foreach (NCardInstance card in cards)
+		{
+			Troops.Withdraw(card, troopsNo);
+			card.BaseInfo.RemoveCardTroopInfo(TroopType.Troop_Invade, troopsNo);
+			Troops.TroopJoin(card);
+		}
 	}
 
 	// Enters the invade scene from the lobby's battle menu; its manager asks for the invade info, and the
@@ -40,7 +62,11 @@ public class InvadeTests
 		finally
 		{
 			if (NSceneInvadeRootGui.sm_Instance != null)
+			{
+				// Back from the troop view is the info view; back from there leaves the scene.
+				NSceneInvadeRootGui.sm_Instance.Check_ModeReservation((int)NSceneInvadeRootGui.eMode.Info);
 				NSceneInvadeRootGui.sm_Instance.ChangeToPreSceneStage();
+			}
 			Assert.True(GameFixture.RunUntil(() => NSession.sm_Session.CurrentStage == NSceneStage.SceneStage_Lobby
 				&& NLobbyManager.sm_Instance != null && !NLobbyManager.sm_Instance.IsScreenFadePresent()), "the lobby was not reached again");
 			Assert.True(PvpTests.CloseBattleMenu(), "the battle menu stayed open");
@@ -104,19 +130,21 @@ public class InvadeTests
 		});
 	}
 
+	// The scene's history list asks for the history and shows a row per raid; the raid on the player offers its revenge.
 	[Fact]
 	public void HistoryIsNewestFirstAndRevengeLoadsTheRaider()
 	{
 		InInvade(() =>
 		{
-			Inven.Request_InvadeHistoryList();
-			Assert.True(GameFixture.RunUntil(() => Inven.InvadeHistoryList.Count == 2), "no history arrived");
+			Assert.True(GameFixture.RunUntil(() => Inven.InvadeHistoryList.Count == 2 && !NSession.IsWait2S), "no history arrived");
 			// The reply lists the older raid first.
 			Assert.Equal(72u, Inven.InvadeHistoryList[0].history_seq);
+			NInvadeHistoryGui[] rows = NInvadeHistoryListGui.sm_Instance.GetComponentsInChildren<NInvadeHistoryGui>();
+			Assert.Equal(2, rows.Length);
 
 			NetInvadeHistory raidOnMe = Inven.InvadeHistoryList[1];
-			NInvadeHistoryGui row = new GameObject("history row").AddComponent<NInvadeHistoryGui>();
-			row.NetHistory = raidOnMe;
+			NInvadeHistoryGui row = Array.Find(rows, r => r.m_BtnRevenge.activeSelf);
+			Assert.Same(raidOnMe, row.NetHistory);
 			row.OnClick_Revenge();
 			Assert.True(GameFixture.RunUntil(() => Inven.IsRevengeState && NPanelInvadeStartDlg.sm_Instance != null), "the revenge target did not arrive");
 
@@ -127,7 +155,6 @@ public class InvadeTests
 
 			Inven.IsRevengeState = false;
 			NPanelInvadeStartDlg.sm_Instance.OnClick_Close();
-			UnityEngine.Object.Destroy(row.gameObject);
 		});
 	}
 
@@ -167,16 +194,69 @@ public class InvadeTests
 			Assert.True(GameFixture.RunUntil(() => Inven.FindInvadeWeapon(1).lv == 3), "the tool did not level up");
 			Assert.Equal(95000, NUserInstance.sm_Instance.Gold);
 
-			// The defence tool dialog places tool 2 in slot 2 of the first troop; the reply closes it.
-			NInvadeManager.sm_Instance.PushDialog(NConstants.NPanelInvadeDefenceToolDlg_Path);
-			NPanelInvadeDefenceToolDlg dlg = NPanelInvadeDefenceToolDlg.sm_Instance;
-			NDefenceToolInstance select = new NDefenceToolInstance();
-			select.InvadeDefenceToolData = NDataManager.sm_Instance.FindInvadeDefenceToolData(2);
-			dlg.SetSelectDefenceTool(select);
-			dlg.OnClick_TroopIn(2);
-			Assert.True(GameFixture.RunUntil(() => Inven.GetSlotDefenceTool(2, NTroopsNo.TroopsNo_1) == 2), "the tool was not placed");
+			// The troop view shows the first troop's tool after its heroes; tapped, it opens the tool dialog on it, whose
+			// second slot places it there too; the reply closes the dialog.
+			NUpdateCardInstInfo card = TroopMode().m_InvadeTroopGuiList[0].m_DeckParentList[3].GetComponentInChildren<NUpdateCardInstInfo>();
+			card.OnClick_Pic();
+			Assert.True(GameFixture.RunUntil(() => NPanelInvadeDefenceToolDlg.sm_Instance != null), "the tool dialog did not open");
+			EngineHost.RunFrames(2);
+			NPanelInvadeDefenceToolDlg.sm_Instance.OnClick_TroopIn(2);
+			Assert.True(GameFixture.RunUntil(() => Inven.GetSlotDefenceTool(2, NTroopsNo.TroopsNo_1) == 1), "the tool was not placed");
 			Assert.Equal(1, Inven.GetSlotDefenceTool(1, NTroopsNo.TroopsNo_1));
 			Assert.True(GameFixture.RunUntil(() => NPanelInvadeDefenceToolDlg.sm_Instance == null), "the dialog stayed open");
+		});
+	}
+
+	// In the troop view a hero of the inventory, tapped, opens its troop dialog; its troop-in shows a button per hero
+	// position of each troop, and the second troop's first puts the hero there.
+	[Fact]
+	public void TroopModePutsAHeroInATroop()
+	{
+		NCardInstance hero = Troops.FindCardInst(14);
+		InInvade(() =>
+		{
+			try
+			{
+				NSceneInvadeRootGui root = TroopMode();
+				NUpdateCardInstInfo[] rows = root.GetComponentInChildren<NHeroDeckInvenGui>().GetComponentsInChildren<NUpdateCardInstInfo>();
+				Array.Find(rows, row => row.Card_Inst == hero).OnClick_Pic();
+				Assert.True(GameFixture.RunUntil(() => UnityEngine.Object.FindObjectOfType<NPanelInvadeTroopDlg>() != null), "the troop dialog did not open");
+				UnityEngine.Object.FindObjectOfType<NPanelInvadeTroopDlg>().OnClick_TroopIn();
+				root.TroopInGuiList[3].GetComponent<NHeroTroopInGui>().OnClick_TroopIn();
+				// The warning of a hero out of its row, answered yes.
+				if (NMessageBoxYesNo.sm_Instance != null)
+					NMessageBoxYesNo.sm_Instance.OnClick_Yes();
+				PvpTests.Settle();
+				Assert.Equal(NTroopsNo.TroopsNo_2, hero.GetTroopNo(TroopType.Troop_Invade));
+				Assert.Equal(1, hero.GetDeckSlotPos(TroopType.Troop_Invade, NTroopsNo.TroopsNo_2));
+			}
+			finally
+			{
+				TakeOut(NTroopsNo.TroopsNo_2, hero);
+			}
+		});
+	}
+
+	// The troop view's auto deck for the second troop fills its three hero positions.
+	[Fact]
+	public void AutoDeckFillsAnInvadeTroop()
+	{
+		InInvade(() =>
+		{
+			int sent = Received("TroopsCardChangeAll");
+			try
+			{
+				TroopMode().OnClick_AutoTroop(2);
+				EngineHost.RunFrame();
+				NPanelAutoDeckDlg.sm_Instance.OnClick_AutoDeckAll();
+				Assert.True(GameFixture.RunUntil(() => Received("TroopsCardChangeAll") > sent && !NSession.IsWait2S), "the deck was not sent");
+				EngineHost.RunFrames(2);
+				Assert.Equal(3, Troops.GetDeckCardList(TroopType.Troop_Invade, NTroopsNo.TroopsNo_2).Count);
+			}
+			finally
+			{
+				TakeOut(NTroopsNo.TroopsNo_2, Troops.GetDeckCardList(TroopType.Troop_Invade, NTroopsNo.TroopsNo_2).ToArray());
+			}
 		});
 	}
 
