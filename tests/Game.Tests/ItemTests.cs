@@ -585,16 +585,24 @@ public class ItemTests
 		NSceneLobbyRootGui.sm_Instance.ChangeToItemMake();
 		Assert.True(GameHost.RunToStage(NSceneStage.SceneStage_ItemMake, 3000), "the item make screen was not entered");
 		EngineHost.RunFrames(2);
-		Assert.Equal(1, Inven.SelectCombineData.m_ItemCombineIndex);
+		Assert.Equal(100102, Inven.SelectCombineData.m_ItemCombineIndex);
 		return NSceneItemMakeRootGuiV3.sm_Instance;
 	}
 
+	// The item dialog's combine of a sword opens the make screen on the recipe that makes it (keyed by the item made).
 	[Fact]
 	public void ItemCombine2_MakesTheItemFromItsMaterials()
 	{
-		NSceneItemMakeRootGuiV3 make = EnterItemMake();
+		NUserInstance.sm_Instance.Gold = 200000;
+		EnterItemScreen();
 		try
 		{
+			OpenItemInfo(70104).OnClick_Combine();
+			Assert.True(GameHost.RunToStage(NSceneStage.SceneStage_ItemMake, 3000), "the item make screen was not entered");
+			EngineHost.RunFrames(2);
+			NSceneItemMakeRootGuiV3 make = NSceneItemMakeRootGuiV3.sm_Instance;
+			Assert.Equal(100102, Inven.SelectCombineData.m_ItemData.m_ItemIndex);
+
 			make.OnClick_Combine();
 			Settle();
 
@@ -606,7 +614,7 @@ public class ItemTests
 			// The screen takes the next order once the result has played.
 			Assert.True(GameFixture.RunUntil(() => make.SendDirty, 1500), "the make screen did not take another order");
 			make.OnClick_PrepStage();
-			Assert.True(GameHost.RunToStage(NSceneStage.SceneStage_Lobby, 3000), "the lobby was not entered again");
+			Assert.True(GameHost.RunToStage(NSceneStage.SceneStage_Item, 3000), "the item screen was not entered again");
 		}
 		finally
 		{
