@@ -325,8 +325,16 @@ public class PvpTests
 		{
 			uint wins = Challenge.m_PvpInfo.m_WinCount;
 			NStageInstance.sm_Instance.TryGameData.m_GameKey = null;
+			// With no daggers the start offers the dagger product (five for 50 rubies); bought, the start goes on.
+			NUserInstance.sm_Instance.Dagger = 0;
+			m_Fixture.Server.SetReply("ShopPurchase", "{ \"after_jewel\": 950, \"after_gold\": 100000, \"after_honor\": 100, " +
+				"\"after_diamond\": 500, \"after_mileage\": 10, \"packages\": [ { \"RewardReposit\": 12, \"RewardCount\": 5, \"FinalCount\": 5 } ], \"eventInfo\": [] }");
 
 			OpenRivals()[0].OnClick_StartGame();
+			Assert.True(GameFixture.RunUntil(() => NWealthChargeMsgBoxGui.sm_Instance != null), "the dagger charge did not open");
+			Assert.Equal("5", NWealthChargeMsgBoxGui.sm_Instance.m_TxChargeCount.text);
+			Assert.Equal("50", NWealthChargeMsgBoxGui.sm_Instance.m_TxPrice.text);
+			NWealthChargeMsgBoxGui.sm_Instance.OnClick_Yes();
 			Assert.True(GameFixture.RunUntil(() => NStageInstance.sm_Instance.TryGameData.m_GameKey != null), "the match did not start");
 
 			NPvpEnemyInfo enemy = Challenge.m_PvpEnemyInfo;
@@ -368,6 +376,7 @@ public class PvpTests
 		}
 		finally
 		{
+			m_Fixture.Server.SetReply("ShopPurchase", null);
 			BackToLobby(LeaveChallenge);
 			PvpDeckOut("11");
 		}
