@@ -216,14 +216,14 @@ public class ShopTests
 		}
 	}
 
-	// The package shop from the lobby's package button: a tab for each package on sale (the daily ruby and the seven-day
-	// package), opening on the first; the seven-day tab tapped, its page buys it once for rubies, then its first day's
-	// reward is taken.
+	// The package shop from the lobby's package button: a tab for each package on sale (the adventure and level packages,
+	// the daily ruby and the seven-day package), opening on the tab last shown (the daily ruby); the seven-day tab tapped,
+	// its page buys it once for rubies, then its first day's reward is taken.
 	[Fact]
 	public void SevenDayPackage_IsBoughtOnceThenItsDayRewardTaken()
 	{
 		User.Ruby = 1000;
-		NShopPackageInven.sm_Instance.LastTabIndex = 0;
+		NShopPackageInven.sm_Instance.LastTabIndex = 40101;
 		// Sold once the stage the contents data names (1002) is cleared.
 		uint cleared = User.BaseInfo.highest_clear_advstage_index;
 		User.BaseInfo.highest_clear_advstage_index = 1002;
@@ -237,11 +237,11 @@ public class ShopTests
 			Enter(() => NSceneLobbyRootGui.sm_Instance.OnClick_PackageShop(), NSceneStage.SceneStage_ShopPackage);
 			NSceneShopPackageRootGui root = NSceneShopPackageRootGui.sm_Instance;
 			NPackageTabGui[] tabs = root.GetComponentsInChildren<NPackageTabGui>();
-			Assert.Equal(2, tabs.Length);
+			Assert.Equal(4, tabs.Length);
 			Assert.Equal(40101, root.PackageRuvyGui.Index);
 			Assert.True(root.PackageRuvyGui.gameObject.activeInHierarchy);
 
-			tabs[1].GetComponent<UIToggle>().OnClick();
+			tabs[3].GetComponent<UIToggle>().OnClick();
 			NPackageAttendanceGui page = root.PackageAttendanceGui;
 			Assert.False(root.PackageRuvyGui.gameObject.activeInHierarchy);
 			Assert.True(page.m_BtnBuy_7Day.enabled);
@@ -265,6 +265,53 @@ public class ShopTests
 			m_Fixture.Server.SetReply("ShopPurchase", null);
 			m_Fixture.Server.SetReply("ShopProductInfo", null);
 			Run(NSession.sm_Session.Process_ShopInfo());
+			BackToLobby();
+		}
+	}
+
+	// The package shop opens on its first tab, the adventure package (bought): a row for each of its goals, the met one's
+	// reward taken from its row; the level package's tab shows its own goals.
+	[Fact]
+	public void AchievementPackages_ShowTheirGoalsAndGiveAMetGoalsReward()
+	{
+		User.Ruby = 1000;
+		NShopPackageInven.sm_Instance.LastTabIndex = 0;
+		NAchieveInven.sm_Instance.Clear();
+		Assert.True(NAchieveInven.sm_Instance.Request_AchieveList());
+		Wait();
+		// The server's answer marks goal 90001 rewarded and gives its 20 rubies.
+		m_Fixture.Server.SetReply("TakeAchievementReward", "{ \"achievement\": { \"deleteList\": [], \"updateRawData\": \"CggIkb8FGAIgAQ==\" }, " +
+			"\"packages\": [ { \"RewardReposit\": 4, \"RewardCount\": 20, \"FinalCount\": 1020 } ] }");
+		try
+		{
+			Enter(() => NSceneLobbyRootGui.sm_Instance.OnClick_PackageShop(), NSceneStage.SceneStage_ShopPackage);
+			NSceneShopPackageRootGui root = NSceneShopPackageRootGui.sm_Instance;
+			NPackageTabGui[] tabs = root.GetComponentsInChildren<NPackageTabGui>();
+			NPackageAdvantureGui page = root.PackageAdvantureGui;
+			Assert.Equal(40201, page.Index);
+			Assert.True(page.m_ObjAdvanture.activeSelf);
+			Assert.True(tabs[0].m_ObjNewMark.activeSelf);
+			NPackageAdvantureConditionGui[] rows = page.m_FrameReward.mGrid.GetComponentsInChildren<NPackageAdvantureConditionGui>();
+			Assert.Equal(new[] { 90001, 90002 }, rows.Select(r => r.ArchiveData.m_AchieveDataIndex));
+			Assert.True(rows[0].m_ObjGet.activeSelf);
+			Assert.True(rows[1].m_ObjGetDisable.activeSelf);
+
+			rows[0].OnClick_Get();
+			Wait();
+			Assert.Equal(1020u, User.Ruby);
+			Assert.Equal(NAchieveState.Rewarded, NAchieveInven.sm_Instance.FindAchieveInstances(90001).State);
+			Assert.True(page.m_FrameReward.mGrid.GetComponentsInChildren<NPackageAdvantureConditionGui>()[0].m_TxGetComplete.gameObject.activeSelf);
+
+			tabs[1].GetComponent<UIToggle>().OnClick();
+			Assert.Equal(40202, page.Index);
+			Assert.True(page.m_ObjLevel.activeSelf);
+			rows = page.m_FrameReward.mGrid.GetComponentsInChildren<NPackageAdvantureConditionGui>();
+			Assert.Equal(new[] { 90101, 90102 }, rows.Select(r => r.ArchiveData.m_AchieveDataIndex));
+		}
+		finally
+		{
+			m_Fixture.Server.SetReply("TakeAchievementReward", null);
+			NAchieveInven.sm_Instance.Clear();
 			BackToLobby();
 		}
 	}
