@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
+using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
@@ -279,6 +281,13 @@ public class ShopTests
 		NAchieveInven.sm_Instance.Clear();
 		Assert.True(NAchieveInven.sm_Instance.Request_AchieveList());
 		Wait();
+		// The adventure package bought before, as the server's shop info tells (billing here answers unpaid).
+		JsonNode info = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "replies", "ShopProductInfo.json")));
+		info["shopInfo"].AsArray().Add(new JsonObject { ["ProductId"] = 40201, ["BuyCount"] = 1 });
+		m_Fixture.Server.SetReply("ShopProductInfo", info.ToJsonString());
+		NShopInven.sm_Instance.DirtyFlag = true;
+		NShopInven.sm_Instance.Request_ShopInfo();
+		Wait();
 		// The server's answer marks goal 90001 rewarded and gives its 20 rubies.
 		m_Fixture.Server.SetReply("TakeAchievementReward", "{ \"achievement\": { \"deleteList\": [], \"updateRawData\": \"CggIkb8FGAIgAQ==\" }, " +
 			"\"packages\": [ { \"RewardReposit\": 4, \"RewardCount\": 20, \"FinalCount\": 1020 } ] }");
@@ -311,6 +320,7 @@ public class ShopTests
 		finally
 		{
 			m_Fixture.Server.SetReply("TakeAchievementReward", null);
+			m_Fixture.Server.SetReply("ShopProductInfo", null);
 			NAchieveInven.sm_Instance.Clear();
 			BackToLobby();
 		}
