@@ -48,6 +48,12 @@ public static class BattleContent
 		return prefab;
 	}
 
+	// A prefab's unit (a field of the unit's type, EngineHost.FieldPrefab): the unit prefab, whose parts know their unit.
+	public static GameObject UnitPrefabFor(Type type)
+	{
+		return type.IsAssignableFrom(typeof(NRealTurnPlayer)) && NConstants.sm_Instance != null ? NConstants.sm_Instance.NPlayerPrefab : null;
+	}
+
 	// The content of a prefab (EngineHost.PrefabContent): the models and the projectiles.
 	public static bool FillPrefab(string key, GameObject prefab)
 	{

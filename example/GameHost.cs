@@ -116,6 +116,7 @@ public static class GameHost
 		EngineHost.DataFolder = dataFolder;
 		EngineHost.PrefabContent = (key, prefab) => BattleContent.FillPrefab(key, prefab) || TutorialContent.FillStep(key, prefab);
 		EngineHost.PrefabScreen = PrefabScreens.Of;
+		EngineHost.FieldPrefab = BattleContent.UnitPrefabFor;
 		Resources.RootPath = Path.Combine(AppContext.BaseDirectory, "Resources");
 		// The game's language source, an asset of the build: a blank placeholder, so that a term stands for its text.
 		I2.Loc.LocalizationManager.Sources.Add(new Dictionary<string, string>());

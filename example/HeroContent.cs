@@ -188,16 +188,6 @@ public static class HeroContent
 		return player.GetComponent<NPlayer>();
 	}
 
-	// A unit of the prefab in place of its blank.
-	static NPlayer CompareUnit(NHeroDeckInvenGui inven, NPlayer blank)
-	{
-		GameObject unit = BattleContent.CreatePlayerPrefab();
-		unit.name = blank.name;
-		unit.transform.SetParent(inven.transform, false);
-		Object.DestroyImmediate(blank.gameObject);
-		return unit.GetComponent<NPlayer>();
-	}
-
 	// A reference the prefab leaves empty (the screen sets it to what it makes): none, and no blank in its place.
 	static T NoBlank<T>(T blank) where T : Component
 	{
@@ -211,12 +201,6 @@ public static class HeroContent
 	{
 		NHeroDeckInvenGui inven = Resources.Load<NHeroDeckInvenGui>("NHeroDeckInvenGui");
 		inven.mChildPrefab = Resources.Load<NUpdateCardInstInfo>("NUpdateCardInstInfo").gameObject;
-		// The two units that work out the cards' abilities to sort them by.
-		if (!(inven.m_ComparePlayerA.m_Ai is NBattleBehaviourAi))
-		{
-			inven.m_ComparePlayerA = CompareUnit(inven, inven.m_ComparePlayerA);
-			inven.m_ComparePlayerB = CompareUnit(inven, inven.m_ComparePlayerB);
-		}
 		// Its sell and break-down panels.
 		inven.m_HeroSellPrefab = Resources.Load<NHeroSellInfoGui>("NHeroSellInfoGui").gameObject;
 		inven.m_HeroDecompositionPrefab = Resources.Load<NHeroDecompositionGui>("NHeroDecompositionGui").gameObject;

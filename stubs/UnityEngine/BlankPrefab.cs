@@ -3,7 +3,8 @@
 // on it finds its serialized references (GameObject, Transform and component fields that the prefab would have wired)
 // filled with blank child objects named after the field (animations left out); a child holding one of the game's own
 // components is blank too; a GameObject field that the host pairs with a row screen (EngineHost.PrefabScreen) holds a
-// prefab of its own with that screen; asked for an abstract NGUI type, it holds the concrete widget.
+// prefab of its own with that screen, and a field that the host gives a prefab for (EngineHost.FieldPrefab) an instance of
+// it; asked for an abstract NGUI type, it holds the concrete widget.
 using System;
 using System.Reflection;
 
@@ -147,6 +148,15 @@ namespace UnityEngine
 						if (holder != null)
 						{
 							f.SetValue(component, holder);
+							continue;
+						}
+						// A field that the host gives a prefab for holds an instance of it.
+						GameObject referred = EngineHost.FieldPrefab != null && Holds(f.FieldType) ? EngineHost.FieldPrefab(f.FieldType) : null;
+						if (referred != null)
+						{
+							GameObject instance = Object.Instantiate(referred, component.transform, false);
+							instance.name = f.Name;
+							f.SetValue(component, instance.GetComponent(f.FieldType));
 							continue;
 						}
 						GameObject child = new GameObject(f.Name);

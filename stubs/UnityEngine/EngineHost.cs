@@ -85,6 +85,11 @@ namespace UnityEngine
 		// the screen's type, or null.
 		public static Func<string, Type> PrefabScreen { get; set; }
 
+		// The prefab that a blank prefab's field of one of the game's component types refers to, where the prefab would wire
+		// one that a blank cannot stand for (a unit, whose parts refer to each other), supplied by the host: asked with the
+		// field's type, it gives the template whose instance the field then holds, or null to leave the field a blank.
+		public static Func<Type, GameObject> FieldPrefab { get; set; }
+
 		// A prefab template outside the scene (not updated, no Awake until instantiated), for content a prefab refers to.
 		public static GameObject CreatePrefab(string name) { return new GameObject(name, true); }
 
