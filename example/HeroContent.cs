@@ -56,6 +56,26 @@ public static class HeroContent
 			gui.m_CardGuiPrefab = Resources.Load<NUpdateCardInstInfo>("NUpdateCardInstInfo").gameObject;
 		}
 
+		// The presentations' heroes: the cards that go in and the card that comes out.
+		NHeroComposeDirectionManager composeDirection = manager.GetComponent<NHeroComposeDirectionManager>();
+		if (composeDirection != null)
+		{
+			composeDirection.m_BasePlayer = Player(manager, "BasePlayer");
+			composeDirection.m_MaterialPlayer = Player(manager, "MaterialPlayer");
+			composeDirection.m_ResultPlayer = Player(manager, "ResultPlayer");
+		}
+
+		NPromotePresentManager promotePresent = manager.GetComponent<NPromotePresentManager>();
+		if (promotePresent != null)
+			promotePresent.m_MainPlayer = Player(manager, "MainPlayer");
+
+		NTranscendPresentManager transcendPresent = manager.GetComponent<NTranscendPresentManager>();
+		if (transcendPresent != null)
+		{
+			transcendPresent.m_MainPlayer = Player(manager, "MainPlayer");
+			transcendPresent.m_MatPlayers = Player(manager, "MatPlayer");
+		}
+
 		NSuccessorManager successor = manager.GetComponent<NSuccessorManager>();
 		if (successor != null)
 			successor.m_MainGuiPrefab.GetComponent<NSceneSuccessorRootGui>().m_HeroDeckInvenGuiPrefab = HeroInven();

@@ -61,6 +61,7 @@ public static class PrefabScreens
 		{ "NAccountSkillDlgPrefab", typeof(NPanelAccountSkillListGui) },
 		{ "NAccountSkillDetailDlgPrefab", typeof(NPanelAccountSkillInfoGui) },
 		{ "NPanelAccountSkillListGui.m_ChildObject", typeof(NUpdateAccountSkillInfoGui) },
+		{ "NComposeResultDlgPreFab", typeof(NPanelHeroDetailDlg) },
 		// battle modes, adventure, PvP, raid, road trial, survival, invade
 		{ "NBattleSelectDlgPrefab", typeof(NBattleSelectDlgGui) },
 		// guild, guild war, events

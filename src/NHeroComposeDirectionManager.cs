@@ -16,6 +16,7 @@ public class NHeroComposeDirectionManager : NManagerBase
 	public float m_DirectionTime = 3.0f;	// used when there is no cutscene
 
 	protected Coroutine m_DirectionCo = null;
+	protected NPanelHeroDetailDlg m_ResultDlg = null;
 
 	protected override void Awake()
 	{
@@ -101,7 +102,11 @@ public class NHeroComposeDirectionManager : NManagerBase
 		if (m_ResultPlayer != null && resultCard != null && m_ResultPlayer.m_Ai != null)
 			m_ResultPlayer.m_Ai.AniState_Social(NConstants.sm_Instance.Social_Intro);
 
+		// The result dialog shows the new hero; closing it leads back (OnDestroyGui).
 		PushDialog(NConstants.NComposeResultDlgPreFab_Path, GameLoad.CachingType.Mortality_LoadStep);
+		m_ResultDlg = NPanelHeroDetailDlg.sm_Instance;
+		if (m_ResultDlg != null)
+			m_ResultDlg.CardInst = resultCard;
 
 		IsScenePresentation = false;
 		m_DirectionCo = null;
@@ -125,6 +130,17 @@ public class NHeroComposeDirectionManager : NManagerBase
 		{
 			player.m_Ai.AniState_Stand(1);
 			player.m_Ai.PlayAniState("idlestand");
+		}
+	}
+
+	// The result dialog closed ends the presentation: back to the compose screen.
+	public override void OnDestroyGui(NGuiBase guiBase)
+	{
+		base.OnDestroyGui(guiBase);
+		if ((object)m_ResultDlg != null && ReferenceEquals(guiBase, m_ResultDlg))
+		{
+			m_ResultDlg = null;
+			ChangeToPreSceneStage();
 		}
 	}
 

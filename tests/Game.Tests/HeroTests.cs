@@ -248,7 +248,8 @@ public class HeroTests
 		}
 	}
 
-	// The compose of two grown cards: the result card replaces them and its presentation scene shows it.
+	// The compose of two grown cards: the result card replaces them; its presentation ends on the result hero, whose
+	// dialog's close leads back to the compose screen, on the result card.
 	[Fact]
 	public void CardCompose_ReplacesTheCardsWithTheResult()
 	{
@@ -272,6 +273,15 @@ public class HeroTests
 			Assert.Equal("42401", NSession.sm_Session.SelectCardGuid);
 			Assert.Equal(96000, NUserInstance.sm_Instance.Gold);
 			Assert.Equal(0, NCardTroopInven.sm_Instance.m_CardComposeDiretionType);
+			Assert.Same(result, NHeroComposeDirectionManager.sm_Instance.m_ResultPlayer.CardInst);
+			NPanelHeroDetailDlg resultDlg = NPanelHeroDetailDlg.sm_Instance;
+			Assert.True(resultDlg != null, "the compose result did not open");
+			EngineHost.RunFrame();
+			Assert.Same(result, resultDlg.m_Player.CardInst);
+			resultDlg.OnClick_Close();
+			Assert.True(GameHost.RunToStage(NSceneStage.SceneStage_Compose, 3000), "the compose screen was not entered again");
+			Assert.True(GameFixture.RunUntil(() => NSceneHeroComposeGui.sm_Instance != null && NSceneHeroComposeGui.sm_Instance.m_OwnerCard != null), "the compose screen did not open");
+			Assert.Same(result, NSceneHeroComposeGui.sm_Instance.m_OwnerCard);
 
 			// The paid retry (no screen of the first commit calls it) replaces the result.
 			Run(NSession.sm_Session.Process_CardComposeRetry(result));
@@ -287,7 +297,8 @@ public class HeroTests
 		}
 	}
 
-	// The promote of a grown card with a core of its attribute: the card becomes its promoted card.
+	// The promote of a grown card with a core of its attribute: the card becomes its promoted card; its presentation ends
+	// on the promoted card's row, whose Next leads back to the card's detail.
 	[Fact]
 	public void CardPromote_TurnsTheCardIntoItsPromotedCard()
 	{
@@ -308,6 +319,14 @@ public class HeroTests
 			Assert.Equal(4, card.GetCardGrade());
 			Assert.Null(Cards.FindCardInst(41302));
 			Assert.Equal(97000, NUserInstance.sm_Instance.Gold);
+
+			NScenePromotePresentRootGui present = NScenePromotePresentRootGui.sm_Instance;
+			Assert.True(GameFixture.RunUntil(() => !NPromotePresentManager.sm_Instance.IsScenePresentation), "the promote presentation did not end");
+			Assert.Same(card, present.m_UpdateCardInstInfo.Card_Inst);
+			Assert.True(present.m_BtnNext.activeSelf);
+			present.OnClick_Next();
+			Assert.True(GameHost.RunToStage(NSceneStage.SceneStage_Hero, 3000), "the hero screen was not entered again");
+			Assert.True(GameFixture.RunUntil(() => NRtHeroManager.sm_RtInstance != null && NRtHeroManager.sm_RtInstance.PlayerDetail.CardInst == card), "the promoted card's detail did not open");
 		}
 		finally
 		{
@@ -317,7 +336,8 @@ public class HeroTests
 	}
 
 	// The transcend of a grade 6 card with a lower card of its group: the step rises and the stones for the grade
-	// between them are spent.
+	// between them are spent; its presentation ends on the card's max level before and after, and its button leads back
+	// to the transcend screen on the card, the material gone.
 	[Fact]
 	public void CardTranscend_RaisesTheStepAndSpendsTheStones()
 	{
@@ -338,8 +358,14 @@ public class HeroTests
 			Assert.Equal(1, card.m_CardTranscendence);
 			Assert.Equal(3, stones.m_ItemCount);
 			Assert.Equal(98000, NUserInstance.sm_Instance.Gold);
-			// The material goes as the presentation is left.
-			BackToLobby();
+
+			NSceneTranscendPresentRootGui present = NSceneTranscendPresentRootGui.sm_Instance;
+			Assert.True(GameFixture.RunUntil(() => !NTranscendPresentManager.sm_Instance.IsScenePresentation), "the transcend presentation did not end");
+			Assert.Equal((card.MaxLevel - 2).ToString(), present.m_lbBeforeLevel.text);
+			Assert.Equal(card.MaxLevel.ToString(), present.m_lbAfterLevel.text);
+			present.OnClick_ChangeToPreStage();
+			Assert.True(GameHost.RunToStage(NSceneStage.SceneStage_Transcend, 3000), "the transcend screen was not entered again");
+			Assert.True(GameFixture.RunUntil(() => NSceneTranscendRootGui.sm_Instance != null && NSceneTranscendRootGui.sm_Instance.m_OwnerCard.Card_Inst == card), "the transcend screen did not open on the card");
 			Assert.Null(Cards.FindCardInst(41402));
 		}
 		finally
