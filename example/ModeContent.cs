@@ -7,7 +7,10 @@ using static SceneContent;
 public static class ModeContent
 {
 	// The adventure chapter maps, one per chapter of the world.
-	static readonly string[] s_ChapterPaths = { "bundle/shape/adventure/chapter_01.prefab" };
+	static readonly string[] s_ChapterPaths = { "bundle/shape/adventure/chapter_01.prefab", "bundle/shape/adventure/chapter_02.prefab",
+		"bundle/shape/adventure/chapter_03.prefab" };
+	// The world map dialogs, one per world, each set to the world whose chapters it shows.
+	const int Worlds = 3;
 	// A chapter's stage slots; the crystal (epic) slot comes after them, as slot 9.
 	const int StageSlots = 8;
 	// The floors a tower shows.
@@ -30,6 +33,8 @@ public static class ModeContent
 			root.m_CrystalSelectGuiPrefab = Prefab("NAdventureCrystalSelectGui");
 			for (int i = 0; i < s_ChapterPaths.Length; i++)
 				FillChapterMap(Prefab(s_ChapterPaths[i]), i + 1);
+			for (int world = 1; world <= Worlds; world++)
+				Prefab("bundle/gui/adventure/NAdventureWorld" + world + "Dlg.prefab").GetComponent<NAdventureWorldMapDlg>().m_SelectWorld = (NAdvStageDepth)world;
 		}
 
 		NRaidManager raid = manager.GetComponent<NRaidManager>();

@@ -63,6 +63,9 @@ public static class PrefabScreens
 		{ "NPanelAccountSkillListGui.m_ChildObject", typeof(NUpdateAccountSkillInfoGui) },
 		// battle modes, adventure, PvP, raid, road trial, survival, invade
 		{ "NBattleSelectDlgPrefab", typeof(NBattleSelectDlgGui) },
+		{ "NAdventureWorld1Dlg", typeof(NAdventureWorldMapDlg) },
+		{ "NAdventureWorld2Dlg", typeof(NAdventureWorldMapDlg) },
+		{ "NAdventureWorld3Dlg", typeof(NAdventureWorldMapDlg) },
 		// guild, guild war, events
 		{ "NGuildStorageItemDlg", typeof(NPanelGuildStorageItemInfoDlg) },
 		{ "NPanelGuildTrainingDlg", typeof(NGuildTrainingGui) },

@@ -74,6 +74,22 @@ public class NSceneStoryRootGui : NSceneRootGuiBase
 		ChangeChapter(chapter);
 	}
 
+	/// <summary>
+	/// A stage of the shown chapter, by its slot: opens the ready dialog on it, titled with the story's subject; the
+	/// dialog's start begins the story.
+	/// </summary>
+	public void OnClick_Stage(int slot)
+	{
+		NStageData stageData = NDataManager.sm_Instance.FindStageData((int)NAdvStageDepth.WorldStory1, m_SelectedChapter, slot, m_Difficulty);
+		if (stageData == null || NStageInstance.sm_Instance == null || NManagerBase.sm_BaseInstance == null)
+			return;
+
+		NStageInstance.sm_Instance.TryGameData.TryStageData = stageData;
+		NStoryData storyData = NDataManager.sm_Instance.FindStoryDataMap((int)stageData.m_StageIndex);
+		NPanelGameReadyGui.sm_titleName = storyData != null ? NUtil.Localize(storyData.m_Subject) : string.Empty;
+		NManagerBase.sm_BaseInstance.PushDialog(NConstants.NPanelGameReadyGui_Path, GameLoad.CachingType.Mortality_LoadStep);
+	}
+
 	void ChangeChapter(int chapter)
 	{
 		m_SelectedChapter = chapter;
@@ -104,7 +120,7 @@ public class NSceneStoryRootGui : NSceneRootGuiBase
 
 		if (m_TxChapterName != null)
 		{
-			NChapterData chapterData = NDataManager.sm_Instance != null ? NDataManager.sm_Instance.FindChapterData(m_SelectedChapter) : null;
+			NChapterData chapterData = NDataManager.sm_Instance != null ? NDataManager.sm_Instance.FindChapterData(NAdvStageDepth.WorldStory1, m_SelectedChapter) : null;
 			m_TxChapterName.text = chapterData != null ? NUtil.Localize(chapterData.m_ChapterName) : string.Empty;
 		}
 

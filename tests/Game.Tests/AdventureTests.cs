@@ -62,11 +62,26 @@ public class AdventureTests
 		}
 	}
 
-	// Taps the stage's slot on the chapter's map, which opens its start dialog.
+	// The chapter's map shown, once the screen has built it.
+	static bool ShowsChapter(int chapter)
+	{
+		return GameFixture.RunUntil(() => !NAdventureManager.sm_Instance.IsScreenFadePresent() && NSceneAdventureRootGui.sm_Instance.AdvWorldMap != null
+			&& (chapter == 0 || NSceneAdventureRootGui.sm_Instance.AdvWorldMap.m_Chapter == chapter));
+	}
+
+	// Taps the stage's slot on the chapter's map, which opens its start dialog; a stage of another chapter is shown by the
+	// world map's tap on its chapter.
 	internal static void OpenStage(int stageIndex)
 	{
-		Assert.True(GameFixture.RunUntil(() => !NAdventureManager.sm_Instance.IsScreenFadePresent()
-			&& NSceneAdventureRootGui.sm_Instance.AdvWorldMap != null), "the chapter's map was not built");
+		Assert.True(ShowsChapter(0), "the chapter's map was not built");
+		int chapter = (int)NDataManager.sm_Instance.FindStageData(stageIndex).m_Chapter;
+		if (NSceneAdventureRootGui.sm_Instance.AdvWorldMap.m_Chapter != chapter)
+		{
+			NSceneAdventureRootGui.sm_Instance.OnClick_OpenWorldMap();
+			Assert.True(GameFixture.RunUntil(() => NAdventureWorldMapDlg.sm_Instance != null), "the world map did not open");
+			NAdventureWorldMapDlg.sm_Instance.OnClick_MoveChapter(chapter);
+			Assert.True(ShowsChapter(chapter), "the world map's chapter was not shown");
+		}
 		NAdventureSlotSelectGui slot = Array.Find(UnityEngine.Object.FindObjectsOfType<NAdventureSlotSelectGui>(),
 			s => s.StageIndex == stageIndex && !(s is NAdventureCrystalSelectGui));
 		Assert.NotNull(slot);
@@ -80,6 +95,25 @@ public class AdventureTests
 	{
 		OpenStage(stageIndex);
 		NStartAdventureGameDlg.sm_Instance.OnClick_StartAdventureGame();
+	}
+
+	// The battle begun, its wave's enemies fall to the first hero.
+	static void FellTheWave()
+	{
+		Assert.True(GameFixture.RunUntil(() => NGameManager.sm_GameManager != null && NGameManager.sm_GameManager.GetGameState() == NGameState.NGameState_BattleBegin
+			&& NEnemyManager.sm_Instance.GetEnablePlayerList().Count > 0, 3000), "the battle did not begin");
+		NPlayer attacker = NDeckManager.sm_Instance.GetEnablePlayerList()[0];
+		foreach (NPlayer enemy in NEnemyManager.sm_Instance.GetEnablePlayerList())
+			enemy.TakeDamage(NVitalDealType.AdDamage, (int)enemy.m_Ability.Hp, 0, true, attacker, null);
+	}
+
+	// The result screen's buttons, once shown after its wait (its start hides them first).
+	static NGameResultButtonContainer ResultButtons()
+	{
+		Assert.True(GameFixture.RunUntil(() => NPanelRewardGui.sm_Instance != null && !NPanelRewardGui.sm_Instance.m_ButtonContainer.gameObject.activeSelf),
+			"the result screen did not open");
+		Assert.True(GameFixture.RunUntil(() => NPanelRewardGui.sm_Instance.m_ButtonContainer.gameObject.activeSelf), "the result screen did not show its buttons");
+		return NPanelRewardGui.sm_Instance.m_ButtonContainer;
 	}
 
 	[Fact]
@@ -120,12 +154,45 @@ public class AdventureTests
 			Assert.Equal(2, NItemInven.sm_Instance.FindItemInst(9201ul).m_ItemCount);
 			Assert.Equal(150, NCardTroopInven.sm_Instance.TroopDic.FindCardInst(11ul).m_CardExp);
 
-			// The result screen, then back to the adventure.
-			Assert.True(GameFixture.RunUntil(() => NPanelRewardGui.sm_Instance != null && NPanelRewardGui.sm_Instance.m_ButtonContainer.gameObject.activeSelf),
-				"the result screen did not show its buttons");
+			// The result screen's next stage is the first of chapter 2, started from the dialog it opens and cleared.
+			ResultButtons().OnClick_NextStage();
+			Assert.True(GameFixture.RunUntil(() => NStartAdventureGameDlg.sm_Instance != null), "the next stage's dialog did not open");
+			Assert.Equal(1003, (int)NStageInstance.sm_Instance.TryGameData.TryStageData.m_StageIndex);
+			EngineHost.KeepRealTime = true;
+			NStartAdventureGameDlg.sm_Instance.OnClick_StartAdventureGame();
+			// Its only wave falls.
+			FellTheWave();
+			Assert.True(GameFixture.RunUntil(() => NGameManager.sm_GameManager != null && Received("AdventureClear") == clears + 2
+				&& NGameManager.sm_GameManager.GetGameState() >= NGameState.NGameState_GameReward, 4000), "the next stage was not cleared");
+			EngineHost.KeepRealTime = false;
+			Assert.Equal(1003, (int)NStageInstance.sm_Instance.TryGameData.TryStageData.m_StageIndex);
+			Assert.True(NStageInstance.sm_Instance.ResultGameData.Success);
+
+			// Back to the adventure, on the saved chapter's map.
+			ResultButtons();
 			NPanelRewardGui.sm_Instance.OnClick_RewardNext();
 			Assert.True(GameFixture.RunUntil(() => NSession.sm_Session.CurrentStage == NSceneStage.SceneStage_Aventure && NAdventureManager.sm_Instance != null),
 				"the adventure scene did not open again");
+			Assert.Equal(2, NUserInstance.sm_Instance.LastChapter);
+			Assert.True(ShowsChapter(2), "the saved chapter's map was not shown");
+		});
+	}
+
+	// The world map's chapter tap shows the chapter, whose stage is started from its map.
+	[Fact]
+	public void StageOfAnotherChapterStartsFromTheWorldMap()
+	{
+		InAdventure(() =>
+		{
+			int starts = Received("AdventureStart");
+			OpenStage(1001);
+			NStartAdventureGameDlg.sm_Instance.OnClick_Close();
+			StartStage(1003);
+			Assert.True(GameFixture.RunUntil(() => NGameManager.sm_GameManager != null && NGameManager.sm_GameManager.GetGameState() >= NGameState.NGameState_IntroWave, 3000),
+				"the stage did not begin");
+			Assert.Equal(starts + 1, Received("AdventureStart"));
+			Assert.Equal(NGameMode.Adventure, NGameManager.sm_GameManager.GetGameMode());
+			Assert.Equal(1003, (int)NStageInstance.sm_Instance.TryGameData.TryStageData.m_StageIndex);
 		});
 	}
 
@@ -167,14 +234,9 @@ public class AdventureTests
 
 				EngineHost.KeepRealTime = true;
 				NStartDailyGameDlg.sm_Instance.OnClick_StartDailyGame();
-				Assert.True(GameFixture.RunUntil(() => NGameManager.sm_GameManager != null && NGameManager.sm_GameManager.GetGameState() == NGameState.NGameState_BattleBegin
-					&& NEnemyManager.sm_Instance.GetEnablePlayerList().Count > 0, 3000), "the battle did not begin");
-				Assert.Equal("daily-game-1", NStageInstance.sm_Instance.TryGameData.m_GameKey);
-
 				// Its only wave falls: the dungeon is cleared and its rewards are given.
-				NPlayer attacker = NDeckManager.sm_Instance.GetEnablePlayerList()[0];
-				foreach (NPlayer enemy in NEnemyManager.sm_Instance.GetEnablePlayerList())
-					enemy.TakeDamage(NVitalDealType.AdDamage, (int)enemy.m_Ability.Hp, 0, true, attacker, null);
+				FellTheWave();
+				Assert.Equal("daily-game-1", NStageInstance.sm_Instance.TryGameData.m_GameKey);
 				Assert.True(GameFixture.RunUntil(() => NGameManager.sm_GameManager.GetGameState() >= NGameState.NGameState_GameClear, 3000), "the dungeon was not cleared");
 				EngineHost.KeepRealTime = false;
 				Assert.True(NStageInstance.sm_Instance.ResultGameData.Success);
@@ -225,23 +287,34 @@ public class AdventureTests
 	}
 
 	[Fact]
-	public void StoryStageStartsWithTheServersGameKey()
+	public void StoryStageStartedFromTheStoryScreenIsCleared()
 	{
 		InScene(() => NSceneLobbyRootGui.sm_Instance.ChangeToStory(),
 			() => NSession.sm_Session.CurrentStage == NSceneStage.SceneStage_Story && NSceneStoryRootGui.sm_Instance != null,
 			() =>
 			{
 				int starts = Received("AdventureStoryStart");
-				// The story of the first stage: its hero is in troop 1, so the story starts at once.
-				NStageInstance.sm_Instance.TryGameData.TryStageData = NDataManager.sm_Instance.FindStageData(1);
-				NStageInstance.sm_Instance.SetStoryGame();
-				Assert.True(GameFixture.RunUntil(() => NGameManager.sm_GameManager != null && NGameManager.sm_GameManager.GetGameState() >= NGameState.NGameState_IntroWave, 3000),
-					"the story stage did not begin");
+				int clears = Received("AdventureStoryClear");
+				int depth = NUserInstance.sm_Instance.GetStageDepth(NStageDepth.Story);
+				Assert.True(GameFixture.RunUntil(() => NSceneStoryRootGui.sm_Instance.m_TxChapterNo.text == "1."), "the chapter was not shown");
+				// The chapter's first stage opens the ready dialog; its hero is in troop 1, so the dialog's start starts it at once.
+				NSceneStoryRootGui.sm_Instance.OnClick_Stage(1);
+				Assert.True(GameFixture.RunUntil(() => NPanelGameReadyGui.sm_Instance != null), "the ready dialog did not open");
+				EngineHost.KeepRealTime = true;
+				NPanelGameReadyGui.sm_Instance.OnClick_GameStart();
+				Assert.True(GameFixture.RunUntil(() => NGameManager.sm_GameManager != null && Received("AdventureStoryClear") == clears + 1
+					&& NGameManager.sm_GameManager.GetGameState() >= NGameState.NGameState_GameClear, 4000), "the story stage was not cleared");
+				EngineHost.KeepRealTime = false;
 				Assert.Equal(starts + 1, Received("AdventureStoryStart"));
 				Assert.Equal(NGameMode.Story, NGameManager.sm_GameManager.GetGameMode());
 				Assert.Equal("story-game-1", NStageInstance.sm_Instance.TryGameData.m_GameKey);
+				Assert.Equal(1, (int)NStageInstance.sm_Instance.TryGameData.TryStageData.m_StageIndex);
 				Assert.Equal(40u, NUserInstance.sm_Instance.Crystal);
 				Assert.Equal(1, NUserInstance.sm_Instance.LastStoryStage);
+				// The clear is the first: the story's depth reaches the stage.
+				Assert.True(NStageInstance.sm_Instance.ResultGameData.Success);
+				Assert.Equal(1, NUserInstance.sm_Instance.GetStageDepth(NStageDepth.Story));
+				NUserInstance.sm_Instance.SetStageDepth(NStageDepth.Story, depth, false);
 			});
 	}
 
