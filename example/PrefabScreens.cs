@@ -64,6 +64,9 @@ public static class PrefabScreens
 		{ "NComposeResultDlgPreFab", typeof(NPanelHeroDetailDlg) },
 		// battle modes, adventure, PvP, raid, road trial, survival, invade
 		{ "NBattleSelectDlgPrefab", typeof(NBattleSelectDlgGui) },
+		{ "NAdventureWorld1Dlg", typeof(NAdventureWorldMapDlg) },
+		{ "NAdventureWorld2Dlg", typeof(NAdventureWorldMapDlg) },
+		{ "NAdventureWorld3Dlg", typeof(NAdventureWorldMapDlg) },
 		// guild, guild war, events
 		{ "NGuildStorageItemDlg", typeof(NPanelGuildStorageItemInfoDlg) },
 		{ "NPanelGuildTrainingDlg", typeof(NGuildTrainingGui) },
