@@ -183,8 +183,9 @@ public class AdventureTests
 			});
 	}
 
+	// A seen talk opens the quest, whose stage then plays as a quest: the start and the clear of a quest are sent.
 	[Fact]
-	public void QuestPageLoadsItsQuestsAndASeenTalkOpensTheQuest()
+	public void QuestPageLoadsItsQuestsAndTheOpenedQuestPlaysAsAQuest()
 	{
 		InScene(() => NLobbyManager.sm_Instance.ChangeToQuest(),
 			() => NSession.sm_Session.CurrentStage == NSceneStage.SceneStage_Quest && NQuestManager.sm_Instance != null,
@@ -204,6 +205,27 @@ public class AdventureTests
 				NQuestManager.sm_Instance.UpdateQuestState();
 				Assert.Equal(NQuestManager.NQuestState.Open, NQuestManager.sm_Instance.m_QuestStateMap[1]);
 				Assert.Equal(NQuestManager.NQuestState.Lock, NQuestManager.sm_Instance.m_QuestStateMap[2]);
+
+				// The quest scene holds no start button: the quest's stage, from the quest table, is started by the
+				// stage instance's quest start, as the game starts a quest; the battle keeps to the clock, which the
+				// game's speed check compares with the game's time.
+				int starts = Received("QuestStageStart"), clears = Received("QuestStageClear");
+				EngineHost.KeepRealTime = true;
+				NStageInstance.sm_Instance.TryGameData.TryStageData = NDataManager.sm_Instance.FindQuestDataMap(1).m_StageData;
+				NStageInstance.sm_Instance.SendStartQuestGame();
+				Assert.True(GameFixture.RunUntil(() => NGameManager.sm_GameManager != null && NGameManager.sm_GameManager.GetGameState() == NGameState.NGameState_BattleBegin
+					&& NEnemyManager.sm_Instance.GetEnablePlayerList().Count > 0, 3000), "the quest's battle did not begin");
+				Assert.Equal(starts + 1, Received("QuestStageStart"));
+				Assert.Equal(NGameMode.Quest, NGameManager.sm_GameManager.GetGameMode());
+				Assert.Equal("quest-game-1", NStageInstance.sm_Instance.TryGameData.m_GameKey);
+				Assert.Equal(40u, NUserInstance.sm_Instance.Crystal);
+
+				// Its only wave falls: the quest's clear is sent.
+				NPlayer attacker = NDeckManager.sm_Instance.GetEnablePlayerList()[0];
+				foreach (NPlayer enemy in NEnemyManager.sm_Instance.GetEnablePlayerList())
+					enemy.TakeDamage(NVitalDealType.AdDamage, (int)enemy.m_Ability.Hp, 0, true, attacker, null);
+				Assert.True(GameFixture.RunUntil(() => Received("QuestStageClear") > clears, 3000), "the quest's clear was not sent");
+				Assert.True(NStageInstance.sm_Instance.ResultGameData.Success);
 			});
 	}
 

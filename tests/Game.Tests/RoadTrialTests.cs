@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Xunit;
 
 // Job 12, road trial: the road trial screen's info, the next gate's rival and another gate's, the
@@ -74,38 +75,58 @@ public class RoadTrialTests
 		}
 	}
 
-	// The next gate tapped finds its rival and opens the start dialog, whose start begins the gate; cleared, the trial
-	// moves on a gate.
-	[Fact]
-	public void StartAndClear_MoveOnAGate()
+	// The server's trial with some gates cleared: the difficulty of each cleared gate and of the next one.
+	static string TrialAt(int cleared)
 	{
+		string difficulty = string.Join(", ", Enumerable.Repeat("1", cleared + 1));
+		return "{ \"roadTrialInfo\": { \"stageClearIndex\": " + cleared + ", \"difficulty\": [ " + difficulty + " ], \"roadTrialState\": 0, \"isReward\": false, "
+			+ "\"initCount\": 0, \"roadTrialEnterDate\": \"2024-05-01T08:00:00\" }, \"SeasonId\": 1, \"StartDT\": \"2024-04-01T00:00:00\", "
+			+ "\"EndDT\": \"2030-12-31T00:00:00\", \"CalculateEndDT\": \"2031-01-01T00:00:00\" }";
+	}
+
+	// The next gate tapped finds its rival and opens the start dialog, whose start begins the gate.
+	static void PlayGate(int gate)
+	{
+		NStageInstance.sm_Instance.TryGameData.m_GameKey = null;
+		NSceneRoadTrialRootGui.sm_Instance.OpenGateInfo(gate);
+		Assert.True(GameFixture.RunUntil(() => NPanelRoadTrialStartDlg.sm_Instance != null), "the start dialog did not open");
+		PvpTests.Settle();
+		Assert.Equal(gate, (int)Trial.RoadTrialMatchInfo.m_Gate);
+		NPanelRoadTrialStartDlg.sm_Instance.OnClick_Start();
+		Assert.True(GameFixture.RunUntil(() => NStageInstance.sm_Instance.TryGameData.m_GameKey != null), "the gate did not start");
+		Assert.Equal("road-trial-game-key", NStageInstance.sm_Instance.TryGameData.m_GameKey);
+		Assert.Equal(71001, (int)NStageInstance.sm_Instance.TryGameData.TryStageData.m_StageIndex);
+		PvpTests.WaitForBattle();
+		Assert.Equal(NGameMode.RoadTrial, NGameManager.sm_GameManager.GetGameMode());
+	}
+
+	// A trial with two gates cleared plays the third; cleared, the trial moves on a gate, and the gate after it plays.
+	[Fact]
+	public void StartAndClear_MoveOnAGateAndTheNextGatePlays()
+	{
+		m_Fixture.Server.SetReply("RoadTrialInfo", TrialAt(2));
+		m_Fixture.Server.SetReply("RoadTrialClearGame", TrialAt(3));
 		EnterRoadTrial();
 		try
 		{
 			PvpTests.Run(NSession.sm_Session.Process_TroopsCardChange(NCardTroopInven.sm_Instance.TroopDic.FindCardInst(11), TroopType.Troop_RoadTrial, NTroopsNo.TroopsNo_1, 1));
-			NStageInstance.sm_Instance.TryGameData.m_GameKey = null;
-
-			NSceneRoadTrialRootGui.sm_Instance.OpenGateInfo(1);
-			PvpTests.Settle();
-			NSceneRoadTrialRootGui.sm_Instance.OnClick_StartGame();
-			Assert.True(GameFixture.RunUntil(() => NPanelRoadTrialStartDlg.sm_Instance != null), "the start dialog did not open");
-			PvpTests.Settle();
-			NPanelRoadTrialStartDlg.sm_Instance.OnClick_Start();
-			Assert.True(GameFixture.RunUntil(() => NStageInstance.sm_Instance.TryGameData.m_GameKey != null), "the gate did not start");
-
-			Assert.Equal("road-trial-game-key", NStageInstance.sm_Instance.TryGameData.m_GameKey);
-			Assert.Equal(71001, (int)NStageInstance.sm_Instance.TryGameData.TryStageData.m_StageIndex);
-			PvpTests.WaitForBattle();
-			Assert.Equal(NGameMode.RoadTrial, NGameManager.sm_GameManager.GetGameMode());
+			PlayGate(3);
 
 			PvpTests.Run(NSession.sm_Session.Process_RoadTrialClearGame(0f, NGameResult.CLEAR));
 
 			Assert.True(NStageInstance.sm_Instance.ResultGameData.Success);
-			Assert.Equal(1, Trial.RoadTrialInfo.stageClearIndex);
-			Assert.Equal(2, Trial.RoadTrialInfo.difficulty.Count);
+			Assert.Equal(3, Trial.RoadTrialInfo.stageClearIndex);
+			Assert.Equal(4, Trial.RoadTrialInfo.difficulty.Count);
+
+			m_Fixture.Server.SetReply("RoadTrialInfo", TrialAt(3));
+			PvpTests.LeaveBattle();
+			EnterRoadTrial();
+			PlayGate(4);
 		}
 		finally
 		{
+			m_Fixture.Server.SetReply("RoadTrialInfo", null);
+			m_Fixture.Server.SetReply("RoadTrialClearGame", null);
 			PvpTests.BackToLobby(LeaveRoadTrial);
 		}
 	}

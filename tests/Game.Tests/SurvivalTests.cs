@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Xunit;
 
 // Job 13, survival and the infinity tower: the survival screen's standing, ranks and season reward,
@@ -112,7 +113,8 @@ public class SurvivalTests
 		}
 	}
 
-	// The start button opens the ready dialog, whose start begins the run; ended as the enemy manager reports it.
+	// The start button opens the ready dialog, whose start begins the run; each wave wiped out brings the next wave's stage
+	// until the interval panel, whose stop ends the run with the clear.
 	[Fact]
 	public void SurvivalStartAndClear_TakeTheNewStanding()
 	{
@@ -121,6 +123,8 @@ public class SurvivalTests
 		{
 			InDeck(TroopType.Troop_DeathTemple);
 			NStageInstance.sm_Instance.TryGameData.m_GameKey = null;
+			// The run keeps to the clock: the clear's speed check compares the game's time with it.
+			UnityEngine.EngineHost.KeepRealTime = true;
 
 			NSceneSurvivalSelectRootGui.sm_Instance.OnClick_StartSurvival();
 			Assert.True(GameFixture.RunUntil(() => NPanelGameReadyGui.sm_Instance != null), "the ready dialog did not open");
@@ -133,7 +137,19 @@ public class SurvivalTests
 			PvpTests.WaitForBattle();
 			Assert.Equal(NGameMode.DeathTemple, NGameManager.sm_GameManager.GetGameMode());
 
-			PvpTests.Run(NSession.sm_Session.Process_SurvivalClear(12, 0f, NGameResult.CLEAR));
+			// Each wave's stage, as the waves bring them.
+			SortedSet<int> stages = new SortedSet<int>();
+			WipeEnemiesUntil(() =>
+			{
+				stages.Add((int)NStageInstance.sm_Instance.TryGameData.TryStageData.m_StageIndex);
+				return NPanelSurvivalIntervalGui.sm_Instance != null;
+			});
+			Assert.Equal(NConstantsCS.Survival.SuvivalInterval, NEnemyManager.sm_Instance.m_WaveIndex);
+			Assert.Equal(new[] { 70000, 70001, 70002, 70003, 70004 }, stages);
+			int clears = Received("DeathTemplelClearGame");
+			NPanelSurvivalIntervalGui.sm_Instance.OnClick_Stop();
+			Assert.True(GameFixture.RunUntil(() => NGameManager.sm_GameManager.GetGameState() == NGameState.NGameState_GameClear), "the run was not cleared");
+			Assert.Equal(clears + 1, Received("DeathTemplelClearGame"));
 
 			Assert.True(NStageInstance.sm_Instance.ResultGameData.Success);
 			Assert.Equal(400u, Temple.SurvivalPoint);
@@ -145,6 +161,7 @@ public class SurvivalTests
 		}
 		finally
 		{
+			UnityEngine.EngineHost.KeepRealTime = false;
 			PvpTests.BackToLobby(() => NSceneSurvivalSelectRootGui.sm_Instance.OnClick_PreStage());
 		}
 	}
@@ -159,7 +176,7 @@ public class SurvivalTests
 			Assert.Equal(1, NInfiniteInven.sm_Instance.TowerData.m_TowerIndex);
 			Assert.Equal(new DateTime(2030, 12, 31), NInfiniteInven.sm_Instance.NextUpdateTime);
 			Assert.Equal(3, NUserInstance.sm_Instance.GetStageDepth(NStageDepth.Infinity));
-			Assert.Equal(1, NUserInstance.sm_Instance.GetStageDepth(NStageDepth.Dragon));
+			Assert.Equal(2, NUserInstance.sm_Instance.GetStageDepth(NStageDepth.Dragon));
 			Assert.Equal(5u, NUserInstance.sm_Instance.TowerKey);
 
 			// The tower's deck, as the start dialog's hero button opens it.
@@ -197,10 +214,10 @@ public class SurvivalTests
 		Assert.Equal(3, NUserInstance.sm_Instance.GetStageDepth(NStageDepth.Infinity));
 	}
 
-	// A floor of the angel tower cleared by wiping out its wave (one game toward the repeat count), a floor of the gold
-	// tower lost by the deck's wipe: each sends infinity_clear.
+	// The second floor of the angel tower and of the gold tower, each cleared by wiping out its wave (one game toward the
+	// repeat count): each sends infinity_clear.
 	[Fact]
-	public void TowerFloors_ClearedAndLost_SendInfinityClear()
+	public void TowerSecondFloors_Cleared_SendInfinityClear()
 	{
 		NRepeatGameInven repeat = NRepeatGameInven.sm_Instance;
 		repeat.SetRepeatGame(NGameMode.Infinity);
@@ -210,11 +227,12 @@ public class SurvivalTests
 		try
 		{
 			InDeck(TroopType.Troop_Tower);
-			StartFloor(1);
+			StartFloor(2);
 			Assert.True(GameFixture.RunUntil(() => NStageInstance.sm_Instance.TryGameData.m_GameKey != null), "the floor did not start");
+			Assert.Equal(81002, (int)NStageInstance.sm_Instance.TryGameData.TryStageData.m_StageIndex);
 			Assert.Equal("tower-game-key", NStageInstance.sm_Instance.TryGameData.m_GameKey);
 			Assert.Equal(4u, NUserInstance.sm_Instance.TowerKey);
-			PlayToTheEnd(false);
+			PlayToTheEnd();
 			Assert.Equal(NGameMode.Infinity, NGameManager.sm_GameManager.GetGameMode());
 			Assert.True(NStageInstance.sm_Instance.ResultGameData.Success);
 			Assert.Equal(clears + 1, Received("InfinityClear"));
@@ -226,12 +244,13 @@ public class SurvivalTests
 			InDeck(TroopType.Troop_Gold_Tower);
 			NSceneInfiniteSelectRootGui.sm_Instance.m_tgSwitchTower.value = true;
 			NSceneInfiniteSelectRootGui.sm_Instance.OnToggle_SwitchTower();
-			StartFloor(1);
+			StartFloor(2);
 			Assert.True(GameFixture.RunUntil(() => NStageInstance.sm_Instance.TryGameData.m_GameKey != null), "the gold floor did not start");
 			Assert.Equal("gold-tower-game-key", NStageInstance.sm_Instance.TryGameData.m_GameKey);
-			PlayToTheEnd(true);
+			Assert.Equal(92002, (int)NStageInstance.sm_Instance.TryGameData.TryStageData.m_StageIndex);
+			PlayToTheEnd();
 			Assert.Equal(NGameMode.Dragon, NGameManager.sm_GameManager.GetGameMode());
-			Assert.False(NStageInstance.sm_Instance.ResultGameData.Success);
+			Assert.True(NStageInstance.sm_Instance.ResultGameData.Success);
 			Assert.Equal(clears + 2, Received("InfinityClear"));
 		}
 		finally
@@ -243,22 +262,28 @@ public class SurvivalTests
 		}
 	}
 
-	// Wipes out the losing side's units (the enemy's or the deck's), as blows of the other side, until the battle sends
-	// its result and the answer is in (the result screen, a few seconds on, is not waited for).
-	void PlayToTheEnd(bool deckLoses)
+	// Wipes out the enemy's units, as blows of the deck, until the battle sends its result and the answer is in (the result
+	// screen, a few seconds on, is not waited for).
+	void PlayToTheEnd()
 	{
 		int clears = Received("InfinityClear");
 		PvpTests.WaitForBattle();
+		WipeEnemiesUntil(() => Received("InfinityClear") > clears);
+		PvpTests.Settle();
+	}
+
+	// Wipes out the enemy's units each time they stand, until done.
+	static void WipeEnemiesUntil(Func<bool> done)
+	{
 		Assert.True(GameFixture.RunUntil(() =>
 		{
-			NCardManager losers = deckLoses ? NDeckManager.sm_Instance : NEnemyManager.sm_Instance;
-			NCardManager winners = deckLoses ? NEnemyManager.sm_Instance : NDeckManager.sm_Instance;
-			if (NGameManager.sm_GameManager.GetGameState() == NGameState.NGameState_BattleBegin && losers.GetEnablePlayerList().Count > 0 && winners.GetEnablePlayerList().Count > 0)
-				foreach (NPlayer player in losers.GetEnablePlayerList())
-					player.TakeDamage(NVitalDealType.AdDamage, (int)player.m_Ability.Hp, 0, true, winners.GetEnablePlayerList()[0], null);
-			return Received("InfinityClear") > clears;
-		}, 6000), "the battle sent no result");
-		PvpTests.Settle();
+			List<NPlayer> enemies = NEnemyManager.sm_Instance.GetEnablePlayerList();
+			List<NPlayer> deck = NDeckManager.sm_Instance.GetEnablePlayerList();
+			if (NGameManager.sm_GameManager.GetGameState() == NGameState.NGameState_BattleBegin && enemies.Count > 0 && deck.Count > 0)
+				foreach (NPlayer player in enemies)
+					player.TakeDamage(NVitalDealType.AdDamage, (int)player.m_Ability.Hp, 0, true, deck[0], null);
+			return done();
+		}, 6000), "the battle did not get there");
 	}
 
 	int Received(string packet)
