@@ -215,9 +215,9 @@ public class SurvivalTests
 	}
 
 	// The second floor of the angel tower and of the gold tower, each cleared by wiping out its wave (one game toward the
-	// repeat count): each sends infinity_clear.
+	// repeat count), then the gold floor lost by the deck's wipe: each sends infinity_clear.
 	[Fact]
-	public void TowerSecondFloors_Cleared_SendInfinityClear()
+	public void TowerSecondFloors_ClearedAndLost_SendInfinityClear()
 	{
 		NRepeatGameInven repeat = NRepeatGameInven.sm_Instance;
 		repeat.SetRepeatGame(NGameMode.Infinity);
@@ -252,6 +252,14 @@ public class SurvivalTests
 			Assert.Equal(NGameMode.Dragon, NGameManager.sm_GameManager.GetGameMode());
 			Assert.True(NStageInstance.sm_Instance.ResultGameData.Success);
 			Assert.Equal(clears + 2, Received("InfinityClear"));
+			PvpTests.BackToLobby(LeaveTower);
+
+			EnterTower();
+			StartFloor(2);
+			Assert.True(GameFixture.RunUntil(() => NStageInstance.sm_Instance.TryGameData.m_GameKey != null), "the gold floor did not start again");
+			PlayToTheEnd(true);
+			Assert.False(NStageInstance.sm_Instance.ResultGameData.Success);
+			Assert.Equal(clears + 3, Received("InfinityClear"));
 		}
 		finally
 		{
@@ -262,26 +270,26 @@ public class SurvivalTests
 		}
 	}
 
-	// Wipes out the enemy's units, as blows of the deck, until the battle sends its result and the answer is in (the result
-	// screen, a few seconds on, is not waited for).
-	void PlayToTheEnd()
+	// Wipes out the losing side's units (the enemy's or the deck's), as blows of the other side, until the battle sends its
+	// result and the answer is in (the result screen, a few seconds on, is not waited for).
+	void PlayToTheEnd(bool deckLoses = false)
 	{
 		int clears = Received("InfinityClear");
 		PvpTests.WaitForBattle();
-		WipeEnemiesUntil(() => Received("InfinityClear") > clears);
+		WipeEnemiesUntil(() => Received("InfinityClear") > clears, deckLoses);
 		PvpTests.Settle();
 	}
 
-	// Wipes out the enemy's units each time they stand, until done.
-	static void WipeEnemiesUntil(Func<bool> done)
+	// Wipes out the losing side's units each time they stand, until done.
+	static void WipeEnemiesUntil(Func<bool> done, bool deckLoses = false)
 	{
 		Assert.True(GameFixture.RunUntil(() =>
 		{
-			List<NPlayer> enemies = NEnemyManager.sm_Instance.GetEnablePlayerList();
-			List<NPlayer> deck = NDeckManager.sm_Instance.GetEnablePlayerList();
-			if (NGameManager.sm_GameManager.GetGameState() == NGameState.NGameState_BattleBegin && enemies.Count > 0 && deck.Count > 0)
-				foreach (NPlayer player in enemies)
-					player.TakeDamage(NVitalDealType.AdDamage, (int)player.m_Ability.Hp, 0, true, deck[0], null);
+			List<NPlayer> losers = (deckLoses ? (NCardManager)NDeckManager.sm_Instance : NEnemyManager.sm_Instance).GetEnablePlayerList();
+			List<NPlayer> winners = (deckLoses ? (NCardManager)NEnemyManager.sm_Instance : NDeckManager.sm_Instance).GetEnablePlayerList();
+			if (NGameManager.sm_GameManager.GetGameState() == NGameState.NGameState_BattleBegin && losers.Count > 0 && winners.Count > 0)
+				foreach (NPlayer player in losers)
+					player.TakeDamage(NVitalDealType.AdDamage, (int)player.m_Ability.Hp, 0, true, winners[0], null);
 			return done();
 		}, 6000), "the battle did not get there");
 	}
