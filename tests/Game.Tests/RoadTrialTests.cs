@@ -112,7 +112,10 @@ public class RoadTrialTests
 			PvpTests.Run(NSession.sm_Session.Process_TroopsCardChange(NCardTroopInven.sm_Instance.TroopDic.FindCardInst(11), TroopType.Troop_RoadTrial, NTroopsNo.TroopsNo_1, 1));
 			PlayGate(3);
 
-			PvpTests.Run(NSession.sm_Session.Process_RoadTrialClearGame(0f, NGameResult.CLEAR));
+			// The rival's deck wiped out: the battle sends the clear.
+			int clears = m_Fixture.Server.ReceivedPackets.FindAll(p => p == "RoadTrialClearGame").Count;
+			SurvivalTests.WipeEnemiesUntil(() => m_Fixture.Server.ReceivedPackets.FindAll(p => p == "RoadTrialClearGame").Count > clears);
+			PvpTests.Settle();
 
 			Assert.True(NStageInstance.sm_Instance.ResultGameData.Success);
 			Assert.Equal(3, Trial.RoadTrialInfo.stageClearIndex);

@@ -281,7 +281,7 @@ public class SurvivalTests
 	}
 
 	// Wipes out the losing side's units each time they stand, until done.
-	static void WipeEnemiesUntil(Func<bool> done, bool deckLoses = false)
+	internal static void WipeEnemiesUntil(Func<bool> done, bool deckLoses = false)
 	{
 		Assert.True(GameFixture.RunUntil(() =>
 		{
