@@ -81,7 +81,7 @@ public class NSceneStoryRootGui : NSceneRootGuiBase
 	public void OnClick_Stage(int slot)
 	{
 		NStageData stageData = NDataManager.sm_Instance.FindStageData((int)NAdvStageDepth.WorldStory1, m_SelectedChapter, slot, m_Difficulty);
-		if (stageData == null || NStageInstance.sm_Instance == null || NManagerBase.sm_BaseInstance == null)
+		if (stageData == null)
 			return;
 
 		NStageInstance.sm_Instance.TryGameData.TryStageData = stageData;

@@ -34,6 +34,7 @@ public class EventDelegate
 		public UnityEngine.Object obj;
 		public string field;
 
+		// For the copy of a prefab, which copies the parameters with the delegate.
 		public Parameter() { }
 
 		public Parameter(UnityEngine.Object obj, string field)

@@ -14,11 +14,6 @@ public class AdventureTests
 		m_Fixture = fixture;
 	}
 
-	int Received(string packet)
-	{
-		lock (m_Fixture.Server.ReceivedPackets)
-			return m_Fixture.Server.ReceivedPackets.FindAll(p => p == packet).Count;
-	}
 
 	// Enters the adventure scene from the lobby, runs the test there and goes back to the lobby, from wherever the test
 	// left the game.
@@ -124,7 +119,7 @@ public class AdventureTests
 			// The account has cleared stage 1001 only (the login's account has cleared chapter 3).
 			int depth = NUserInstance.sm_Instance.GetStageDepth(NStageDepth.Adventure);
 			NUserInstance.sm_Instance.SetStageDepth(NStageDepth.Adventure, 1001, false);
-			int clears = Received("AdventureClear");
+			int clears = m_Fixture.Received("AdventureClear");
 			// The game checks the battle's time against the clock when the stage is cleared: the battle runs in real time.
 			EngineHost.KeepRealTime = true;
 			// The first stage's dialog steps on to the next stage and back, and on again.
@@ -142,7 +137,7 @@ public class AdventureTests
 			Assert.Equal(NGameMode.Adventure, NGameManager.sm_GameManager.GetGameMode());
 			Assert.Equal(1002, (int)NStageInstance.sm_Instance.TryGameData.TryStageData.m_StageIndex);
 			Assert.Equal(2, NEnemyManager.sm_Instance.m_WaveIndex);
-			Assert.Equal(clears + 1, Received("AdventureClear"));
+			Assert.Equal(clears + 1, m_Fixture.Received("AdventureClear"));
 			Assert.True(NStageInstance.sm_Instance.ResultGameData.Success);
 			// The start took the stage's crystals; the clear opened the next stage, with the stars of the tutorial
 			// stages, and gave the gold, the enhance stones and the heroes' experience.
@@ -162,7 +157,7 @@ public class AdventureTests
 			NStartAdventureGameDlg.sm_Instance.OnClick_StartAdventureGame();
 			// Its only wave falls.
 			FellTheWave();
-			Assert.True(GameFixture.RunUntil(() => NGameManager.sm_GameManager != null && Received("AdventureClear") == clears + 2
+			Assert.True(GameFixture.RunUntil(() => NGameManager.sm_GameManager != null && m_Fixture.Received("AdventureClear") == clears + 2
 				&& NGameManager.sm_GameManager.GetGameState() >= NGameState.NGameState_GameReward, 4000), "the next stage was not cleared");
 			EngineHost.KeepRealTime = false;
 			Assert.Equal(1003, (int)NStageInstance.sm_Instance.TryGameData.TryStageData.m_StageIndex);
@@ -184,13 +179,13 @@ public class AdventureTests
 	{
 		InAdventure(() =>
 		{
-			int starts = Received("AdventureStart");
+			int starts = m_Fixture.Received("AdventureStart");
 			OpenStage(1001);
 			NStartAdventureGameDlg.sm_Instance.OnClick_Close();
 			StartStage(1003);
 			Assert.True(GameFixture.RunUntil(() => NGameManager.sm_GameManager != null && NGameManager.sm_GameManager.GetGameState() >= NGameState.NGameState_IntroWave, 3000),
 				"the stage did not begin");
-			Assert.Equal(starts + 1, Received("AdventureStart"));
+			Assert.Equal(starts + 1, m_Fixture.Received("AdventureStart"));
 			Assert.Equal(NGameMode.Adventure, NGameManager.sm_GameManager.GetGameMode());
 			Assert.Equal(1003, (int)NStageInstance.sm_Instance.TryGameData.TryStageData.m_StageIndex);
 		});
@@ -222,7 +217,7 @@ public class AdventureTests
 	public void DailyDungeonClearedAppliesItsRewards()
 	{
 		InScene(() => PvpTests.FromBattleMenu(menu => menu.OnClick_Daily(), NSceneStage.SceneStage_Daily),
-			() => NSession.sm_Session.CurrentStage == NSceneStage.SceneStage_Daily && NDailyDungeonManager.sm_Instance != null && Received("DailyDungeonInfo") > 0,
+			() => NSession.sm_Session.CurrentStage == NSceneStage.SceneStage_Daily && NDailyDungeonManager.sm_Instance != null && m_Fixture.Received("DailyDungeonInfo") > 0,
 			() =>
 			{
 				Assert.True(GameFixture.RunUntil(() => NDailyDungeonManager.sm_Instance.PlayCount == 1), "the dungeon's info was not applied");
@@ -259,10 +254,10 @@ public class AdventureTests
 				Assert.Equal(NQuestManager.NQuestState.Lock, NQuestManager.sm_Instance.m_QuestStateMap[1]);
 				Assert.Equal(NQuestManager.NQuestState.Lock, NQuestManager.sm_Instance.m_QuestStateMap[2]);
 
-				int selects = Received("QuestTalkSelect");
+				int selects = m_Fixture.Received("QuestTalkSelect");
 				NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_QuestTalkSelect(1, 1, 1, 2));
 				Assert.True(GameFixture.RunUntil(() => NQuestInven.sm_Instance.FindQuestInst(1).m_QuestSelectList.Count == 1), "the talk choice was not kept");
-				Assert.Equal(selects + 1, Received("QuestTalkSelect"));
+				Assert.Equal(selects + 1, m_Fixture.Received("QuestTalkSelect"));
 				Assert.Equal(2, NQuestInven.sm_Instance.FindQuestInst(1).m_QuestSelectList[0].m_TalkSlot);
 				NQuestManager.sm_Instance.UpdateQuestState();
 				Assert.Equal(NQuestManager.NQuestState.Open, NQuestManager.sm_Instance.m_QuestStateMap[1]);
@@ -271,13 +266,13 @@ public class AdventureTests
 				// The quest scene holds no start button: the quest's stage, from the quest table, is started by the
 				// stage instance's quest start, as the game starts a quest; the battle keeps to the clock, which the
 				// game's speed check compares with the game's time.
-				int starts = Received("QuestStageStart"), clears = Received("QuestStageClear");
+				int starts = m_Fixture.Received("QuestStageStart"), clears = m_Fixture.Received("QuestStageClear");
 				EngineHost.KeepRealTime = true;
 				NStageInstance.sm_Instance.TryGameData.TryStageData = NDataManager.sm_Instance.FindQuestDataMap(1).m_StageData;
 				NStageInstance.sm_Instance.SendStartQuestGame();
 				Assert.True(GameFixture.RunUntil(() => NGameManager.sm_GameManager != null && NGameManager.sm_GameManager.GetGameState() == NGameState.NGameState_BattleBegin
 					&& NEnemyManager.sm_Instance.GetEnablePlayerList().Count > 0, 3000), "the quest's battle did not begin");
-				Assert.Equal(starts + 1, Received("QuestStageStart"));
+				Assert.Equal(starts + 1, m_Fixture.Received("QuestStageStart"));
 				Assert.Equal(NGameMode.Quest, NGameManager.sm_GameManager.GetGameMode());
 				Assert.Equal("quest-game-1", NStageInstance.sm_Instance.TryGameData.m_GameKey);
 				Assert.Equal(40u, NUserInstance.sm_Instance.Crystal);
@@ -286,7 +281,7 @@ public class AdventureTests
 				NPlayer attacker = NDeckManager.sm_Instance.GetEnablePlayerList()[0];
 				foreach (NPlayer enemy in NEnemyManager.sm_Instance.GetEnablePlayerList())
 					enemy.TakeDamage(NVitalDealType.AdDamage, (int)enemy.m_Ability.Hp, 0, true, attacker, null);
-				Assert.True(GameFixture.RunUntil(() => Received("QuestStageClear") > clears, 3000), "the quest's clear was not sent");
+				Assert.True(GameFixture.RunUntil(() => m_Fixture.Received("QuestStageClear") > clears, 3000), "the quest's clear was not sent");
 				Assert.True(NStageInstance.sm_Instance.ResultGameData.Success);
 			});
 	}
@@ -295,14 +290,14 @@ public class AdventureTests
 	public void StoryOpensTheSavedChapterWithItsProgress()
 	{
 		int dirty = NStoryInven.sm_Instance.m_DirtyStoryInfoList.Count;
-		int infos = Received("AdventureStoryInfo");
+		int infos = m_Fixture.Received("AdventureStoryInfo");
 		InScene(() => NSceneLobbyRootGui.sm_Instance.ChangeToStory(),
 			() => NSession.sm_Session.CurrentStage == NSceneStage.SceneStage_Story && NSceneStoryRootGui.sm_Instance != null,
 			() =>
 			{
 				// No chapter saved yet: the first chapter's progress is asked and kept, and the chapter is shown.
 				Assert.True(GameFixture.RunUntil(() => NStoryInven.sm_Instance.m_DirtyStoryInfoList.Count > dirty), "the chapter's progress was not kept");
-				Assert.Equal(infos + 1, Received("AdventureStoryInfo"));
+				Assert.Equal(infos + 1, m_Fixture.Received("AdventureStoryInfo"));
 				Assert.Equal(1, NUserInstance.sm_Instance.LastStoryChapter);
 				Assert.Equal("1.", NSceneStoryRootGui.sm_Instance.m_TxChapterNo.text);
 			});
@@ -315,8 +310,8 @@ public class AdventureTests
 			() => NSession.sm_Session.CurrentStage == NSceneStage.SceneStage_Story && NSceneStoryRootGui.sm_Instance != null,
 			() =>
 			{
-				int starts = Received("AdventureStoryStart");
-				int clears = Received("AdventureStoryClear");
+				int starts = m_Fixture.Received("AdventureStoryStart");
+				int clears = m_Fixture.Received("AdventureStoryClear");
 				int depth = NUserInstance.sm_Instance.GetStageDepth(NStageDepth.Story);
 				Assert.True(GameFixture.RunUntil(() => NSceneStoryRootGui.sm_Instance.m_TxChapterNo.text == "1."), "the chapter was not shown");
 				// The chapter's first stage opens the ready dialog; its hero is in troop 1, so the dialog's start starts it at once.
@@ -324,10 +319,10 @@ public class AdventureTests
 				Assert.True(GameFixture.RunUntil(() => NPanelGameReadyGui.sm_Instance != null), "the ready dialog did not open");
 				EngineHost.KeepRealTime = true;
 				NPanelGameReadyGui.sm_Instance.OnClick_GameStart();
-				Assert.True(GameFixture.RunUntil(() => NGameManager.sm_GameManager != null && Received("AdventureStoryClear") == clears + 1
+				Assert.True(GameFixture.RunUntil(() => NGameManager.sm_GameManager != null && m_Fixture.Received("AdventureStoryClear") == clears + 1
 					&& NGameManager.sm_GameManager.GetGameState() >= NGameState.NGameState_GameClear, 4000), "the story stage was not cleared");
 				EngineHost.KeepRealTime = false;
-				Assert.Equal(starts + 1, Received("AdventureStoryStart"));
+				Assert.Equal(starts + 1, m_Fixture.Received("AdventureStoryStart"));
 				Assert.Equal(NGameMode.Story, NGameManager.sm_GameManager.GetGameMode());
 				Assert.Equal("story-game-1", NStageInstance.sm_Instance.TryGameData.m_GameKey);
 				Assert.Equal(1, (int)NStageInstance.sm_Instance.TryGameData.TryStageData.m_StageIndex);
@@ -350,14 +345,14 @@ public class AdventureTests
 				// The running limited-card event whose summons have reached the target.
 				NEventInven.sm_Instance.SetEventInfo(new NetEventInfo { eventNum = 1, eventType = NEventType.LimitCard,
 					beginDate = new DateTime(2000, 1, 1), endDate = new DateTime(2099, 1, 1), Data2 = 10, UserData1 = 10 });
-				int clears = Received("EventClear");
-				int posts = Received("GetPostList");
+				int clears = m_Fixture.Received("EventClear");
+				int posts = m_Fixture.Received("GetPostList");
 
 				NSceneSummonShopRootGui.m_Instance.OnClick_EventLimitReward();
 				Assert.True(GameFixture.RunUntil(() => NEventInven.sm_Instance.GetEnableEvent(NEventType.LimitCard).UserData2 == 1), "the event was not updated");
-				Assert.Equal(clears + 1, Received("EventClear"));
+				Assert.Equal(clears + 1, m_Fixture.Received("EventClear"));
 				// The reward goes to the post box, which is asked for again.
-				Assert.True(GameFixture.RunUntil(() => Received("GetPostList") > posts), "the post box was not asked for");
+				Assert.True(GameFixture.RunUntil(() => m_Fixture.Received("GetPostList") > posts), "the post box was not asked for");
 			});
 	}
 }

@@ -14,11 +14,6 @@ public class BattleTests
 		m_Fixture = fixture;
 	}
 
-	int Received(string packet)
-	{
-		lock (m_Fixture.Server.ReceivedPackets)
-			return m_Fixture.Server.ReceivedPackets.FindAll(p => p == packet).Count;
-	}
 
 	static NGameManager Game { get { return NGameManager.sm_GameManager; } }
 
@@ -40,8 +35,8 @@ public class BattleTests
 	{
 		AdventureTests.InAdventure(() =>
 		{
-			int waveClears = Received("AdventureWaveClear");
-			int clears = Received("AdventureClear");
+			int waveClears = m_Fixture.Received("AdventureWaveClear");
+			int clears = m_Fixture.Received("AdventureClear");
 			AdventureTests.StartStage(1001);
 			Assert.True(GameFixture.RunUntil(InBattle, 4000), "the battle did not begin");
 			Assert.Equal(3, NDeckManager.sm_Instance.GetEnablePlayerList().Count);
@@ -50,7 +45,7 @@ public class BattleTests
 			// The first wave wiped out: the server hears of it, and the second troop of the stage comes with its boss.
 			Defeat(NEnemyManager.sm_Instance, NDeckManager.sm_Instance);
 			Assert.True(GameFixture.RunUntil(() => NEnemyManager.sm_Instance.m_WaveIndex == 1 && InBattle(), 4000), "the second wave did not begin");
-			Assert.Equal(waveClears + 1, Received("AdventureWaveClear"));
+			Assert.Equal(waveClears + 1, m_Fixture.Received("AdventureWaveClear"));
 			Assert.Equal(50, NCardTroopInven.sm_Instance.TroopDic.FindCardInst(11ul).m_CardExp);
 			Assert.Contains(903, NEnemyManager.sm_Instance.GetEnablePlayerList().ConvertAll(p => p.CardInst.CardData.m_CardIndex));
 			Assert.Equal(NGameState.NGameState_BattleBegin, Game.GetGameState());
@@ -58,7 +53,7 @@ public class BattleTests
 			// The deck wiped out: the stage ends as a fail.
 			Defeat(NDeckManager.sm_Instance, NEnemyManager.sm_Instance);
 			Assert.True(GameFixture.RunUntil(() => Game.GetGameState() == NGameState.NGameState_GameFail, 3000), "the stage did not fail");
-			Assert.Equal(clears + 1, Received("AdventureClear"));
+			Assert.Equal(clears + 1, m_Fixture.Received("AdventureClear"));
 			Assert.False(NStageInstance.sm_Instance.ResultGameData.Success);
 		});
 	}

@@ -21,6 +21,13 @@ public class GameFixture : IDisposable
 		Assert.True(GameHost.RunToStage(NSceneStage.SceneStage_Lobby, 20000), "the lobby was not reached");
 	}
 
+	// How many of the packet the game-server stand-in has received.
+	public int Received(string packet)
+	{
+		lock (Server.ReceivedPackets)
+			return Server.ReceivedPackets.FindAll(p => p == packet).Count;
+	}
+
 	// Runs frames until the condition holds; false when it doesn't within maxFrames.
 	public static bool RunUntil(Func<bool> condition, int maxFrames = 3000)
 	{

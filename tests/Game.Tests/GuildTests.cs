@@ -17,11 +17,6 @@ public class GuildTests
 
 	static NGuildInven Inven { get { return NGuildInven.sm_Instance; } }
 
-	internal int Received(string packet)
-	{
-		lock (m_Fixture.Server.ReceivedPackets)
-			return m_Fixture.Server.ReceivedPackets.FindAll(p => p == packet).Count;
-	}
 
 	static void Settle()
 	{
@@ -108,7 +103,7 @@ public class GuildTests
 		InGuild(() =>
 		{
 			// A name is needed: an empty one is refused before anything is sent.
-			int checks = Received("GuildNameCheck"), creates = Received("GuildCreate");
+			int checks = m_Fixture.Received("GuildNameCheck"), creates = m_Fixture.Received("GuildCreate");
 			NSceneNoneGuildRootGui.sm_Instance.m_GuildToggles[2].value = true;
 			NPanelGuildCreateDlg dlg = NPanelGuildCreateDlg.sm_Instance;
 			dlg.OnClick_OverlapCheck();
@@ -118,10 +113,10 @@ public class GuildTests
 			Assert.NotNull(NOkMessageBox.sm_OkMessageBox);
 			NOkMessageBox.CloseMessageBox();
 			Settle();
-			Assert.Equal(new[] { checks, creates }, new[] { Received("GuildNameCheck"), Received("GuildCreate") });
+			Assert.Equal(new[] { checks, creates }, new[] { m_Fixture.Received("GuildNameCheck"), m_Fixture.Received("GuildCreate") });
 
 			CreateGuild();
-			Assert.Equal(checks + 1, Received("GuildNameCheck"));
+			Assert.Equal(checks + 1, m_Fixture.Received("GuildNameCheck"));
 			Assert.Equal(5001u, Inven.GuildSeq);
 			Assert.Equal(NGuildGrade.Master, Inven.GuildGrade);
 			NGuildInstance guild = Inven.MyGuildInst;
@@ -173,7 +168,7 @@ public class GuildTests
 		InGuild(() =>
 		{
 			NUserInstance.sm_Instance.Gold = 100000;
-			int creates = Received("GuildCreate");
+			int creates = m_Fixture.Received("GuildCreate");
 			NSceneNoneGuildRootGui.sm_Instance.m_GuildToggles[2].value = true;
 			NPanelGuildCreateDlg dlg = NPanelGuildCreateDlg.sm_Instance;
 			dlg.m_InputName.value = "Standins";
@@ -183,7 +178,7 @@ public class GuildTests
 			dlg.OnNotify_SelectGuildMark(1, 2);
 			dlg.OnClick_Create();
 			Settle();
-			Assert.Equal(creates, Received("GuildCreate"));
+			Assert.Equal(creates, m_Fixture.Received("GuildCreate"));
 			Assert.False(Inven.ExistGuild);
 			dlg.OnClick_Close();
 		});
@@ -320,7 +315,7 @@ public class GuildTests
 
 			// The requests to join: rejected, then, asked again as the tab reopens, accepted.
 			Assert.True(GameFixture.RunUntil(() => Rows<UILabel>(NGuildRequestRecieveFrameGui.sm_Instance).Count == 2 && !NSession.IsWait2S), "no join requests arrived");
-			int accepted = Received("GuildJoinReqAccept"), rejected = Received("GuildJoinReqReject");
+			int accepted = m_Fixture.Received("GuildJoinReqAccept"), rejected = m_Fixture.Received("GuildJoinReqReject");
 			NGuildRequestRecieveFrameGui.sm_Instance.OnClick_RejectAll();
 			Assert.True(GameFixture.RunUntil(() => Inven.RequestRecvs.Length == 0 && !NSession.IsWait2S), "the requests were not rejected");
 			Tab(NSceneGuildRootGui.GuildMenu.GM_LOBBY);
@@ -328,7 +323,7 @@ public class GuildTests
 			Assert.True(GameFixture.RunUntil(() => Rows<UILabel>(NGuildRequestRecieveFrameGui.sm_Instance).Count == 2 && !NSession.IsWait2S), "the requests were not asked again");
 			NGuildRequestRecieveFrameGui.sm_Instance.OnClick_AcceptAll();
 			Assert.True(GameFixture.RunUntil(() => Inven.RequestRecvs.Length == 0 && !NSession.IsWait2S), "the requests were not accepted");
-			Assert.Equal(new[] { accepted + 2, rejected + 2 }, new[] { Received("GuildJoinReqAccept"), Received("GuildJoinReqReject") });
+			Assert.Equal(new[] { accepted + 2, rejected + 2 }, new[] { m_Fixture.Received("GuildJoinReqAccept"), m_Fixture.Received("GuildJoinReqReject") });
 
 			// The sub-masters' permissions, from the lobby tab's management.
 			Tab(NSceneGuildRootGui.GuildMenu.GM_LOBBY);
@@ -360,9 +355,9 @@ public class GuildTests
 		{
 			// The guild's lobby tab checks the day's attendance and the reward state by itself, on a day not yet checked.
 			Inven.LastRewardTime = Inven.LastRewardTime.AddDays(-1);
-			int attendances = Received("GuildAttendence");
+			int attendances = m_Fixture.Received("GuildAttendence");
 			CreateGuild();
-			Assert.True(GameFixture.RunUntil(() => Received("GuildAttendence") == attendances + 1 && Inven.m_IsAttendReward && !NSession.IsWait2S), "no attendance was recorded");
+			Assert.True(GameFixture.RunUntil(() => m_Fixture.Received("GuildAttendence") == attendances + 1 && Inven.m_IsAttendReward && !NSession.IsWait2S), "no attendance was recorded");
 			Assert.Equal(NUtil.Localize("Message_Guild_Attend_Complete"), NOkMessageBox.sm_OkMessageBox.GetComponent<NOkMessageBox>().m_TxContent.text);
 			NOkMessageBox.CloseMessageBox();
 

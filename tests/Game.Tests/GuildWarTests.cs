@@ -17,11 +17,6 @@ public class GuildWarTests
 
 	static NGuildInven Inven { get { return NGuildInven.sm_Instance; } }
 
-	int Received(string packet)
-	{
-		lock (m_Fixture.Server.ReceivedPackets)
-			return m_Fixture.Server.ReceivedPackets.FindAll(p => p == packet).Count;
-	}
 
 	// The castle tab's war button: the matching dialog.
 	static NPanelGuildWarMatchingDlg Matching()
@@ -61,9 +56,9 @@ public class GuildWarTests
 			m_Fixture.Server.SetReply("GuildWarInfo", "{\"netGuildWarInfo\": {\"guild_war_seq\": 0}, \"war_state\": 1}");
 			try
 			{
-				int infos = Received("GuildWarInfo");
+				int infos = m_Fixture.Received("GuildWarInfo");
 				Matching().OnClick_GuildWarMatching();
-				Assert.True(GameFixture.RunUntil(() => Inven.WarState == NGuildWarState.Matching && Received("GuildWarInfo") > infos && !NSession.IsWait2S), "the guild was not queued");
+				Assert.True(GameFixture.RunUntil(() => Inven.WarState == NGuildWarState.Matching && m_Fixture.Received("GuildWarInfo") > infos && !NSession.IsWait2S), "the guild was not queued");
 				Assert.Equal(450000u, Inven.MyGuildInst.Gold);
 				NOkMessageBox.CloseMessageBox();
 
@@ -146,11 +141,11 @@ public class GuildWarTests
 				Assert.Equal(NGameMode.GuildWar, NGameManager.sm_GameManager.GetGameMode());
 
 				// The gate's defenders fall: the battle's clear sends the damage done.
-				int clears = Received("GuildWarClearGame");
+				int clears = m_Fixture.Received("GuildWarClearGame");
 				NPlayer attacker = NDeckManager.sm_Instance.GetEnablePlayerList()[0];
 				foreach (NPlayer defender in NEnemyManager.sm_Instance.GetEnablePlayerList())
 					defender.TakeDamage(NVitalDealType.AdDamage, (int)defender.m_Ability.Hp, 0, true, attacker, null);
-				Assert.True(GameFixture.RunUntil(() => Received("GuildWarClearGame") > clears && !NSession.IsWait2S, 3000), "the battle was not cleared");
+				Assert.True(GameFixture.RunUntil(() => m_Fixture.Received("GuildWarClearGame") > clears && !NSession.IsWait2S, 3000), "the battle was not cleared");
 			}
 			finally
 			{

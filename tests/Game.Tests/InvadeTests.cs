@@ -18,11 +18,6 @@ public class InvadeTests
 
 	static NInvadeInven Inven { get { return NInvadeInven.sm_Instance; } }
 
-	int Received(string packet)
-	{
-		lock (m_Fixture.Server.ReceivedPackets)
-			return m_Fixture.Server.ReceivedPackets.FindAll(p => p == packet).Count;
-	}
 
 	static NTroopDic Troops { get { return NCardTroopInven.sm_Instance.TroopDic; } }
 
@@ -51,10 +46,10 @@ public class InvadeTests
 	void InInvade(Action test)
 	{
 		Assert.True(GameFixture.RunUntil(() => NLobbyManager.sm_Instance != null && !NLobbyManager.sm_Instance.IsScreenFadePresent()), "the lobby is not ready");
-		int infos = Received("InvadeInfo");
+		int infos = m_Fixture.Received("InvadeInfo");
 		PvpTests.FromBattleMenu(menu => menu.OnClick_Invade(), NSceneStage.SceneStage_Invade);
 		Assert.True(GameFixture.RunUntil(() => NSession.sm_Session.CurrentStage == NSceneStage.SceneStage_Invade && NSceneInvadeRootGui.sm_Instance != null
-			&& Received("InvadeInfo") > infos && !NSession.IsWait2S), "the invade scene did not open with its info");
+			&& m_Fixture.Received("InvadeInfo") > infos && !NSession.IsWait2S), "the invade scene did not open with its info");
 		try
 		{
 			test();
@@ -243,13 +238,13 @@ public class InvadeTests
 	{
 		InInvade(() =>
 		{
-			int sent = Received("TroopsCardChangeAll");
+			int sent = m_Fixture.Received("TroopsCardChangeAll");
 			try
 			{
 				TroopMode().OnClick_AutoTroop(2);
 				EngineHost.RunFrame();
 				NPanelAutoDeckDlg.sm_Instance.OnClick_AutoDeckAll();
-				Assert.True(GameFixture.RunUntil(() => Received("TroopsCardChangeAll") > sent && !NSession.IsWait2S), "the deck was not sent");
+				Assert.True(GameFixture.RunUntil(() => m_Fixture.Received("TroopsCardChangeAll") > sent && !NSession.IsWait2S), "the deck was not sent");
 				EngineHost.RunFrames(2);
 				Assert.Equal(3, Troops.GetDeckCardList(TroopType.Troop_Invade, NTroopsNo.TroopsNo_2).Count);
 			}

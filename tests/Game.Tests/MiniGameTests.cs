@@ -17,11 +17,6 @@ public class MiniGameTests
 		Assert.True(GameFixture.RunUntil(() => !NSession.IsWait2S), "the packet was not answered");
 	}
 
-	int Received(string packet)
-	{
-		lock (m_Fixture.Server.ReceivedPackets)
-			return m_Fixture.Server.ReceivedPackets.FindAll(p => p == packet).Count;
-	}
 
 	[Fact]
 	public void CoinDozer_FromTheEventDialog_DropsACoinAndSyncsOnLeaving()
@@ -47,10 +42,10 @@ public class MiniGameTests
 			Assert.False(dozer.AddCoin(NCoinDozerManager.NCoinType.NormalCoin, -10));
 
 			// Leaving sends what was played before asking; the event then holds the server's count.
-			int synced = Received("EventCoindozer");
+			int synced = m_Fixture.Received("EventCoindozer");
 			NSceneCoinDozerRootGui.sm_Instance.ChangeToPreSceneStage();
 			Assert.True(GameFixture.RunUntil(() => !NSession.IsWait2S), "the coins were not synced");
-			Assert.Equal(synced + 1, Received("EventCoindozer"));
+			Assert.Equal(synced + 1, m_Fixture.Received("EventCoindozer"));
 			NetEventInfo coinEvent = NEventInven.sm_Instance.GetEnableEvent(NEventType.CoinDozer);
 			Assert.Equal(9, coinEvent.UserData1);
 			Assert.Equal(1, coinEvent.UserData2);

@@ -113,8 +113,8 @@ public class RoadTrialTests
 			PlayGate(3);
 
 			// The rival's deck wiped out: the battle sends the clear.
-			int clears = m_Fixture.Server.ReceivedPackets.FindAll(p => p == "RoadTrialClearGame").Count;
-			SurvivalTests.WipeEnemiesUntil(() => m_Fixture.Server.ReceivedPackets.FindAll(p => p == "RoadTrialClearGame").Count > clears);
+			int clears = m_Fixture.Received("RoadTrialClearGame");
+			SurvivalTests.WipeEnemiesUntil(() => m_Fixture.Received("RoadTrialClearGame") > clears);
 			PvpTests.Settle();
 
 			Assert.True(NStageInstance.sm_Instance.ResultGameData.Success);

@@ -40,11 +40,6 @@ public class ShopTests
 		EngineHost.RunFrames(2);
 	}
 
-	int Received(string packet)
-	{
-		lock (m_Fixture.Server.ReceivedPackets)
-			return m_Fixture.Server.ReceivedPackets.Count(p => p == packet);
-	}
 
 	static void Enter(Action tap, NSceneStage stage)
 	{
@@ -84,11 +79,11 @@ public class ShopTests
 	[Fact]
 	public void ShopInfoAndGoldPurchase_GiveTheProductForItsRubies()
 	{
-		int infos = Received("ShopProductInfo");
+		int infos = m_Fixture.Received("ShopProductInfo");
 		try
 		{
 			NSceneShopRootGui root = EnterShop(NShopPage.ShopPage_Gold);
-			Assert.Equal(infos + 1, Received("ShopProductInfo"));
+			Assert.Equal(infos + 1, m_Fixture.Received("ShopProductInfo"));
 			Assert.Equal(10u, User.Mileage);
 			Assert.NotNull(Shop.FindCashProductInfo(40002));
 			Assert.Null(Shop.FindCashProductInfo(20001));
@@ -114,13 +109,13 @@ public class ShopTests
 		try
 		{
 			Enter(() => NSceneLobbyRootGui.sm_Instance.ChangeToSummonShop(), NSceneStage.SceneStage_SummonShop);
-			int sent = Received("ShopPurchase");
+			int sent = m_Fixture.Received("ShopPurchase");
 			NSceneSummonShopRootGui.m_Instance.OnClick_PurchaseProduct(10102);
 			EngineHost.RunFrames(2);
 			NPanelProductPurchaseGui.sm_Instance.OnClick_Yes();
 			Wait();
 
-			Assert.Equal(sent, Received("ShopPurchase"));
+			Assert.Equal(sent, m_Fixture.Received("ShopPurchase"));
 			Assert.Equal(100u, User.Ruby);
 		}
 		finally
@@ -141,15 +136,15 @@ public class ShopTests
 		{
 			NSceneShopRootGui root = EnterShop(NShopPage.ShopPage_Ruby);
 			uint ruby = User.Ruby;
-			int asked = Received("ShopRequestPurchaseID");
-			int purchases = Received("ShopPurchase") + Received("ShopRequestPurchaseCheck");
+			int asked = m_Fixture.Received("ShopRequestPurchaseID");
+			int purchases = m_Fixture.Received("ShopPurchase") + m_Fixture.Received("ShopRequestPurchaseCheck");
 
 			OpenProduct(root).OnClick_Yes();
 			Wait();
 			EngineHost.RunFrames(300);
 
-			Assert.Equal(asked + 1, Received("ShopRequestPurchaseID"));
-			Assert.Equal(purchases, Received("ShopPurchase") + Received("ShopRequestPurchaseCheck"));
+			Assert.Equal(asked + 1, m_Fixture.Received("ShopRequestPurchaseID"));
+			Assert.Equal(purchases, m_Fixture.Received("ShopPurchase") + m_Fixture.Received("ShopRequestPurchaseCheck"));
 			Assert.Equal(ruby, User.Ruby);
 		}
 		finally
@@ -167,13 +162,13 @@ public class ShopTests
 	{
 		uint ruby = User.Ruby;
 		long gold = User.Gold;
-		int checks = Received("ShopRequestPurchaseCheck");
+		int checks = m_Fixture.Received("ShopRequestPurchaseCheck");
 
 		Run(NSession.sm_Session.Process_ShopRequestPurchaseCheck("order-1"));
-		Assert.True(GameFixture.RunUntil(() => Received("ShopRequestPurchaseCheck") == checks + 4 && !NSession.IsWait2S, 3000));
+		Assert.True(GameFixture.RunUntil(() => m_Fixture.Received("ShopRequestPurchaseCheck") == checks + 4 && !NSession.IsWait2S, 3000));
 		EngineHost.RunFrames(400);
 
-		Assert.Equal(checks + 4, Received("ShopRequestPurchaseCheck"));
+		Assert.Equal(checks + 4, m_Fixture.Received("ShopRequestPurchaseCheck"));
 		Assert.Equal(ruby, User.Ruby);
 		Assert.Equal(gold, User.Gold);
 	}
@@ -204,12 +199,12 @@ public class ShopTests
 			NExchangeWealthDlg.ExchangeWealth(WealthType.Ruby, WealthType.Gold, NConstantsCS.Mercenary.REGIST_PRICE, out use, out get);
 			Assert.Equal(1, use);
 			Assert.Equal(NConstantsCS.BasicExchangeRate.GOLD, get);
-			int registers = Received("MercenaryRegister");
+			int registers = m_Fixture.Received("MercenaryRegister");
 			NExchangeWealthDlg.sm_EWMessageBox.GetComponent<NExchangeWealthDlg>().OnClick_Exchange();
 			Wait();
 
 			Assert.Equal(900u, User.Ruby);
-			Assert.Equal(registers + 1, Received("MercenaryRegister"));
+			Assert.Equal(registers + 1, m_Fixture.Received("MercenaryRegister"));
 			Assert.Equal(99000, User.Gold);
 		}
 		finally

@@ -146,10 +146,10 @@ public class SurvivalTests
 			});
 			Assert.Equal(NConstantsCS.Survival.SuvivalInterval, NEnemyManager.sm_Instance.m_WaveIndex);
 			Assert.Equal(new[] { 70000, 70001, 70002, 70003, 70004 }, stages);
-			int clears = Received("DeathTemplelClearGame");
+			int clears = m_Fixture.Received("DeathTemplelClearGame");
 			NPanelSurvivalIntervalGui.sm_Instance.OnClick_Stop();
 			Assert.True(GameFixture.RunUntil(() => NGameManager.sm_GameManager.GetGameState() == NGameState.NGameState_GameClear), "the run was not cleared");
-			Assert.Equal(clears + 1, Received("DeathTemplelClearGame"));
+			Assert.Equal(clears + 1, m_Fixture.Received("DeathTemplelClearGame"));
 
 			Assert.True(NStageInstance.sm_Instance.ResultGameData.Success);
 			Assert.Equal(400u, Temple.SurvivalPoint);
@@ -222,7 +222,7 @@ public class SurvivalTests
 		NRepeatGameInven repeat = NRepeatGameInven.sm_Instance;
 		repeat.SetRepeatGame(NGameMode.Infinity);
 		repeat.AddStopOption(NRepeatGameInven.RepeatStopOption.StopOption.RepeatCount, 5);
-		int clears = Received("InfinityClear");
+		int clears = m_Fixture.Received("InfinityClear");
 		EnterTower();
 		try
 		{
@@ -235,7 +235,7 @@ public class SurvivalTests
 			PlayToTheEnd();
 			Assert.Equal(NGameMode.Infinity, NGameManager.sm_GameManager.GetGameMode());
 			Assert.True(NStageInstance.sm_Instance.ResultGameData.Success);
-			Assert.Equal(clears + 1, Received("InfinityClear"));
+			Assert.Equal(clears + 1, m_Fixture.Received("InfinityClear"));
 			Assert.Equal(1, repeat.GetStopOptionCurrent(NRepeatGameInven.RepeatStopOption.StopOption.RepeatCount));
 			PvpTests.BackToLobby(LeaveTower);
 
@@ -251,7 +251,7 @@ public class SurvivalTests
 			PlayToTheEnd();
 			Assert.Equal(NGameMode.Dragon, NGameManager.sm_GameManager.GetGameMode());
 			Assert.True(NStageInstance.sm_Instance.ResultGameData.Success);
-			Assert.Equal(clears + 2, Received("InfinityClear"));
+			Assert.Equal(clears + 2, m_Fixture.Received("InfinityClear"));
 			PvpTests.BackToLobby(LeaveTower);
 
 			EnterTower();
@@ -259,7 +259,7 @@ public class SurvivalTests
 			Assert.True(GameFixture.RunUntil(() => NStageInstance.sm_Instance.TryGameData.m_GameKey != null), "the gold floor did not start again");
 			PlayToTheEnd(true);
 			Assert.False(NStageInstance.sm_Instance.ResultGameData.Success);
-			Assert.Equal(clears + 3, Received("InfinityClear"));
+			Assert.Equal(clears + 3, m_Fixture.Received("InfinityClear"));
 		}
 		finally
 		{
@@ -274,9 +274,9 @@ public class SurvivalTests
 	// result and the answer is in (the result screen, a few seconds on, is not waited for).
 	void PlayToTheEnd(bool deckLoses = false)
 	{
-		int clears = Received("InfinityClear");
+		int clears = m_Fixture.Received("InfinityClear");
 		PvpTests.WaitForBattle();
-		WipeEnemiesUntil(() => Received("InfinityClear") > clears, deckLoses);
+		WipeEnemiesUntil(() => m_Fixture.Received("InfinityClear") > clears, deckLoses);
 		PvpTests.Settle();
 	}
 
@@ -294,9 +294,4 @@ public class SurvivalTests
 		}, 6000), "the battle did not get there");
 	}
 
-	int Received(string packet)
-	{
-		lock (m_Fixture.Server.ReceivedPackets)
-			return m_Fixture.Server.ReceivedPackets.FindAll(p => p == packet).Count;
-	}
 }
