@@ -43,7 +43,10 @@ public class NWorldChapterChangePresentGui : MonoBehaviour
 		{
 			m_Covering = true;
 			PlayAlpha(0f, 1f, skipIn);
-			m_PresentCo = StartCoroutine(CoverCo(skipIn ? 0.0f : m_CoverTime));
+			// With no wait the cover ends inside StartCoroutine and may have started the uncover: keep the running one's handle.
+			Coroutine cover = StartCoroutine(CoverCo(skipIn ? 0.0f : m_CoverTime));
+			if (m_PresentCo == null)
+				m_PresentCo = cover;
 		}
 		else
 		{

@@ -191,6 +191,23 @@ public class AdventureTests
 		});
 	}
 
+	// A chapter tapped on the world map while the scene's entry cover still fades out (it takes a second) is shown.
+	[Fact]
+	public void ChapterTappedRightAfterEnteringIsShown()
+	{
+		InAdventure(() =>
+		{
+			Assert.True(ShowsChapter(0), "the chapter's map was not built");
+			float shown = Time.time;
+			int chapter = NSceneAdventureRootGui.sm_Instance.AdvWorldMap.m_Chapter == 1 ? 2 : 1;
+			NSceneAdventureRootGui.sm_Instance.OnClick_OpenWorldMap();
+			Assert.True(GameFixture.RunUntil(() => NAdventureWorldMapDlg.sm_Instance != null && Time.time >= shown + 0.7f), "the world map did not open");
+			Assert.True(NSceneAdventureRootGui.sm_Instance.m_WorldChapterChangePresentGu.gameObject.activeSelf, "the entry cover had faded out");
+			NAdventureWorldMapDlg.sm_Instance.OnClick_MoveChapter(chapter);
+			Assert.True(ShowsChapter(chapter), "the tapped chapter was not shown");
+		});
+	}
+
 	// Short of the stage's crystals, the start offers to charge them for ruby.
 	[Fact]
 	public void StageWithoutCrystalsOffersTheCharge()
