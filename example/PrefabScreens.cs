@@ -43,6 +43,7 @@ public static class PrefabScreens
 		{ "NPostBoxGui.m_PostPrefab", typeof(NPostObjectGui) },
 		{ "NPostItemChoiceGui.mChildPrefab", typeof(NUpdateItemInfo) },
 		{ "NAchieveDlgGui.mChildPrefab", typeof(NAchieveObjectGui) },
+		{ "NCollectionDlg.mChildPrefab", typeof(NCollectGroupGui) },
 		{ "NPanelItemInvenGui.mChildPrefab", typeof(NUpdateItemInfo) },
 		{ "NSceneItemRootGui.m_ItemSellPrefab", typeof(NItemSellInfoGui) },
 		{ "NSceneItemRootGui.m_ItemDevilcristalPrefab", typeof(NItemDevilCristal) },

@@ -21,6 +21,7 @@ public static class SceneContent
 				hero.transform.position = new Vector3(i * 2f, 0f, 0f);
 				lobby.m_SpawnObjList[i] = hero.GetComponent<NPlayer>();
 			}
+			FillCollectionDialog();
 		}
 
 		NAdventureManager adventure = manager.GetComponent<NAdventureManager>();
@@ -88,6 +89,22 @@ public static class SceneContent
 		NGameManager gameManager = manager.GetComponent<NGameManager>();
 		if (gameManager != null)
 			BattleContent.OpenStage(gameManager);
+	}
+
+	// The lobby's collection dialog: its row's slots, a required hero or job each (its card or job icon and its achieved
+	// mark), as many as a deck holds heroes.
+	static void FillCollectionDialog()
+	{
+		NCollectGroupGui row = AssetLoader.LoadAsset<GameObject>(NConstants.NCollectionDlg_Path).GetComponent<NCollectionDlg>().mChildPrefab.GetComponent<NCollectGroupGui>();
+		if (row.m_CollectObject.Length > 0)
+			return;
+		row.m_CollectObject = Children<NCollectObjGui>(row, "CollectObject", 5);
+		foreach (NCollectObjGui slot in row.m_CollectObject)
+		{
+			slot.m_CardInfo = Child<NUpdateCardInstInfo>(slot, "Card");
+			slot.m_SpJob = Child<UISprite>(slot, "SpJob");
+			slot.m_Achieve = Objects(slot, "Achieve", 1)[0];
+		}
 	}
 
 	// The panels that a GUI prefab holds beside its root screen, each on a child of its own (the prefab is loaded once).

@@ -114,8 +114,9 @@ public class AchievementTests
 		}
 	}
 
-	// The lobby's collection button: the dialog asks for the collection info; collection 1 (heroes 1, 2 and 3, all
-	// owned) waits and is taken, collection 2 was taken before.
+	// The lobby's collection button: the dialog asks for the collection info and shows a row per collection; collection
+	// 2 was taken before, collection 1 (heroes 1, 2 and 3, all owned) waits. A row tapped is chosen, and the chosen
+	// collection 1 is taken.
 	[Fact]
 	public void Collection_TakesTheCollectionOfTheOwnedHeroes()
 	{
@@ -128,15 +129,31 @@ public class AchievementTests
 			EngineHost.RunFrame();
 			Wait();
 			dlg = NCollectionDlg.sm_Instance;
-			Assert.True(collection.IsTake(2));
-			Assert.True(collection.IsPossibleTake(1));
+			NCollectGroupGui[] rows = dlg.mGrid.GetComponentsInChildren<NCollectGroupGui>();
+			NCollectGroupGui waiting = rows.Single(r => r.Data.m_Index == 1);
+			NCollectGroupGui taken = rows.Single(r => r.Data.m_Index == 2);
+			Assert.True(taken.m_Clear.activeSelf);
+			Assert.True(waiting.m_TakeAble.activeSelf);
+			NCollectObjGui[] slots = waiting.m_CollectObject.Where(s => s.gameObject.activeSelf).ToArray();
+			Assert.Equal(new[] { 1, 2, 3 }, slots.Select(s => s.m_CardInfo.Card_Data.m_CardIndex));
+			Assert.All(slots, s => Assert.True(s.m_Achieve.activeSelf));
 			Assert.True(collection.m_NewReward);
-			Assert.True(dlg.m_BtnTake.isEnabled);
 
+			taken.OnClick_SelectGroup();
+			Assert.True(taken.m_TgSelected.value);
+			Assert.False(waiting.m_TgSelected.value);
+			Assert.Equal("Collect_Name_2", dlg.m_TxSelectName.text);
+			Assert.False(dlg.m_BtnTake.isEnabled);
+
+			waiting.OnClick_SelectGroup();
+			Assert.True(waiting.m_TgSelected.value);
+			Assert.True(dlg.m_BtnTake.isEnabled);
 			dlg.OnClick_Take();
 			Wait();
 
 			Assert.True(collection.IsTake(1));
+			Assert.True(waiting.m_Clear.activeSelf);
+			Assert.False(waiting.m_TakeAble.activeSelf);
 			Assert.False(collection.m_NewReward);
 			Assert.False(dlg.m_BtnTake.isEnabled);
 		}
