@@ -237,6 +237,7 @@ public class NAttendanceDlg : NGuiBase
 		// Cleared so RefreshReward can start the preview coroutine when the screen is entered
 		// again.
 		BuilReward = false;	// 재방성 (출석 보상 페이지를 나갔다 들어올 때 연출 이전) 보상 번호 미리 고정. 
+		ReprefixReward();
 
 		if( NUserInstance.sm_Instance != null && net != null )
 		{
