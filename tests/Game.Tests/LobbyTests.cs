@@ -101,6 +101,23 @@ public class LobbyTests
 		SendDisplay();
 		Assert.True(Received("NotifyDisplay"));
 		Assert.False(Received("AttendenceCheckList"));
+
+		// The lobby's attendance button: the first page previews its last day's reward, a hero.
+		NSceneLobbyRootGui.sm_Instance.OnClick_OpenAttendence();
+		NAttendanceDlg attendance = Pushed<NAttendanceDlg>("bundle/gui/achievement/NAttendanceDlgPrefab.prefab");
+		try
+		{
+			Assert.True(GameFixture.RunUntil(() => attendance.m_RewardPlayer.ModelObjList.Count > 0), "no hero was shown");
+			Assert.True(attendance.m_RewardPlayer.gameObject.activeSelf);
+			string model = attendance.m_RewardPlayer.ModelObjList[0].name;
+			NCardData[] heroes = NDataManager.sm_Instance.DATA_ATTENDANCE_MAP[1].m_Step[7].m_RewardData.m_Rewards[0].GetCards();
+			Assert.Contains(heroes, c => model == Path.GetFileNameWithoutExtension(c.GetModelPath(false, false)).ToLower() + "(Clone)");
+		}
+		finally
+		{
+			attendance.OnClick_Close();
+			GameFixture.RunUntil(() => false, 2);
+		}
 	}
 
 	[Fact]
