@@ -104,7 +104,7 @@ public static class SceneContent
 	}
 
 	// A screen's tabs, one group, each calling the handler with its index when it changes (a NParamComp on the tab holds it).
-	static UIToggle[] IndexedTabs(MonoBehaviour screen, string handler, int count)
+	internal static UIToggle[] IndexedTabs(MonoBehaviour screen, string handler, int count)
 	{
 		UIToggle[] tabs = Children<UIToggle>(screen, handler, count);
 		for (int i = 0; i < count; i++)

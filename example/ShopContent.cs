@@ -16,18 +16,21 @@ public static class ShopContent
 		if (item != null)
 		{
 			NSceneItemRootGui root = item.m_MainGuiPrefab.GetComponent<NSceneItemRootGui>();
-			// The category tabs (gear, accessories, devil crystals, others) and their new marks.
+			// The category tabs (gear, accessories, devil crystals, others), each applying its filter, and their new marks.
 			if (root.m_tgCategory.Length == 0)
 			{
-				root.m_tgCategory = Children<UIToggle>(root, "Category", (int)NSceneItemRootGui.CategoryItem.Max);
+				root.m_tgCategory = IndexedTabs(root, "OnChange_Category", (int)NSceneItemRootGui.CategoryItem.Max);
 				root.m_newItemCategory = Array.ConvertAll(Children<UIWidget>(root, "NewMark", (int)NSceneItemRootGui.CategoryItem.Max), w => w.gameObject);
 				Inventory(root.m_ItemInvenGui);
 			}
-			// The deck's heroes beside the inventory, one equipment panel per deck slot, and the deck tabs.
+			// The deck's heroes beside the inventory, one equipment panel per deck slot, and the deck tabs, each loading its
+			// troop by the troop's number (the first tab troop 1).
 			if (root.GetComponentInChildren<NPanelItemViewGui>(true) == null)
 			{
 				NPanelItemViewGui view = Child<NPanelItemViewGui>(root, "ItemView");
-				view.m_Toggles = Children<UIToggle>(view, "Troop", (int)NTroopsNo.TroopsNo_Max);
+				view.m_Toggles = IndexedTabs(view, "OnChange_Troop", (int)NTroopsNo.TroopsNo_Max - 1);
+				foreach (UIToggle tab in view.m_Toggles)
+					tab.GetComponent<NParamComp>().m_ParamA++;
 				view.m_ItemInvens = Children<NItemInvenGui>(view, "HeroItems", 4);
 				foreach (NItemInvenGui hero in view.m_ItemInvens)
 				{

@@ -49,9 +49,7 @@ public class ItemTests
 	// A category tab of the item screen tapped.
 	static void TapCategory(NSceneItemRootGui.CategoryItem category)
 	{
-		NSceneItemRootGui root = NSceneItemRootGui.sm_Instance;
-		root.m_tgCategory[(int)category].value = true;
-		root.OnChange_Category((int)category);
+		NSceneItemRootGui.sm_Instance.m_tgCategory[(int)category].OnClick();
 		Settle();
 	}
 
@@ -159,8 +157,6 @@ public class ItemTests
 		try
 		{
 			NPanelItemViewGui view = NPanelItemViewGui.sm_Instance;
-			view.OnChange_Troop((int)NCardTroopInven.sm_Instance.SelectedTroopsNo);
-			Settle();
 			NCardInstance hero = view.m_ItemInvens[0].CardInst;
 			Assert.Equal(11UL, hero.Card_Seq);
 
@@ -539,8 +535,6 @@ public class ItemTests
 		try
 		{
 			NPanelItemViewGui view = NPanelItemViewGui.sm_Instance;
-			view.OnChange_Troop((int)NCardTroopInven.sm_Instance.SelectedTroopsNo);
-			Settle();
 			OpenItemInfo(70107).OnClick_Equip();
 			EngineHost.RunFrames(2);
 			Assert.NotNull(NItemDevilCristal.sm_Instance);
@@ -626,6 +620,14 @@ public class ItemTests
 			Assert.True(GameFixture.RunUntil(() => make.SendDirty, 1500), "the make screen did not take another order");
 			make.OnClick_PrepStage();
 			Assert.True(GameHost.RunToStage(NSceneStage.SceneStage_Item, 3000), "the item screen was not entered again");
+			// Entered again, the screen shows its tab's grid and the deck's heroes beside it; the second troop's tab its own.
+			Settle();
+			Assert.Same(Item(70130), Cell(70130).Item_Inst);
+			NPanelItemViewGui view = NPanelItemViewGui.sm_Instance;
+			Assert.Equal(11UL, view.m_ItemInvens[0].CardInst.Card_Seq);
+			view.m_Toggles[1].OnClick();
+			Settle();
+			Assert.Equal(601UL, view.m_ItemInvens[0].CardInst.Card_Seq);
 		}
 		finally
 		{
