@@ -41,6 +41,9 @@ public class NSceneItemTradeRootGui : NSceneRootGuiBase
 	protected override void Start()
 	{
 		base.Start();
+		// The inventory, from which an item is listed, shows every held item.
+		if (NPanelItemInvenGui.sm_Instance != null)
+			NPanelItemInvenGui.sm_Instance.SetFilter(null);
 		SetTabPage(eTAB_MODE.TAB_PRODUCT_LIST);
 	}
 

@@ -391,8 +391,7 @@ public class ShopTests
 			Wait();
 			Assert.Equal(new[] { "601", "602", "603" }, Trade.m_MyItemTradeMap.Keys.OrderBy(k => k));
 
-			// The inventory drawn by its order toggle; the sword tapped, its price typed, three days kept.
-			NPanelItemInvenGui.sm_Instance.OnToggleHighLow();
+			// The sword tapped in the inventory, its price typed, three days kept.
 			NPanelItemInvenGui.sm_Instance.mGrid.GetComponentsInChildren<NUpdateItemInfo>().First(c => c.Item_Inst == sword).OnClick_ItemDetail();
 			root.m_InputPrice.value = "1500";
 			root.m_TradeDay = NTradeDayType.Day_3;
