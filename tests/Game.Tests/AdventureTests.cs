@@ -328,9 +328,21 @@ public class AdventureTests
 				Assert.Equal(1, (int)NStageInstance.sm_Instance.TryGameData.TryStageData.m_StageIndex);
 				Assert.Equal(40u, NUserInstance.sm_Instance.Crystal);
 				Assert.Equal(1, NUserInstance.sm_Instance.LastStoryStage);
-				// The clear is the first: the story's depth reaches the stage.
+				// The clear is the first: the story's depth reaches the stage, which opens the next.
 				Assert.True(NStageInstance.sm_Instance.ResultGameData.Success);
 				Assert.Equal(1, NUserInstance.sm_Instance.GetStageDepth(NStageDepth.Story));
+
+				// Back on the story screen, the chapter's second stage starts.
+				ResultButtons().OnClick_AdventrueWorld();
+				Assert.True(GameFixture.RunUntil(() => NSession.sm_Session.CurrentStage == NSceneStage.SceneStage_Story && NSceneStoryRootGui.sm_Instance != null
+					&& NSceneStoryRootGui.sm_Instance.m_TxChapterNo.text == "1."), "the story screen did not open again");
+				NSceneStoryRootGui.sm_Instance.OnClick_Stage(2);
+				Assert.True(GameFixture.RunUntil(() => NPanelGameReadyGui.sm_Instance != null), "the second stage's ready dialog did not open");
+				NPanelGameReadyGui.sm_Instance.OnClick_GameStart();
+				Assert.True(GameFixture.RunUntil(() => NGameManager.sm_GameManager != null && NGameManager.sm_GameManager.GetGameState() >= NGameState.NGameState_IntroWave, 3000),
+					"the second story stage did not begin");
+				Assert.Equal(starts + 2, m_Fixture.Received("AdventureStoryStart"));
+				Assert.Equal(2, (int)NStageInstance.sm_Instance.TryGameData.TryStageData.m_StageIndex);
 				NUserInstance.sm_Instance.SetStageDepth(NStageDepth.Story, depth, false);
 			});
 	}
