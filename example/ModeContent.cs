@@ -6,11 +6,12 @@ using static SceneContent;
 
 public static class ModeContent
 {
-	// The adventure chapter maps, one per chapter of the world.
+	// The adventure chapter maps, one per chapter: world 1's chapters 1-3, then world 2's chapter 4.
 	static readonly string[] s_ChapterPaths = { "bundle/shape/adventure/chapter_01.prefab", "bundle/shape/adventure/chapter_02.prefab",
-		"bundle/shape/adventure/chapter_03.prefab" };
-	// The world map dialogs, one per world, each set to the world whose chapters it shows.
-	const int Worlds = 3;
+		"bundle/shape/adventure/chapter_03.prefab", "bundle/shape/adventure/chapter_04.prefab" };
+	// The world map dialogs, one per world, each set to the world whose chapters it shows, with a name and a focus mark
+	// per chapter of that world.
+	static readonly int[] s_WorldChapters = { 3, 1, 0 };
 	// A chapter's stage slots; the crystal (epic) slot comes after them, as slot 9.
 	const int StageSlots = 8;
 	// The floors a tower shows.
@@ -34,10 +35,19 @@ public static class ModeContent
 			root.m_ChapterPathList = s_ChapterPaths;
 			root.m_SlotSelectGuiPrefab = Prefab("NAdventureSlotSelectGui");
 			root.m_CrystalSelectGuiPrefab = Prefab("NAdventureCrystalSelectGui");
+			root.m_AdventureDifficultyPrefab = Prefab("NAdventureDifficulty");
 			for (int i = 0; i < s_ChapterPaths.Length; i++)
 				FillChapterMap(Prefab(s_ChapterPaths[i]), i + 1);
-			for (int world = 1; world <= Worlds; world++)
-				Prefab("bundle/gui/adventure/NAdventureWorld" + world + "Dlg.prefab").GetComponent<NAdventureWorldMapDlg>().m_SelectWorld = (NAdvStageDepth)world;
+			for (int world = 1; world <= s_WorldChapters.Length; world++)
+			{
+				NAdventureWorldMapDlg worldMap = Prefab("bundle/gui/adventure/NAdventureWorld" + world + "Dlg.prefab").GetComponent<NAdventureWorldMapDlg>();
+				worldMap.m_SelectWorld = (NAdvStageDepth)world;
+				if (worldMap.m_ChapterNameList.Length == 0)
+				{
+					worldMap.m_ChapterNameList = Children<UILabel>(worldMap, "ChapterName", s_WorldChapters[world - 1]);
+					worldMap.m_ChapterFocusList = Objects(worldMap, "ChapterFocus", s_WorldChapters[world - 1]);
+				}
+			}
 		}
 
 		NRaidManager raid = manager.GetComponent<NRaidManager>();

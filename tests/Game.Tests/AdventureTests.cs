@@ -191,6 +191,61 @@ public class AdventureTests
 		});
 	}
 
+	// World 1's Epic stage, chosen by its difficulty and won, opens world 2, whose chapter's stage starts from its map.
+	[Fact]
+	public void World1EpicClearOpensWorld2()
+	{
+		InAdventure(() =>
+		{
+			// The account has cleared world 1 up to its Normal stage.
+			int depth = NUserInstance.sm_Instance.GetStageDepth(NStageDepth.Adventure);
+			int chapter = NUserInstance.sm_Instance.LastChapter;
+			NUserInstance.sm_Instance.SetStageDepth(NStageDepth.Adventure, 1005, false);
+			try
+			{
+				Assert.True(ShowsChapter(0), "the chapter's map was not built");
+				NSceneAdventureRootGui.sm_Instance.OnClick_OpenAdventureDiffculy();
+				Assert.True(GameFixture.RunUntil(() => UnityEngine.Object.FindObjectOfType<NAdventureDifficulty>() != null), "the difficulty dialog did not open");
+				UnityEngine.Object.FindObjectOfType<NAdventureDifficulty>().OnClick_SelectDifficulty((int)NLevelOfDifficulty.Epic);
+				Assert.Equal((int)NLevelOfDifficulty.Epic, NUserInstance.sm_Instance.LastLevelOfDifficulty);
+				EngineHost.KeepRealTime = true;
+				int clears = m_Fixture.Received("AdventureClear");
+				StartStage(1006);
+				FellTheWave();
+				Assert.True(GameFixture.RunUntil(() => m_Fixture.Received("AdventureClear") == clears + 1
+					&& NGameManager.sm_GameManager.GetGameState() >= NGameState.NGameState_GameReward, 4000), "the Epic stage was not cleared");
+				EngineHost.KeepRealTime = false;
+				Assert.True(NUserInstance.sm_Instance.IsClearAdventure(NAdvStageDepth.World1));
+
+				// Back on the adventure, on world 2's chapter; the world 2 tap opens its map, which names and marks the chapter,
+				// and the chapter's stage starts.
+				ResultButtons();
+				NPanelRewardGui.sm_Instance.OnClick_RewardNext();
+				Assert.True(GameFixture.RunUntil(() => NSession.sm_Session.CurrentStage == NSceneStage.SceneStage_Aventure && NSceneAdventureRootGui.sm_Instance != null),
+					"the adventure scene did not open again");
+				Assert.True(ShowsChapter(4), "world 2's chapter was not shown");
+				NSceneAdventureRootGui.sm_Instance.OnClick_World(2);
+				Assert.True(GameFixture.RunUntil(() => NAdventureWorldMapDlg.sm_Instance != null), "world 2's map did not open");
+				Assert.Equal("4. ChapterName_4", NAdventureWorldMapDlg.sm_Instance.m_ChapterNameList[0].text);
+				Assert.True(NAdventureWorldMapDlg.sm_Instance.m_ChapterFocusList[0].activeSelf);
+				NAdventureWorldMapDlg.sm_Instance.OnClick_Close();
+				int starts = m_Fixture.Received("AdventureStart");
+				StartStage(1007);
+				Assert.True(GameFixture.RunUntil(() => NGameManager.sm_GameManager != null && NGameManager.sm_GameManager.GetGameState() >= NGameState.NGameState_IntroWave, 3000),
+					"world 2's stage did not begin");
+				Assert.Equal(starts + 1, m_Fixture.Received("AdventureStart"));
+				Assert.Equal(1007, (int)NStageInstance.sm_Instance.TryGameData.TryStageData.m_StageIndex);
+			}
+			finally
+			{
+				NUserInstance.sm_Instance.SetStageDepth(NStageDepth.Adventure, depth, false);
+				NUserInstance.sm_Instance.LastAdvWorld = (int)NAdvStageDepth.World1;
+				NUserInstance.sm_Instance.LastLevelOfDifficulty = (int)NLevelOfDifficulty.Easy;
+				NUserInstance.sm_Instance.LastChapter = chapter;
+			}
+		});
+	}
+
 	// Short of the stage's crystals, the start offers to charge them for ruby.
 	[Fact]
 	public void StageWithoutCrystalsOffersTheCharge()
