@@ -6,6 +6,8 @@
 //   the client's AES256Cipher writes it); the reply is {"Data": cipher} of the request's own fields,
 //   overlaid by replies/<PacketName>.json when that file exists, with ret_code 0 (success) unless
 //   the reply sets one.
+// - A server clock that runs on with real time: the login reply's user_info.server_time (its file's
+//   or a test's) is where it stands at that answer; a later reply's server_time is read from it.
 // - The chat server (ChatServerStandIn) on another port of 127.0.0.1; a reply holding a chat server
 //   list gives its port.
 using System;
@@ -34,6 +36,9 @@ public class GameServerStandIn : IDisposable
 	public ChatServerStandIn Chat { get; } = new ChatServerStandIn();
 	// Replies set by a test for a packet, in place of its reply file.
 	readonly Dictionary<string, string> m_Replies = new Dictionary<string, string>();
+	// The server clock: its time at the last login answer, and the real time run since.
+	DateTime m_ClockTime;
+	readonly System.Diagnostics.Stopwatch m_Clock = new System.Diagnostics.Stopwatch();
 
 	public void SetReply(string packet, string json)
 	{
@@ -132,6 +137,17 @@ public class GameServerStandIn : IDisposable
 			JsonObject stored = JsonNode.Parse(json).AsObject();
 			foreach (KeyValuePair<string, JsonNode> field in stored)
 				reply[field.Key] = field.Value?.DeepClone();
+		}
+		JsonNode loginTime = (reply["user_info"] as JsonObject)?["server_time"];
+		lock (m_Clock)
+		{
+			if (packet == "UserLogin" && loginTime != null)
+			{
+				m_ClockTime = loginTime.GetValue<DateTime>();
+				m_Clock.Restart();
+			}
+			else if (reply.ContainsKey("server_time") && m_Clock.IsRunning)
+				reply["server_time"] = (m_ClockTime + m_Clock.Elapsed).ToString("s");
 		}
 		// A reply that names the chat servers gives this machine's chat server port.
 		if (reply.ContainsKey("chatServer"))

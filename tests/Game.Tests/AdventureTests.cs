@@ -173,6 +173,33 @@ public class AdventureTests
 		});
 	}
 
+	// A heartbeat answered while the battle runs moves the session's server clock no further than the game's own: the
+	// stage won on the client shows its result, and the game stays on it.
+	[Fact]
+	public void HeartBeatDuringTheBattleKeepsTheWonStageInTheGame()
+	{
+		InAdventure(() =>
+		{
+			int hacks = m_Fixture.Received("HackingUser");
+			EngineHost.KeepRealTime = true;
+			StartStage(1003);
+			Assert.True(GameFixture.RunUntil(() => NGameManager.sm_GameManager != null && NGameManager.sm_GameManager.GetGameState() == NGameState.NGameState_BattleBegin, 3000),
+				"the battle did not begin");
+			// The interval since the last heartbeat has passed: the session sends one and sets its clock from the answer.
+			const System.Reflection.BindingFlags field = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+			object answered = typeof(NSession).GetField("m_RecvHeartBeatTime", field).GetValue(NSession.sm_Session);
+			typeof(NSession).GetField("m_LastHeartBeatTime", field).SetValue(NSession.sm_Session, DateTime.Now.AddSeconds(-NConstantsCS.CommunicationContract.HEAR_BEAT_TIME - 1));
+			Assert.True(GameFixture.RunUntil(() => !answered.Equals(typeof(NSession).GetField("m_RecvHeartBeatTime", field).GetValue(NSession.sm_Session)), 1000),
+				"the heartbeat was not answered");
+			FellTheWave();
+			ResultButtons();
+			EngineHost.KeepRealTime = false;
+			Assert.True(NStageInstance.sm_Instance.ResultGameData.Success);
+			Assert.Equal(hacks, m_Fixture.Received("HackingUser"));
+			Assert.Equal(NSceneStage.SceneStage_Game, NSession.sm_Session.CurrentStage);
+		});
+	}
+
 	// The world map's chapter tap shows the chapter, whose stage is started from its map.
 	[Fact]
 	public void StageOfAnotherChapterStartsFromTheWorldMap()

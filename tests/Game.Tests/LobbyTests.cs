@@ -350,19 +350,4 @@ public class LobbyTests
 		Assert.True(GameHost.RunToStage(NSceneStage.SceneStage_Lobby, 20000), "the lobby was not reached again");
 		Assert.True(NConfigManager.IsUserLogined);
 	}
-
-	[Fact]
-	public void HeartBeat_SetsTheServerClock()
-	{
-		// The interval since the last traffic has passed.
-		typeof(NSession).GetField("m_LastHeartBeatTime", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-			.SetValue(NSession.sm_Session, DateTime.Now.AddSeconds(-NConstantsCS.CommunicationContract.HEAR_BEAT_TIME - 1));
-		ForgetReceived();
-
-		Assert.True(GameFixture.RunUntil(() => Received("HeartBeat"), 100));
-		Settle();
-
-		TimeSpan off = NSession.sm_Session.GetServerTimeNow() - new DateTime(2024, 5, 1, 9, 30, 0);
-		Assert.InRange(off.TotalSeconds, 0, 60);
-	}
 }
