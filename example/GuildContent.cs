@@ -75,6 +75,7 @@ public static class GuildContent
 			{
 				send.m_CardInstInfoList = Children<NUpdateCardInstInfo>(send, "Slot", 5);
 				Rows(Panel<NHeroDeckInvenGui>(send.gameObject), typeof(NUpdateCardInstInfo));
+				HeroContent.SortPopup(send.GetComponentInChildren<NHeroDeckInvenGui>(true));
 				send.m_HeroDeckInvenGuiObj = send.GetComponentInChildren<NHeroDeckInvenGui>(true).gameObject;
 			}
 			// A gate's management: the guild's sent heroes, the gate's troop of five places, the formations.
@@ -131,6 +132,7 @@ public static class GuildContent
 	{
 		GameObject inven = Resources.Load<GameObject>((GuildFolder + "Training/NHeroDeckInvenGui").ToLowerInvariant());
 		Rows(inven.GetComponent<NHeroDeckInvenGui>(), typeof(NUpdateCardInstInfo));
+		HeroContent.SortPopup(inven.GetComponent<NHeroDeckInvenGui>());
 		return inven;
 	}
 

@@ -150,7 +150,7 @@ public static class HeroContent
 	}
 
 	// A hero list's sort popup redraws the list with the sort chosen.
-	static void SortPopup(NHeroDeckInvenGui inven)
+	internal static void SortPopup(NHeroDeckInvenGui inven)
 	{
 		if (inven.m_PopupSort.onChange.Count == 0)
 			inven.m_PopupSort.onChange.Add(new EventDelegate(inven, "UpdateGui"));

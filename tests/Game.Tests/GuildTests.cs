@@ -487,6 +487,10 @@ public class GuildTests
 			NGuildTrainingGui training = Opened<NGuildTrainingGui>();
 			Assert.True(GameFixture.RunUntil(() => Inven.TrainingInfoList != null && Rows<NGuildTrainingGuiObj>(training).Count == 2 && !NSession.IsWait2S), "the training did not arrive");
 			NHeroDeckInvenGui heroes = training.m_HeroDeckInvenGuiObj.GetComponent<NHeroDeckInvenGui>();
+			// The sort popup redraws the list: the element sort puts the troop's heroes first.
+			heroes.m_PopupSort.value = GameSort.SortTool.GetSortString(GameSort.SortType.Elemental);
+			List<bool> inTroop = Rows<NUpdateCardInstInfo>(heroes).ConvertAll(r => r.Card_Inst.BaseInfo.InTroopCheck());
+			Assert.True(inTroop.LastIndexOf(true) < inTroop.IndexOf(false), "the troop's heroes were not listed first");
 			// A hero of a troop is not taken: the troop check shows instead.
 			Rows<NUpdateCardInstInfo>(heroes).Find(r => r.Card_Inst.Card_Seq == 12).OnClick_Pic();
 			Opened<NTranscendCheckGui>().OnClick_Close();
