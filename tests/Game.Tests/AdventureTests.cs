@@ -187,9 +187,10 @@ public class AdventureTests
 				"the battle did not begin");
 			// The interval since the last heartbeat has passed: the session sends one and sets its clock from the answer.
 			const System.Reflection.BindingFlags field = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-			object answered = typeof(NSession).GetField("m_RecvHeartBeatTime", field).GetValue(NSession.sm_Session);
+			System.Reflection.FieldInfo received = typeof(NSession).GetField("m_RecvHeartBeatTime", field);
+			object answered = received.GetValue(NSession.sm_Session);
 			typeof(NSession).GetField("m_LastHeartBeatTime", field).SetValue(NSession.sm_Session, DateTime.Now.AddSeconds(-NConstantsCS.CommunicationContract.HEAR_BEAT_TIME - 1));
-			Assert.True(GameFixture.RunUntil(() => !answered.Equals(typeof(NSession).GetField("m_RecvHeartBeatTime", field).GetValue(NSession.sm_Session)), 1000),
+			Assert.True(GameFixture.RunUntil(() => !answered.Equals(received.GetValue(NSession.sm_Session)), 1000),
 				"the heartbeat was not answered");
 			FellTheWave();
 			ResultButtons();
