@@ -1056,9 +1056,9 @@ public class AssetLoader : MonoBehaviour
                 continue;
             }
 
-            // This compares against the asset key, while the list stores bundle names, so repeated
-            // bundle names can still be added.
-            if (removeBundleKey.FindIndex(s => { return string.Compare(s, newKey, StringComparison.OrdinalIgnoreCase) == 0; }) >= 0)
+            // This compares against the stored bundle names, so each bundle name is added only
+            // once.
+            if (removeBundleKey.FindIndex(s => { return string.Compare(s, bundleName, StringComparison.OrdinalIgnoreCase) == 0; }) >= 0)
                 continue;
 
             removeBundleKey.Add(bundleName);
