@@ -30,9 +30,14 @@ public abstract class LoadOperation
 					var asyncOperation = GetAsyncOperation();
 
 					// LoadSceneAsync has not been issued yet (or returned null), so keep waiting
-					// rather than treating the load as finished.
+					// unless the operation already reports done.
 					if (asyncOperation == null)
 					{
+						if (IsDone())
+						{
+							NScreenFadeGui.StartScreenFadeGuiIn();
+							break;
+						}
 						// Activation is held back while AssetLoader still has preload objects,
 						// pooling entries or a preload in progress, so the new scene never starts
 						// before they are ready.
@@ -196,7 +201,7 @@ public class LoadLevelOperation : LoadOperation
 	{
 		if (m_IsAsync)
 		{
-			return m_AsyncOperation != null && m_AsyncOperation.isDone;
+			return m_AsyncOperation != null ? m_AsyncOperation.isDone : m_IsLoadCall;
 		}
 		// A synchronous LoadScene counts as done as soon as it has been called.
 		return m_IsLoadCall;
@@ -295,7 +300,7 @@ public class BundleLoadLevelOperation : LoadOperation
 
 		if (m_IsAsync)
 		{
-			return m_AsyncOperation != null && m_AsyncOperation.isDone;
+			return m_AsyncOperation != null ? m_AsyncOperation.isDone : m_IsLoadCall;
 		}
 		return m_IsLoadCall;
 	}
