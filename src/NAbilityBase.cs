@@ -1724,8 +1724,8 @@ public class NAbilityBase : MonoBehaviour
                 case NBuffType.AntiMagic86:
                 case NBuffType.BoomerangShield:
                     if (buffInst.BuffActivate == false && 
-                        (deBuff.m_BuffTypeData.m_CleanAble && active == false) ||
-                        (deBuff.m_BuffTypeData.m_ActCleanAble == active && active == true))
+                        ((deBuff.m_BuffTypeData.m_CleanAble && active == false) ||
+                        (deBuff.m_BuffTypeData.m_ActCleanAble == active && active == true)))
                     {
                         if (deBuff.GetBuffType() != NBuffType.Glide)
                         {
@@ -1968,7 +1968,7 @@ public class NAbilityBase : MonoBehaviour
         {
             for (int i = 0; i < m_BuffInstList.Count; i++)
             {
-                if (m_BuffInstList[i].BuffData == null)
+                if (m_BuffInstList[i].BuffData == null || m_BuffInstList[i].BySkillData == null)
                     continue;
 
                 if (m_BuffInstList[i].BySkillData.m_SkillIndex == skillData.m_SkillIndex &&
