@@ -94,8 +94,8 @@ public class NAdventureGameContinueDlg : NGuiBase
 
     public void OnClick_ContinueCount()
     {
-        bool cnd = true;
-        // The toggle's value after the click decides: on clears the limit to unlimited, off opens
+        bool cnd = false;
+        // The toggle's value after the click decides: off clears the limit to unlimited, on opens
         // the count dialog.
         bool isUnlimitedness = m_ContinueCount != null && m_ContinueCount.value == cnd;
         if (isUnlimitedness == true)
@@ -186,7 +186,7 @@ public class NAdventureGameContinueDlg : NGuiBase
             { 
                 // Only upgradable cards in the selected base troop get a stop option, each with
                 // the exp needed for max level and its current exp.
-                tarray = NCardTroopInven.sm_Instance.TroopDic.GetDeckCardArray(TroopType.Troop_Base, NCardTroopInven.sm_Instance.SelectedTroopsNo);
+                tarray = NCardTroopInven.sm_Instance.TroopDic.GetDeckCardArray(TroopType.Troop_Base, NStartAdventureGameDlg.sm_Instance.GetSelectTroopNum());
             }
 
             if (tarray != null)
