@@ -1339,11 +1339,12 @@ public class NAiBase : MonoBehaviour
                 {
                     // 예약된 스킬 사용
                     NSkillPermission rtn = ExcuteReserveSkill(tarObjList);
-                    // On failure the head entry is dropped here as well. For a State refusal, this
-                    // is the only removal, because ExcuteReserveSkill kept the entry.
+                    // On failure the head entry is dropped here only for a State refusal, because
+                    // ExcuteReserveSkill kept the entry. Other results already removed it.
                     if (rtn != NSkillPermission.SkillPermission_Success)
                     {
-                        this.m_SkillReserveInfoList.RemoveAt(0);
+                        if (rtn == NSkillPermission.SkillPermission_State)
+                            this.m_SkillReserveInfoList.RemoveAt(0);
                         if(NGameManager.sm_GameManager)
                         {
                             NGameManager.sm_GameManager.PrintSkillPermission(rtn);
@@ -1509,7 +1510,7 @@ public class NAiBase : MonoBehaviour
                     bool exceptAdd = false;
                     for (int i = 0; i < exceptList.Count; i++)
                     {
-                        if (exceptList[i] == m_Player)
+                        if (exceptList[i] == m_Player.gameObject)
                         {
                             exceptAdd = true;
                             break;
