@@ -44,9 +44,8 @@ public class NBadWordManager : MonoBehaviour
             return false;
         foreach (string word in m_CensoredWords)
         {
-            // Plain substring search that is case-sensitive and culture-sensitive, unlike
-            // CensorText, so the two may disagree on the same text.
-            if (text.IndexOf(word) >= 0)
+            // Plain substring search that ignores case, like CensorText.
+            if (text.IndexOf(word, StringComparison.OrdinalIgnoreCase) >= 0)
                 return true;
         }
         return false;
@@ -61,10 +60,10 @@ public class NBadWordManager : MonoBehaviour
         if (m_CensoredWords == null)
             return text;
         var result = text;
-        // Each word is used directly as a regular expression pattern, so regex metacharacters in
-        // the list act as syntax, not literals.
+        // Each word is escaped before use as a regular expression pattern, so regex
+        // metacharacters and spaces in the list match literally.
         foreach (var word in m_CensoredWords)
-            result = Regex.Replace(result, word, StarCensoredMatch,
+            result = Regex.Replace(result, Regex.Escape(word), StarCensoredMatch,
                                    RegexOptions.IgnoreCase |
                                    RegexOptions.CultureInvariant |
                                    RegexOptions.IgnorePatternWhitespace
