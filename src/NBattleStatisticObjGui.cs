@@ -54,7 +54,9 @@ public class NBattleStatisticObjGui : MonoBehaviour
 			{
 
 			case NPanelBattleStatisticDlg.NBattleStatisticType.Damage:	// 누적 피해량
-				iMaxValue = NPanelBattleStatisticDlg.sm_Instance.GetMaxValue(NPanelBattleStatisticDlg.NBattleStatisticType.Damage);
+				if(NPanelBattleStatisticDlg.sm_Instance != null) {
+					iMaxValue = NPanelBattleStatisticDlg.sm_Instance.GetMaxValue(NPanelBattleStatisticDlg.NBattleStatisticType.Damage);
+				}
 				// Damage is the sum of physical and magic attack.
 				iTempValue = m_PlayerStateInfo.m_AttAd+m_PlayerStateInfo.m_AttAp;
 				break;
