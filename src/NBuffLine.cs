@@ -225,5 +225,14 @@ public class NBuffLine : MonoBehaviour
 				m_LightningBolt.LightningPath.List.Add(attParentObj);
 			}
 		}
+
+		if(sortDist == true && m_AttachParentList != null && m_AttachPlayerList != null)
+		{
+			m_AttachParentList.Sort(delegate(NAttachParent a, NAttachParent b) {
+				int aIdx = m_AttachPlayerList.FindIndex(p => p != null && a != null && p.gameObject == a.m_AttachObj);
+				int bIdx = m_AttachPlayerList.FindIndex(p => p != null && b != null && p.gameObject == b.m_AttachObj);
+				return aIdx.CompareTo(bIdx);
+			});
+		}
 	}
 }
