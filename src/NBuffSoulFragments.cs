@@ -65,8 +65,8 @@ public class NBuffSoulFragments : MonoBehaviour
 	
 		if(m_Init == true && m_Line != null)
 		{
-			// When caster and target are the same player, the line is hidden.
-			if(m_TargetPlayer != m_CasterPlayer)
+			// When caster and target are the same player, or either is missing, the line is hidden.
+			if(m_TargetPlayer != m_CasterPlayer && m_TargetPlayer != null && m_CasterPlayer != null)
 			{
 				if(m_Line.gameObject.active == false)
 				{
