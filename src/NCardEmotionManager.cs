@@ -201,12 +201,12 @@ public class NCardEmotionManager : MonoBehaviour
 			return;
 		}
 
-		// A roll in [0,1]; force sets it to 1, which still passes any chance of 1 but fails a
-		// chance below 1, so force does not guarantee the emotion.
+		// A roll in [0,1]; force sets it to 0, which passes any chance above 0, so force
+		// guarantees the emotion unless its chance is 0.
 		float chkVal = UnityEngine.Random.Range(0f,1f);
 		if (force)
 		{
-			chkVal = 1f;
+			chkVal = 0f;
 		}
 
 		if (emotion != NEmotion.Fear)
