@@ -357,6 +357,9 @@ public class NCardInstance : System.IComparable<NCardInstance>
 
     public void UnEquip(string item_seq)
     {
+        if (_equipList == null)
+            return;
+
         NItemInstance unEquipItem = _equipList.Find(item => item.m_ItemGuid == item_seq);
         if (unEquipItem != null)
             UnEquip(unEquipItem);
@@ -1397,7 +1400,8 @@ public class NCardInstance : System.IComparable<NCardInstance>
 
     public void ClearEquipItem()
     {
-        _equipList.Clear();
+        if (_equipList != null)
+            _equipList.Clear();
 
         if (_baseInfo == null || _baseInfo.equip_items == null) return;
 
