@@ -60,6 +60,12 @@ public class NChallengeInfoGui : NGuiBase
 		sm_Instance = null;
 	}
 	
+	protected void OnDisable()
+	{
+		// Deactivation stops running coroutines, so let UpdateGui start the timer again.
+		m_UpdateTimer = null;
+	}
+	
 	public void UpdateGui()
 	{
 		if( NCardTroopInven.sm_Instance != null ) {
