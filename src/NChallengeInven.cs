@@ -47,8 +47,8 @@ public class NChallengeInven : MonoBehaviour
         }
 
         // 해당 되는 랭킹 리스트 삭제
-        int rankingId = (int)flag;
-        if (m_RankingDic != null && rankingId < m_RankingDic.Length && m_RankingDic[rankingId] != null)
+        int rankingId = flag == NChallengeFlag.PvpRankTire ? 0 : flag == NChallengeFlag.PvpRankHigh ? 1 : flag == NChallengeFlag.PvpRankFriend ? 2 : flag == NChallengeFlag.PvpRankHOF ? 3 : -1;
+        if (m_RankingDic != null && rankingId >= 0 && rankingId < m_RankingDic.Length && m_RankingDic[rankingId] != null)
         {
             m_RankingDic[rankingId].Clear();
         }
