@@ -63,6 +63,10 @@ public class NChallengeRewardNoticeGui : NGuiBase
     {
         if (data == null || data.m_RewardData == null)
         {
+            if (m_Rewards.Remove(data) && m_Rewards.Count > 0)
+            {
+                UpdateGui(m_Rewards[0]);
+            }
             return;
         }
 
