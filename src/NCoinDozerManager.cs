@@ -823,13 +823,13 @@ public class NCoinDozerManager : NManagerBase
 					
 				}
 				
-				// When a gain crosses the cap, the registered delta becomes total minus cap, not
-				// the part that fit. For example, with cap 100, have 98 and add 5: the total is
-				// 103, the count becomes 100, and 3 is registered instead of 2.
+				// When a gain crosses the cap, only the part that fit is registered. For example,
+				// with cap 100, have 98 and add 5: the total is 103, the count becomes 100, and 2
+				// is registered.
 				int adjCount = addCount;
 				int adjTotalCoin	= NorCoin + addCount;
 				if ( 0 < addCount && NConstantsCS.EventGame.EVENT_GAME_DOZER_COIN_MAX < adjTotalCoin )
-					adjCount	= adjTotalCoin - NConstantsCS.EventGame.EVENT_GAME_DOZER_COIN_MAX;
+					adjCount	= NConstantsCS.EventGame.EVENT_GAME_DOZER_COIN_MAX - NorCoin;
 				
 				NorCoin = Mathf.Clamp(adjTotalCoin, 0, NConstantsCS.EventGame.EVENT_GAME_DOZER_COIN_MAX);
 				
@@ -853,7 +853,7 @@ public class NCoinDozerManager : NManagerBase
 				int adjCount = addCount;
 				int adjTotalStar	= StarCoin + addCount;
 				if ( 0 < addCount && NConstantsCS.EventGame.EVENT_GAME_DOZER_STAR_MAX < adjTotalStar )
-					adjCount	= adjTotalStar - NConstantsCS.EventGame.EVENT_GAME_DOZER_STAR_MAX;
+					adjCount	= NConstantsCS.EventGame.EVENT_GAME_DOZER_STAR_MAX - StarCoin;
 				
 				StarCoin = Mathf.Clamp(adjTotalStar, 0, NConstantsCS.EventGame.EVENT_GAME_DOZER_STAR_MAX);
 				
@@ -885,7 +885,7 @@ public class NCoinDozerManager : NManagerBase
 				int adjCount = addCount;
 				int adjTotalGold	= AddGold + addCount;
 				if ( 0 < addCount && NConstantsCS.EventGame.EVENT_GAME_DOZER_ADD_GOLD_BAR_MAX < adjTotalGold )
-					adjCount	= adjTotalGold - NConstantsCS.EventGame.EVENT_GAME_DOZER_ADD_GOLD_BAR_MAX;
+					adjCount	= NConstantsCS.EventGame.EVENT_GAME_DOZER_ADD_GOLD_BAR_MAX - AddGold;
 				
 				AddGold = Mathf.Clamp(adjTotalGold, 0, NConstantsCS.EventGame.EVENT_GAME_DOZER_ADD_GOLD_BAR_MAX);
 				
@@ -911,7 +911,7 @@ public class NCoinDozerManager : NManagerBase
 				int adjCount = addCount;
 				int adjTotalRuby	= AddRuby + addCount;
 				if ( 0 < addCount && NConstantsCS.EventGame.EVENT_GAME_DOZER_ADD_RUBY_MAX < adjTotalRuby )
-					adjCount	= adjTotalRuby - NConstantsCS.EventGame.EVENT_GAME_DOZER_ADD_RUBY_MAX;
+					adjCount	= NConstantsCS.EventGame.EVENT_GAME_DOZER_ADD_RUBY_MAX - AddRuby;
 				
 				AddRuby = Mathf.Clamp(adjTotalRuby, 0, NConstantsCS.EventGame.EVENT_GAME_DOZER_ADD_RUBY_MAX);
 				
@@ -937,7 +937,7 @@ public class NCoinDozerManager : NManagerBase
 				int adjCount = addCount;
 				int adjTotalBox		= AddBox + addCount;
 				if ( 0 < addCount && NConstantsCS.EventGame.EVENT_GAME_DOZER_ADD_BOX_MAX < adjTotalBox )
-					adjCount	= adjTotalBox - NConstantsCS.EventGame.EVENT_GAME_DOZER_ADD_BOX_MAX;
+					adjCount	= NConstantsCS.EventGame.EVENT_GAME_DOZER_ADD_BOX_MAX - AddBox;
 				
 				AddBox = Mathf.Clamp(adjTotalBox, 0, NConstantsCS.EventGame.EVENT_GAME_DOZER_ADD_BOX_MAX);
 				
