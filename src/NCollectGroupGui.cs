@@ -228,7 +228,7 @@ public class NCollectGroupGui : MonoBehaviour
                 continue;
 
             // A slot counts as free while it is inactive, so slots are filled in array order.
-            if (m_CollectObject[i].gameObject.activeInHierarchy == false)
+            if (m_CollectObject[i].gameObject.activeSelf == false)
                 return m_CollectObject[i];
         }
 
