@@ -822,7 +822,7 @@ public class NConstants : MonoBehaviour
 			case WealthType.Flag: return 8;
 			case WealthType.Stone: return 13;
 			case WealthType.RedKey: return 14;
-			case WealthType.DragonScales: return 14;
+			case WealthType.DragonScales: return 15;
 			case WealthType.IronOre: return 0;
 			case WealthType.PlacerGold: return 0;
 			case WealthType.GuildGold: return 0;
