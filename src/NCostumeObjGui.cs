@@ -126,10 +126,10 @@ public class NCostumeObjGui : MonoBehaviour
 		List<NBuffData> buffList = m_CostumeData.BuffList;
 		if (m_TxBuffList != null && buffList != null)
 		{
-			// Loops over the outfit's effects rather than the labels, so an outfit with more
-			// effects than m_TxBuffList has labels overruns the array; labels past the effect
+			// Loops over the outfit's effects, stopping at the last label, so effects beyond
+			// m_TxBuffList's length are not shown; labels past the effect
 			// count keep their old text.
-			for (int i = 0; i < buffList.Count; ++i)
+			for (int i = 0; i < buffList.Count && i < m_TxBuffList.Length; ++i)
 			{
 				NBuffData buff = buffList[i];
 				if (m_TxBuffList[i] != null)
