@@ -309,15 +309,14 @@ public partial class NDataManager : MonoBehaviour
     {
         if (m_CardDataLoad == false) LoadCardData();
 
-        // Random.Range with int arguments excludes its maximum, so tRand lies in [0, Count-2].
-        // Because tRand is decremented before the test, both 0 and 1 return the first entry and
-        // the last entry is never chosen. With Count = 5, tRand values 0 to 3 return entries 1, 1,
-        // 2 and 3.
-        int tRand = UnityEngine.Random.Range(0, m_CardDataMap.Count - 1);
+        // Random.Range with int arguments excludes its maximum, so tRand lies in [0, Count-1].
+        // tRand is decremented before the test, so tRand value k returns entry k+1 in
+        // enumeration order, and every entry is equally likely.
+        int tRand = UnityEngine.Random.Range(0, m_CardDataMap.Count);
         foreach (KeyValuePair<int, NCardData> item in m_CardDataMap)
         {
             tRand = tRand - 1;
-            if (tRand <= 0)
+            if (tRand < 0)
             {
                 return item.Value;
             }
@@ -432,8 +431,8 @@ public partial class NDataManager : MonoBehaviour
         var chapterData = FindChapterData(chapter);
         if (chapterData != null && chapterData.m_StageList != null && chapterData.m_StageList.Length > 0)
         {
-            // Assumes m_StageList[0] is not null. Only the element inside it is checked.
-            if (chapterData.m_StageList[0][0] != null)
+            // The first stage list must exist and hold at least one stage before its element is checked.
+            if (chapterData.m_StageList[0] != null && chapterData.m_StageList[0].Count > 0 && chapterData.m_StageList[0][0] != null)
                 return chapterData.m_StageList[0][0].m_World;
         }
 
@@ -556,10 +555,10 @@ public partial class NDataManager : MonoBehaviour
 
     public NItemData GetRandomItem()
     {
-        // The int Range excludes Count-1, so r_key lies in [0, Count-2] and the last item in
-        // enumeration order is never returned. With an empty map, Range(0, -1) returns 0, the loop
+        // The int Range excludes Count, so r_key lies in [0, Count-1] and any item in
+        // enumeration order can be returned. With an empty map, Range(0, 0) returns 0, the loop
         // does not run, and the method returns null.
-        int r_key = UnityEngine.Random.Range(0, m_ItemDataMap.Count - 1);
+        int r_key = UnityEngine.Random.Range(0, m_ItemDataMap.Count);
         int index = 0;
         foreach (var itemData in m_ItemDataMap)
         {
@@ -640,10 +639,10 @@ public partial class NDataManager : MonoBehaviour
             return null;
 
         NChapterData tChapterData = worldData.FindContainChapter(chater);
-        if (tChapterData != null && (int)levelOfDifficulty < tChapterData.m_StageList.Length)
+        if (tChapterData != null && (int)levelOfDifficulty < tChapterData.m_StageList.Length && tChapterData.m_StageList[(int)levelOfDifficulty] != null)
         {
-            // Unlike the overload below, this loop does not check for a null stage list, so a slot
-            // that has not been loaded would throw here.
+            // Unlike the overload below, this does not load a missing stage list; a slot that has
+            // not been loaded returns null.
             foreach (var tStage in tChapterData.m_StageList[(int)levelOfDifficulty])
             {
                 if (tStage.m_Chapter == chater && tStage.m_Slot == slot)
