@@ -1261,6 +1261,7 @@ public partial class NDataManager : MonoBehaviour
                 XmlNode root = xmlDocument.DocumentElement;
                 for (XmlNode node = root.FirstChild; node != null; node = node.NextSibling)
                 {
+                    stringData = new TempStringData();
                     for (XmlNode param = node.FirstChild; param != null; param = param.NextSibling)
                     {
                         switch (param.Name)
