@@ -115,11 +115,15 @@ public class NDeckInfoGui : NVitalGauge
         {
             m_AttachPlayer = NDeckManager.sm_Instance.FindPlayerByDeckSlot(m_DeckSlot);
         }
-        // cardData comes from deckPlayer, not from m_AttachPlayer, so it is still null when
-        // deckPlayer is null even if the player is then found by deck slot.
+        if (cardData == null && m_AttachPlayer != null && m_AttachPlayer.CardInst != null)
+        {
+            cardData = m_AttachPlayer.CardInst.CardData;
+        }
+        // cardData comes from deckPlayer, or from m_AttachPlayer when deckPlayer is null and
+        // the player is then found by deck slot.
         // m_AttachPlayer.CardInst being non-null does not guarantee cardData is set.
         if (m_AttachPlayer != null && m_AttachPlayer.CardInst != null
-            && cardData.m_ActiveSkillDatas != null)
+            && cardData != null && cardData.m_ActiveSkillDatas != null)
         {
             // Sized from the card's active skill count, not the icon count. Entries whose icon or
             // press handler is missing stay null, so FindSkillSlot and TryUseSkill treat that slot
@@ -232,7 +236,7 @@ public class NDeckInfoGui : NVitalGauge
 
             // EnableSkillGui tints every icon white or gray. UpdateShowSkillEnable later recolours
             // active-skill icons each frame, so this tint mainly holds for the ultimate icon.
-            EnableSkillGui(deckPlayer.m_PlayerState == NPlayerState.Enable);
+            EnableSkillGui(m_AttachPlayer.m_PlayerState == NPlayerState.Enable);
 
             {
                 // make skill cool gui
@@ -761,8 +765,9 @@ public class NDeckInfoGui : NVitalGauge
         {
             foreach (var sIcon in m_IconSkillList)
             {
-                // Each icon entry is dereferenced before the null check, so every element of
-                // m_IconSkillList must be assigned.
+                // Unassigned icon entries are skipped.
+                if (sIcon == null)
+                    continue;
                 GameObject sSkillIcon = sIcon.gameObject;
                 if (sSkillIcon == null)
                     continue;
