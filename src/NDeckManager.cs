@@ -104,11 +104,11 @@ public class NDeckManager : NCardManager
                         }
 
                         // Protect waves count as lost as soon as a unit whose card group matches
-                        // the wave's purpose value is present in the list, even if other units are
+                        // the wave's purpose value has died, even if other units are
                         // still alive. This indexes the wave list directly, so it relies on the
                         // wave index being in range and stageData being non-null whenever the
                         // purpose resolved to Protect.
-                        if (playerStateInfo.m_Player != null && playerStateInfo.m_Player.CardInst.CardData.m_CardGroup == stageData.m_SpawnWaveTroopList[m_WaveIndex].m_PurposeValue)
+                        if (playerStateInfo.m_Death == true && playerStateInfo.m_Player != null && playerStateInfo.m_Player.CardInst.CardData.m_CardGroup == stageData.m_SpawnWaveTroopList[m_WaveIndex].m_PurposeValue)
                         {
                             return true;
                         }
