@@ -1196,10 +1196,9 @@ public class NEnemyManager : NCardManager
 
             if (pickTroopIndexList != null && pickTroopIndexList.Count > 0)
             {
-                // Random.Range(int, int) excludes the upper bound, so the last troop in
-                // m_TroopList is never chosen when the list has more than one entry. Example: with
-                // 3 entries only index 0 or 1 is picked.
-                pickTroopIndex = pickTroopIndexList[Random.Range(0, pickTroopIndexList.Count - 1)];
+                // Random.Range(int, int) excludes the upper bound, so passing Count lets any troop
+                // in m_TroopList be chosen. Example: with 3 entries index 0, 1 or 2 is picked.
+                pickTroopIndex = pickTroopIndexList[Random.Range(0, pickTroopIndexList.Count)];
             }
 
             if (NDataManager.sm_Instance != null)
