@@ -173,6 +173,7 @@ public class NEnhancePresentManager : NManagerBase
         // 올려진 재료 다시 덱 인벤토리로 넣어줌
         foreach (NCardInstance inst in NSession.sm_Session.m_SelectCardInstList)
         {
+            if (inst == null)    continue;
             NCardTroopInven.sm_Instance.TroopDic.Withdraw(inst.CardGuid);
         }
     }
