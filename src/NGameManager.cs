@@ -352,7 +352,7 @@ public class NGameManager : NManagerBase
                 }
             }
 
-            showStory = NStageInstance.sm_Instance.TryGameData.m_ShowStory;
+            showStory = showStory && NStageInstance.sm_Instance.TryGameData.m_ShowStory;
 
             if (showStory)
             {
@@ -1904,7 +1904,7 @@ public class NGameManager : NManagerBase
         // 초기 스킬은 대기시간을 챙겨준다
         if (nPlayer.GetTeamFlag() == NTeamFlag.User && m_GameState == NGameState.NGameState_IntroWave)
         {
-            m_IntroWaitTime = cutScene.Duration + 0.05f;
+            m_IntroWaitTime = (cutScene != null ? cutScene.Duration : 0.0f) + 0.05f;
             if (NDeckManager.sm_Instance != null)
             {
                 NDeckManager.sm_Instance.StopNave();
@@ -2933,7 +2933,12 @@ public class NGameManager : NManagerBase
             info = new KillInfo();
             info.card_index = card_index;
             info.card_class = card_class;
-            m_kill_counter.Add(card_index, info);
+            uint key = card_index;
+            while (m_kill_counter.ContainsKey(key))
+            {
+                key++;
+            }
+            m_kill_counter.Add(key, info);
         }
 
         // 카운트 증가
@@ -3171,7 +3176,7 @@ public class NGameManager : NManagerBase
 
         if (goSpawn != null && goOutSpawn != null)
         {
-            for (int i = 0; i < goOutSpawn.transform.childCount; i++)
+            for (int i = goOutSpawn.transform.childCount - 1; i >= 0; i--)
             {
                 Transform outTransform = goOutSpawn.transform.GetChild(i);
                 if (outTransform != null)

@@ -30,7 +30,11 @@ public partial class NSession : MonoBehaviour
 				var killInfo = pair.Value;
 				if (killInfo == null) continue;
 
-				dicMonsterIndex2Count.Add(killInfo.card_index, (uint)killInfo.count);
+				// A monster killed in two classes has an entry per class; their counts are added.
+				if (dicMonsterIndex2Count.ContainsKey(killInfo.card_index))
+					dicMonsterIndex2Count[killInfo.card_index] += (uint)killInfo.count;
+				else
+					dicMonsterIndex2Count.Add(killInfo.card_index, (uint)killInfo.count);
 				if (killInfo.card_class == NConstantsCS.Troops.Mob_Class_Boss)
 				{
 					dicMonsterIndex2CountBoss.Add(killInfo.card_index, (uint)killInfo.count);
