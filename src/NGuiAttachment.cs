@@ -51,6 +51,10 @@ public class NGuiAttachment : MonoBehaviour {
 				// viewport to world; both cameras are found by layer, and a missing one skips the
 				// move.
 				Vector3 uipos = camera.ViewportToWorldPoint(atchcamera.WorldToViewportPoint(pos));	
+				if( !m_AttachX )
+					uipos.x = transform.position.x;
+				if( !m_AttachY )
+					uipos.y = transform.position.y;
 				uipos.z = 0.0f;
 
 				transform.position = uipos;
