@@ -304,6 +304,7 @@ public class NGuiBase : MonoBehaviour
 				}
 				else
 				{
+					child.parent = null;
 					Destroy(child.gameObject);
 				}
 			}
