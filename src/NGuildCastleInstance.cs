@@ -205,7 +205,7 @@ public class NGuildCastleInstance
         // Formation types start at 1, so type 1 uses index 0; index 0 for type 0 would be -1 and
         // out of range.
         Int32 nIndex = (Int32)eType - 1;
-        if (nIndex < m_TroopFmtLevel.Length)
+        if (nIndex >= 0 && nIndex < m_TroopFmtLevel.Length)
             return m_TroopFmtLevel[nIndex];
         return 1;
     }
@@ -213,7 +213,7 @@ public class NGuildCastleInstance
     public void SetDeckCampLevel(NFormationType eType,byte level)
     {
         Int32 nIndex = (Int32)eType - 1;
-        if (nIndex < m_TroopFmtLevel.Length)
+        if (nIndex >= 0 && nIndex < m_TroopFmtLevel.Length)
             m_TroopFmtLevel[nIndex] = level;
     }
 
@@ -239,8 +239,9 @@ public class NGuildCastleInstance
             {
                 if (guildTroopInfo != null)
                 {
-                    // An existing slot keeps its old card_seq; only the card index is updated.
+                    // An existing slot takes the new card index and card_seq.
                     guildTroopInfo.card_index = (uint)cardIndex;
+                    guildTroopInfo.card_seq = card_seq;
                 }
                 else
                 {
