@@ -33,7 +33,7 @@ public class NGuildMark : MonoBehaviour
 
 	/// <summary>
 	/// Index 0 is the frame id and index 1 is the symbol id; any later entries stay null and are
-	/// hidden. This needs NGuildInven.sm_Instance, even though only NConstants is checked.
+	/// hidden. This needs NGuildInven.sm_Instance, which is checked along with NConstants.
 	/// </summary>
 	public void InitGuildMark(int[] layerList)
 	{
@@ -43,7 +43,7 @@ public class NGuildMark : MonoBehaviour
 			return;
 		}
 
-		if( NConstants.sm_Instance == null )
+		if( NConstants.sm_Instance == null || NGuildInven.sm_Instance == null )
 			return;
 
 		string[] layerNames = new string[layerList.Length];
