@@ -319,7 +319,7 @@ public class NGuildMemberObjectGui : MonoBehaviour
 	}
 
 	/// <summary>
-	/// True when the attendance day parses and its day of month equals today's, using server time
+	/// True when the attendance day parses and its date equals today's, using server time
 	/// when there is a session.
 	/// </summary>
 	public bool IsAttendence()
@@ -328,9 +328,9 @@ public class NGuildMemberObjectGui : MonoBehaviour
 		if (m_MemberInfo != null && System.DateTime.TryParse(m_MemberInfo.attendence_day, out outday))
 		{
 			System.DateTime now = (NSession.sm_Session != null) ? NSession.sm_Session.GetServerTimeNow() : System.DateTime.Now;
-			// Only the day of month is compared, so an attendance date exactly one month old also
+			// The whole date is compared, so only an attendance date of today
 			// counts.
-			if (now.Day == outday.Day)
+			if (now.Date == outday.Date)
 				return true;
 		}
 
