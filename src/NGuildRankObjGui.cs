@@ -26,8 +26,8 @@ public class NGuildRankObjGui : NGuildSRObjectGui
 	{
 		if( m_TxGuildRank != null )
 		{
-			// m_GuildRank is never assigned in this class, so the text always shows its default
-			// value.
+			// m_GuildRank is taken from the guild info before the text is formatted.
+			m_GuildRank = (int)m_GuildInfo.guild_war_rank;
 			m_TxGuildRank.text = string.Format(NUtil.Localize("Format_Rankings"), m_GuildRank);
 		}
 
