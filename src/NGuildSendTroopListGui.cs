@@ -45,8 +45,7 @@ public class NGuildSendTroopListGui : NAddScrollViewItem
 			return;
 		}
 
-		// The selected popup item is later mapped back to a sort type by its position in this
-		// array.
+		// The selected popup item is later mapped back to a sort type by its name in this array.
 		m_SortTypes = array;
 		m_PopupSort.Clear ();
 
@@ -169,7 +168,18 @@ public class NGuildSendTroopListGui : NAddScrollViewItem
 
 		if(m_PopupSort != null && !string.IsNullOrEmpty(m_PopupSort.value))
 		{
-			int i = m_PopupSort.items.IndexOf(m_PopupSort.value);
+			int i = -1;
+			if (m_SortTypes != null)
+			{
+				for (int k = 0; k < m_SortTypes.Length; k++)
+				{
+					if (GameSort.SortTool.GetSortString(m_SortTypes[k]) == m_PopupSort.value)
+					{
+						i = k;
+						break;
+					}
+				}
+			}
 			GameSort.SortType type = m_SelectSort;
 
 			// If the popup value is not in the list, m_SelectSort keeps its previous value.
