@@ -278,7 +278,7 @@ public class NGuildTrainingGuiObj : NGuiBase
 
     void UpdateGui_Training()
     {
-        NetGuildLabInfo netLabInfo = NGuildInven.sm_Instance.FindGuildLabinfo(NGuildLaboratory.Training);
+        NetGuildLabInfo netLabInfo = (NGuildInven.sm_Instance != null) ? NGuildInven.sm_Instance.FindGuildLabinfo(NGuildLaboratory.Training) : null;
         if (m_CardInst == null || netLabInfo == null || m_GuildTrainingInfo == null)
             return;
 
