@@ -49,9 +49,8 @@ public class NGuildTroopInGui : MonoBehaviour
         }
 
         NGuildCastleInstance castleInst = null;
-        // Depends on NGuildInven.sm_Instance being present; only the war check above tests it for
-        // null.
-        if(NGuildInven.sm_Instance.MyGuildInst != null)
+        // Without NGuildInven.sm_Instance no castle is found and the missing card notice is shown.
+        if(NGuildInven.sm_Instance != null && NGuildInven.sm_Instance.MyGuildInst != null)
             castleInst = NGuildInven.sm_Instance.MyGuildInst.GuildCastleInst;        
 
         if (castleInst == null || castleInst.TroopDic == null)
