@@ -51,9 +51,10 @@ public class NGuildSendTroopListGui : NAddScrollViewItem
 
 		if (array.Length > 0) 
 		{
-			// Index of the first sort type that has a display name. Types with no name are left
-			// out of the popup.
+			// Name-list index of the first sort type that has a display name. Types with no name
+			// are left out of the popup.
 			int defalut = -1;
+			m_CardInvenSortName.Clear();
 			for (int i = 0; i < array.Length; i++) 
 			{
 				string name = GameSort.SortTool.GetSortString(array [i]);
@@ -63,7 +64,7 @@ public class NGuildSendTroopListGui : NAddScrollViewItem
 				}
 				if (defalut < 0) 
 				{
-					defalut = i;
+					defalut = m_CardInvenSortName.Count;
 				}
 
 				m_CardInvenSortName.Add(name);

@@ -93,9 +93,10 @@ public class NHeroDeckInvenGui : NAddScrollViewItem
 			if (m_ToggleHighLow != null)
 				m_ToggleHighLow.value = NConfigManager.HeroHighLow;
 
-			// The saved sort index is used only when it is inside the popup's item range.
-			if (m_PopupSort != null && NConfigManager.HeroPopSort < m_PopupSort.items.Count)
-				m_PopupSort.value = m_PopupSort.items[NConfigManager.HeroPopSort];
+			// The saved sort type is used only when its name is in the popup's items.
+			string savedSort = SortTool.GetSortString((SortType)NConfigManager.HeroPopSort);
+			if (m_PopupSort != null && m_PopupSort.items.Contains(savedSort))
+				m_PopupSort.value = savedSort;
 		}
 	}
 	protected override void OnDestroy()
@@ -120,6 +121,7 @@ public class NHeroDeckInvenGui : NAddScrollViewItem
 		if (array.Length > 0)
 		{
 			int nCheckDefaultSortInplex = -1;
+			m_CardInvenSortName.Clear();
 			for (int i = 0; i < array.Length; ++i)
 			{
 				// 정렬은 타입으로 하고 해당 정렬이 필요할때 문자열을 가져와서 사용한다. 이유는 현재 기준으로 중간중간 기획적으로 정렬이 빠지기 때문에
@@ -130,7 +132,7 @@ public class NHeroDeckInvenGui : NAddScrollViewItem
 				// The default is the first sort type with a non-empty name; sort types with no
 				// name are left out of the popup.
 				if (nCheckDefaultSortInplex < 0)
-					nCheckDefaultSortInplex = i;
+					nCheckDefaultSortInplex = m_CardInvenSortName.Count;
 
 				m_CardInvenSortName.Add( strSortName );
 				m_PopupSort.AddItem(strSortName);
@@ -465,7 +467,7 @@ public class NHeroDeckInvenGui : NAddScrollViewItem
 
 		if (m_PopupSort != null && !string.IsNullOrEmpty(m_PopupSort.value))
 		{
-			int index = m_PopupSort.items.IndexOf( m_PopupSort.value );
+			int index = m_SortTypes == null ? -1 : Array.FindIndex(m_SortTypes, s => GameSort.SortTool.GetSortString(s) == m_PopupSort.value);
 			SortType oldSortType = m_SelectSort;
 			if (index >= 0 && m_SortTypes != null && index < m_SortTypes.Length)
 			{

@@ -117,8 +117,7 @@ public class NHeroSpecialComposeInvenGui : NAddScrollViewItem
 	
 	/// <summary>
 	/// Skips sort types with no display string, so popup item positions can differ from array
-	/// positions. m_CardInvenSortName is never cleared, so a second call leaves the names of the
-	/// first call at the front.
+	/// positions. m_CardInvenSortName is cleared first, so it holds only this call's names.
 	/// </summary>
 	public void SetPoupList(GameSort.SortType[] array)
 	{
@@ -131,6 +130,7 @@ public class NHeroSpecialComposeInvenGui : NAddScrollViewItem
 		if (array.Length > 0)
 		{
 			int selectIndex = -1;
+			m_CardInvenSortName.Clear();
 			for (int i = 0; i < array.Length; i++)
 			{
 				string arrayString = GameSort.SortTool.GetSortString(array[i]);
@@ -140,14 +140,13 @@ public class NHeroSpecialComposeInvenGui : NAddScrollViewItem
 				}
 				if (selectIndex < 0)
 				{
-					selectIndex = i;
+					selectIndex = m_CardInvenSortName.Count;
 				}
 				m_CardInvenSortName.Add(arrayString);
 				m_PopupSort.AddItem(arrayString);
 			}
 			string selectString = string.Empty;
-			// Picks the first named entry, but indexes the name list with an array position, which
-			// only matches when no earlier entry was skipped.
+			// Picks the first named entry by its position in the name list.
 			if (selectIndex >= 0 && m_CardInvenSortName.Count > selectIndex)
 			{
 				selectString = m_CardInvenSortName[selectIndex];
@@ -192,9 +191,8 @@ public class NHeroSpecialComposeInvenGui : NAddScrollViewItem
 		// 정렬
 		if (m_PopupSort != null && !string.IsNullOrEmpty(m_PopupSort.value))
 		{
-			// Maps the popup position back onto m_SortTypes; this holds only when no sort type was
-			// skipped in SetPoupList.
-			int index = m_PopupSort.items.IndexOf(m_PopupSort.value);
+			// Maps the popup value back onto m_SortTypes by the sort type's name.
+			int index = m_SortTypes == null ? -1 : Array.FindIndex(m_SortTypes, s => GameSort.SortTool.GetSortString(s) == m_PopupSort.value);
 			GameSort.SortType preSelectSort = m_SelectSort;
 			if (index >= 0 && m_SortTypes != null && index < m_SortTypes.Length)
 			{
