@@ -76,6 +76,7 @@ public class NHeroDetailInfoGui : NGuiBase {
         m_CardInst = cardInst;
         m_Player = nPlayer;
         if ( m_CardInst == null ) {
+            m_bPeriod = false;
             return;
         }
 
