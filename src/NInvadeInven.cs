@@ -631,7 +631,7 @@ public class NInvadeInven : MonoBehaviour
 	{
 		// Mining yield grows linearly with mine enhancement: BASE_MINING_COUNT * (1 +
 		// MINING_ENHANCE_FACTOR * m_MineEnhance).
-		return NConstantsCS.InvadeDefine.BASE_MINING_COUNT * System.Convert.ToUInt32(1 +  (NConstantsCS.InvadeDefine.MINING_ENHANCE_FACTOR * m_MineEnhance));
+		return (uint)Mathf.FloorToInt((float)(NConstantsCS.InvadeDefine.BASE_MINING_COUNT * (1 +  (NConstantsCS.InvadeDefine.MINING_ENHANCE_FACTOR * m_MineEnhance))));
 	}
 	
 	//=====================================================================================
