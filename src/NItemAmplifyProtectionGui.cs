@@ -159,7 +159,10 @@ public class NItemAmplifyProtectionGui : NGuiBase
 
         NpanelAwakenItemGui.sm_Instance.EnhanceStep = NpanelAwakenItemGui.ENHANCE_STEP.STEP_AMPLIFY;
 
-        _NotUseTicketAmplify();
+        if (m_btnToggle != null && m_btnToggle.value && m_useProtectionCount > 0 && m_useProtectionCount <= m_haveProtectionCount)
+            _UseTicketAmplify();
+        else
+            _NotUseTicketAmplify();
     }
     public void _UseTicketAmplify()
     {
