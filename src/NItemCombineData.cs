@@ -653,7 +653,10 @@ public class NItemCombineData
 
 				if (mat_item_combine != null)
 				{
-					GetMaterialItemIndexListRecursive(mat_item_combine, itemIdxs);
+					for (int i = 0; i < data.m_MaterialItemCount; i++)
+					{
+						GetMaterialItemIndexListRecursive(mat_item_combine, itemIdxs);
+					}
 				}
 			}
 			else if (data.m_MaterialItemData != null)
