@@ -362,6 +362,12 @@ public class NItemCombineListGui : NGuiBase
             NItemData item_a = a.m_ItemData;
             NItemData item_b = b.m_ItemData;
 
+            // Recipes without item data sort after all others.
+            if (item_a == null || item_b == null)
+            {
+                return (item_a == null ? 1 : 0) - (item_b == null ? 1 : 0);
+            }
+
             // Grade mode: higher grade first, then lower m_SortIndex. For example, grades 5, 3 and
             // 5 with indices 2, 1 and 1 sort as (5,1), (5,2), (3,1).
             if (NItemInven.sm_Instance.TryCombineAbility == MakeItemSort.Grade)
