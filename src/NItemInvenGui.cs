@@ -136,7 +136,7 @@ public class NItemInvenGui : MonoBehaviour {
                     default:
                         // Slots other than ring and necklace have no lock, so their lock object is
                         // always hidden.
-                        IsUnLock = false;
+                        IsUnLock = true;
                         IsUnLockEffect = false;
                         break;
                     
