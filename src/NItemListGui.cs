@@ -23,6 +23,8 @@ public class NItemListGui : NGuiBase
     private List<NItemData> m_List = new List<NItemData>();
 
     private NItemType m_LastType;
+    private int m_LastGrade;
+    private bool m_bListBuilt = false;
 
     /// <summary>
     /// Maps grades 1 to 6 to their group names; any other grade gives an empty title.
@@ -74,9 +76,8 @@ public class NItemListGui : NGuiBase
         // keep Reposition from laying them out.
         m_Grid.transform.DetachChildren();
 
-        // The list is rebuilt only when the type changes; a grade change alone keeps the cached
-        // list.
-        if (m_LastType != m_Type)
+        // The list is built on the first pass and rebuilt when the type or the grade changes.
+        if (!m_bListBuilt || m_LastType != m_Type || m_LastGrade != m_Grade)
         {
             m_List.Clear();
 
@@ -103,6 +104,8 @@ public class NItemListGui : NGuiBase
             countList.Clear();
 
             m_LastType = m_Type;
+            m_LastGrade = m_Grade;
+            m_bListBuilt = true;
             bUpdate = true;
         }
 
