@@ -483,7 +483,7 @@ public class NLoadingManager : NLoadingBase
                     // 등록된 에셋번들 경로는 소문자 Assets 로 앞글자가 시작된다.
                     // 프리팹 로드 경로는 소문자 assets 로 시작됨
                     string filePath = spawnTroopData.m_WaveCutSceneData.m_BaseSyncPath;
-                    if (filePath.IndexOf("Assets/") < 0 || filePath.IndexOf("assets/") < 0)
+                    if (filePath.IndexOf("Assets/") < 0 && filePath.IndexOf("assets/") < 0)
                     {
                         // Adds the lowercase "assets/" prefix so the path is in the form
                         // FindBundle is given. The tag is then the bundle's file name without its
@@ -531,7 +531,7 @@ public class NLoadingManager : NLoadingBase
                             {
                                 // 번들 이름 등록. (등록된 경로는 Assets 로 앞글자가 대문자로 시작한다.)
                                 string filepath = voicePath;
-                                if (filepath.IndexOf("Assets/") < 0 || filepath.IndexOf("assets/") < 0)
+                                if (filepath.IndexOf("Assets/") < 0 && filepath.IndexOf("assets/") < 0)
                                 {
                                     filepath = string.Format("assets/{0}", filepath);
                                 }
@@ -557,7 +557,7 @@ public class NLoadingManager : NLoadingBase
                         {
                             // 번들 이름 등록. ()등록된 경로는 Assets 로 앞글자가 대문자로 시작한다.
                             string filepath = cutSync.m_SyncPath;
-                            if (filepath.IndexOf("Assets/") < 0 || filepath.IndexOf("assets/") < 0)
+                            if (filepath.IndexOf("Assets/") < 0 && filepath.IndexOf("assets/") < 0)
                             {
                                 filepath = string.Format("assets/{0}", filepath);
                             }
@@ -579,7 +579,7 @@ public class NLoadingManager : NLoadingBase
                         {
                             // 번들 이름 등록. ()등록된 경로는 Assets 로 앞글자가 대문자로 시작한다.)
                             string filepath = mecanimPath;
-                            if (filepath.IndexOf("Assets/") < 0 || filepath.IndexOf("assets/") < 0)
+                            if (filepath.IndexOf("Assets/") < 0 && filepath.IndexOf("assets/") < 0)
                             {
                                 filepath = string.Format("assets/{0}", filepath);
                             }
