@@ -1285,11 +1285,12 @@ public class NMainCamera : MonoBehaviour
 			return;
 		}
 
-		m_CamPathAnimator = camPath.GetComponent<CameraPathAnimator>();
-		if ( m_CamPathAnimator == null)
+		CameraPathAnimator camPathAnimator = camPath.GetComponent<CameraPathAnimator>();
+		if ( camPathAnimator == null)
 		{
 			return;
 		}
+		m_CamPathAnimator = camPathAnimator;
 
 		m_CameraState = NCameraState.CameraState_PathChase;
 		m_NextCameraState = NCameraState.CameraState_Idle;
@@ -1386,7 +1387,6 @@ public class NMainCamera : MonoBehaviour
 			// Added straight to the target each frame, after ApplyCamPosition, so the offset is
 			// never eased away within the same frame.
 			m_CamTarget.position += addCamPos;
-            m_CamTarPos = m_CamTarget.position;
         }
 		else{
 			m_CamTarPos += addCamPos;
