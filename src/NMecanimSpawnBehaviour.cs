@@ -7,9 +7,14 @@ public class NMecanimSpawnBehaviour : StateMachineBehaviour
     // 생성된 파티클 오브젝트
     GameObject m_SpawnObj = null;
 
+    // Number of state entries whose exit callback has not yet run.
+    int m_PendingExits = 0;
+
 	// 애님의 이벤트 Behavior 클래스.
 	override public void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
+        m_PendingExits++;
+
         if (!Application.isPlaying)
         {
             return;
@@ -91,6 +96,17 @@ public class NMecanimSpawnBehaviour : StateMachineBehaviour
 
 	override public void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
 	{
+		if (m_PendingExits > 0)
+		{
+			m_PendingExits--;
+		}
+
+		// A later entry still owns the current spawn.
+		if (m_PendingExits > 0)
+		{
+			return;
+		}
+
 		// 오브젝트를 삭제함.
 		if (m_SpawnObj != null)
 		{
