@@ -648,8 +648,8 @@ public class NMercenaryDlg : NGuiBase
 					priceDlg.m_strCaption = NUtil.Localize("Mercenary_Regist");
 					priceDlg.m_strBtnDesc = NUtil.Localize("Mercenary_Regist_Do");
 					priceDlg.m_strContent = NUtil.Localize("Mercenary_Regist_Do_Ask");
-					// The confirmation shows the chosen down payment as the gold price.
-					priceDlg.AddPrice(WealthType.Gold, DownPaymentSet);
+					// The confirmation shows the registration fee as the gold price.
+					priceDlg.AddPrice(WealthType.Gold, (int)NConstantsCS.Mercenary.REGIST_PRICE);
 				}
 			}
 		}
