@@ -31,12 +31,13 @@ public class NOkMessageBoxV4 : NGuiBase
     {
         StartCoroutine(DidExecute());
 
-        // The callback is cleared after running so it fires once, even if the close path reaches
+        // The callback is cleared before running so it fires once, even if the close path reaches
         // this box again.
         if (sm_OkMessageBoxEvent != null)
         {
-            sm_OkMessageBoxEvent.Execute();
+            NEventDelegate callback = sm_OkMessageBoxEvent;
             sm_OkMessageBoxEvent = null;
+            callback.Execute();
         }
 
         // Calls the base close directly, not the override below, so the callback and the OK event
@@ -135,8 +136,9 @@ public class NOkMessageBoxV4 : NGuiBase
 
         if (sm_OkMessageBoxEvent != null)
         {
-            sm_OkMessageBoxEvent.Execute();
+            NEventDelegate callback = sm_OkMessageBoxEvent;
             sm_OkMessageBoxEvent = null;
+            callback.Execute();
         }
 
         base.OnClick_Close();
