@@ -62,6 +62,7 @@ public class NPackageRubyGui : MonoBehaviour
 					continue;
 
 				m_ProductData = productData;
+				m_NetAttendenceInfo = null;
 
 				// Disable all
 				if( m_ObjRuby != null )
@@ -77,10 +78,11 @@ public class NPackageRubyGui : MonoBehaviour
                     m_ObjAdApBuff.SetActive( false );
 
 
-				// May be null when m_ControlTypeList has too few entries for this type; the null
-				// check here guards only m_TxCount, and the later accesses assume a control set
-				// exists.
+				// May be null when m_ControlTypeList has too few entries for this type; the product
+				// is then not drawn.
 				NPackageRubyControlType controlType	= GetControlType( productData );
+				if( controlType == null )
+					continue;
 
 				// Package Type Gui Setting
 				switch( NShopPackageInven.sm_Instance.GetAttenceTypeFromProduct( productData ) )
