@@ -897,6 +897,7 @@ public class NPanelAutoDeckDlg : NGuiBase
                 }
 
                 gradeDeckList.Clear();
+                preRolType = NAutoRolType.rol_max;
                 foreach (NCardInstance cardInst in allDeckList)
                 {
                     if (cardInst == null)
