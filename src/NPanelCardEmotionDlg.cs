@@ -115,6 +115,18 @@ public class NPanelCardEmotionDlg : NGuiBase
 				return 0;
 			});
 
+			for (int c = m_EmotionUIGrid.transform.childCount - 1; c >= 0; c--)
+			{
+				Transform child = m_EmotionUIGrid.transform.GetChild(c);
+				if (child.gameObject != m_EmotionUIObject)
+				{
+					// Taken off the grid at once, since Destroy waits for the end of the frame and
+					// Reposition below would still lay the old rows out.
+					child.parent = null;
+					Destroy(child.gameObject);
+				}
+			}
+
 			for (int i = 0; i < emotionList.Count; i++)
 			{
 				NCardEmotionData.NCardEmotion emotionData = emotionList[i];
@@ -123,8 +135,8 @@ public class NPanelCardEmotionDlg : NGuiBase
 					continue;
 				}
 
-				// Rows are added without removing earlier ones, so setting CardInst again appends
-				// another full set of rows.
+				// Earlier rows are removed above, so setting CardInst again rebuilds the full set
+				// of rows.
 				GameObject cardEmotionObj = AddChild(m_EmotionUIGrid.gameObject, m_EmotionUIObject, false);
 				if (cardEmotionObj == null)
 				{
