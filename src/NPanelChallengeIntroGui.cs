@@ -218,10 +218,10 @@ public class NPanelChallengeIntroGui : NGuiBase
 			}
 		}
 
-		// Unlike the rest of this method, this check reads m_PvpEnemyInfo without a null check.
+		// Like the rest of this method, this check reads m_PvpEnemyInfo only after a null check.
 		if (m_EnemyLeaderPlayer != null)
 		{
-			if (NChallengeInven.sm_Instance.m_PvpEnemyInfo.m_MasterCardInst != null)
+			if (NChallengeInven.sm_Instance != null && NChallengeInven.sm_Instance.m_PvpEnemyInfo != null && NChallengeInven.sm_Instance.m_PvpEnemyInfo.m_MasterCardInst != null)
 			{
                 GameObject model = null;
                 string modelPath = NChallengeInven.sm_Instance.m_PvpEnemyInfo.m_MasterCardInst.m_CardData.GetModelPath(false, NChallengeInven.sm_Instance.m_PvpEnemyInfo.m_MasterCardInst.IsSuccessor);
