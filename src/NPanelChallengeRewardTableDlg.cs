@@ -133,6 +133,8 @@ public class NPanelChallengeRewardTableDlg : NGuiBase
 					continue;
 				}
 
+				objChild.SetActive(true);
+
 				NChallengeRewardObjectGui objChildGui = objChild.GetComponent<NChallengeRewardObjectGui>();
 				if (objChildGui != null)
 				{
@@ -186,6 +188,8 @@ public class NPanelChallengeRewardTableDlg : NGuiBase
 				{
 					objChildGui.RewardData = var.Value;
 				}
+
+				objChild.SetActive(true);
 			}
 		}
 		m_Grids[m_SelectIndex].Reposition();
@@ -232,6 +236,8 @@ public class NPanelChallengeRewardTableDlg : NGuiBase
 				{
 					objChildGui.RewardData = var.Value;
 				}
+
+				objChild.SetActive(true);
 			}
 		}
 		m_Grids[m_SelectIndex].Reposition();
