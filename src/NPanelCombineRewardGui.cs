@@ -172,6 +172,13 @@ public class NPanelCombineRewardGui : NGuiBase
 				{
 					m_ScrollGroup.SetActive(true);
 				}
+				if (m_Grid != null)
+				{
+					foreach (Transform gridChild in m_Grid.transform)
+					{
+						gridChild.gameObject.SetActive(false);
+					}
+				}
 
 				foreach (RewardItemDataInfo item in listReward)
 				{
