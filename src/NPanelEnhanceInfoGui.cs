@@ -124,6 +124,7 @@ public class NPanelEnhanceInfoGui : NGuiBase
     {
         // Returns 1 while the card is below the max enhance level, 0 at or above it; the panel
         // then shows "+0".
+        if (m_CardInst == null)   return 0;
         int enhanceSpace = NConstantsCS.CardEnhanceDefine.MAX_CARD_ENHANCE_LEVEL - m_CardInst.GetCardEnhance();
         if (enhanceSpace <= 0)   return 0;
 
