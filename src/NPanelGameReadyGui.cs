@@ -295,7 +295,7 @@ public class NPanelGameReadyGui : NGuiBase
 			m_SelectTroopCamp = formation;
 		}
 
-		NFormationType	campForm		= NCardTroopInven.sm_Instance.GetCampFormation( m_troopType, m_SelectTroop );
+		NFormationType	campForm		= NCardTroopInven.sm_Instance != null ? NCardTroopInven.sm_Instance.GetCampFormation( m_troopType, m_SelectTroop ) : NFormationType.FormationType_None;
 
 		if( campForm == NFormationType.FormationType_None )
 			campForm = NFormationType.FormationType_32;
