@@ -207,9 +207,9 @@ public class NPanelGuildGateManagementDlg : NGuiBase
 			NCardInstance[] cardInstArray = null;
 			NUpdateCardInstInfo[] updateInfoArray = null;
 
-			if (NGuildInven.sm_Instance != null && NGuildInven.sm_Instance.MyGuildInst != null)
+			if (NGuildInven.sm_Instance != null && NGuildInven.sm_Instance.MyGuildInst != null && NGuildInven.sm_Instance.MyGuildInst.GuildCastleInst != null)
 			{
-				// This path only checks MyGuildInst, not GuildCastleInst, before reading TroopDic.
+				// This path checks MyGuildInst and GuildCastleInst before reading TroopDic.
 				cardInstArray = NGuildInven.sm_Instance.MyGuildInst.GuildCastleInst.TroopDic.GetDeckCardArray(TroopType.Troop_GuildGate, (NTroopsNo)m_GuildGate);
 			}
 
