@@ -179,10 +179,10 @@ public class NPanelGuildMarkSelectGui : NGuiBase {
 	public void OnNotify_SelectGuildMark( int i, int sprite_index ) {
 		string spriteName = string.Empty;
 		if ( i == 0 ) {
-			spriteName = NGuildInven.sm_Instance.GetGuildMarkFrame( sprite_index );	
+			spriteName = NGuildInven.sm_Instance != null ? NGuildInven.sm_Instance.GetGuildMarkFrame( sprite_index ) : string.Empty;
 			FrameIndex = sprite_index;
 		} else {
-			spriteName = NGuildInven.sm_Instance.GetGuildMarkSymbol( sprite_index );	
+			spriteName = NGuildInven.sm_Instance != null ? NGuildInven.sm_Instance.GetGuildMarkSymbol( sprite_index ) : string.Empty;
 			SymbolIndex = sprite_index;
 		}
 
