@@ -181,11 +181,13 @@ public class NPanelGuildSendDeckTroopDlg : NGuiBase
                     }
                     else
                     {
+                        m_CardInstInfoList[i].Card_Inst = null;
                         m_CardInstInfoList[i].gameObject.SetActive(false);
                     }
                 }
                 else
                 {
+                    m_CardInstInfoList[i].Card_Inst = null;
                     m_CardInstInfoList[i].gameObject.SetActive(false);
                 }
 			}
