@@ -176,9 +176,9 @@ public class NPanelGuildWarResultlDlg : NAddScrollViewItem
             m_lbWinLoseResult.text = string.Format(format, enemyGuildName);
         }
 
-        // If the total is 0, the float division gives NaN or infinity rather than throwing, and
-        // Convert.ToInt32 then throws on that value.
-        float hpRate = (float)ourRemainHp / (float)ourTotalHp;
+        // A total of 0 gives a rate of 0, since the float division would give NaN or infinity,
+        // and Convert.ToInt32 throws on that value.
+        float hpRate = (ourTotalHp != 0) ? (float)ourRemainHp / (float)ourTotalHp : 0f;
         if (m_usOurGateHP != null)
         {
             m_usOurGateHP.value = hpRate;
@@ -204,7 +204,7 @@ public class NPanelGuildWarResultlDlg : NAddScrollViewItem
             m_OurGuildMark.InitGuildMark( new int[2]{ourGuildMarkLayer1, ourGuildMarkLayer2} );
         }
 
-        hpRate = (float)enemyRemainHp / (float)enemyTotalHp;
+        hpRate = (enemyTotalHp != 0) ? (float)enemyRemainHp / (float)enemyTotalHp : 0f;
 		if (m_usEnemyGateHP != null)
 		{
             m_usEnemyGateHP.value = hpRate;
