@@ -112,8 +112,8 @@ public class NPanelHeroCampEnhance : NGuiBase
 		}
 
 		// Column 0 shows the current level and column 1 the level after the upgrade.
-		SetCampAbilityValue(m_CampType, 0, m_CampLevel);
-		SetCampAbilityValue(m_CampType, 1, m_CampLevel+(int)m_EnhanceNum);
+		SetCampAbilityValue(formationType, 0, m_CampLevel);
+		SetCampAbilityValue(formationType, 1, m_CampLevel+(int)m_EnhanceNum);
 
 		m_txEnhanceNum.text = m_EnhanceNum.ToString();
 
