@@ -347,8 +347,14 @@ public class NPanelInvadeGatherDlg : NGuiBase
 									m_ToMithril * NConstantsCS.InvadeDefine.MITHRIL_EXCHANGE +
 									m_ToGuildSeal * NConstantsCS.InvadeDefine.SEAL_EXCHANGE); 
 
-		// Server requests are sent only after three checks: something is chosen, enough ore is
-		// held, and tries remain for today.
+		// Server requests are sent only after these checks: no amount is negative, something is
+		// chosen, enough ore is held, and the tries the amounts need remain for today.
+		if (m_ToGold < 0 || m_ToGoldBar < 0 || m_ToMithril < 0 || m_ToGuildSeal < 0)
+		{
+			NOkMessageBox.OpenMessageBox(NUtil.Localize("Label_Common_Notify"), NUtil.Localize("Message_Invade_Mine_NotGather"));
+			return;
+		}
+
 		if (totalGather <= 0)
 		{
 			NOkMessageBox.OpenMessageBox(NUtil.Localize("Label_Common_Notify"), NUtil.Localize("Message_Invade_Mine_NotGather"));
@@ -367,7 +373,23 @@ public class NPanelInvadeGatherDlg : NGuiBase
 			return;
 		}
 
-		// The long amounts are cast to uint, so negative or very large values wrap around.
-		if (NSession.sm_Session != null)	NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_InvadeResourceExtraction((uint)TryCount, (uint)m_ToGold, (uint)m_ToGoldBar, (uint)m_ToMithril, (uint)m_ToGuildSeal));
+		long tries = CountTries();
+		if (tries > NInvadeInven.sm_Instance.m_MiningCount)
+		{
+			NOkMessageBox.OpenMessageBox(NUtil.Localize("Label_Common_Notify"), NUtil.Localize("Message_Invade_Mine_TodayGatherAllUse"));
+			return;
+		}
+
+		// The long amounts are cast to uint, so very large values wrap around.
+		if (NSession.sm_Session != null)	NSession.sm_Session.StartCoroutine(NSession.sm_Session.Process_InvadeResourceExtraction((uint)tries, (uint)m_ToGold, (uint)m_ToGoldBar, (uint)m_ToMithril, (uint)m_ToGuildSeal));
+	}
+
+	private long CountTries()
+	{
+		// Each output needs one try per step of its amount, a part step counting as a whole one.
+		return (m_ToGold + NConstantsCS.InvadeDefine.UPDATE_GOLD - 1) / NConstantsCS.InvadeDefine.UPDATE_GOLD +
+			(m_ToGoldBar + NConstantsCS.InvadeDefine.UPDATE_GOLD_BAR - 1) / NConstantsCS.InvadeDefine.UPDATE_GOLD_BAR +
+			(m_ToMithril + NConstantsCS.InvadeDefine.UPDATE_MITHRIL - 1) / NConstantsCS.InvadeDefine.UPDATE_MITHRIL +
+			(m_ToGuildSeal + NConstantsCS.InvadeDefine.UPDATE_SEAL - 1) / NConstantsCS.InvadeDefine.UPDATE_SEAL;
 	}
 }
