@@ -700,16 +700,16 @@ public abstract class NPanelItemInfoBaseGui : NGuiBase
 
 	public virtual void SendSellItem()
 	{
-		// The wait cover opens before the lookup. If the item is not found, the method returns
-		// with the cover still up.
-		NPopupMessageBoxScreenCover.OpenPopupMessageBox(NUtil.Localize("SystemMSG_WaitForServer"), true, false);
-
+		// The wait cover opens only after the lookup finds the item, so an early return never
+		// leaves it up.
 		NItemInstance itemInst = null;
         if (NItemInven.sm_Instance != null)
             itemInst = NItemInven.sm_Instance.FindItemInst(NSession.sm_Session.m_SelectItemGuid);
 
         if (itemInst == null)
             return;
+
+		NPopupMessageBoxScreenCover.OpenPopupMessageBox(NUtil.Localize("SystemMSG_WaitForServer"), true, false);
 
         List<ulong> listItemSeqs = new List<ulong>();
         listItemSeqs.Add(itemInst.BaseInfo.item_seq);
@@ -810,7 +810,7 @@ public abstract class NPanelItemInfoBaseGui : NGuiBase
                     return 0;
             });
 
-            // The requested count is spread over every stack with the same item index, smallest
+            // The requested count is spread over every unlocked, unequipped stack with the same item index, smallest
             // first. It is not taken only from the selected instance. For example, selling 7 from
             // stacks of 3 and 10 sends 3 from the first and 4 from the second.
             int tempSellCount = (int)m_SellCount;
@@ -821,6 +821,8 @@ public abstract class NPanelItemInfoBaseGui : NGuiBase
                     break;
 
                 if (selItemInstList[i] == null)
+                    continue;
+                if (selItemInstList[i].IsLock || !string.IsNullOrEmpty(selItemInstList[i].m_EquipCardGuid))
                     continue;
                 NetUseMaterial temp = new NetUseMaterial();
                 temp.ItemSeq = selItemInstList[i].ItemSeq;
