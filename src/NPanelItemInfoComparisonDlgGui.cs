@@ -207,6 +207,8 @@ public class NPanelItemInfoComparisonDlgGui : NPanelItemInfoBaseGui
             return;
         }
 
+        m_Item_Comp = null;
+
         // 기존 정보를 무장하고 있는 경우.
         if (string.IsNullOrEmpty(inst.m_EquipCardGuid) == false)
         {
