@@ -477,7 +477,8 @@ public class NPanelProductPurchaseGui : NGuiBase
 	}
 
 	/// <summary>
-	/// Only the first nonzero currency, in display priority, gets the discount label. This mirrors
+	/// Only the first nonzero currency, in display priority, gets the discount label, except Gold,
+	/// which is checked at full price and so shows its plain price. This mirrors
 	/// the currency chain in UpdateProductPurchaseGui, except for costume sets and the
 	/// Jewel+Diamond pair.
 	/// </summary>
@@ -490,7 +491,8 @@ public class NPanelProductPurchaseGui : NGuiBase
 		{
 			// Gold
 			int prePrice = m_ProdectInst.GetGoldPrice(m_SerialSale);
-			UpdateEvent(m_ProdectInst, m_txGold, prePrice);
+			if (m_txGold != null)
+				m_txGold.text = NUtil.GetMoneyString(NEncoder.Int32ToStr(prePrice));
 		}
 		else if (m_ProdectInst.GetJewelPrice(m_SerialSale) > 0)
 		{
