@@ -120,9 +120,6 @@ public class NPanelRoadTrialRewardDlg : NAddScrollViewItem
             }
         }
 
-        // 상시 보상
-        UpdateReward();
-
         // 스테이지 정보 계산
         int start = NConstantsCS.RoadTrialDefine.START_STAGE_INDEX;
         if( NRoadTrialInven.sm_Instance.RoadTrialMatchInfo != null )
@@ -215,6 +212,9 @@ public class NPanelRoadTrialRewardDlg : NAddScrollViewItem
                 }
             }
         }
+
+        // 상시 보상
+        UpdateReward();
 
         // 카드 정렬
         NRewardData.RewardInfo[] rewardInfoArray = m_RewardList.ToArray();
