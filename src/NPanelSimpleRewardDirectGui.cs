@@ -81,9 +81,9 @@ public class NPanelSimpleRewardDirectGui : NGameRewardDirectGui
 
                     //리워드 카운트 합치기
                     NItemData itemdata = NDataManager.sm_Instance.FindItemData(itemArray[i].RewardIndex);
-					// itemdata is used without a null check, so an item index that is missing from
-					// the data table fails on this line.
-					if (itemdata.IsCountItem())
+					// An item index that is missing from the data table is not merged and is
+					// skipped when the items are shown.
+					if (null != itemdata && itemdata.IsCountItem())
                     {
                         // A count item that already has an entry gets this reward's count added to
                         // that entry. For example, the same index arriving with 3 and then 2 shows
