@@ -71,7 +71,8 @@ public class NPanelSkillEnhanceBoxYesNo : NGuiBase {
 	{
 		base.OnDestroy();
 		
-		sm_Instance = null;
+		if (sm_Instance == this)
+			sm_Instance = null;
 	}
 	
 	public void CloseMessageBox()
@@ -84,7 +85,8 @@ public class NPanelSkillEnhanceBoxYesNo : NGuiBase {
 		m_EventYes = null;
 		m_EventNo = null;
 		
-		sm_Instance = null;
+		if (sm_Instance == this)
+			sm_Instance = null;
 	}
 
 	public void OnClick_Yes()
