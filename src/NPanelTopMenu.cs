@@ -231,9 +231,10 @@ public class NPanelTopMenu : NGuiBase
     protected override void OnDestroy()
     {
         base.OnDestroy();
-        // Runs even after Awake has already put a newer instance into the slot. In that case it
-        // clears the newer panel's reference too.
-        sm_Instance = null;
+        // Runs even after Awake has already put a newer instance into the slot, so only this
+        // panel's own reference is cleared.
+        if (sm_Instance == this)
+            sm_Instance = null;
     }
     //---------------------------------------------------------------------------------------------------
     public void Refresh()
@@ -288,6 +289,12 @@ public class NPanelTopMenu : NGuiBase
             m_Skull.UseTimeUpdate = true;
             AddWealth(m_Skull);
 		}
+
+        if (m_Gcrystal && (((int)compare) & ((int)TopeMenuWealthType.WT_Gcrystal)) != 0 || compare == TopeMenuWealthType.WT_Max)
+        {
+            m_Gcrystal.gameObject.SetActive(true);
+            AddWealth(m_Gcrystal);
+        }
 
         if (m_Stone && (((int)compare) & ((int)TopeMenuWealthType.WT_Stone)) != 0 || compare == TopeMenuWealthType.WT_Max)
         {
@@ -344,6 +351,12 @@ public class NPanelTopMenu : NGuiBase
 			m_DragonScale.gameObject.SetActive(true);
             AddWealth(m_DragonScale);
 		}
+
+        if (m_RedKey && (((int)compare) & ((int)TopeMenuWealthType.WT_RedKey)) != 0 || compare == TopeMenuWealthType.WT_Max)
+        {
+            m_RedKey.gameObject.SetActive(true);
+            AddWealth(m_RedKey);
+        }
 
         if (m_GuildSeal && ( ( (int) compare ) & ((int)TopeMenuWealthType.WT_Seal)) != 0 || compare == TopeMenuWealthType.WT_Max)
         {
@@ -433,8 +446,7 @@ public class NPanelTopMenu : NGuiBase
             }
         }
 
-        // m_RedKey and m_QuickMenu are not in the list below, so they stay detached at the root
-        // and keep their active state.
+        // Every widget in the list below is hidden and moved under the holding parent.
         Transform parent = ( m_UnActiveRoot != null ) ? m_UnActiveRoot : transform;
         
     	if( m_Crystal != null )
@@ -521,6 +533,16 @@ public class NPanelTopMenu : NGuiBase
     	{
     		m_Chat.gameObject.SetActive(false);
             m_Chat.transform.parent = parent;
+    	}
+    	if( m_RedKey != null )
+    	{
+    		m_RedKey.gameObject.SetActive(false);
+            m_RedKey.transform.parent = parent;
+    	}
+    	if( m_QuickMenu != null )
+    	{
+    		m_QuickMenu.gameObject.SetActive(false);
+            m_QuickMenu.transform.parent = parent;
     	}
     }
 
