@@ -745,9 +745,11 @@ public class NPlayer : MonoBehaviour
 		m_CardInstance = CardInst;
 		m_xNeg = xNeg;
 
-		// Dereferences CardInst before the null check below, so a null card cannot reach that
-		// check.
-		m_Attribute = CardInst.CardData.m_Attribute;
+		// The attribute is taken from the card only when the card and its data exist.
+		if( CardInst != null && CardInst.CardData != null )
+		{
+			m_Attribute = CardInst.CardData.m_Attribute;
+		}
 
 		m_FadeModelStep = 0;
         
@@ -1784,15 +1786,15 @@ public class NPlayer : MonoBehaviour
 		Vector3 position = transform.position;
 		if( m_CardInstance != null && m_CardInstance.m_CardData != null )
 		{
-			position.y += m_CardInstance.m_CardData.m_HitHeight * m_CardInstance.m_CardData.m_Scale;
+			position.y += m_CardInstance.m_CardData.m_HitHeight * m_CardInstance.m_CardData.m_Scale * transform.localScale.y;
 		}
 		else
 		{
-			position.y += 1.3f;
+			position.y += 1.3f * transform.localScale.y;
 		}
 		
-		// The whole position, not only the height, is multiplied by the Y scale.
-		return position * transform.localScale.y;
+		// Only the height offset is multiplied by the Y scale.
+		return position;
 	}
 	
 	public Vector3 GetViewPosition()
@@ -2651,7 +2653,7 @@ public class NPlayer : MonoBehaviour
 		{
 			foreach( NPlayer tarPlayer in m_Ai.m_TargetList )
 			{
-				if( tarPlayer.gameObject != null && tarPlayer.gameObject.activeSelf )
+				if( tarPlayer != null && tarPlayer.gameObject != null && tarPlayer.gameObject.activeSelf )
 				{
 					fadeOutExceptObj.Add( tarPlayer.gameObject );
 				}
