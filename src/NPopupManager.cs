@@ -143,17 +143,18 @@ public class NPopupManager : MonoBehaviour {
 	
 	IEnumerator PushPopupOper(int index) {
 		if(index < m_PopupList.Count && m_PopupList[index]!=null) {
+			NPopupInfo info = m_PopupList[index];
 			//Open Wait Time
-			if(m_PopupList[index].WaitTime>0f) {
-				yield return new WaitForSeconds(m_PopupList[index].WaitTime);
+			if(info.WaitTime>0f) {
+				yield return new WaitForSeconds(info.WaitTime);
 			}
 			
 			//wait next...
-			if(IsPossiblePushStage()==true) {
-				GameObject obj = m_PopupList[index].Push();
+			if(IsPossiblePushStage()==true && m_PopupList.Contains(info)) {
+				GameObject obj = info.Push();
 				// Removed even when Push returns null, so a popup that fails (missing data,
 				// message box shown) is not retried.
-				m_PopupList.RemoveAt(index);
+				m_PopupList.Remove(info);
 				
 				if(obj==null)
 					yield break;
