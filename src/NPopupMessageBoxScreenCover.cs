@@ -53,7 +53,7 @@ public class NPopupMessageBoxScreenCover : MonoBehaviour
         if ((m_LifeTime > 0 && m_ProcTime >= m_LifeTime) ||
             m_ProcTime > 10f)
         {
-            NPopupMessageBox.ClosePopupMessageBox();
+            NPopupMessageBoxScreenCover.ClosePopupMessageBox();
         }
     }
 
