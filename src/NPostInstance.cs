@@ -125,8 +125,8 @@ public class NPostInstance
 
         m_IsRead = postInstNet.isRead;
 
-        // The value of post type 0 is read as the card index, taken from arg1.
-        m_MasterCardIndex = ((int)m_PostType == 0) ? (int)m_PostArg1 : 0;
+        // For player letters and for secession and deportation posts the card index is taken from arg1.
+        m_MasterCardIndex = (m_PostType == NPostType.None || m_PostType == NPostType.GuildSecede || m_PostType == NPostType.GuildDeportation) ? (int)m_PostArg1 : 0;
 
         if (postInstNet.package != null)
         {
@@ -140,8 +140,8 @@ public class NPostInstance
                 m_Postid = System.Convert.ToInt32(postInstNet.package.RewardIndex);
             }
 
-            // Does not check NDataManager.sm_Instance, unlike the lookups above.
-            NItemData ItemData = NDataManager.sm_Instance.FindItemData(m_Postid);
+            // Checks NDataManager.sm_Instance, like the lookups above.
+            NItemData ItemData = (NDataManager.sm_Instance != null) ? NDataManager.sm_Instance.FindItemData(m_Postid) : null;
 
             if (ItemData != null)
             {
