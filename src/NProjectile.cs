@@ -172,20 +172,17 @@ public class NProjectile : MonoBehaviour
 				m_SkillInst.m_SkillData.m_TargetingType == NTargetingType.ProjectileSpot)
 			{	// 리턴 되지 않았고, 투사체 이펙트인 경우
 				float curDist = tVec.magnitude;
-				if((m_CurSpeed * Delta + 0.1f) < curDist)
-				{	// 거리가 멀면 정상 처리
+				if((m_CurSpeed * Delta + 0.1f) >= curDist)
+				{	// 거리가 가까우면 도착 처리
 					if(m_ProcReturn)
 						m_WillDestroy = true;
 					else
-						OnExplosionEnter(null);
+						SetWillDestroy();
 					
-					// Speed is set to the remaining distance, so each frame covers distance times
-					// Delta. For example, 5 units away at Delta 0.02 moves 0.1 units, and later
-					// frames move less as the gap shrinks. Note that OnExplosionEnter(null)
-					// returns without doing anything.
-					m_CurSpeed = curDist;
+					// This frame's travel reaches the spot, so the projectile is placed on it and
+					// flagged. Farther away, it flies on at its configured speed below.
 					transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(tVec), m_HeadingRad * Delta);
-					transform.position += transform.forward * m_CurSpeed * Delta;
+					transform.position = tarPos;
 					
 					return;
 				}
@@ -363,7 +360,7 @@ public class NProjectile : MonoBehaviour
 		if (obj.layer == LayerMask.NameToLayer("Obstacle"))
 		{	// 장애물에 의해서, 동작이 달라지면 안됨. 장애물에 상관없이 적용 규칙이 깨지면 안됨.
 			NExplosion exp = obj.GetComponentInParent<NExplosion>();
-			if (exp != null && exp.OwnerPlayer != null && exp.OwnerPlayer.GetTeamFlag() == GetOwerPlayer().GetTeamFlag())
+			if (exp != null && exp.OwnerPlayer != null && GetOwerPlayer() != null && exp.OwnerPlayer.GetTeamFlag() == GetOwerPlayer().GetTeamFlag())
 				return false;
 			
 			m_CurHitCountStep = 1;
@@ -419,7 +416,7 @@ public class NProjectile : MonoBehaviour
 		if (colObj.layer == LayerMask.NameToLayer("Obstacle"))
 		{	// 장애물에 의해서, 동작이 달라지면 안됨. 장애물에 상관없이 적용 규칙이 깨지면 안됨.
 			NExplosion exp = colObj.GetComponentInParent<NExplosion>();
-			if (exp != null && exp.OwnerPlayer != null && exp.OwnerPlayer.GetTeamFlag() != GetOwerPlayer().GetTeamFlag())
+			if (exp != null && exp.OwnerPlayer != null && GetOwerPlayer() != null && exp.OwnerPlayer.GetTeamFlag() != GetOwerPlayer().GetTeamFlag())
 			{	// 장애물 폭발체 중에서 상대팀만 체크한다.
 				// "수호의 힘"에 의해서 튕김
 				// 장애물 폭발체의 소유자의 어빌리티 처리
