@@ -160,7 +160,7 @@ public class NRaidBossInvenGui : NAddScrollViewItem
 				if (list[i].RaidData.CanRecvReward)
 					list[i].m_bNew = true;
 
-				GameObject child = NGuiBase.GetUnActiveChild<NAchieveObjectGui>(mGrid.transform);
+				GameObject child = NGuiBase.GetUnActiveChild<NUpdateRaidBossInfo>(mGrid.transform);
 				if (child == null)
 					child = NGuiBase.AddChild(mGrid.gameObject, mChildPrefab, false);
 
