@@ -698,13 +698,12 @@ public partial class NRealTurnBuffInstance : NBuffInstance
 			if (!this.m_BuffActivate && this.m_InitEffect == null)
 			{
 				this.m_InitEffect = base.SpawnBuffEffect((int)this.m_BuffData.m_BuffTypeData.m_BeginBuffPath, null, false);
-				// This uses m_InitEffect before the null check two lines below. If the spawn
-				// fails, these transform calls run on a null reference.
-				this.m_InitEffect.transform.localScale = Vector3.one;
-				this.m_InitEffect.transform.rotation = Quaternion.identity;
 				NBuffSoulFragments soulFragments = null;
 				if (this.m_InitEffect != null)
 				{
+					// The transform is reset only when the spawn succeeded.
+					this.m_InitEffect.transform.localScale = Vector3.one;
+					this.m_InitEffect.transform.rotation = Quaternion.identity;
 					soulFragments = this.m_InitEffect.GetComponent<NBuffSoulFragments>();
 				}
 				if (soulFragments != null)
@@ -1386,10 +1385,9 @@ public partial class NRealTurnBuffInstance : NBuffInstance
 					{
 						skillInst.CoolProcTime = 0f;
 					}
-					else
+					else if (skillInst != null)
 					{
-						// This else branch also runs when skillInst is null, and then this call
-						// uses a null reference.
+						// Null entries in the list are skipped.
 						float skillCoolTime = skillInst.GetSkillCoolTime(this.m_Ability);
 						if (skillCoolTime > 0f)
 						{
