@@ -42,7 +42,7 @@ public partial class NRealTurnBuffInstance : NBuffInstance
                 }
             case NBuffType.IW_SkillThunder: // 전력질주:뇌전
                 {
-                    if (m_BuffActivate && m_BuffLine != null && m_ProcTimeSec >= 0.5f)
+                    if (m_BuffActivate && m_BuffLine != null && m_CastPlayer != null && m_ProcTimeSec >= 0.5f)
                     {
                         m_ProcTimeSec = 0f;
 
