@@ -172,7 +172,7 @@ public class NRealTurnGameManager : NGameManager
 
             // An ultimate stops the scan after it has been notified, so the entries behind it wait
             // at least until the next frame. This keeps the ultimate alone in its turn.
-            if ((null != queueInfo.m_SkillData) && queueInfo.m_Player.m_Ai.IsUltimateSkill(queueInfo.m_SkillData))
+            if ((null != queueInfo.m_SkillData) && (null != queueInfo.m_Player.m_Ai) && queueInfo.m_Player.m_Ai.IsUltimateSkill(queueInfo.m_SkillData))
             {
                 break;
             }
@@ -1920,8 +1920,14 @@ public class NRealTurnGameManager : NGameManager
 			m_PvpSkillOrderMax = 0;
 
 			// Players are sorted by attack-speed bonus, ascending, so the slowest gets SkillOrder
-			// 0. Ties are broken with fresh random numbers on each comparison, so equal players
+			// 0. Ties are broken with a random number drawn once per player, so equal players
 			// can come out in any order from one fight to the next.
+			Dictionary<NPlayer, float> tieKeys = new Dictionary<NPlayer, float>();
+			foreach (NPlayer p in CollectPlayerList)
+			{
+				if (null != p)
+					tieKeys[p] = UnityEngine.Random.Range(0.0f, 1.0f);
+			}
 			CollectPlayerList.Sort(delegate(NPlayer a, NPlayer b)
 			{
 				if (null == a || null == b)
@@ -1934,10 +1940,10 @@ public class NRealTurnGameManager : NGameManager
 
 				if (left == right)
 				{
-					left = UnityEngine.Random.Range(0.0f, 1.0f);
-					// Two new random values are drawn on every tie, so the result for a tied pair
-					// is not stable.
-					right = UnityEngine.Random.Range(0.0f, 1.0f);
+					left = tieKeys[a];
+					// Each player keeps its own random value, so a tied pair always compares the
+					// same way within this sort.
+					right = tieKeys[b];
 				}
 
 				if (left > right)
@@ -2004,6 +2010,12 @@ public class NRealTurnGameManager : NGameManager
 			m_PvpUltiOrderMax = 0;
 			// The second pass orders ultimates by the IT_UltiOrder buff value, ascending, on a
 			// freshly collected list. The first sort's order does not carry over.
+			tieKeys.Clear();
+			foreach (NPlayer p in CollectPlayerList)
+			{
+				if (null != p)
+					tieKeys[p] = UnityEngine.Random.Range(0.0f, 1.0f);
+			}
 			CollectPlayerList.Sort(delegate(NPlayer a, NPlayer b)
 			{
 				if (null == a || null == b)
@@ -2016,8 +2028,8 @@ public class NRealTurnGameManager : NGameManager
 
 				if (left == right)
 				{
-					left = UnityEngine.Random.Range(0.0f, 1.0f);
-					right = UnityEngine.Random.Range(0.0f, 1.0f);
+					left = tieKeys[a];
+					right = tieKeys[b];
 				}
 
 				if (left > right)
