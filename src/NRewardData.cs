@@ -218,9 +218,9 @@ public class NRewardData
             }
             // Equal bounds, or bounds given in reverse, always give the minimum.
             if (m_CountMin >= m_CountMax) return m_CountMin;
-            // Unity's integer Random.Range excludes the upper bound, so with min 1 and max 3 the
-            // roll is 1 or 2, never 3. A minimum of zero or below always yields 0.
-            return (m_CountMin > 0 ? UnityEngine.Random.Range(m_CountMin, m_CountMax) : 0);
+            // Unity's integer Random.Range excludes the upper bound, so one is added and with min 1
+            // and max 3 the roll is 1, 2 or 3. A minimum of zero or below always yields 0.
+            return (m_CountMin > 0 ? UnityEngine.Random.Range(m_CountMin, m_CountMax + 1) : 0);
         }
 
         /// <summary>
@@ -314,7 +314,7 @@ public class NRewardData
                 case CountType.Max: return m_CountMax;
             }
             if (m_CountMin >= m_CountMax) return m_CountMin;
-            return (m_CountMin > 0 ? UnityEngine.Random.Range(m_CountMin, m_CountMax) : 0);
+            return (m_CountMin > 0 ? UnityEngine.Random.Range(m_CountMin, m_CountMax + 1) : 0);
         }
     }
 
@@ -345,7 +345,7 @@ public class NRewardData
                 case CountType.Max: return m_CountMax;
             }
             if (m_CountMin >= m_CountMax) return m_CountMin;
-            return (m_CountMin > 0 ? UnityEngine.Random.Range(m_CountMin, m_CountMax) : 0);
+            return (m_CountMin > 0 ? UnityEngine.Random.Range(m_CountMin, m_CountMax + 1) : 0);
         }
     }
 
