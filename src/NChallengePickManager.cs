@@ -21,10 +21,13 @@ public class NChallengePickManager : NPickManagerBase
 
 	protected override void ProcInputDown(NTouchInfo tcInfo, Vector3 newScreenPos)
 	{
+		m_ClickStep = 0;
+		m_PickPlayer = null;
+
 		if (tcInfo.m_Hit.collider == null)
 			return;
 
-		// Touches that hit a collider without NPlayer leave the step unchanged.
+		// Touches that hit a collider without NPlayer leave the step at 0.
 		m_PickPlayer = tcInfo.m_Hit.collider.GetComponent<NPlayer>();
 		if (m_PickPlayer == null)
 			return;

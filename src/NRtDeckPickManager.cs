@@ -21,6 +21,9 @@ public class NRtDeckPickManager : NPickManagerBase
 
 	protected override void ProcInputDown( NTouchInfo tcInfo, Vector3 newPos )
 	{
+		m_ClickStep = 0;
+		m_PickPlayer = null;
+
 		if(tcInfo.m_Hit.collider == null)
 		{
 			return;
