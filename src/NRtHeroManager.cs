@@ -168,6 +168,8 @@ public class NRtHeroManager : NHeroManager
                 bool bExist = false;
                 foreach (NCardInstance deckCard in deckList)
                 {
+                    if (deckCard == null) continue;
+
                     // Deck slot positions are 1-based, so player index 0 matches slot 1.
                     if (i + 1 == deckCard.BaseInfo.GetDeckSlotPos(GetTroopType(), troopsNo))
                     {
@@ -472,13 +474,15 @@ public class NRtHeroManager : NHeroManager
 
 
     /// <summary>
-    /// Every element is dereferenced without a null check, unlike the other loops over
+    /// Unassigned elements are skipped, like in the other loops over
     /// m_PlayerList.
     /// </summary>
     public override void RemovePlayerList()
     {
         foreach (NPlayer player in m_PlayerList)
         {
+            if (player == null) continue;
+
             if (player.ExistModel())
                 CreateUnSpawnEff(player.transform.position);
 
