@@ -103,7 +103,7 @@ public class NRtLobbyManager : NLobbyManager
 		base.Update();
 		// Counts down only after the cutscene has stopped, so a touch focus made during the
 		// cutscene cannot reset the camera early.
-		if (this.m_StartUpCutScene != null && !this.m_StartUpCutScene.IsPlaying && this.m_ReturnMainCam)
+		if ((this.m_StartUpCutScene == null || !this.m_StartUpCutScene.IsPlaying) && this.m_ReturnMainCam)
 		{
 			this.m_ReturnMainCamTime -= Time.deltaTime;
 			if (this.m_ReturnMainCamTime <= 0f)
