@@ -49,10 +49,10 @@ public class NRuneManager : NManagerBase
 		{
 			NSession.sm_Session.CurrentStage = NSceneStage.SceneStage_Rune;
 			NSession.sm_Session.PushSceneStage(NSession.sm_Session.CurrentStage);
-		}
 
-		// Cleared on scene start so the equip panel opens with no hero selected.
-		NSession.sm_Session.SelectCardGuid = string.Empty;
+			// Cleared on scene start so the equip panel opens with no hero selected.
+			NSession.sm_Session.SelectCardGuid = string.Empty;
+		}
 	}
 
 	protected override void OnDestroy()
