@@ -671,7 +671,7 @@ public class NSceneAdventureRootGui : NSceneRootGuiBase
 
 					// A bound of exactly zero counts as unset and is skipped, so a map whose real
 					// edge is at x = 0 is not clamped on that side.
-					if (NCameraDragGui.sm_Instance.m_DragMoveMin.x != 0.0f) {
+					if (NCameraDragGui.sm_Instance != null && NCameraDragGui.sm_Instance.m_DragMoveMin.x != 0.0f) {
 						if( camPosEx.x < NCameraDragGui.sm_Instance.m_DragMoveMin.x )
 						{
 							camPosEx.x = NCameraDragGui.sm_Instance.m_DragMoveMin.x;
@@ -682,7 +682,7 @@ public class NSceneAdventureRootGui : NSceneRootGuiBase
 						}
 					}
 
-					if (NCameraDragGui.sm_Instance.m_DragMoveMax.x != 0.0f) {
+					if (NCameraDragGui.sm_Instance != null && NCameraDragGui.sm_Instance.m_DragMoveMax.x != 0.0f) {
 						if( camPosEx.x > NCameraDragGui.sm_Instance.m_DragMoveMax.x )
 						{
 							camPosEx.x = NCameraDragGui.sm_Instance.m_DragMoveMax.x;
@@ -1014,7 +1014,7 @@ public class NSceneAdventureRootGui : NSceneRootGuiBase
 			if (selectStageData != null && NAdventureManager.sm_Instance != null) {
 				ChangeWorldChapter (
 					(NLevelOfDifficulty)NUserInstance.sm_Instance.LastLevelOfDifficulty,
-					(NAdvStageDepth)NUserInstance.sm_Instance.LastAdvWorld, 
+					selectStageData.m_World, 
 					(int)selectStageData.m_Chapter, 
 					(int)selectStageData.m_StageIndex);
 				NAdventureManager.sm_Instance.OpenStartAdventureGameDlg ((int)selectStageData.m_Chapter, (int)selectStageData.m_Slot);
