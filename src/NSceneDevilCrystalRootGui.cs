@@ -52,6 +52,8 @@ public class NSceneDevilCrystalRootGui : NSceneRootGuiBase
     }
 
     public GameObject[] m_PresentHide;
+
+    private List<GameObject> m_HiddenSiblings = new List<GameObject>();
 	
 	[HideInInspector] public GameSort.FilterType[] DevilFilter = new GameSort.FilterType[]
     {
@@ -166,7 +168,22 @@ public class NSceneDevilCrystalRootGui : NSceneRootGuiBase
                     continue;
                 }
 
+                if (isHide ? !child.gameObject.activeSelf : !m_HiddenSiblings.Contains(child.gameObject))
+                {
+                    continue;
+                }
+
+                if (isHide)
+                {
+                    m_HiddenSiblings.Add(child.gameObject);
+                }
+
                 child.gameObject.SetActive(!isHide);
+            }
+
+            if (!isHide)
+            {
+                m_HiddenSiblings.Clear();
             }
         }
 
