@@ -158,7 +158,7 @@ public class NSceneHeroComposeGui : NSceneRootGuiBase
 
         // 재료창 리셋..
         SetHeroInven();
-        SetMaterialCard(null, false);
+        ClearMaterialCard();
 
         if (m_selectHeroGrade != null)
         {
@@ -398,7 +398,7 @@ public class NSceneHeroComposeGui : NSceneRootGuiBase
 
         // 재료창 리셋..
         SetHeroInven();
-        SetMaterialCard(null, false);
+        ClearMaterialCard();
 
         if (m_selectHeroGrade != null)
         {
@@ -533,6 +533,25 @@ public class NSceneHeroComposeGui : NSceneRootGuiBase
     {
         SetHeroInven(true);
         UpdateGui();
+    }
+
+    private void ClearMaterialCard()
+    {
+        if (m_MatCard != null)
+        {
+            if (NCardTroopInven.sm_Instance != null)
+                NCardTroopInven.sm_Instance.SetSelected(m_MatCard.Card_Seq, false);
+
+            NUpdateCardInstInfo matGui = null;
+            if (m_HeroInven != null)
+                matGui = m_HeroInven.FindCharCardGui(m_MatCard);
+            if (matGui != null)
+                matGui.SetSelected(false);
+
+            if (NHeroComposeManager.sm_Instance != null && NHeroComposeManager.sm_Instance.m_MaterialCharacter != null)
+                NHeroComposeManager.sm_Instance.m_MaterialCharacter.ClearModel();
+        }
+        m_MatCard = null;
     }
 
     /// <summary>
