@@ -123,8 +123,8 @@ public class NSceneHeroItemRootGui : NSceneRootGuiBase
 
         if (m_NItemInvenGui)
         {
-            // The inventory keeps its first card; it is set only while none is assigned.
-            if (m_NItemInvenGui.CardInst == null)
+            // The inventory follows the player's current card; it is set whenever the card differs.
+            if (m_NItemInvenGui.CardInst != cardInst)
             {
                 m_NItemInvenGui.CardInst = cardInst;
             }
