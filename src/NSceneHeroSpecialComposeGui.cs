@@ -169,6 +169,7 @@ public class NSceneHeroSpecialComposeGui : NSceneRootGuiBase
 			// for the rejected card.
 			if (res == false)
 			{
+				m_SelectCardData = null;
 				SetSelectCard(null);
 				return;
 			}
@@ -364,12 +365,12 @@ public class NSceneHeroSpecialComposeGui : NSceneRootGuiBase
 			}
 		}
 
+		// The list is rebuilt from the recipe on every refresh, and SendPacketSpecialCompose
+		// sends whatever was built last. With no recipe the list stays empty.
+		netUseRebornMaterialList.Clear();
+
 		if (composeInfo != null)
 		{
-			// The list is rebuilt from the recipe on every refresh, and SendPacketSpecialCompose
-			// sends whatever was built last. With no recipe the list keeps its old contents.
-			netUseRebornMaterialList.Clear();
-
 			if (m_useSoulMaterial == false)
 			{
 				// In non-soul mode only the first currency entry is turned into materials. This
