@@ -104,7 +104,9 @@ public class NSceneHeroV3RootGui : NSceneHeroRootGui
             }
             else
             {
+                m_OpenHeroInven = true;
                 m_TgHeroInven.value = false;
+                ShowHeroInven(false);
             }
         }
 
