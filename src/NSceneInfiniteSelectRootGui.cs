@@ -182,7 +182,7 @@ public class NSceneInfiniteSelectRootGui : NSceneRootGuiBase
 
 		// Rejects a toggle that disagrees with the stored choice or arrives during a spin,
 		// snapping the toggle back so the screen and LastTower stay in step.
-		if(NConfigManager.LastTower != m_tgSwitchTower.value || (NInfiniteSelectManager.sm_Instance != null && NInfiniteSelectManager.sm_Instance.m_TowerSpin.SpinProgress))
+		if(NConfigManager.LastTower != m_tgSwitchTower.value || (NInfiniteSelectManager.sm_Instance != null && NInfiniteSelectManager.sm_Instance.m_TowerSpin != null && NInfiniteSelectManager.sm_Instance.m_TowerSpin.SpinProgress))
 		{
 			m_tgSwitchTower.value = !NConfigManager.LastTower;
 			return;
