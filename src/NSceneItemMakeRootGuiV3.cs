@@ -998,7 +998,7 @@ public class NSceneItemMakeRootGuiV3 : NSceneRootGuiBase
         var candidates = new List<NItemCombineData>();
 
         #region Filter by possible/possesion
-        if (null!=filteredArray && filteredArray.Length > 1)
+        if (null!=filteredArray && filteredArray.Length > 0)
         {
             Dictionary<ulong, int> enhance_items = new Dictionary<ulong, int>();
             int y = 0;
