@@ -494,8 +494,8 @@ public class NSceneSuccessorRootGui : NSceneRootGuiBase
 
         if (m_lbEnhanceNeedGold)
         {
-            // The gold label shows the cost of the next level. TrySuccessorLevel instead checks
-            // the cost using the current SuccessorLevel.
+            // The gold label shows the cost of the next level. TrySuccessorLevel checks the cost
+            // of the same level.
             int enhanceLevel = (int)((m_Target != null) ? (m_Target.SuccessorLevel + 1u) : 0u);
             m_lbEnhanceNeedGold.text = NUtil.GetMoneyString(NSuccessorManager.NeedGoldByLevel(enhanceLevel).ToString());
         }
@@ -526,9 +526,9 @@ public class NSceneSuccessorRootGui : NSceneRootGuiBase
         }
 
         // Shows a notice when the card is under grade 6, under the level cap that includes
-        // transcendence levels, and under the maximum enhance level, all three at once. targetInst
-        // is dereferenced without a null check.
-        if (targetInst.GetCardGrade() < 6 && targetInst.Level < ((int)Restriction.MaxCardLevel + CardTranscendenceDefine.CARD_TRANSCENDENCE_MAX_LEVEL * CardTranscendenceDefine.CARD_TRANSCENDENCE_ADD_LEVEL) && targetInst.GetCardEnhance() < CardEnhanceDefine.MAX_CARD_ENHANCE_LEVEL)
+        // transcendence levels, and under the maximum enhance level, all three at once. Nothing
+        // is shown when there is no target card.
+        if (targetInst != null && targetInst.GetCardGrade() < 6 && targetInst.Level < ((int)Restriction.MaxCardLevel + CardTranscendenceDefine.CARD_TRANSCENDENCE_MAX_LEVEL * CardTranscendenceDefine.CARD_TRANSCENDENCE_ADD_LEVEL) && targetInst.GetCardEnhance() < CardEnhanceDefine.MAX_CARD_ENHANCE_LEVEL)
         {
             NOkMessageBox.OpenMessageBox(NUtil.Localize("Label_Common_Notify"), NUtil.Localize("SUCCESSOR_NEED_CONDITION"), null, string.Empty);
             return;
@@ -629,9 +629,8 @@ public class NSceneSuccessorRootGui : NSceneRootGuiBase
     {
         if (m_Target == null) { return; }
 
-        // The gold check here uses the current SuccessorLevel, while the label uses SuccessorLevel
-        // + 1.
-        int needGold = (int)NSuccessorManager.NeedGoldByLevel((int)m_Target.SuccessorLevel);
+        // The gold check here uses SuccessorLevel + 1, the same level the label uses.
+        int needGold = (int)NSuccessorManager.NeedGoldByLevel((int)(m_Target.SuccessorLevel + 1u));
         if (NUserInstance.CheckWealthBalance(WealthType.Gold, needGold) == false)
         {
             NExchangeWealthDlg.OpenMessageBox(WealthType.Ruby, WealthType.Gold, (uint)needGold,
