@@ -28,8 +28,8 @@ public class NSequenceSpriteGui : MonoBehaviour
 			return;
 
 		float fPecent = Mathf.Clamp(m_ToPosTime / m_Duration, 0.0f, 1.0f);
-		// The last sprite only appears at exactly 100%, e.g. 4 sprites at 0.99 give index 2.
-		int idx = (int)(fPecent * (m_Sprites.Length - 1));
+		// Each sprite gets an equal share of the duration, e.g. 4 sprites at 0.99 give index 3.
+		int idx = Mathf.Min((int)(fPecent * m_Sprites.Length), m_Sprites.Length - 1);
 		for (int i = 0; i < m_Sprites.Length; ++i)
 		{
 			if (m_Sprites[i] == null)
