@@ -42,10 +42,13 @@ public partial class NSession : MonoBehaviour
             if (unequip_item_inst != null)
             {
                 card_inst.UnEquip(unequip_item_inst);
+                unequip_item_inst.BaseInfo.card_seq = 0;
+                NItemInven.sm_Instance.AddItemInst(unequip_item_inst);
             }
 
             // trans card seq
-            item_inst.BaseInfo.card_seq = Convert.ToUInt64(cardGuid);
+            if (item_inst != null)
+                item_inst.BaseInfo.card_seq = Convert.ToUInt64(cardGuid);
 
             if (card_inst != null && item_inst != null)
             {
