@@ -305,7 +305,10 @@ public partial class NSession : MonoBehaviour
 				netCardTroopInfo.troop_type = TroopType.Troop_Pvp;
 				netCardTroopInfo.troop_no = NTroopsNo.TroopsNo_1;
 				netCardTroopInfo.troop_slot = (byte)posInTroops;
-				nCardInstance.BaseInfo.card_troop_info.Add(netCardTroopInfo);
+				if (!nCardInstance.BaseInfo.card_troop_info.Contains(netCardTroopInfo))
+				{
+					nCardInstance.BaseInfo.card_troop_info.Add(netCardTroopInfo);
+				}
 				// Whatever card already holds the target slot is found here. It is pulled from the
 				// pvp deck and rejoined without pvp troop info, which in effect swaps it out.
 				NCardInstance nCardInstance2 = NCardTroopInven.sm_Instance.TroopDic.FindCardInst(TroopType.Troop_Pvp, NTroopsNo.TroopsNo_1, (byte)posInTroops);
