@@ -138,9 +138,9 @@ public partial class NSession : MonoBehaviour
         NRtHeroManager.sm_RtInstance.DirectDetail = true;
       }
 
-      if (destTroopPos == 0)
+      if (destTroopPos == 0 && NRtHeroManager.sm_RtInstance != null)
       {
-        // Assumes the runtime hero manager exists whenever a card is withdrawn with setDeck on.
+        // A withdrawn card resets the detail camera when the runtime hero manager exists.
         NRtHeroManager.sm_RtInstance.SetCameraForDirectDetail();
       }
     }
