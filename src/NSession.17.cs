@@ -774,7 +774,7 @@ public partial class NSession : MonoBehaviour
                 }
                 else
                 {
-                    sender.SendPacket.death_deck.Add(playerStateInfo.m_Player.CardInst.BaseInfo.card_seq);
+                    sender.SendPacket.death_deck.Add(cardInstance.Card_Seq);
                 }
             }
         }

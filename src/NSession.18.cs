@@ -332,7 +332,8 @@ public partial class NSession : MonoBehaviour
 			sender.SendPacket.boss_monster_kill = NGameManager.sm_GameManager.GetKillCount((ushort)NConstantsCS.Troops.Mob_Class_Boss);
 		}
 
-		// On a clear every deck slot goes into exactly one list: the living deck or the dead deck.
+		// On a clear every deck slot with card data goes into exactly one list: the living deck or
+		// the dead deck.
 		// A slot is living only when it has a player, a card with a sequence above 0, base info,
 		// and the Live state.
 		if (sender.SendPacket.result.result == NGameResult.CLEAR)
@@ -349,7 +350,7 @@ public partial class NSession : MonoBehaviour
 					{
 						sender.SendPacket.lives_deck.Add(playerStateInfo.m_Player.CardInst.BaseInfo.card_seq);
 					}
-					else
+					else if (playerStateInfo.m_Player.CardInst != null && playerStateInfo.m_Player.CardInst.BaseInfo != null)
 					{
 						sender.SendPacket.death_deck.Add(playerStateInfo.m_Player.CardInst.BaseInfo.card_seq);
 					}
@@ -452,7 +453,7 @@ public partial class NSession : MonoBehaviour
 					{
 						sender.SendPacket.lives_deck.Add(playerStateInfo.m_Player.CardInst.BaseInfo.card_seq);
 					}
-					else
+					else if (playerStateInfo.m_Player.CardInst != null && playerStateInfo.m_Player.CardInst.BaseInfo != null)
 					{
 						sender.SendPacket.death_deck.Add(playerStateInfo.m_Player.CardInst.BaseInfo.card_seq);
 					}
