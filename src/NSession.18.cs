@@ -81,7 +81,10 @@ public partial class NSession : MonoBehaviour
 			NStageInstance.sm_Instance.ResultGameData.m_IsBonusExcess = recv_packet.is_card_level_max;
 
 			//스테이지 결과창에 출력할 리빙 스톤을 세션에 기록함
-			NStageInstance.sm_Instance.Deck_Lives = Array.ConvertAll(sender.SendPacket.lives_deck.ToArray(), Convert.ToString);
+			if (sender.SendPacket.lives_deck != null)
+			{
+				NStageInstance.sm_Instance.Deck_Lives = Array.ConvertAll(sender.SendPacket.lives_deck.ToArray(), Convert.ToString);
+			}
 
 			// Rewards are added to the repeat-play totals and broadcast to chat only when the list
 			// has at least one entry.
@@ -590,7 +593,10 @@ public partial class NSession : MonoBehaviour
 
 				NStageInstance.sm_Instance.ResultGameData.baseInfo = recv_packet.game_result;
 
-				NStageInstance.sm_Instance.Deck_Lives = Array.ConvertAll(sender.SendPacket.lives_deck.ToArray(), Convert.ToString);
+				if (sender.SendPacket.lives_deck != null)
+				{
+					NStageInstance.sm_Instance.Deck_Lives = Array.ConvertAll(sender.SendPacket.lives_deck.ToArray(), Convert.ToString);
+				}
 
 				NUserInstance.ApplyRewardDatas(recv_packet.game_result.reward_data_list.ToArray());
 

@@ -117,9 +117,10 @@ public partial class NSession : MonoBehaviour
 				}
 
 				NStageInstance.sm_Instance.ResultGameData.baseInfo = recv.game_result;
-				// lives_deck is only filled on CLEAR, and this branch only runs on CLEAR, so it is
-				// set here.
-				NStageInstance.sm_Instance.Deck_Lives = sender.SendPacket.lives_deck.ConvertAll<string>(Convert.ToString).ToArray();
+				// lives_deck is only filled on CLEAR with a deck manager, so it is set here when
+				// present.
+				if (sender.SendPacket.lives_deck != null)
+					NStageInstance.sm_Instance.Deck_Lives = sender.SendPacket.lives_deck.ConvertAll<string>(Convert.ToString).ToArray();
 
 				if (recv.game_result != null && recv.game_result.reward_data_list != null && recv.game_result.reward_data_list.Count > 0)
 				{
