@@ -600,9 +600,9 @@ public partial class NSession : MonoBehaviour
 		{
 			WebPacket.CardDeCombine.Response res = sender.RecvPacket;
 
-			// Rewards are applied before the cards are withdrawn. The packages list is
-			// dereferenced here without a null check, although a later line checks it.
-			if (res.packages.Count > 0)
+			// Rewards are applied before the cards are withdrawn. The packages list may be
+			// null, so it is checked before use here as well as later.
+			if (res.packages != null && res.packages.Count > 0)
 			{
 				NUserInstance.ApplyRewardDatas(res.packages.ToArray());
 			}
@@ -775,9 +775,9 @@ public partial class NSession : MonoBehaviour
 						addTier = 1;
 				}
 
-				// This runs even when cardInst is null, so a promoted card missing from the local
-				// inventory makes this line throw.
-				sm_Session.SelectCardGuid = cardInst.m_CardGuid;
+				// Only set when the promoted card was found in the local inventory.
+				if (cardInst != null)
+					sm_Session.SelectCardGuid = cardInst.m_CardGuid;
 			}
 
 			// 합성에 사용하는 메테리얼 카드 인벤토리에서 제거
