@@ -115,9 +115,9 @@ public partial class NSession
 			if(NRaidInven.sm_Instance)
 				raidInfo = NRaidInven.sm_Instance.FindToIndex (NRaidInven.sm_Instance.m_SelectRaidSeq);
 
-			// Relies on NRaidInven and the selected raid being found; raidInfo is otherwise null
-			// here.
-			if(raidInfo.RaidData.CurHP > 0)
+			// raidInfo is null when NRaidInven or the selected raid is missing; the reward message
+			// is shown then.
+			if(raidInfo != null && raidInfo.RaidData.CurHP > 0)
 				NOkMessageBox.OpenMessageBox(NUtil.Localize("Message_Raid_RaidReward_Name"), NUtil.Localize("Message_Raid_FailReward"));
 			else
 				NOkMessageBox.OpenMessageBox(NUtil.Localize("Message_Raid_RaidReward_Name"), NUtil.Localize("Message_Raid_RaidReward"), null);
