@@ -763,12 +763,14 @@ public partial class NSession : MonoBehaviour
 		NUserInstance.sm_Instance.BaseInfo.ruby = (uint)lobbyInfo.Ruby;
 		NUserInstance.sm_Instance.BaseInfo.crystal = (uint)lobbyInfo.Crystal;
 
-		if (0 == lobbyInfo.MasterCardSeq || 0 == lobbyInfo.MasterCardIndex)
+		if (0 != lobbyInfo.MasterCardSeq && 0 != lobbyInfo.MasterCardIndex)
 		{
 			ulong masterCardSeq = lobbyInfo.MasterCardSeq;
 			int masterCardIndex = lobbyInfo.MasterCardIndex;
 
 			NetCardInfo cardInfo = new NetCardInfo();
+			cardInfo.card_seq = masterCardSeq;
+			cardInfo.card_index = (uint)masterCardIndex;
 			NCardTroopInven.sm_Instance.TroopDic.PlacementCard(cardInfo);
 			NUserInstance.sm_Instance.MasterCardInst = NCardTroopInven.sm_Instance.TroopDic.FindCardInst(masterCardSeq);
 		}
