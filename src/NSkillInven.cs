@@ -267,16 +267,19 @@ public class NSkillInven : MonoBehaviour
 		{
 			m_BaseSkillInstList.Add(CardInst.GetSkillInst(NSKillInstType.Skill_Cri));
 		}
+		m_LeaderSkillInst = null;
 		if(CardInst.GetSkillInst(NSKillInstType.Skill_Leader) != null)
 		{
 			m_LeaderSkillInst = CardInst.GetSkillInst(NSKillInstType.Skill_Leader);
 		}
 		// 악마의 결정 넣은 것 추가.
+		m_CrystalSkillInst = null;
 		if(CardInst.GetSkillInst(NSKillInstType.Skill_Devil) != null)
 		{
 			m_CrystalSkillInst = CardInst.GetSkillInst(NSKillInstType.Skill_Devil);
 		}
 
+        m_SuccessorSkillInst = null;
         if (CardInst.GetSkillInst(NSKillInstType.Skill_Successor) != null)
         {
             m_SuccessorSkillInst = CardInst.GetSkillInst(NSKillInstType.Skill_Successor);
