@@ -17,6 +17,10 @@ public class NSpawnGui : NGuiBase
 				{
 					objRankingBox = NGameManager.sm_GameManager.PushDialog(gui);
 				}
+				if (objRankingBox == null)
+				{
+					return;
+				}
 				NGuiAttachment att = objRankingBox.GetComponent<NGuiAttachment>();
 				if (att != null)
 				{
