@@ -276,6 +276,7 @@ public class NStageCrystalSlot : MonoBehaviour
 				break;
 
 			case NStageSlotState.Try:
+				RecoverBossShader();
 				// Each Try refresh creates a new effect and overwrites the shared reference, so
 				// only the latest instance stays reachable from the root GUI.
 				if(NSceneAdventureRootGui.sm_Instance != null && NSceneAdventureRootGui.sm_Instance.m_AdvSlotBossEff != null)
@@ -289,8 +290,10 @@ public class NStageCrystalSlot : MonoBehaviour
 				}
 				break;
 			case NStageSlotState.OpenNew:
+				RecoverBossShader();
 				break;
 			case NStageSlotState.Clear:
+				RecoverBossShader();
 				break;
 			}
 		}
