@@ -313,10 +313,10 @@ public class NStageData
                 break;
             case NGameMode.DailyDungeon:
 				DayOfWeek week = DayOfWeek.Monday;
-				// This reads the stage currently being tried, not this instance. Four stages per
+				// This reads this instance's stage. Four stages per
 				// weekday: offset 0..3 is Monday, 4..7 Tuesday, up to 24..27 Sunday; anything else
 				// falls back to Monday.
-				switch ((NStageInstance.sm_Instance.TryGameData.TryStageData.m_StageIndex-NConstantsCS.DailyDungeon.START_STAGE_INDEX) / 4)
+				switch ((m_StageIndex-NConstantsCS.DailyDungeon.START_STAGE_INDEX) / 4)
 				{
 					case 0:	week = DayOfWeek.Monday; break;
 					case 1:	week = DayOfWeek.Tuesday; break;
@@ -326,9 +326,9 @@ public class NStageData
 					case 5:	week = DayOfWeek.Saturday; break;
 					case 6:	week = DayOfWeek.Sunday; break;
 				}
-				string difficult = NStageInstance.sm_Instance.TryGameData.TryStageData.m_LevelOfDifficulty.ToString();
+				string difficult = m_LevelOfDifficulty.ToString();
 				// Epic's label key uses the word "Hard".
-				if( NStageInstance.sm_Instance.TryGameData.TryStageData.m_LevelOfDifficulty == NLevelOfDifficulty.Epic )
+				if( m_LevelOfDifficulty == NLevelOfDifficulty.Epic )
 					difficult = "Hard";
 				string difficultyString = NUtil.Localize(string.Format("Label_Difficulty_{0}_Color", difficult));
 				strName = string.Format("{0}-{1}", NUtil.Localize(string.Format("Chapter{0}",week.ToString())), difficultyString);
