@@ -311,6 +311,9 @@ public class NStageInstance : MonoBehaviour
 
 		foreach ( NCardExpInfo expInfo in _deckWaveExps )
 		{
+			if ( expInfo == null )
+				continue;
+
 			NCardInstance	cardInst = NCardTroopInven.sm_Instance.TroopDic.FindCardInst( expInfo.m_Guid );
 			if ( cardInst == null )
 				continue;
@@ -1588,6 +1591,9 @@ public class NStageInstance : MonoBehaviour
 
 		foreach ( NCardExpInfo expInfo in _deckWaveExps )
 		{
+			if ( expInfo == null )
+				continue;
+
 			NCardInstance	cardInst = NCardTroopInven.sm_Instance.TroopDic.FindCardInst( expInfo.m_Guid );
 			if ( cardInst == null )
 				continue;
@@ -1738,6 +1744,9 @@ public class NStageInstance : MonoBehaviour
 				{
 					foreach (NCardInstance cardInst in cardInstArray)
 					{
+						if (cardInst == null)
+							continue;
+
 						foreach (NOverrideDeck overrideDeck in _tryGameData.TryStageData.m_OverrideDeckIdxList)
 						{
 							if (overrideDeck == null)
