@@ -154,8 +154,7 @@ public class NStageRewadFrame : NGuiBase {
                     break;
                 }
             }
-            // When there is no reward or no matching data, both views keep the state from the last
-            // refresh.
+            // When there is no reward or no matching data, both views are hidden.
             if (itemData != null)
             {  //아이템 클리어 보상
                 m_FirstItem.gameObject.SetActive(true);
@@ -169,6 +168,11 @@ public class NStageRewadFrame : NGuiBase {
                 m_FirstItem.gameObject.SetActive(false);
                 m_FirstCard.gameObject.SetActive(true);
                 m_FirstCard.Card_Data = cardData;
+            }
+            else
+            {
+                m_FirstItem.gameObject.SetActive(false);
+                m_FirstCard.gameObject.SetActive(false);
             }
         }
 
@@ -198,7 +202,7 @@ public class NStageRewadFrame : NGuiBase {
 			//우선순위 카드
 			if(r2.reposit == NRewardReposit.CardInven)
 			{
-				return 1;
+				return r1.reposit == NRewardReposit.CardInven ? 0 : 1;
 			}
 			else
 			{
