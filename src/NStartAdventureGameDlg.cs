@@ -627,7 +627,8 @@ public class NStartAdventureGameDlg : NGuiBase {
 		{
             stageData = NStageInstance.sm_Instance.TryGameData.TryStageData;
 			// Caches the index that the before and after buttons step from.
-			m_CurrentStageIndex = (int)stageData.m_StageIndex;
+			if(stageData != null)
+				m_CurrentStageIndex = (int)stageData.m_StageIndex;
 		}
 
         bool bShowFirstClearReward = false;
