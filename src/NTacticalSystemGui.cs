@@ -649,7 +649,7 @@ public class NTacticalSystemGui : MonoBehaviour
 		case NTacticalSystemGui.NTacticalMode.Select_Hero:
 			// Opening requires at least m_NeedTacticalTimeForOpen on the gauge. Worked example:
 			// with need 3 and gauge 1.2, the log reports 1.8 and the mode stays unchanged.
-			if (this.m_TacticalTime < this.m_NeedTacticalTimeForOpen)
+			if (tacticalMode2 == NTacticalSystemGui.NTacticalMode.Select_None && this.m_TacticalTime < this.m_NeedTacticalTimeForOpen)
 			{
 				if (NGameManager.sm_GameManager != null)
 				{
@@ -1862,7 +1862,7 @@ public class NTacticalSystemGui : MonoBehaviour
 	/// <summary>
 	/// Queues nSkillData on nPlayer's AI. Any previous reservation and AI state are cancelled
 	/// first, along with the hero's target line. A permission result of State is still reserved.
-	/// Any other failure calls SwitchTacticalMode(Vector3.zero) instead.
+	/// Any other failure outside Select_Target calls SwitchTacticalMode(Vector3.zero) instead.
 	/// </summary>
 	private void ReserveSkill(NPlayer nPlayer, NSkillData nSkillData, NPlayer tarPlayer, bool tarMove, Vector3 skillSpot)
 	{
@@ -1887,7 +1887,10 @@ public class NTacticalSystemGui : MonoBehaviour
 		{
 			if (nskillPermission != NSkillPermission.SkillPermission_State)
 			{
-				this.SwitchTacticalMode(Vector3.zero);
+				if (this.m_TacticalMode != NTacticalSystemGui.NTacticalMode.Select_Target)
+				{
+					this.SwitchTacticalMode(Vector3.zero);
+				}
 				return;
 			}
 		}
