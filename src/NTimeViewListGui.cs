@@ -10,7 +10,7 @@ public class NTimeViewListGui : MonoBehaviour {
 
     void Start()
     {
-        if (m_TimeViewGuis == null)
+        if (m_TimeViewGuis == null || m_TimeViewGuis.Length == 0)
         {
             // Used only when no array is assigned. By default, children that are inactive at Start
             // are not collected.
