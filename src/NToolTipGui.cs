@@ -213,9 +213,9 @@ public class NToolTipGui : MonoBehaviour
 
             if (uiCamera != null)
             {
-                // Divides by the reduced width, not Screen.width, so on iPhone X the viewport x is
-                // stretched toward the right edge before clamping to 0..1.
-                mPos.x = Mathf.Clamp01(mPos.x / nMaxWidth);
+                // Converts screen pixels to viewport coordinates using the full screen size,
+                // clamped to 0..1.
+                mPos.x = Mathf.Clamp01(mPos.x / Screen.width);
                 mPos.y = Mathf.Clamp01(mPos.y / Screen.height);
 
                 mTrans.position = uiCamera.ViewportToWorldPoint(mPos);
