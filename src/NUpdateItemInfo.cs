@@ -885,7 +885,7 @@ public class NUpdateItemInfo : MonoBehaviour
                         // The comparison dialog opens only for an unequipped item when the
                         // selected card already wears something of the same type. Every other case
                         // gets the plain info dialog.
-                        if(string.IsNullOrEmpty(mItemInst.m_EquipCardGuid) == true &&
+                        if(mItemInst != null && string.IsNullOrEmpty(mItemInst.m_EquipCardGuid) == true &&
                             NItemInven.sm_Instance != null && NSession.sm_Session != null)
                         {
                             //같은 부위에 장착중인 아이템이 있다면 비교
@@ -1772,6 +1772,9 @@ public class NUpdateItemInfo : MonoBehaviour
             // seconds.. 0보다 작으면 그냥 꺼라잉?
             else
                 m_bPeriod = false;
+
+            if (m_lbPeriodTime == null)
+                return;
 
             m_lbPeriodTime.text = periodtime;
 
