@@ -90,6 +90,12 @@ public class NUpdateRaidBossInfo : MonoBehaviour
 		InitCardInfo();
 	}
 
+	void OnDisable()
+	{
+		m_bInfoReflashTime = false;
+		m_bRankReflashTiem = false;
+	}
+
 	/// <summary>
 	/// Blanks every label and hides state objects so a pooled entry shows nothing stale before
 	/// RaidInfo is set.
@@ -123,9 +129,9 @@ public class NUpdateRaidBossInfo : MonoBehaviour
 			if(m_RaidInfo != null)
 			{
 				// A raid that has not started counts down to its start instead of its end, using
-				// local device time rather than server time.
+				// server time.
 				if(m_RaidInfo.IsProgress == RaidProgress.Ready)
-					tsTime = m_RaidInfo.StartDateTime - System.DateTime.Now;
+					tsTime = m_RaidInfo.StartDateTime - nowDate;
 			}
 
 			if(m_Time != tsTime.TotalSeconds)
@@ -203,7 +209,7 @@ public class NUpdateRaidBossInfo : MonoBehaviour
 	/// </summary>
 	public void UpdateGui()
 	{
-		if(null == m_CardInfo && null == m_RaidInfo)
+		if(null == m_CardInfo || null == m_RaidInfo)
 			return;
 		
 		if(m_lbLevel != null)
@@ -233,7 +239,7 @@ public class NUpdateRaidBossInfo : MonoBehaviour
 		if(m_RaidInfo != null)
 		{
 			if(m_RaidInfo.IsProgress == RaidProgress.Ready)
-				tsTime = m_RaidInfo.StartDateTime - System.DateTime.Now;
+				tsTime = m_RaidInfo.StartDateTime - nowDate;
 		}
 		
 		
