@@ -52,25 +52,25 @@ public class NUtil : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Steps by 180, not 360, so the result keeps the value mod 180, not the same rotation. For
-	/// example, 270 becomes 90.
+	/// Steps by 360, so the result keeps the same rotation within [-180, 180]. For
+	/// example, 270 becomes -90.
 	/// </summary>
 	public static Vector3 ClampHalfAngle(Vector3 inAngle)
 	{
 		while (inAngle.x > 180.0f)
-			inAngle.x -= 180.0f;
+			inAngle.x -= 360.0f;
 		while (inAngle.x < -180.0f)
-			inAngle.x += 180.0f;
+			inAngle.x += 360.0f;
 
 		while (inAngle.y > 180.0f)
-			inAngle.y -= 180.0f;
+			inAngle.y -= 360.0f;
 		while (inAngle.y < -180.0f)
-			inAngle.y += 180.0f;
+			inAngle.y += 360.0f;
 
 		while (inAngle.z > 180.0f)
-			inAngle.z -= 180.0f;
+			inAngle.z -= 360.0f;
 		while (inAngle.z < -180.0f)
-			inAngle.z += 180.0f;
+			inAngle.z += 360.0f;
 		return inAngle;
 	}
 
@@ -584,9 +584,8 @@ public class NUtil : MonoBehaviour
 
 	public static ulong GetMoneyNumber(string str)
 	{
-		// Only leading commas are stripped, so a thousands-separated string such as "1,000" fails
-		// to parse.
-		string _str = str.TrimStart(',');
+		// All commas are stripped, so a thousands-separated string such as "1,000" parses.
+		string _str = str.Replace(",", "");
 		return ulong.Parse(_str);
 	}
 
