@@ -58,14 +58,18 @@ public class NWavePurposeGui : MonoBehaviour
     private void SetPresent(bool showWavePurpose)
     {
         NStageData stageData = null;
-        // Unlike UpdateWavePurpose, this does not check sm_Instance or TryGameData for null before
+        // Like UpdateWavePurpose, this checks sm_Instance and TryGameData for null before
         // reading them.
-        if (NStageInstance.sm_Instance.TryGameData.TryStageData != null)
+        if (NStageInstance.sm_Instance != null &&
+            NStageInstance.sm_Instance.TryGameData != null &&
+            NStageInstance.sm_Instance.TryGameData.TryStageData != null)
             stageData = NStageInstance.sm_Instance.TryGameData.TryStageData;
 
         if (stageData == null || stageData.m_SpawnWaveTroopList.Count == 0)
         {
             m_WavePurposeFrame.SetActive(false); // 꺼준다.
+            if (m_WillDestroy == true)
+                Destroy(gameObject);
             return;
         }
 
