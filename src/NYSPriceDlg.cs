@@ -32,14 +32,15 @@ public class NYSPriceDlg : NGuiBase
     }
 
     /// <summary>
-    /// The callback is cleared after it runs so a second click cannot fire it twice.
+    /// The callback is cleared before it runs so a second click cannot fire it twice.
     /// </summary>
     public void OnClick_Yes()
     {
         if (sm_YesMessageBoxEvent != null)
         {
-            sm_YesMessageBoxEvent.Execute();
+            NEventDelegate yesEvent = sm_YesMessageBoxEvent;
             sm_YesMessageBoxEvent = null;
+            yesEvent.Execute();
         }
 
         OnClick_Close();
