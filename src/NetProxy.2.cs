@@ -399,13 +399,24 @@ public abstract class NetProxy<TSend, TRecv> : CoSendOperation, IWebPacket
             }
             catch (System.Exception e)
             {
-                // On a parse or decrypt failure the error code is set but no handler runs here,
-                // because this path returns before CheckWebResultErrorCode.
+                // On a parse or decrypt failure the error code is set and the fail handler runs
+                // here, because this path returns before CheckWebResultErrorCode.
                 RecvPacket.ret_code = WebResultCode.ERROR_NICK_REDIS_REGIST;
 
                 UnityEngine.Debug.Log(e.ToString());
                 if ( NSession.sm_Session.debug_packet_box == true )
                     NOkMessageBox.OpenMessageBox(string.Format("Error - {0}", packetName_), e.ToString());
+                if (null != recvFailHandler)
+                {
+                    try
+                    {
+                        recvFailHandler();
+                    }
+                    catch (System.Exception ex)
+                    {
+                        UnityEngine.Debug.Log(ex.ToString());
+                    }
+                }
                 Dispose();
                 NPopupMessageBox.ClosePopupMessageBox();
                 is_force_remove = true;
