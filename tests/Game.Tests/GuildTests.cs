@@ -131,6 +131,13 @@ public class GuildTests
 			// A new notice from the lobby tab; the intro goes back unchanged.
 			NPanelGuildLobbyDlg.sm_Instance.OnClick_Notice();
 			NPanelGuildNoticeDlg notice = Opened<NPanelGuildNoticeDlg>();
+			// A listed bad word in other letter case is refused as well: a message, and nothing is sent.
+			notice.m_TxGuildNotice.text = "BadWord at noon.";
+			notice.OnClick_GuildNotice();
+			Assert.Equal(NUtil.Localize("Message_Guild_Edit_Err1"), NOkMessageBox.sm_OkMessageBox.GetComponent<NOkMessageBox>().m_TxContent.text);
+			NOkMessageBox.CloseMessageBox();
+			Settle();
+			Assert.NotEqual("BadWord at noon.", Inven.MyGuildInst.Notice);
 			notice.m_TxGuildNotice.text = "War at noon.";
 			notice.OnClick_GuildNotice();
 			Assert.True(GameFixture.RunUntil(() => Inven.MyGuildInst.Notice == "War at noon."), "the notice was not changed");
