@@ -249,6 +249,12 @@ public class PvpTests
 
 			// A friend list already held is not asked for again.
 			Assert.False(Challenge.Request_PvpFriendRank());
+
+			// Clearing the info's or the registration's bit leaves the ranking lists as held.
+			Challenge.ClearDirtyFlag(NChallengeInven.NChallengeFlag.PvpInfo);
+			Challenge.ClearDirtyFlag(NChallengeInven.NChallengeFlag.PvpRegist);
+			Assert.Equal(2, Challenge.GetRankers(RankingsType.High).Length);
+			Assert.Equal(2, Challenge.GetRankers(RankingsType.Friend).Length);
 		}
 		finally
 		{
