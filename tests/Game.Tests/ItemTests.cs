@@ -212,6 +212,31 @@ public class ItemTests
 	}
 
 	[Fact]
+	public void ItemSell_LeavesALockedStackOfTheSameItem()
+	{
+		Item(70117).IsLock = true;
+		EnterItemScreen();
+		try
+		{
+			OpenItemInfo(70109).OnClick_Sell();
+			EngineHost.RunFrames(2);
+			NPanelItemSellCountGui count = NPanelItemSellCountGui.sm_Instance;
+			for (int i = 1; i < 5; i++)
+				count.OnClick_Up();
+			count.OnClick_Sell();
+			ConfirmPrice();
+			NSellRewardGui.sm_Instance.OnClick_Close();
+
+			Assert.Equal(3, Item(70117).m_ItemCount);
+			Assert.Equal(45, Item(70109).m_ItemCount);
+		}
+		finally
+		{
+			BackToLobby();
+		}
+	}
+
+	[Fact]
 	public void ItemListSell_SellsTheWholeItem()
 	{
 		EnterItemScreen();
