@@ -160,15 +160,29 @@ public class ItemTests
 			NCardInstance hero = view.m_ItemInvens[0].CardInst;
 			Assert.Equal(11UL, hero.Card_Seq);
 
+			// A sword already worn goes back to the inventory when another is swapped in, in the comparison.
+			OpenItemInfo(70102).OnClick_Equip();
+			EngineHost.RunFrames(2);
+			view.PanelEquipSelectGuiList.Single(p => p.GetComponentInParent<NItemInvenGui>() == view.m_ItemInvens[0]).OnClick_EquipSelectGui();
+			Settle();
+			Assert.Equal(70102UL, hero.GetEquipItem(NItemType.Weapon).ItemSeq);
+
 			OpenItemInfo(70101).OnClick_Equip();
 			EngineHost.RunFrames(2);
 			NPanelEquipSelectGui slot = view.PanelEquipSelectGuiList.Single(p => p.GetComponentInParent<NItemInvenGui>() == view.m_ItemInvens[0]);
 			slot.OnClick_EquipSelectGui();
+			EngineHost.RunFrames(2);
+			NPanelItemInfoComparisonDlgGui compare = UnityEngine.Object.FindObjectOfType<NPanelItemInfoComparisonDlgGui>();
+			compare.Try_ItemSwap(compare.m_Item_Comp);
+			EngineHost.RunFrames(2);
+			NYNMessageBox.sm_Instance.OnClick_Yes();
 			Settle();
 
 			NItemInstance sword = hero.GetEquipItem(NItemType.Weapon);
 			Assert.Equal(70101UL, sword.ItemSeq);
 			Assert.Null(Item(70101));
+			Assert.NotNull(Item(70102));
+			Assert.Equal(0UL, Item(70102).BaseInfo.card_seq);
 
 			view.m_ItemInvens[0].mItemInfo[0].OnClick_ItemDetail();
 			EngineHost.RunFrames(2);
