@@ -655,6 +655,8 @@ public class ItemTests
 			Assert.Equal(45, Item(70109).m_ItemCount);
 			Assert.Equal(100102, Item(70130).ItemIndex);
 			Assert.Equal(199000, (int)NUserInstance.sm_Instance.Gold);
+			// The weapons' page, rebuilt after the make, lists its one recipe.
+			Assert.NotNull(make.FindItemCombineObject(100102));
 			// The screen takes the next order once the result has played.
 			Assert.True(GameFixture.RunUntil(() => make.SendDirty, 1500), "the make screen did not take another order");
 			make.OnClick_PrepStage();
