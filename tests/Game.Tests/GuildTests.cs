@@ -411,6 +411,10 @@ public class GuildTests
 			Opened<NPanelGuildMemberOptDlg>().OnClick_GoldSend();
 			NPanelGuildGoldSendDlg send = Opened<NPanelGuildGoldSendDlg>();
 			send.OnClick_AddSendGold(5000);
+			// The amount edited as the dialog shows it, with its thousands separator, is read back.
+			Assert.Equal("5,000", send.m_TxSendGold.text);
+			send.OnInput_SendGold(send.m_TxSendGold);
+			Assert.Equal("5,000", send.m_TxSendGold.text);
 			send.OnClick_SendGuildGold();
 			NMessageBoxYesNo.sm_Instance.OnClick_Yes();
 			Assert.True(GameFixture.RunUntil(() => Inven.MyGuildInst.Gold == 495000), "the gold was not sent");
