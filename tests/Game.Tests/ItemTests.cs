@@ -485,6 +485,33 @@ public class ItemTests
 		}
 	}
 
+	// With the protection toggle on and a ticket held, a failed amplify uses the ticket and the item is protected.
+	[Fact]
+	public void ItemAmplify_UsesTheProtectionTicketWhenToggled()
+	{
+		m_Fixture.Server.SetReply("ItemAmplify", "{ \"result_item_amp_level\": 1, \"IsSucc\": false, \"failType\": 1, \"Gold\": 180000 }");
+		try
+		{
+			NUpdateAwakenItemInfo awaken = OpenAwaken(70119);
+			// The next level (2) asks for one ticket.
+			Item(70119).SetAmplifyPoint(1);
+			Inven.AddItemInst(new NItemInstance(new NItemInfo { item_seq = 79998, item_index = 8302, item_count = 1 }));
+			awaken.OnClick_Amplify();
+			EngineHost.RunFrames(3);
+			Assert.True(NItemAmplifyProtectionGui.sm_Instance.m_btnToggle.value);
+			NItemAmplifyProtectionGui.sm_Instance.OnClick_Amplify();
+			Settle();
+
+			Assert.True(NpanelAwakenItemGui.sm_Instance.m_isProtection);
+			Assert.Equal(0, Inven.GetItemInstCountByType(NItemType.BrokeAmplifyProtect));
+		}
+		finally
+		{
+			m_Fixture.Server.SetReply("ItemAmplify", null);
+			BackToLobby();
+		}
+	}
+
 	[Fact]
 	public void ItemBuffReset_ClearsTheBuffsForATicket()
 	{
