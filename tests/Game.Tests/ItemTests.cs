@@ -159,6 +159,12 @@ public class ItemTests
 			NPanelItemViewGui view = NPanelItemViewGui.sm_Instance;
 			NCardInstance hero = view.m_ItemInvens[0].CardInst;
 			Assert.Equal(11UL, hero.Card_Seq);
+			// The hero's slots hold their lock object, as the prefab's do; only the ring and necklace slots can be locked,
+			// so the weapon slot's stays hidden.
+			foreach (NUpdateItemInfo heroSlot in view.m_ItemInvens[0].mItemInfo)
+				heroSlot.m_objLock = NGUITools.AddChild(heroSlot.gameObject, null);
+			view.m_ItemInvens[0].ReflashItemInven();
+			Assert.False(view.m_ItemInvens[0].mItemInfo[0].m_objLock.activeSelf);
 
 			// A sword already worn goes back to the inventory when another is swapped in, in the comparison.
 			OpenItemInfo(70102).OnClick_Equip();
