@@ -302,6 +302,8 @@ public class FriendTests
 			dlg.m_NHeroDeckInvenGui.mGrid.GetComponentsInChildren<NUpdateCardInstInfo>().Single(c => c.Card_Inst == card).OnClick_Pic();
 			dlg.OnClick_RegistMercenary();
 			EngineHost.RunFrames(2);
+			// The confirmation shows the registration fee that is charged, not the down payment.
+			Assert.Equal((int)NConstantsCS.Mercenary.REGIST_PRICE, NOkPriceDlg.sm_Instance.GetPrice(WealthType.Gold).m_Price);
 			NOkPriceDlg.sm_Instance.OnClick_Ok();
 			Wait();
 
