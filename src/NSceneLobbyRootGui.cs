@@ -649,7 +649,7 @@ public class NSceneLobbyRootGui : NSceneRootGuiBase
     {
         if (NLobbyManager.sm_Instance)
         {
-            NLobbyManager.sm_Instance.ChangeToInvade();
+            NLobbyManager.sm_Instance.ChangeToItem();
         }
         return;
     }

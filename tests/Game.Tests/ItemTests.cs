@@ -118,6 +118,12 @@ public class ItemTests
 			TapCategory(NSceneItemRootGui.CategoryItem.Accessory);
 			Assert.Same(Item(70106), Cell(70106).Item_Inst);
 			Assert.DoesNotContain(NPanelItemInvenGui.sm_Instance.mGrid.GetComponentsInChildren<NUpdateItemInfo>(), c => c.Item_Inst == Item(70101));
+
+			// The lobby's inventory entry opens the same screen.
+			BackToLobby();
+			Assert.True(GameFixture.RunUntil(() => NScreenFadeGui.sm_Instance == null));
+			NSceneLobbyRootGui.sm_Instance.ChangeToInventory();
+			Assert.True(GameHost.RunToStage(NSceneStage.SceneStage_Item, 3000), "the inventory entry did not open the item screen");
 		}
 		finally
 		{
