@@ -159,8 +159,8 @@ public class NPackageAdvantureConditionGui : MonoBehaviour
     }
 
     /// <summary>
-    /// When the reward has a representative item, only that item is looked up and no icons are
-    /// added; otherwise one icon per reward unit is cloned from the prefab into the grid.
+    /// When the reward has a representative item, one icon shows that item; otherwise one icon per
+    /// reward unit is cloned from the prefab into the grid.
     /// </summary>
     void UpdateReward(NRewardData rewardData)
     {
@@ -173,6 +173,19 @@ public class NPackageAdvantureConditionGui : MonoBehaviour
             if (rewardData.m_RepresentativeItemIndex > 0 && NDataManager.sm_Instance != null)
             {
                 representativeItemData = NDataManager.sm_Instance.FindItemData(rewardData.m_RepresentativeItemIndex);
+
+                // The representative item stands for the whole reward in one icon.
+                GameObject rewardGuiObj = NGuiBase.AddChild(m_GridReward.gameObject, m_rewardGuiPrefab.gameObject, false);
+                if (rewardGuiObj != null)
+                {
+                    rewardGuiObj.SetActive(true);
+                    NPackageRewardGui rewardGui = rewardGuiObj.GetComponent<NPackageRewardGui>();
+                    if (rewardGui != null)
+                    {
+                        rewardGui.Init(rewardData);
+                        m_rewardList.Add(rewardGui);
+                    }
+                }
             }
             else
             {

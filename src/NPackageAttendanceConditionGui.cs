@@ -247,6 +247,19 @@ public class NPackageAttendanceConditionGui : MonoBehaviour
             if (rewardData.m_RepresentativeItemIndex > 0 && NDataManager.sm_Instance != null)
             {
                 representativeItemData = NDataManager.sm_Instance.FindItemData(rewardData.m_RepresentativeItemIndex);
+
+                // The representative item stands for the whole reward in one icon.
+                GameObject rewardGuiObj = NGuiBase.AddChild(m_GridReward.gameObject, m_rewardGuiPrefab.gameObject, false);
+                if (rewardGuiObj != null)
+                {
+                    rewardGuiObj.SetActive(true);
+                    NPackageRewardGui rewardGui = rewardGuiObj.GetComponent<NPackageRewardGui>();
+                    if (rewardGui != null)
+                    {
+                        rewardGui.Init(rewardData);
+                        m_rewardList.Add(rewardGui);
+                    }
+                }
             }
             else
             {

@@ -306,14 +306,18 @@ public class ShopTests
 			Assert.Equal(NAchieveState.Rewarded, NAchieveInven.sm_Instance.FindAchieveInstances(90001).State);
 			Assert.True(page.m_FrameReward.mGrid.GetComponentsInChildren<NPackageAdvantureConditionGui>()[0].m_TxGetComplete.gameObject.activeSelf);
 
+			// A goal whose reward names a representative item shows that item alone.
+			NDataManager.sm_Instance.FindRewardData(3002).m_RepresentativeItemIndex = 8100;
 			tabs[1].GetComponent<UIToggle>().OnClick();
 			Assert.Equal(40202, page.Index);
 			Assert.True(page.m_ObjLevel.activeSelf);
 			rows = page.m_FrameReward.mGrid.GetComponentsInChildren<NPackageAdvantureConditionGui>();
 			Assert.Equal(new[] { 90101, 90102 }, rows.Select(r => r.ArchiveData.m_AchieveDataIndex));
+			Assert.Single(rows[0].m_GridReward.GetComponentsInChildren<NPackageRewardGui>());
 		}
 		finally
 		{
+			NDataManager.sm_Instance.FindRewardData(3002).m_RepresentativeItemIndex = 0;
 			m_Fixture.Server.SetReply("TakeAchievementReward", null);
 			m_Fixture.Server.SetReply("ShopProductInfo", null);
 			NAchieveInven.sm_Instance.Clear();
