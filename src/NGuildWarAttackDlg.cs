@@ -110,8 +110,8 @@ public class NGuildWarAttackDlg : NGuiBase
     }
 	
     /// <summary>
-    /// Redraws the gate HP, the gate title and the defending deck from the enemy guild's cached
-    /// castle data.
+    /// Redraws the gate HP, the gate title, the defending deck and the power comparison from the
+    /// enemy guild's cached castle data.
     /// </summary>
     public void UpdateGuildWarAttackDlg()
     {
@@ -164,6 +164,7 @@ public class NGuildWarAttackDlg : NGuiBase
         }
 
         UpdateDefenceDeck();
+        UpdateDeckPowerInfo();
     }
 
     /// <summary>
@@ -189,6 +190,7 @@ public class NGuildWarAttackDlg : NGuiBase
         if (guildInst != null && guildInst.GuildCastleInst != null)
         {
             troopCardList = guildInst.GuildCastleInst.TroopDic.GetDeckCardList(TroopType.Troop_GuildGate, (NTroopsNo)m_GuildGate);
+            m_EnemyTotalPower = NCardManager.GetTotalDeckBattleAbility(troopCardList.ToArray(), null, true, NTeamFlag.Enemy);
 			campType = guildInst.GuildCastleInst.GetDeckCampType(m_GuildGate);
         }
 
@@ -363,11 +365,9 @@ public class NGuildWarAttackDlg : NGuiBase
 
 
         // This dereferences NCardTroopInven.sm_Instance without a null check, so every caller must
-        // make sure it exists.
-        NTroopsNo troopNo = NCardTroopInven.sm_Instance.SelectedTroopsNo;
-        // The power is taken from the Troop_Base deck at the selected troop number, not from the
-        // guild-war deck drawn in UpdateChangeTroopNo.
-        NCardInstance[] testTroopArray = NCardTroopInven.sm_Instance.TroopDic.GetDeckCardArray(TroopType.Troop_Base, troopNo);
+        // make sure it exists. The power is taken from the guild-war deck drawn in
+        // UpdateChangeTroopNo.
+        NCardInstance[] testTroopArray = NCardTroopInven.sm_Instance.TroopDic.GetDeckCardArray(TroopType.Troop_GuildWar);
 
         if (testTroopArray != null)
         {
@@ -564,9 +564,8 @@ public class NGuildWarAttackDlg : NGuiBase
 		
 		
 		NGuildInstance EnemyGuiild = NGuildInven.sm_Instance.Find_GuildInst(NGuildInven.sm_Instance.EnemyGuildSeq);
-		if (EnemyGuiild != null)
+		if (EnemyGuiild != null && EnemyGuiild.GuildCastleInst != null)
 		{
-			// GuildCastleInst is used here without a null check, unlike in the update methods.
 			if( EnemyGuiild.GuildCastleInst.GetGateHP(m_GuildGate) <= 0 )
 			{
 				NOkMessageBox.OpenMessageBox( NUtil.Localize("Label_Common_Notify"), 

@@ -125,6 +125,9 @@ public class GuildWarTests
 			RunToStage(NSceneStage.SceneStage_Guild);
 			Assert.True(GameFixture.RunUntil(() => NGuildWarAttackDlg.sm_Instance != null && !NSession.IsWait2S), "the attack dialog did not open again");
 			Assert.Equal(5001, (int)NStageInstance.sm_Instance.TryGameData.TryStageData.m_StageIndex);
+			// The power shown is the war troop's (867, its base deck's is 2,486), graded against the gate's defenders (634).
+			Assert.Equal("867", NGuildWarAttackDlg.sm_Instance.m_lbMyDeckTroopPower.text);
+			Assert.Equal("Combat_LevelOfDifficulty_2", NGuildWarAttackDlg.sm_Instance.m_lbDeckTotalPower.text);
 
 			// The attack, for a seal: the battle at the gate.
 			NUserInstance.sm_Instance.Seal = 5;
