@@ -1046,9 +1046,9 @@ public class NAbilityBase : MonoBehaviour
     {
         m_CardInst = CardInst;
 
-        // Old buffs are only moved to the remove list here, so they receive BuffEnd on the next
-        // Update flush, after the new buffs below have been added.
+        // Old buffs are cleared and ended before the new buffs below are added.
         ClearBuffInstALL();
+        FlushBuffInst();
 
         BuildBuffByEquip(CardInst);
 
