@@ -68,10 +68,10 @@ public partial class NSession : MonoBehaviour
         {
             var rcv = iter.RecvPacket;
 
-            NGuildInven.sm_Instance.m_Dirty_MyGuildTroopFormationInfo = false;
-
             if (NGuildInven.sm_Instance != null)
             {
+                NGuildInven.sm_Instance.m_Dirty_MyGuildTroopFormationInfo = false;
+
                 NGuildInstance inst = NGuildInven.sm_Instance.Find_GuildInst(guildSeq);
                 if (inst != null)
                 {
