@@ -102,7 +102,7 @@ public partial class NSession
 
         express.Send(new Action( () =>
 		{
-			if(gameResult == NGameResult.CLEAR)
+			if(gameResult == NGameResult.EXIT)
 			{
 				return;
 			}
@@ -112,8 +112,6 @@ public partial class NSession
 			NStageInstance.sm_Instance.ResultGameData.Clear();
 			NStageInstance.sm_Instance.ResultGameData.Success = (gameResult == NGameResult.CLEAR);
 
-			// In this branch gameResult is never CLEAR, because the callback returns early for
-			// CLEAR above.
 			if(gameResult == NGameResult.CLEAR)
 			{
 				if(NUserInstance.sm_Instance != null)
