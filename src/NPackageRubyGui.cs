@@ -632,8 +632,8 @@ public class NPackageRubyGui : MonoBehaviour
     }
 
 	/// <summary>
-	/// The claim is sent only while today is unclaimed and Day has not passed the step count; on
-	/// the last day it is still allowed.
+	/// The claim is sent only while today is unclaimed, or the diamond bonus is due after 7
+	/// claims, and Day has not passed the step count; on the last day it is still allowed.
 	/// </summary>
 	public void OnClick_Get()
 	{
@@ -647,8 +647,8 @@ public class NPackageRubyGui : MonoBehaviour
 
 		if( m_NetAttendenceInfo != null )
 		{
-			// 오늘 보상 받았으면 수령불가
-			if( m_NetAttendenceInfo.TodayRewarded )
+			// 오늘 보상 받았으면 수령불가, except for the diamond bonus after 7 claims
+			if( m_NetAttendenceInfo.TodayRewarded && IsRewardDiamon() == false )
 				return;
 
 			// 만기되었으면 수령불가
