@@ -484,7 +484,10 @@ public partial class NSession : MonoBehaviour
 					NStageInstance.sm_Instance.Deck_Lives = Array.ConvertAll(sender.SendPacket.lives_deck.ToArray(), Convert.ToString);
 				}
 
-				NUserInstance.ApplyRewardDatas(recvPacket.game_result.reward_data_list.ToArray());
+				if (recvPacket.game_result != null && recvPacket.game_result.reward_data_list != null)
+				{
+					NUserInstance.ApplyRewardDatas(recvPacket.game_result.reward_data_list.ToArray());
+				}
 
 				int nCurrentStage = 0;
 				if( NStageInstance.sm_Instance && NStageInstance.sm_Instance.TryGameData != null && NStageInstance.sm_Instance.TryGameData.TryStageData != null )
@@ -598,7 +601,10 @@ public partial class NSession : MonoBehaviour
 					NStageInstance.sm_Instance.Deck_Lives = Array.ConvertAll(sender.SendPacket.lives_deck.ToArray(), Convert.ToString);
 				}
 
-				NUserInstance.ApplyRewardDatas(recv_packet.game_result.reward_data_list.ToArray());
+				if (recv_packet.game_result != null && recv_packet.game_result.reward_data_list != null)
+				{
+					NUserInstance.ApplyRewardDatas(recv_packet.game_result.reward_data_list.ToArray());
+				}
 
 				NUserInstance.sm_Instance.SetStageDepth(NStageDepth.Infinity, recv_packet.infinity_last_clear_stage, true);
 				NUserInstance.sm_Instance.SetStageDepth(NStageDepth.Dragon, recv_packet.dragon_last_clear_stage, true);
